@@ -1,0 +1,8 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace GalsaTo.Controllers.MaterialManagement
+{
+    internal class List<T>
+    {
+    }
+}
