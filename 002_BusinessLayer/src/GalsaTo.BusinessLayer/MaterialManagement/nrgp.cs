@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using GalsaTo.DataAccess;
-using GalsaTo.DataAccess.Utility;
+using static GalsaTo.DataAccess.Utility;
 
 namespace GalsaTo.BusinessLayer.MaterialManagement
 {

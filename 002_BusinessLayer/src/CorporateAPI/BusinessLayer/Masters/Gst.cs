@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using GalsaTo.DataAccess;
-using GalsaTo.DataAccess.Models;
 
 namespace GalsaTo.BusinessLayer.Masters
 {

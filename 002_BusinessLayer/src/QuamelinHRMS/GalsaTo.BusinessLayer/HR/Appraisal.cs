@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using GalsaTo.DataAccess;
-using GalsaTo.DataAccess.Util;
 
 namespace GalsaTo.BusinessLayer.HR
 {

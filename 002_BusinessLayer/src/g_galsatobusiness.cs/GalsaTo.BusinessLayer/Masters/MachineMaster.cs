@@ -3,7 +3,6 @@ using System.Data;
 
 //================ Project References ======================
 using GalsaTo.DataAccess;
-using GalsaTo.DataAccess.Transaction;
 
 
  namespace GalsaTo.BusinessLayer.Masters

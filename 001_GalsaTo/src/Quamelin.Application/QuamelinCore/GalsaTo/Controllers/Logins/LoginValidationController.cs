@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
-using GalsaTo.BusinessLayer.GHSBMaster;
 using GalsaTo.BusinessLayer.Logins;
 using System.Data;
 using System.IdentityModel.Tokens.Jwt;

@@ -1,0 +1,21 @@
+using GalsaTo;
+using GalsaTo.DataAccess;
+
+var builder = WebApplication.CreateBuilder(args);
+builder.Configuration.AddJsonFile(Path.Combine(AppContext.BaseDirectory, "appsettings.json"), optional: true);
+builder.Services.AddControllers();
+builder.Services.AddCors(options => options.AddPolicy("AllowAnyOrigin", policy => policy.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod()));
+builder.Services.AddDistributedMemoryCache();
+builder.Services.AddSession();
+
+var app = builder.Build();
+DataMgr.ConnectionString = app.Configuration.GetConnectionString("GalsaTo");
+
+app.UseCorsMiddleware();
+app.UseRouting();
+app.UseCors();
+app.UseSession();
+app.MapControllers();
+app.Run();
+
+public partial class Program { }

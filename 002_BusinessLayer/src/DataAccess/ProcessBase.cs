@@ -1,0 +1,10 @@
+using MySqlConnector;
+
+namespace GalsaTo.DataAccess
+{
+    public class ProcessBase
+    {
+        public MySqlConnection Connection { get; set; }
+        public MySqlTransaction Transaction { get; set; }
+    }
+}
