@@ -3,7 +3,7 @@ using GalsaTo.DataAccess;
 
 var builder = WebApplication.CreateBuilder(args);
 builder.Configuration.AddJsonFile(Path.Combine(AppContext.BaseDirectory, "appsettings.json"), optional: true);
-builder.Services.AddControllers();
+builder.Services.AddControllersWithViews();
 builder.Services.AddCors(options => options.AddPolicy("AllowAnyOrigin", policy => policy.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod()));
 builder.Services.AddDistributedMemoryCache();
 builder.Services.AddSession();
@@ -16,6 +16,7 @@ app.UseRouting();
 app.UseCors();
 app.UseSession();
 app.MapControllers();
+app.MapControllerRoute("default", "{controller}/{action=Index}/{id?}");
 app.Run();
 
 public partial class Program { }

@@ -13,7 +13,6 @@ using Newtonsoft.Json;
 using OfficeOpenXml;
 using OfficeOpenXml.Style;
 using GalsaTo.BusinessLayer.FA;
-using GalsaTo.BusinessLayer.Common;
 
 namespace GalsaTo.Controllers.HR
 {

@@ -1,4 +1,3 @@
-using Obtero.EasyCollect.API;
 using Microsoft.AspNetCore.Cors;
 using Microsoft.AspNetCore.Mvc;
 using GalsaTo.BusinessLayer.Masters;

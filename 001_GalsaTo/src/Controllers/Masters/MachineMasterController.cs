@@ -1,4 +1,3 @@
-using Obtero.EasyCollect.API;
 using Microsoft.AspNetCore.Cors;
 using Microsoft.AspNetCore.Html;
 using Microsoft.AspNetCore.Mvc;

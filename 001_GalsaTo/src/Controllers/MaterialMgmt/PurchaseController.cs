@@ -1,13 +1,9 @@
-using SBConstantMgmt;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Mvc;
-using GalsaTo.BusinessLayer.Common;
 using System;
 using Newtonsoft.Json;
 using System.Data;
-using GalsaTo.BusinessLayer.Authentication;
 using Microsoft.AspNetCore.Http;
-using SBConstant;
 using Microsoft.AspNetCore.Cors;
 using GalsaTo.BusinessLayer.MaterialManagement;
 

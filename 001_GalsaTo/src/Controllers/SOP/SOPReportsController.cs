@@ -6,7 +6,6 @@ using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GalsaTo.BusinessLayer;
-using GalsaTo.BusinessLayer.Models;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -36,6 +36,56 @@ namespace GalsaTo.Controllers.SOP
         public string modifiedby { get; set; }
         public string modifiedon { get; set; }
     }
+    public class Dispatchpackinglistmodel
+    {
+        public string id { get; set; }
+        public string daid { get; set; }
+        public string catno { get; set; }
+        public string couriertype { get; set; }
+        public string description { get; set; }
+        public string qty { get; set; }
+        public string unit { get; set; }
+        public string netweight { get; set; }
+        public string grossweight { get; set; }
+        public string length { get; set; }
+        public string breadth { get; set; }
+        public string height { get; set; }
+        public string totalweight { get; set; }
+        public string amount { get; set; }
+        public string packingtypeid { get; set; }
+        public string packingmaterialid { get; set; }
+        public string shiptypeid { get; set; }
+        public string machineref { get; set; }
+        public string partref { get; set; }
+    }
+    public class DispatchpackingInstruction
+    {
+        public string id { get; set; }
+        public string daid { get; set; }
+        public string srno { get; set; }
+        public string packinginstructionid { get; set; }
+        public string packinginstruction { get; set; }
+        public string createdby { get; set; }
+        public string createdon { get; set; }
+        public string modifiedby { get; set; }
+        public string modifiedon { get; set; }
+    }
+    public class Dispatchpaymenttermmodel
+    {
+        public string id { get; set; }
+        public string daid { get; set; }
+        public string srno { get; set; }
+        public string paymenttermid { get; set; }
+        public string paymentterm { get; set; }
+        public string createdby { get; set; }
+        public string createdon { get; set; }
+        public string modifiedby { get; set; }
+        public string modifiedon { get; set; }
+        public string coid { get; set; }
+        public string boid { get; set; }
+        public string percent { get; set; }
+        public string amount { get; set; }
+    }
     public class Dispatchtransport
     {
         public string id { get; set; }

@@ -129,3 +129,39 @@ public class quoteimages
 
 
 }
+public class termsandconditions
+{
+    public string id { get; set; }
+    public string quoteid { get; set; }
+    public string srno { get; set; }
+    public string termsandconditionsid { get; set; }
+    public string termsandcondition { get; set; }
+    public string createdby { get; set; }
+    public string createdon { get; set; }
+    public string modifiedby { get; set; }
+    public string modifiedon { get; set; }
+}
+public class quotedocumentinfo
+{
+    public string id { get; set; }
+    public string quoteid { get; set; }
+    public string srno { get; set; }
+    public string documentid { get; set; }
+    public string documentinfo { get; set; }
+    public string createdby { get; set; }
+    public string createdon { get; set; }
+    public string modifiedby { get; set; }
+    public string modifiedon { get; set; }
+}
+public class quoteinstallation
+{
+    public string id { get; set; }
+    public string quoteid { get; set; }
+    public string srno { get; set; }
+    public string installationid { get; set; }
+    public string installationinfo { get; set; }
+    public string createdby { get; set; }
+    public string createdon { get; set; }
+    public string modifiedby { get; set; }
+    public string modifiedon { get; set; }
+}

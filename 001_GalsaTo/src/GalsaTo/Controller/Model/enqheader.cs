@@ -95,3 +95,13 @@ public class buisnesssegment
     public string parentid { get; set; }
     public string value { get; set; }
 }
+public class bsegmentmodel
+{
+    public int id { get; set; }
+    public string value { get; set; }
+    public string name { get; set; }
+    public int parentid { get; set; }
+    public string parentname { get; set; }
+    public bool selected { get; set; }
+    public List<bsegmentmodel> child { get; set; }
+}

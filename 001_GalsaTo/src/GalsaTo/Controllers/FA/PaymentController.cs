@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Net.Mail;
 using System.Security.Claims;
-using ServiceStack;
 using System.Net.Http;
 using MimeKit;
 using MailKit.Net.Smtp;

@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Cors;
 using GalsaTo.BusinessLayer.Production;
 using Newtonsoft.Json;
-using BusinessLayer;
 using Microsoft.Extensions.Configuration;
 using System.Net.Http;
 

@@ -5,13 +5,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using GalsaTo.BusinessLayer.Marketing;
-using GalsaTo.BusinessLayer.Master;
-using static GalsaTo.Controllers.master.MasterController;
-using static GalsaTo.Controllers.Accounts.AccountDetailsController;
 using Microsoft.AspNetCore.Cors;
 using System.Dynamic;
 using Microsoft.AspNetCore.Mvc.Razor;
-using GalsaTo.Controllers.Quote.Covering_Letter;
 
 namespace GalsaTo.Controllers.Quote
 {

@@ -3,11 +3,9 @@ using Microsoft.AspNetCore.Mvc;
 using GalsaTo.BusinessLayer.qc;
 using Newtonsoft.Json;
 using System.Net.Mail;
-using WebMarketingAPI.Services;
 using System.Data;
 using GalsaTo.BusinessLayer.QC;
 using Microsoft.AspNetCore.Cors;
-using GalsaTo.BusinessLayer.Accounts;
 
 namespace GalsaTo.Controllers.qc
 {

@@ -1,10 +1,10 @@
 using Microsoft.AspNetCore.Mvc;
 using System.Data;
-using GalsaTo.BusinessLayer.Design;
 using GalsaTo.BusinessLayer.Masters;
 using Newtonsoft.Json;
 using Microsoft.AspNetCore.Cors;
 using GalsaTo.BusinessLayer.Production;
+using ppc = GalsaTo.BusinessLayer.Production.ProductionPlanningControl;
 using System.Net.Http.Headers;
 
 namespace GalsaTo.Controllers.Production

@@ -1,9 +1,6 @@
-using GalsaTo.BusinessLayer.Modal.SOP;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using Microsoft.AspNetCore.Http;
-using GalsaTo.BusinessLayer.Helpers;
-using GalsaTo.BusinessLayer.Modal;
 
 namespace GalsaTo.Controllers.SOP
 {
@@ -234,6 +231,63 @@ namespace GalsaTo.Controllers.SOP
         public string? accessorieid { get; set; }
         public string? accessorieqty { get; set; }
         public string? accessoriebrand { get; set; }
+    }
+    public class SOPtermsandconditionsmodel
+    {
+        public string? id { get; set; }
+        public string? orderid { get; set; }
+        public string? srno { get; set; }
+        public string? termsandconditionsid { get; set; }
+        public string? termsandcondition { get; set; }
+        public string? createdby { get; set; }
+        public string? createdon { get; set; }
+        public string? modifiedby { get; set; }
+        public string? modifiedon { get; set; }
+    }
+    public class SOPdocumentsrequiredmodel
+    {
+        public string? id { get; set; }
+        public string? orderid { get; set; }
+        public string? srno { get; set; }
+        public string? documentid { get; set; }
+        public string? documentinfo { get; set; }
+        public string? createdby { get; set; }
+        public string? createdon { get; set; }
+        public string? modifiedby { get; set; }
+        public string? modifiedon { get; set; }
+    }
+    public class SOPpackinginstructionmodel
+    {
+        public string? id { get; set; }
+        public string? orderid { get; set; }
+        public string? srno { get; set; }
+        public string? packinginstructionid { get; set; }
+        public string? packinginstruction { get; set; }
+        public string? createdby { get; set; }
+        public string? createdon { get; set; }
+        public string? modifiedby { get; set; }
+        public string? modifiedon { get; set; }
+    }
+    public class SOPinstallationinfomodel
+    {
+        public string? id { get; set; }
+        public string? orderid { get; set; }
+        public string? srno { get; set; }
+        public string? installationid { get; set; }
+        public string? installationinfo { get; set; }
+        public string? createdby { get; set; }
+        public string? createdon { get; set; }
+        public string? modifiedby { get; set; }
+        public string? modifiedon { get; set; }
+    }
+    public class SopDiscSummary
+    {
+        public string? id { get; set; }
+        public string? orderid { get; set; }
+        public string? srno { get; set; }
+        public string? discount { get; set; }
+        public string? percent { get; set; }
+        public string? amount { get; set; }
     }
     public class SOPworkorderheadermodel
     {

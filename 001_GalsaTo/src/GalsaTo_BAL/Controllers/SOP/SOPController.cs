@@ -18,11 +18,9 @@ using Microsoft.IdentityModel.Tokens;
 using Microsoft.AspNetCore.Cors;
 
 using Newtonsoft.Json;
-using GalsaTo.Filters;
-using GalsaTo.CommonModels;
-using GalsaTo.BusinessLayer.Models;
 using GalsaTo.BusinessLayer.SOP;
 using GalsaTo.BusinessLayer.Production;
+using ppc = GalsaTo.BusinessLayer.Production.ProductionPlanningControl;
 
 namespace GalsaTo.Controllers.SOP
 {

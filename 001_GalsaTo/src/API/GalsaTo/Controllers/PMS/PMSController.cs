@@ -1,5 +1,4 @@
 using GalsaTo.BusinessLayer;
-using EntityLayer.CommonELS;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -16,7 +15,6 @@ using System.Net.Http.Headers;
 using System.Net.Mail;
 using System.Net.Mime;
 using System.Threading.Tasks;
-using EntityLayer;
 using GalsaTo.BusinessLayer.PMS;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;

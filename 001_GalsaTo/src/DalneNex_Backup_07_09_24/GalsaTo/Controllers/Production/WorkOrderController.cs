@@ -5,8 +5,6 @@ using Newtonsoft.Json;
 using GalsaTo.BusinessLayer.Production;
 using System.Collections.Generic;
 using System.Data;
-using GalsaTo.BusinessLayer.Stores;
-using GalsaTo.Controllers.Stores;
 using Microsoft.AspNetCore.Cors;
 
 namespace GalsaTo.Controllers.Production
@@ -213,6 +211,17 @@ namespace GalsaTo.Controllers.Production
         public string supervisor { get; set; }
         public List<itemschedulemodel> itemschedule { get; set; }
         public List<itemtypemodel> itemtype { get; set; }
+    }
+    public class d<T1, T2>
+    {
+        public T1 Table { get; set; }
+        public T2 Table1 { get; set; }
+
+        public d(T1 table, T2 table1)
+        {
+            Table = table;
+            Table1 = table1;
+        }
     }
     public class itemschedulemodel
     {

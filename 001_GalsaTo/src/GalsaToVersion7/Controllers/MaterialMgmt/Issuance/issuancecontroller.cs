@@ -8,7 +8,6 @@ using System.Security.Cryptography;
 using static GalsaTo.Controllers.MaterialMgmt.issuancecontroller;
 using GalsaTo.BusinessLayer.MaterialManagement;
 using Microsoft.AspNetCore.Authorization;
-using static GalsaTo.BusinessLayer.CommonExports;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.AspNetCore.Routing;
 namespace GalsaTo.Controllers.MaterialMgmt

@@ -9,7 +9,6 @@ using System.IdentityModel.Tokens.Jwt;
 using System.Security.Claims;
 
 using GalsaTo.Controllers.MaterialManagement;
-using GalsaTo.BusinessLayer.JwtTokenBL;
 using GalsaTo.BusinessLayer.Notification;
 using GalsaTo.Controllers.PMS;
 
@@ -89,4 +88,18 @@ namespace GalsaTo.Controllers.Notifications
     }
 
     
+    public class NotificationTemplate
+    {
+        public string id { get; set; }
+        public string documentid { get; set; }
+        public string subject { get; set; }
+        public string message { get; set; }
+        public string isactive { get; set; }
+        public string coid { get; set; }
+        public string boid { get; set; }
+        public string createdby { get; set; }
+        public string createdon { get; set; }
+        public string modifiedby { get; set; }
+        public string modifiedon { get; set; }
+    }
 }

@@ -111,6 +111,21 @@ namespace GalsaTo.Controllers.PMS
 
         public string variablespecification { get; set; }
     }
+    public class hdrpackinglistmodel
+    {
+        public string id { get; set; }
+        public string listno { get; set; }
+        public string listdate { get; set; }
+        public string name { get; set; }
+        public string remarks { get; set; }
+        public string coid { get; set; }
+        public string boid { get; set; }
+        public string fyid { get; set; }
+        public string createdby { get; set; }
+        public string createdon { get; set; }
+        public string modifiedby { get; set; }
+        public string modifiedon { get; set; }
+    }
 
     public class hdrdispatchpackinglistmodel
     {

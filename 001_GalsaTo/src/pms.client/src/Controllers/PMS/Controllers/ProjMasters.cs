@@ -51,6 +51,20 @@ namespace GalsaTo.Controllers.PMS
 
         public string modifiedon { get; set; }
     }
+    public class hdractivity
+    {
+        public string id { get; set; }
+        public string msid { get; set; }
+        public string name { get; set; }
+        public string days { get; set; }
+        public string coid { get; set; }
+        public string boid { get; set; }
+        public string isactive { get; set; }
+        public string createdby { get; set; }
+        public string createdon { get; set; }
+        public string modifiedby { get; set; }
+        public string modifiedon { get; set; }
+    }
 
     public class teammodel
     {
@@ -377,6 +391,38 @@ namespace GalsaTo.Controllers.PMS
         public string fromdate { get; set; }
         public string todate { get; set; }
     } 
+    public class hdrinstallationteamproject
+    {
+        public string id { get; set; }
+        public string projid { get; set; }
+        public string teamid { get; set; }
+        public string fromdate { get; set; }
+        public string todate { get; set; }
+        public string remarks { get; set; }
+        public string coid { get; set; }
+        public string boid { get; set; }
+        public string createdby { get; set; }
+        public string createdon { get; set; }
+        public string modifiedby { get; set; }
+        public string modifiedon { get; set; }
+    }
+    public class hdrteamroster
+    {
+        public string id { get; set; }
+        public string memberid { get; set; }
+        public string teamid { get; set; }
+        public string projid { get; set; }
+        public string monthid { get; set; }
+        public string year { get; set; }
+        public string fromdate { get; set; }
+        public string todate { get; set; }
+        public string statusid { get; set; }
+        public string remarks { get; set; }
+        public string coid { get; set; }
+        public string boid { get; set; }
+        public string createdby { get; set; }
+        public string createdon { get; set; }
+    }
 
 
 
