@@ -32,6 +32,13 @@ INSERT INTO userrights (userid, moduleid, functionalityid, canview, cancreate, c
 
 DELIMITER //
 
+-- A date written yyyy-mm-dd[...] or dd/mm/yyyy, else NULL.
+CREATE FUNCTION fn_todate(s VARCHAR(30)) RETURNS DATE DETERMINISTIC
+BEGIN
+  RETURN CASE WHEN s REGEXP '^[0-9]{4}-[0-9]{2}-[0-9]{2}' THEN STR_TO_DATE(LEFT(s, 10), '%Y-%m-%d')
+              WHEN s REGEXP '^[0-9]{1,2}/[0-9]{1,2}/[0-9]{4}' THEN STR_TO_DATE(s, '%d/%m/%Y') END;
+END //
+
 CREATE PROCEDURE pr_saveerrormsg(errormsg TEXT, methodname VARCHAR(200), userid VARCHAR(50))
 BEGIN
   INSERT INTO errorlog (errormsg, methodname, userid) VALUES (errormsg, methodname, userid);
@@ -99,6 +106,15 @@ BEGIN
    WHERE f.moduleid = moduleid AND (functionalityid IS NULL OR f.parentid = functionalityid)
      AND (coid IS NULL OR r.coid = coid) AND (boid IS NULL OR r.boid = boid)
    ORDER BY f.orderno;
+END //
+
+-- Every active supplier, for the screens that pick one.
+CREATE PROCEDURE pr_getSupplierSpAll(coid INT, boid INT)
+BEGIN
+  SELECT p.id, p.vendorcode, p.name, p.gstin, p.city, p.newcity, p.categoryid
+    FROM db_masters.party p
+   WHERE p.partytype = 'S' AND p.isactive = 1 AND (IFNULL(coid, 0) = 0 OR p.coid = coid)
+   ORDER BY p.name;
 END //
 
 DELIMITER ;
