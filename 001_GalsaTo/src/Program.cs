@@ -18,5 +18,3 @@ app.UseSession();
 app.MapControllers();
 app.MapControllerRoute("default", "{controller}/{action=Index}/{id?}");
 app.Run();
-
-public partial class Program { }
