@@ -14,16 +14,14 @@ CREATE PROCEDURE pr_getFAUserGroups(PageNumber INT, PageSize INT, coid INT, boid
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT g.id, g.name, g.parentid, p.name AS parentgroup, g.subledger, g.position, g.coid, g.boid
+  SELECT SQL_CALC_FOUND_ROWS g.id, g.name, g.parentid, p.name AS parentgroup, g.subledger, g.position, g.coid, g.boid
     FROM accountGroups g LEFT JOIN accountGroups p ON p.id = g.parentid
    WHERE (IFNULL(coid, 0) = 0 OR g.coid = coid) AND (IFNULL(parentgroupid, 0) = 0 OR g.parentid = parentgroupid)
      AND (IFNULL(search, '') = '' OR g.name LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'desc', IF(sort = 'name', g.name, IF(sort = 'parentgroup', p.name, LPAD(g.id, 10, '0'))), NULL) DESC,
             IF(sort = 'name', g.name, IF(sort = 'parentgroup', p.name, LPAD(g.id, 10, '0')))
    LIMIT v_skip, v_size;
-  SELECT COUNT(*) AS totalcount FROM accountGroups g
-   WHERE (IFNULL(coid, 0) = 0 OR g.coid = coid) AND (IFNULL(parentgroupid, 0) = 0 OR g.parentid = parentgroupid)
-     AND (IFNULL(search, '') = '' OR g.name LIKE CONCAT('%', search, '%'));
+  SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- Every group with its level (0 at the top). The controller finds a row's children by parentid = ItemArray[2] on
@@ -64,16 +62,14 @@ CREATE PROCEDURE pr_getGLAccountHeadsList(coid INT, boid INT, PageNumber INT, Pa
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT h.id, h.name AS accounthead, h.groupid, g.name AS groupname, h.openingbalance AS yob, h.fyid, h.coid, h.boid
+  SELECT SQL_CALC_FOUND_ROWS h.id, h.name AS accounthead, h.groupid, g.name AS groupname, h.openingbalance AS yob, h.fyid, h.coid, h.boid
     FROM accountheads h LEFT JOIN accountGroups g ON g.id = h.groupid
    WHERE (IFNULL(coid, 0) = 0 OR h.coid = coid) AND (IFNULL(Id, 0) = 0 OR h.id = Id)
      AND (IFNULL(search, '') = '' OR h.name LIKE CONCAT('%', search, '%') OR g.name LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'desc', IF(sort = 'accounthead', h.name, IF(sort = 'groupname', g.name, LPAD(h.id, 10, '0'))), NULL) DESC,
             IF(sort = 'accounthead', h.name, IF(sort = 'groupname', g.name, LPAD(h.id, 10, '0')))
    LIMIT v_skip, v_size;
-  SELECT COUNT(*) AS totalcount FROM accountheads h LEFT JOIN accountGroups g ON g.id = h.groupid
-   WHERE (IFNULL(coid, 0) = 0 OR h.coid = coid) AND (IFNULL(Id, 0) = 0 OR h.id = Id)
-     AND (IFNULL(search, '') = '' OR h.name LIKE CONCAT('%', search, '%') OR g.name LIKE CONCAT('%', search, '%'));
+  SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- statementtype Insert adds a head to the group with its year-opening balance (yob); Update changes head id.

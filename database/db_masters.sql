@@ -44,14 +44,13 @@ CREATE PROCEDURE pr_getAllCountryList(coid INT, boid INT, PageNumber INT, PageSi
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT c.id, c.name, c.coid, c.boid, c.createdby, c.createdon
+  SELECT SQL_CALC_FOUND_ROWS c.id, c.name, c.coid, c.boid, c.createdby, c.createdon
     FROM country c
    WHERE (IFNULL(id, 0) = 0 OR c.id = id) AND (IFNULL(coid, 0) = 0 OR c.coid = coid)
    ORDER BY IF(sortorder = 'desc', IF(sort = 'name', c.name, LPAD(c.id, 10, '0')), NULL) DESC,
             IF(sort = 'name', c.name, LPAD(c.id, 10, '0'))
    LIMIT v_skip, v_size;
-  SELECT COUNT(*) AS totalcount FROM country c
-   WHERE (IFNULL(id, 0) = 0 OR c.id = id) AND (IFNULL(coid, 0) = 0 OR c.coid = coid);
+  SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- A page of the GST rates, then the total count.
@@ -59,13 +58,13 @@ CREATE PROCEDURE pr_getGSTList(PageNumber INT, PageSize INT, coid INT, boid INT,
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT g.id AS gstid, g.description, g.code, g.igst, g.cgst, g.sgst, g.cess, g.remarks, g.coid, g.boid
+  SELECT SQL_CALC_FOUND_ROWS g.id AS gstid, g.description, g.code, g.igst, g.cgst, g.sgst, g.cess, g.remarks, g.coid, g.boid
     FROM db_mm.gstmaster g
    WHERE (IFNULL(coid, 0) = 0 OR g.coid = coid)
    ORDER BY IF(sortorder = 'desc', IF(sort = 'description', g.description, IF(sort = 'code', g.code, LPAD(g.id, 10, '0'))), NULL) DESC,
             IF(sort = 'description', g.description, IF(sort = 'code', g.code, LPAD(g.id, 10, '0')))
    LIMIT v_skip, v_size;
-  SELECT COUNT(*) AS totalcount FROM db_mm.gstmaster g WHERE (IFNULL(coid, 0) = 0 OR g.coid = coid);
+  SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- A page of the HSN codes with their GST rate (codes LIKE search), then the total count.
@@ -73,16 +72,14 @@ CREATE PROCEDURE pr_gethsnList(PageNumber INT, PageSize INT, coid INT, boid INT,
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT h.id AS hsnid, h.hsncode, h.gstid, g.description AS gst, g.igst, g.cgst, g.sgst, g.cess, h.cocnid, h.coid, h.boid
+  SELECT SQL_CALC_FOUND_ROWS h.id AS hsnid, h.hsncode, h.gstid, g.description AS gst, g.igst, g.cgst, g.sgst, g.cess, h.cocnid, h.coid, h.boid
     FROM db_mm.hsnmaster h LEFT JOIN db_mm.gstmaster g ON g.id = h.gstid
    WHERE (IFNULL(coid, 0) = 0 OR h.coid = coid)
      AND (IFNULL(search, '') = '' OR h.hsncode LIKE CONCAT('%', search, '%') OR g.description LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'desc', IF(sort = 'hsncode', h.hsncode, IF(sort = 'gst', g.description, LPAD(h.id, 10, '0'))), NULL) DESC,
             IF(sort = 'hsncode', h.hsncode, IF(sort = 'gst', g.description, LPAD(h.id, 10, '0')))
    LIMIT v_skip, v_size;
-  SELECT COUNT(*) AS totalcount FROM db_mm.hsnmaster h LEFT JOIN db_mm.gstmaster g ON g.id = h.gstid
-   WHERE (IFNULL(coid, 0) = 0 OR h.coid = coid)
-     AND (IFNULL(search, '') = '' OR h.hsncode LIKE CONCAT('%', search, '%') OR g.description LIKE CONCAT('%', search, '%'));
+  SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- A page of the suppliers (or the one whose supplierid is given; name, code, GSTIN or city LIKE search), then the total count.
@@ -90,7 +87,7 @@ CREATE PROCEDURE pr_getAllSupliersList(PageNumber INT, PageSize INT, coid INT, b
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT p.id, p.vendorcode, p.name, p.categoryid, c.name AS category, p.gstin, p.pan, p.address1, p.city, p.newcity, p.state, p.pin,
+  SELECT SQL_CALC_FOUND_ROWS p.id, p.vendorcode, p.name, p.categoryid, c.name AS category, p.gstin, p.pan, p.address1, p.city, p.newcity, p.state, p.pin,
          p.mobile_number, p.email, p.isactive, p.coid, p.boid
     FROM party p LEFT JOIN suppliercategory c ON c.id = p.categoryid
    WHERE p.partytype = 'S' AND (IFNULL(coid, 0) = 0 OR p.coid = coid) AND (IFNULL(supplierid, 0) = 0 OR p.id = supplierid)
@@ -99,10 +96,7 @@ BEGIN
    ORDER BY IF(sortorder = 'desc', IF(sort = 'name', p.name, IF(sort = 'vendorcode', p.vendorcode, LPAD(p.id, 10, '0'))), NULL) DESC,
             IF(sort = 'name', p.name, IF(sort = 'vendorcode', p.vendorcode, LPAD(p.id, 10, '0')))
    LIMIT v_skip, v_size;
-  SELECT COUNT(*) AS totalcount FROM party p
-   WHERE p.partytype = 'S' AND (IFNULL(coid, 0) = 0 OR p.coid = coid) AND (IFNULL(supplierid, 0) = 0 OR p.id = supplierid)
-     AND (IFNULL(search, '') = '' OR p.name LIKE CONCAT('%', search, '%') OR p.vendorcode LIKE CONCAT('%', search, '%')
-          OR p.gstin LIKE CONCAT('%', search, '%') OR p.newcity LIKE CONCAT('%', search, '%'));
+  SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- The supplier, then its contacts, banks and licences.
@@ -128,11 +122,11 @@ CREATE PROCEDURE pr_getAllSupliersCategoryList(PageNumber INT, PageSize INT, coi
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT c.id, c.name, c.coid, c.boid FROM suppliercategory c
+  SELECT SQL_CALC_FOUND_ROWS c.id, c.name, c.coid, c.boid FROM suppliercategory c
    WHERE IFNULL(coid, 0) = 0 OR c.coid = coid
    ORDER BY IF(sort = 'name', c.name, LPAD(c.id, 10, '0'))
    LIMIT v_skip, v_size;
-  SELECT COUNT(*) AS totalcount FROM suppliercategory c WHERE IFNULL(coid, 0) = 0 OR c.coid = coid;
+  SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- statementtype Insert adds the supplier (the one row of party_tvp) with its contacts, banks and licences;
