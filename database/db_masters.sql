@@ -21,6 +21,22 @@ CREATE TABLE party_banks (
 CREATE TABLE party_licenses (
   id INT AUTO_INCREMENT PRIMARY KEY, partyid INT NOT NULL, licensetype VARCHAR(100), licenseno VARCHAR(100), validtill DATE,
   authentication VARCHAR(200), isactive TINYINT(1) NOT NULL DEFAULT 1);
+-- employees (rows of employeedtl); the HR module owns it, payroll and the other modules read it
+CREATE TABLE employee (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  coid INT, boid INT, empno VARCHAR(200), empname VARCHAR(200), designationid INT, current_address1 VARCHAR(200),
+  current_address2 VARCHAR(200), current_state INT, current_city INT, current_country INT, permanent_address1 VARCHAR(200), permanent_address2 VARCHAR(200),
+  permanent_state INT, permanent_city INT, permanent_country INT, religion INT, deptid INT, genderid INT,
+  aadharno VARCHAR(200), nameinaadhar VARCHAR(200), nameinbank VARCHAR(200), mobile_no VARCHAR(200), other_phone VARCHAR(200), dob DATE,
+  doj DATE, marital_statusid INT, esiflag TINYINT(1), esino VARCHAR(200), pfflag TINYINT(1), pfno VARCHAR(200),
+  pfrate DECIMAL(9,2), fpfrate DECIMAL(9,2), uan VARCHAR(200), pfjoiningdate DATE, esijoiningdate DATE, domicile VARCHAR(200),
+  citizen_of VARCHAR(200), esidispensaryid INT, voterid VARCHAR(200), passportno VARCHAR(200), passportissuedat VARCHAR(200), passportvalidupto DATE,
+  divinglicense_no VARCHAR(200), issuedat VARCHAR(200), validupto DATE, bankid INT, bankacno VARCHAR(200), bankbranch VARCHAR(200),
+  bankifsc VARCHAR(200), sports_ncc_info VARCHAR(200), civildefenceinfo VARCHAR(200), csrinfo VARCHAR(200), biometric_code VARCHAR(200), createdby INT,
+  createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME, deactivatedby INT, deactivatedon DATETIME, source INT,
+  referral_remarks VARCHAR(200), email VARCHAR(200), father_husbandname VARCHAR(200), mothername VARCHAR(200), probperiod INT, noticeperiod INT,
+  confirmedon DATE, statusid INT, appraisalduedate DATE, pan VARCHAR(200), dol DATE, reasonofdol VARCHAR(200),
+  emptype INT, activelwf TINYINT(1), verticalid INT, accountid INT, shiftid INT, isactive TINYINT(1) NOT NULL DEFAULT 1);
 CREATE TABLE suppliercategory (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100) NOT NULL, coid INT, boid INT);
 
 INSERT INTO suppliercategory (id, name, coid, boid) VALUES (1, 'Raw Material', 1, 1), (2, 'Services', 1, 1);

@@ -1,4 +1,4 @@
--- db_mm: material management: GST rates and HSN codes, and their procedures.
+-- db_mm: material management: items, stores and stock, GST rates and HSN codes, and their procedures.
 
 CREATE TABLE gstmaster (
   id INT AUTO_INCREMENT PRIMARY KEY, description VARCHAR(200) NOT NULL, code VARCHAR(50),
@@ -10,6 +10,30 @@ CREATE TABLE gstmaster (
 CREATE TABLE hsnmaster (
   id INT AUTO_INCREMENT PRIMARY KEY, hsncode VARCHAR(20) NOT NULL, gstid INT, cocnid INT,
   coid INT, boid INT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME);
+
+-- items; the item master owns them, every other module reads them
+CREATE TABLE itemmaster (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  itemcategoryid INT, itemcode VARCHAR(200), itemname VARCHAR(500), itemalias VARCHAR(200), billingdescription VARCHAR(500), itemspecification VARCHAR(500),
+  oldcode VARCHAR(200), specialcode VARCHAR(200), hsncode VARCHAR(200), taxrate DECIMAL(18,4), receivingunitid INT, issuingunitid INT,
+  unitconversionfactor DECIMAL(18,4), itemimage VARCHAR(200), itemdrawing VARCHAR(200), openingstock DECIMAL(18,4), openingstockissuingunit DECIMAL(18,4), openingrate DECIMAL(18,4),
+  openingvalue DECIMAL(18,4), landedrate DECIMAL(18,4), lastpurchaserate DECIMAL(18,4), eoq DECIMAL(18,4), moq DECIMAL(18,4), itemclassABC VARCHAR(200),
+  minlevel DECIMAL(18,4), maxlevel DECIMAL(18,4), rol DECIMAL(18,4), previousitemid INT, coid INT, boid INT,
+  isactive TINYINT(1) NOT NULL DEFAULT 1, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME, deactivatedby INT,
+  deactivatedon DATETIME, location VARCHAR(200), accessories VARCHAR(500), remarks VARCHAR(500), packing VARCHAR(200), gstid INT,
+  mrp DECIMAL(18,4), drawingrefno VARCHAR(200), tomonitor TINYINT(1), model VARCHAR(200), make VARCHAR(200), itemmrp DECIMAL(18,4),
+  leadtime INT);
+-- item categories (a tree by parentid); the item master owns them
+CREATE TABLE itemcategory (id INT AUTO_INCREMENT PRIMARY KEY, parentid INT NOT NULL DEFAULT 0, code VARCHAR(50), name VARCHAR(200) NOT NULL,
+  coid INT, boid INT, isactive TINYINT(1) NOT NULL DEFAULT 1, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME);
+CREATE TABLE store (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(200) NOT NULL, code VARCHAR(50), coid INT, boid INT, isactive TINYINT(1) NOT NULL DEFAULT 1);
+-- every movement of stock: qty > 0 comes into the store, qty < 0 goes out; trantype/tranid name the document that moved it
+CREATE TABLE stockledger (
+  id INT AUTO_INCREMENT PRIMARY KEY, itemid INT NOT NULL, storeid INT, brandid INT, trantype VARCHAR(30) NOT NULL, tranid INT, tranno VARCHAR(50),
+  trandate DATE, qty DECIMAL(18,4) NOT NULL, rate DECIMAL(18,4), batchno VARCHAR(50), arno VARCHAR(50), grnid INT, expirydate DATE, mfgdate DATE,
+  coid INT, boid INT, fyid INT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP);
+
+INSERT INTO store (id, name, code, coid, boid) VALUES (1, 'Main Store', 'MS', 1, 1);
 
 DELIMITER //
 
