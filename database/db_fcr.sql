@@ -1,0 +1,1 @@
+-- db_fcr: its tables and procedures are in the area files database/db_fcr.<area>.sql, which setup.sh loads after this one.

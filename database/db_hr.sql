@@ -1,0 +1,1 @@
+-- db_hr: its tables and procedures are in the area files database/db_hr.<area>.sql, which setup.sh loads after this one.

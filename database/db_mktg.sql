@@ -1,0 +1,1 @@
+-- db_mktg: its tables and procedures are in the area files database/db_mktg.<area>.sql, which setup.sh loads after this one.

@@ -1,0 +1,1 @@
+-- db_mt: its tables and procedures are in the area files database/db_mt.<area>.sql, which setup.sh loads after this one.

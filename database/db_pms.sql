@@ -1,0 +1,1 @@
+-- db_pms: its tables and procedures are in the area files database/db_pms.<area>.sql, which setup.sh loads after this one.

@@ -1,0 +1,1 @@
+-- db_ppc: its tables and procedures are in the area files database/db_ppc.<area>.sql, which setup.sh loads after this one.

@@ -1,0 +1,1 @@
+-- db_production: its tables and procedures are in the area files database/db_production.<area>.sql, which setup.sh loads after this one.

@@ -1,0 +1,1 @@
+-- db_qc: its tables and procedures are in the area files database/db_qc.<area>.sql, which setup.sh loads after this one.

@@ -1,0 +1,1 @@
+-- db_sop: its tables and procedures are in the area files database/db_sop.<area>.sql, which setup.sh loads after this one.

@@ -1,0 +1,1 @@
+-- dbo: its tables and procedures are in the area files database/dbo.<area>.sql, which setup.sh loads after this one.
