@@ -140,7 +140,7 @@ namespace GalsaTo.Controllers
                 {
                     var fileName = Path.Combine(filepath, item.imageinfo);
                     row_noId = item.srno;
-                    Common.InsertUpdatefileinfo(statementtype, "1", item.imageinfo, fileName, refid, item.remarks, tablename, fileName1, row_noId);            
+                    Common.InsertUpdatefileinfo(statementtype, "1", item.imageinfo, fileName, refid, item.remarks, tablename, refparentid, row_noId);            
                 }
 
                 return Json("Upload Success."+filepath);
