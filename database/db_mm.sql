@@ -25,7 +25,7 @@ CREATE TABLE itemmaster (
   leadtime INT);
 -- item categories (a tree by parentid); the item master owns them
 CREATE TABLE itemcategory (id INT AUTO_INCREMENT PRIMARY KEY, parentid INT NOT NULL DEFAULT 0, code VARCHAR(50), name VARCHAR(200) NOT NULL,
-  coid INT, boid INT, isactive TINYINT(1) NOT NULL DEFAULT 1, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME);
+  purchaseitem TINYINT(1) NOT NULL DEFAULT 0, saleitem TINYINT(1) NOT NULL DEFAULT 0, coid INT, boid INT, isactive TINYINT(1) NOT NULL DEFAULT 1, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME);
 CREATE TABLE store (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(200) NOT NULL, code VARCHAR(50), coid INT, boid INT, isactive TINYINT(1) NOT NULL DEFAULT 1);
 -- every movement of stock: qty > 0 comes into the store, qty < 0 goes out; trantype/tranid name the document that moved it
 CREATE TABLE stockledger (
