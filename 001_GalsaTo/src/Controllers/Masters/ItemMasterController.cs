@@ -185,7 +185,7 @@ namespace GalsaTo.Controllers.Masters
         public ActionResult getitemmasterlistapi(int fyid, int coid, int boid, int categoryid = 0, string subcategoryid = "", string typeids = "", int userid = 0, string accesstoken = "", string search = "", string searchtype = "")
         {
             ItemMaster _itm = new ItemMaster();
-            DataSet ds = _itm.getitemmasterlistapi(coid,boid,fyid,categoryid,subcategoryid,typeids,userid,accesstoken,search,searchtype);
+            DataSet ds = _itm.getitemmasterlistapi(fyid,coid,boid,categoryid,subcategoryid,typeids,userid,accesstoken,search,searchtype);
             string jsonString = string.Empty;
             jsonString = JsonConvert.SerializeObject(ds);
             return Content(jsonString, "application/json");
@@ -395,6 +395,7 @@ namespace GalsaTo.Controllers.Masters
 
             DataTable dt =_itm.InsertUpdaterequestedItem(EntryType, UserId, dtRequesteditemheader, dtRequestedItemdata);
             string jsonString = string.Empty;
+            jsonString = JsonConvert.SerializeObject(dt);
             return Content(jsonString, "application/json");
         }
         #endregion
