@@ -430,7 +430,7 @@ namespace GalsaTo.BusinessLayer.Masters
             Utility.AddParameters("@boid", SqlDbType.Int, boid.ToString());
             Utility.AddParameters("@userid", SqlDbType.Int, userid.ToString());
             Utility.AddParameters("@id", SqlDbType.Int, id.ToString());
-            Utility.AddParameters("@dated", SqlDbType.Date, dated.ToString());
+            Utility.AddParameters("@dated", SqlDbType.Date, dated?.ToString());
             Utility.AddParameters("@statementtype", SqlDbType.VarChar, statementtype.ToString());
             return (DataTable)(ObjUser.ReturnObject(Utility.theParams, "[db_general].[pr_Savedoublecolumnmasters]", Utility.ObjectEnum.DataTable));
         }
@@ -1009,6 +1009,8 @@ namespace GalsaTo.BusinessLayer.Masters
                 Utility.AddParameters("@boid", SqlDbType.Int, boid);
                 Utility.AddParameters("@makeid", SqlDbType.Int, makeid);
                 Utility.AddParameters("@model", SqlDbType.VarChar, model);
+                Utility.AddParameters("@id", SqlDbType.Int, id);
+                Utility.AddParameters("@userid", SqlDbType.Int, userid);
                 return (DataTable)(ObjUser.ReturnObject(Utility.theParams, "[db_masters].[pr_savemodel]", Utility.ObjectEnum.DataTable));
             }
             catch
@@ -1028,6 +1030,8 @@ namespace GalsaTo.BusinessLayer.Masters
                 Utility.AddParameters("@colorcode", SqlDbType.VarChar, colorcode);
                 Utility.AddParameters("@name", SqlDbType.VarChar,name);
                 Utility.AddParameters("@status", SqlDbType.VarChar, status);
+                Utility.AddParameters("@id", SqlDbType.Int, id);
+                Utility.AddParameters("@userid", SqlDbType.Int, userid);
                 return (DataTable)(ObjUser.ReturnObject(Utility.theParams, "[db_masters].[pr_savestatus]", Utility.ObjectEnum.DataTable));
             }
             catch
@@ -1129,7 +1133,7 @@ namespace GalsaTo.BusinessLayer.Masters
                 Utility.AddParameters("@boid", SqlDbType.Int, boid.ToString());
                 Utility.AddParameters("@userid", SqlDbType.Int, userid.ToString());
                 Utility.AddParameters("@id", SqlDbType.Int, id.ToString());
-                Utility.AddParameters("@dated", SqlDbType.Date, dated.ToString());
+                Utility.AddParameters("@dated", SqlDbType.Date, dated?.ToString());
                 Utility.AddParameters("@statementtype", SqlDbType.VarChar, statementtype.ToString());
                 if (code !=null)
                 {
