@@ -304,10 +304,10 @@ END //
 CREATE PROCEDURE pr_savemanagementgroupactivities(coid INT, boid INT, fyid INT, userid INT, group_activity_tvp LONGTEXT)
 BEGIN
   CREATE TEMPORARY TABLE tmp_act AS
-    SELECT NULLIF(j.id, '') + 0 AS id, NULLIF(j.groupid, '') + 0 AS groupid, j.activity, j.referenceno, db_general.fn_todate(j.duedate) AS duedate,
-           db_general.fn_todate(j.reminderdate) AS reminderdate, NULLIF(j.assignedto, '') + 0 AS assignedto, j.taskstatus,
-           db_general.fn_todate(j.actiontakenon) AS actiontakenon, NULLIF(j.actiontakenby, '') + 0 AS actiontakenby,
-           NULLIF(j.esclatetouser, '') + 0 AS esclatetouser, NULLIF(j.afterdays, '') + 0 AS afterdays, NULLIF(j.afterhrs, '') + 0 AS afterhrs, j.remarks
+    SELECT CAST(NULLIF(j.id, '') AS SIGNED) AS id, CAST(NULLIF(j.groupid, '') AS SIGNED) AS groupid, j.activity, j.referenceno, db_general.fn_todate(j.duedate) AS duedate,
+           db_general.fn_todate(j.reminderdate) AS reminderdate, CAST(NULLIF(j.assignedto, '') AS SIGNED) AS assignedto, j.taskstatus,
+           db_general.fn_todate(j.actiontakenon) AS actiontakenon, CAST(NULLIF(j.actiontakenby, '') AS SIGNED) AS actiontakenby,
+           CAST(NULLIF(j.esclatetouser, '') AS SIGNED) AS esclatetouser, CAST(NULLIF(j.afterdays, '') AS SIGNED) AS afterdays, CAST(NULLIF(j.afterhrs, '') AS SIGNED) AS afterhrs, j.remarks
       FROM JSON_TABLE(IFNULL(group_activity_tvp, '[]'), '$[*]' COLUMNS(
              id VARCHAR(20) PATH '$.id', groupid VARCHAR(20) PATH '$.groupid', activity VARCHAR(500) PATH '$.activity',
              referenceno VARCHAR(100) PATH '$.referenceno', duedate VARCHAR(30) PATH '$.duedate', reminderdate VARCHAR(30) PATH '$.reminderdate',
@@ -328,7 +328,7 @@ BEGIN
       SELECT t.groupid, t.activity, t.referenceno, t.duedate, t.reminderdate, t.assignedto, t.taskstatus, t.actiontakenon, t.actiontakenby,
              t.esclatetouser, t.afterdays, t.afterhrs, t.remarks, coid, boid, fyid, userid
         FROM tmp_act t WHERE IFNULL(t.id, 0) = 0;
-    SELECT IF(ROW_COUNT() > 0, LAST_INSERT_ID(), (SELECT MAX(t.id) FROM tmp_act t)) AS id, 'Saved successfully' AS message;
+    SELECT CAST(IF(ROW_COUNT() > 0, LAST_INSERT_ID(), (SELECT MAX(t.id) FROM tmp_act t)) AS SIGNED) AS id, 'Saved successfully' AS message;
   END IF;
   DROP TEMPORARY TABLE tmp_act;
 END //
