@@ -321,4 +321,89 @@ BEGIN
   END IF;
 END //
 
+-- POs waiting to be passed (not passed, not closed), page by page, then the count.
+CREATE PROCEDURE pr_getpolistforpassing(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200),
+  deptid INT, fromdate DATE, todate DATE)
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  SELECT SQL_CALC_FOUND_ROWS h.id AS orderid, h.ordernumber, DATE_FORMAT(h.orderdate, '%Y-%m-%d') AS orderdate, h.suplid, h.suplname,
+         h.poamount, h.potaxamount, h.amendmentnumber, h.remarks, h.createdby AS preparedby, u.name AS preparedbyname
+    FROM poheader h LEFT JOIN db_general.users u ON u.id = h.createdby
+   WHERE h.ispassed = 0 AND h.isclosed = 0 AND (IFNULL(coid, 0) = 0 OR h.coid = coid) AND (IFNULL(boid, 0) = 0 OR h.boid = boid)
+     AND (fromdate IS NULL OR h.orderdate >= fromdate) AND (todate IS NULL OR h.orderdate <= todate)
+     AND (IFNULL(search, '') = '' OR h.ordernumber LIKE CONCAT('%', search, '%') OR h.suplname LIKE CONCAT('%', search, '%'))
+   ORDER BY IF(sortorder = 'desc', IF(sort = 'suplname', h.suplname, LPAD(h.ordernumber, 10, '0')), NULL) DESC,
+            IF(sort = 'suplname', h.suplname, LPAD(h.ordernumber, 10, '0'))
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
+END //
+
+-- Passes the POs orderid names (one id or a comma-separated list); a passed PO leaves the passing list and can be received.
+CREATE PROCEDURE pr_savepopassing(userid INT, coid INT, boid INT, orderid VARCHAR(1000))
+BEGIN
+  UPDATE poheader h SET h.ispassed = 1, h.passedby = userid, h.passedon = NOW()
+   WHERE FIND_IN_SET(h.id, REPLACE(IFNULL(orderid, ''), ' ', '')) AND h.ispassed = 0 AND h.isclosed = 0;
+  IF ROW_COUNT() > 0 THEN
+    SELECT CAST(SUBSTRING_INDEX(orderid, ',', 1) AS SIGNED) AS id, 'PO passed' AS message;
+  ELSE
+    SELECT 0 AS id, 'No PO to pass: not found, already passed or closed' AS message;
+  END IF;
+END //
+
+-- Open passed POs with what is still to be received, page by page, then the count.
+CREATE PROCEDURE pr_getpolistforknockoff(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200),
+  searchtype VARCHAR(20))
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  SELECT SQL_CALC_FOUND_ROWS h.id AS orderid, h.ordernumber, DATE_FORMAT(h.orderdate, '%Y-%m-%d') AS orderdate, h.suplid, h.suplname, h.poamount,
+         SUM(d.orderedquantity) AS orderedquantity, SUM(d.receivedquantity) AS receivedquantity,
+         SUM(GREATEST(d.orderedquantity - d.receivedquantity, 0)) AS pendingquantity
+    FROM poheader h JOIN podetail d ON d.orderid = h.id
+   WHERE h.ispassed = 1 AND h.isclosed = 0 AND (IFNULL(coid, 0) = 0 OR h.coid = coid) AND (IFNULL(boid, 0) = 0 OR h.boid = boid)
+     AND (IFNULL(search, '') = '' OR h.ordernumber LIKE CONCAT('%', search, '%') OR h.suplname LIKE CONCAT('%', search, '%'))
+   GROUP BY h.id
+   ORDER BY IF(sortorder = 'desc', IF(sort = 'suplname', h.suplname, LPAD(h.ordernumber, 10, '0')), NULL) DESC,
+            IF(sort = 'suplname', h.suplname, LPAD(h.ordernumber, 10, '0'))
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
+END //
+
+-- Closes the POs orderid names (one id or a list): knocked off, or cancelled when iscancelled is 1/true/Y.
+CREATE PROCEDURE pr_savepoknockoff(userid INT, coid INT, boid INT, orderid VARCHAR(1000), iscancelled VARCHAR(10))
+BEGIN
+  UPDATE poheader h SET h.isclosed = 1, h.iscancelled = IF(iscancelled IN ('1', 'true', 'True', 'Y'), 1, 0), h.closedby = userid, h.closedon = NOW()
+   WHERE FIND_IN_SET(h.id, REPLACE(IFNULL(orderid, ''), ' ', '')) AND h.isclosed = 0;
+  IF ROW_COUNT() > 0 THEN
+    SELECT CAST(SUBSTRING_INDEX(orderid, ',', 1) AS SIGNED) AS id, IF(iscancelled IN ('1', 'true', 'True', 'Y'), 'PO cancelled', 'PO knocked off') AS message;
+  ELSE
+    SELECT 0 AS id, 'No PO to close: not found or already closed' AS message;
+  END IF;
+END //
+
+-- The PO to print: header with company, branch and supplier, items with amounts, payment terms, terms and conditions, levies.
+CREATE PROCEDURE pr_printpo(coid INT, boid INT, orderid BIGINT, amendmentno INT)
+BEGIN
+  SELECT h.id AS orderid, h.ordernumber, DATE_FORMAT(h.orderdate, '%d/%m/%Y') AS orderdate, h.amendmentnumber, c.name AS companyname,
+         b.name AS branchname, h.suplid, h.suplname, IFNULL(h.supladdress1, p.address1) AS supladdress1, h.supladdress2,
+         IFNULL(h.suplcity, p.newcity) AS suplcity, h.suplstate, h.suplpincode, IFNULL(h.supltaxregistrationnumber, p.gstin) AS suplgstin,
+         h.suplcontactperson, h.suplphoneNo, h.billingaddress, h.billingcity, h.billingstate, h.billinggstin, h.shippingaddress, h.shippingcity,
+         h.shippingstate, h.shippinggstin, h.quotationref, h.currency, h.poamount, h.potaxamount, h.podiscount, h.pofrieghtamount,
+         h.levyamount, h.roundoff, h.remarks, h.ispassed, u.name AS preparedby, pu.name AS passedby, h.isclosed, h.iscancelled
+    FROM poheader h LEFT JOIN db_general.company c ON c.id = h.coid LEFT JOIN db_general.branch b ON b.id = h.boid
+         LEFT JOIN db_masters.party p ON p.id = h.suplid LEFT JOIN db_general.users u ON u.id = h.createdby
+         LEFT JOIN db_general.users pu ON pu.id = h.passedby
+   WHERE h.id = orderid;
+  SELECT d.itemid, i.itemcode, IFNULL(d.itemname, i.itemname) AS itemname, i.hsncode, d.itemuom, d.orderedquantity, d.itemrate, d.itemdiscount,
+         d.discpercent, g.description AS gstname, d.igstamount, d.cgstamount, d.sgstamount,
+         ROUND(d.orderedquantity * IFNULL(NULLIF(d.netrate, 0), d.itemrate), 2) AS amount,
+         DATE_FORMAT((SELECT MIN(s.deliverydate) FROM podeliveryschedule s WHERE s.orderid = d.orderid AND s.itemid = d.itemid), '%d/%m/%Y') AS deliverydate
+    FROM podetail d LEFT JOIN itemmaster i ON i.id = d.itemid LEFT JOIN gstmaster g ON g.id = d.gstid
+   WHERE d.orderid = orderid ORDER BY d.id;
+  SELECT t.paymentterm FROM popaymentterms t WHERE t.orderid = orderid ORDER BY t.id;
+  SELECT t.termsandcondition FROM potermsandconditions t WHERE t.orderid = orderid ORDER BY t.id;
+  SELECT t.levyid, t.quantity, t.rate, t.uom, t.amount, t.hsncode, t.igstamt, t.cgstamt, t.sgstamt FROM polevies t WHERE t.orderid = orderid ORDER BY t.id;
+END //
+
 DELIMITER ;
