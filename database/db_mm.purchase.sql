@@ -38,6 +38,17 @@ ALTER TABLE poheaderrevised MODIFY id INT NOT NULL, ADD COLUMN revisedno INT NOT
 CREATE TABLE podetailrevised AS SELECT * FROM podetail WHERE 1 = 0;
 ALTER TABLE podetailrevised MODIFY id INT NOT NULL, ADD COLUMN revisedno INT NOT NULL;
 
+-- vendor allocation lists: passed indent items given to suppliers; confirmed, approved (quantities and rates), then turned into POs
+CREATE TABLE vendorallocationlist (
+  id INT AUTO_INCREMENT PRIMARY KEY, listno INT, listdate DATE, userid INT, valuecustorder DECIMAL(18,2), valuestkorder DECIMAL(18,2),
+  remarks VARCHAR(1000), coid INT, boid INT, fyid INT, isactive TINYINT(1) NOT NULL DEFAULT 1, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP,
+  modifiedby INT, modifiedon DATETIME, isconfirmed TINYINT(1) NOT NULL DEFAULT 0, confirmedby INT, confirmedon DATETIME,
+  isapproved TINYINT(1) NOT NULL DEFAULT 0, approvedby INT, approvedon DATETIME, approvallevel INT, approvalremarks VARCHAR(1000));
+CREATE TABLE vendorallocationlistdetail (
+  id INT AUTO_INCREMENT PRIMARY KEY, listid INT NOT NULL, indentid INT, itemid INT NOT NULL, suplid INT NOT NULL, quoteno VARCHAR(100), quotedate DATE,
+  quoterate DECIMAL(18,4), itemquantity DECIMAL(18,4), itemrate DECIMAL(18,4), laborrate DECIMAL(18,4), poid INT, brandid INT,
+  qtyapproved DECIMAL(18,4), approvedrate DECIMAL(18,4), qtyrejected DECIMAL(18,4), remarks VARCHAR(500), remarksforappvl VARCHAR(500));
+
 DELIMITER //
 
 -- The last PO number and the next one (numbers run on across companies and years, as the caller sends no filter).
@@ -108,6 +119,7 @@ END //
 
 -- statementtype Insert writes a new PO (numbered after the last); Update keeps the header and items as they were in the
 -- revised tables, raises the amendment number and rewrites the PO from the arrays (only while it is not closed).
+-- The indent lines of indentdetail (indentid, itemid) are marked with the PO.
 CREATE PROCEDURE pr_savepo(statementtype VARCHAR(20), userid INT, fyid INT, poheader LONGTEXT, podetail LONGTEXT, popaymentterms LONGTEXT,
   potermsandconditions LONGTEXT, podeliveryschedule LONGTEXT, directpo CHAR(1), pofollowup LONGTEXT, polevies LONGTEXT, indentdetail LONGTEXT)
 BEGIN
@@ -208,6 +220,9 @@ BEGIN
       SELECT v_id, d.itemid, d.orderedquantity, d.itemname, d.itemrate, d.itemuom, d.itemdiscount, d.itemtax, d.netrate, d.indentid,
              d.remarks, d.brandid, d.gstid, d.igstamount, d.cgstamount, d.sgstamount, d.selectedbrandid, d.bomversion, d.discpercent
         FROM tmp_d d;
+    UPDATE indentdetail x JOIN JSON_TABLE(IFNULL(indentdetail, '[]'), '$[*]' COLUMNS(indentid VARCHAR(20) PATH '$.indentid',
+             itemid VARCHAR(20) PATH '$.itemid')) j ON x.indentid = CAST(j.indentid AS SIGNED) AND x.itemid = CAST(j.itemid AS SIGNED)
+       SET x.poid = v_id;
     INSERT INTO popaymentterms (orderid, paymenttermid, paymentterm, coid, boid, createdby)
       SELECT v_id, NULLIF(j.paymenttermid, ''), j.paymentterm, NULLIF(j.coid, ''), NULLIF(j.boid, ''), userid
         FROM JSON_TABLE(IFNULL(popaymentterms, '[]'), '$[*]' COLUMNS(paymenttermid VARCHAR(20) PATH '$.paymenttermid',
@@ -404,6 +419,262 @@ BEGIN
   SELECT t.paymentterm FROM popaymentterms t WHERE t.orderid = orderid ORDER BY t.id;
   SELECT t.termsandcondition FROM potermsandconditions t WHERE t.orderid = orderid ORDER BY t.id;
   SELECT t.levyid, t.quantity, t.rate, t.uom, t.amount, t.hsncode, t.igstamt, t.cgstamt, t.sgstamt FROM polevies t WHERE t.orderid = orderid ORDER BY t.id;
+END //
+
+-- The passed lines of an indent (all indents when indentid is 0) that no PO and no vendor allocation list has taken yet.
+CREATE PROCEDURE pr_getindentwiseitems(coid INT, boid INT, fyid INT, indentid INT, search VARCHAR(200), searchtype VARCHAR(20))
+BEGIN
+  SELECT x.indentid, h.indentnumber, DATE_FORMAT(h.indentdate, '%Y-%m-%d') AS indentdate, x.itemid, i.itemcode, i.itemname, i.hsncode,
+         i.gstid, g.description AS gstname, x.quantityapproved, x.brandid, x.itemrate, i.lastpurchaserate, x.id AS indentdetailid
+    FROM indentdetail x JOIN indentheader h ON h.id = x.indentid LEFT JOIN itemmaster i ON i.id = x.itemid LEFT JOIN gstmaster g ON g.id = i.gstid
+   WHERE x.approvedon IS NOT NULL AND x.quantityapproved > 0 AND x.poid IS NULL AND h.isactive = 1
+     AND NOT EXISTS (SELECT 1 FROM vendorallocationlistdetail v WHERE v.indentid = x.indentid AND v.itemid = x.itemid)
+     AND (IFNULL(coid, 0) = 0 OR h.coid = coid) AND (IFNULL(boid, 0) = 0 OR h.boid = boid) AND (IFNULL(indentid, 0) = 0 OR x.indentid = indentid)
+     AND (IFNULL(search, '') = '' OR i.itemname LIKE CONCAT('%', search, '%') OR i.itemcode LIKE CONCAT('%', search, '%'))
+   ORDER BY h.indentnumber, x.id;
+END //
+
+-- The vendor allocation screen: the items of passed indents not yet allocated or ordered (one row an item), the indents they
+-- come from, and the suppliers the items have (the item's suppliers, and those of earlier POs with the quantities received).
+CREATE PROCEDURE pr_getindentitems(coid INT, boid INT, userid INT, fromdate VARCHAR(30), todate VARCHAR(30), itemid INT, batchno VARCHAR(50),
+  jobno VARCHAR(50), indentno BIGINT)
+BEGIN
+  CREATE TEMPORARY TABLE tmp_ii AS
+    SELECT x.itemid, x.indentid, h.indentnumber, h.indentdate, IFNULL(x.quantityrequired, 0) AS quantityrequired,
+           IFNULL(x.quantityapproved, 0) AS quantityapproved
+      FROM indentdetail x JOIN indentheader h ON h.id = x.indentid
+     WHERE x.approvedon IS NOT NULL AND x.quantityapproved > 0 AND x.poid IS NULL AND h.isactive = 1
+       AND NOT EXISTS (SELECT 1 FROM vendorallocationlistdetail v WHERE v.indentid = x.indentid AND v.itemid = x.itemid)
+       AND (IFNULL(coid, 0) = 0 OR h.coid = coid) AND (IFNULL(boid, 0) = 0 OR h.boid = boid)
+       AND (db_general.fn_todate(fromdate) IS NULL OR h.indentdate >= db_general.fn_todate(fromdate))
+       AND (db_general.fn_todate(todate) IS NULL OR h.indentdate <= db_general.fn_todate(todate))
+       AND (IFNULL(itemid, 0) = 0 OR x.itemid = itemid) AND (IFNULL(indentno, 0) = 0 OR h.indentnumber = indentno);
+  SELECT t.itemid, i.itemname, i.itemcode, i.oldcode, IFNULL(i.gstid, 0) AS gstid, g.description AS gstname, i.hsncode,
+         SUM(t.quantityrequired) AS quantityrequired, SUM(t.quantityapproved) AS quantityapproved
+    FROM tmp_ii t LEFT JOIN itemmaster i ON i.id = t.itemid LEFT JOIN gstmaster g ON g.id = i.gstid
+   GROUP BY t.itemid, i.itemname, i.itemcode, i.oldcode, i.gstid, g.description, i.hsncode ORDER BY i.itemname, t.itemid;
+  SELECT t.itemid, t.indentid, t.indentnumber, DATE_FORMAT(t.indentdate, '%Y-%m-%d') AS indentdate, t.quantityrequired, t.quantityapproved,
+         '' AS batchno, '' AS jobno
+    FROM tmp_ii t ORDER BY t.itemid, t.indentnumber;
+  SELECT s.purchasedate, s.grnid, s.ordernumber, s.supplierid, p.name AS supplier, p.vendorcode, IFNULL(p.gstin, '') AS gsTin, s.itemid, s.priority,
+         s.orderedquantity, s.brandid, s.quantityreceived, s.quantityrejected, s.purchaserate
+    FROM (SELECT '' AS purchasedate, '' AS grnid, NULL AS ordernumber, a.suplid AS supplierid, a.itemid, a.priority, 0 AS orderedquantity,
+                 a.brandid, 0 AS quantityreceived, 0 AS quantityrejected, IFNULL(a.suplitemrate, 0) AS purchaserate
+            FROM item_supplier a WHERE a.isactive = 1 AND a.itemid IN (SELECT DISTINCT t.itemid FROM tmp_ii t)
+          UNION ALL
+          SELECT DATE_FORMAT(h.orderdate, '%Y-%m-%d'), '', h.ordernumber, h.suplid, d.itemid, NULL, d.orderedquantity, d.brandid,
+                 d.receivedquantity, 0, IFNULL(d.itemrate, 0)
+            FROM podetail d JOIN poheader h ON h.id = d.orderid
+           WHERE h.iscancelled = 0 AND d.itemid IN (SELECT DISTINCT t.itemid FROM tmp_ii t)) s
+         JOIN db_masters.party p ON p.id = s.supplierid
+   ORDER BY s.itemid, IFNULL(s.priority, 999), s.purchasedate DESC;
+  DROP TEMPORARY TABLE tmp_ii;
+END //
+
+-- The suppliers of an item: its own supplier list (priority and rate), then the POs placed for it (last first).
+CREATE PROCEDURE pr_getitemsuppliers(coid INT, boid INT, userid INT, itemid INT)
+BEGIN
+  SELECT a.itemid, a.suplid AS supplierid, p.name AS supplier, p.gstin AS gsTin, a.priority, a.suplitemrate AS itemrate, a.brandid
+    FROM item_supplier a JOIN db_masters.party p ON p.id = a.suplid
+   WHERE a.isactive = 1 AND (IFNULL(itemid, 0) = 0 OR a.itemid = itemid) ORDER BY a.itemid, IFNULL(a.priority, 999), p.name;
+  SELECT d.itemid, h.suplid AS supplierid, h.suplname AS supplier, h.id AS orderid, h.ordernumber, DATE_FORMAT(h.orderdate, '%Y-%m-%d') AS orderdate,
+         d.orderedquantity, d.receivedquantity, d.itemrate
+    FROM podetail d JOIN poheader h ON h.id = d.orderid
+   WHERE h.iscancelled = 0 AND (IFNULL(itemid, 0) = 0 OR d.itemid = itemid) AND (IFNULL(coid, 0) = 0 OR h.coid = coid)
+   ORDER BY h.orderdate DESC, h.id DESC LIMIT 100;
+END //
+
+-- Priorities and rates of suppliers for items (rows of vendorpriority), kept in the item's supplier list.
+CREATE PROCEDURE pr_savevendorpriority(userid INT, coid INT, boid INT, vendorpriority LONGTEXT)
+BEGIN
+  CREATE TEMPORARY TABLE tmp_vp AS
+    SELECT CAST(j.supplierid AS SIGNED) AS suplid, CAST(j.itemid AS SIGNED) AS itemid, NULLIF(j.priority, '') AS priority, NULLIF(j.itemrate, '') AS itemrate
+      FROM JSON_TABLE(vendorpriority, '$[*]' COLUMNS(supplierid VARCHAR(20) PATH '$.supplierid', itemid VARCHAR(20) PATH '$.itemid',
+             priority VARCHAR(20) PATH '$.priority', itemrate VARCHAR(30) PATH '$.itemrate')) j
+     WHERE IFNULL(j.supplierid, '') NOT IN ('', '0') AND IFNULL(j.itemid, '') NOT IN ('', '0');
+  IF NOT EXISTS (SELECT 1 FROM tmp_vp) THEN
+    SELECT 0 AS id, 'A supplier and an item are required' AS message;
+  ELSE
+    UPDATE item_supplier a JOIN tmp_vp t ON t.itemid = a.itemid AND t.suplid = a.suplid
+       SET a.priority = t.priority, a.suplitemrate = IFNULL(t.itemrate, a.suplitemrate), a.isactive = 1;
+    INSERT INTO item_supplier (itemid, suplid, suplitemrate, priority, coid, boid)
+      SELECT t.itemid, t.suplid, t.itemrate, t.priority, coid, boid FROM tmp_vp t
+       WHERE NOT EXISTS (SELECT 1 FROM item_supplier a WHERE a.itemid = t.itemid AND a.suplid = t.suplid);
+    SELECT (SELECT COUNT(*) FROM tmp_vp) AS id, 'Vendor priority saved' AS message;
+  END IF;
+  DROP TEMPORARY TABLE tmp_vp;
+END //
+
+-- statementtype Insert writes a new list (numbered after the last) with its lines; Update rewrites the list listid while it is not confirmed.
+CREATE PROCEDURE pr_savevendorallocationlist(statementtype VARCHAR(20), userid INT, listheader LONGTEXT, listdetail LONGTEXT)
+BEGIN
+  DECLARE v_id INT;
+  CREATE TEMPORARY TABLE tmp_lh AS
+    SELECT CAST(NULLIF(j.listid, '') AS SIGNED) AS listid, db_general.fn_todate(j.listdate) AS listdate, NULLIF(j.valuecustorder, '') AS valuecustorder,
+           NULLIF(j.valuestkorder, '') AS valuestkorder, j.remarks, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid
+      FROM JSON_TABLE(listheader, '$[*]' COLUMNS(listid VARCHAR(20) PATH '$.listid', listdate VARCHAR(30) PATH '$.listdate',
+             valuecustorder VARCHAR(30) PATH '$.valuecustorder', valuestkorder VARCHAR(30) PATH '$.valuestkorder', remarks VARCHAR(1000) PATH '$.remarks',
+             coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid')) j LIMIT 1;
+  CREATE TEMPORARY TABLE tmp_ld AS
+    SELECT NULLIF(j.indentid, '') AS indentid, CAST(j.itemid AS SIGNED) AS itemid, CAST(NULLIF(j.suplid, '') AS SIGNED) AS suplid, j.quoteno,
+           db_general.fn_todate(j.quotedate) AS quotedate, NULLIF(j.quoterate, '') AS quoterate, IFNULL(NULLIF(j.itemquantity, ''), 0) AS itemquantity,
+           NULLIF(j.itemrate, '') AS itemrate, NULLIF(j.laborrate, '') AS laborrate, NULLIF(j.brandid, '') AS brandid, j.remarks
+      FROM JSON_TABLE(listdetail, '$[*]' COLUMNS(indentid VARCHAR(20) PATH '$.indentid', itemid VARCHAR(20) PATH '$.itemid',
+             suplid VARCHAR(20) PATH '$.suplid', quoteno VARCHAR(100) PATH '$.quoteno', quotedate VARCHAR(30) PATH '$.quotedate',
+             quoterate VARCHAR(30) PATH '$.quoterate', itemquantity VARCHAR(30) PATH '$.itemquantity', itemrate VARCHAR(30) PATH '$.itemrate',
+             laborrate VARCHAR(30) PATH '$.laborrate', brandid VARCHAR(20) PATH '$.brandid', remarks VARCHAR(500) PATH '$.remarks')) j
+     WHERE IFNULL(j.itemid, '') NOT IN ('', '0');
+  SET v_id = (SELECT t.listid FROM tmp_lh t);
+  IF NOT EXISTS (SELECT 1 FROM tmp_ld) THEN
+    SELECT 0 AS id, 'At least one item is required' AS message;
+  ELSEIF EXISTS (SELECT 1 FROM tmp_ld d WHERE IFNULL(d.suplid, 0) = 0 OR d.itemquantity <= 0) THEN
+    SELECT 0 AS id, 'Every item needs a supplier and a quantity above zero' AS message;
+  ELSEIF statementtype = 'Update' AND NOT EXISTS (SELECT 1 FROM vendorallocationlist l WHERE l.id = v_id AND l.isconfirmed = 0) THEN
+    SELECT 0 AS id, 'List not found or already confirmed' AS message;
+  ELSEIF statementtype IN ('Insert', 'Update') THEN
+    IF statementtype = 'Insert' THEN
+      INSERT INTO vendorallocationlist (listno, userid, createdby, fyid)
+        SELECT IFNULL(MAX(l.listno), 0) + 1, userid, userid, (SELECT u.fyid FROM db_general.users u WHERE u.id = userid) FROM vendorallocationlist l;
+      SET v_id = LAST_INSERT_ID();
+    ELSE
+      UPDATE vendorallocationlist l SET l.modifiedby = userid, l.modifiedon = NOW() WHERE l.id = v_id;
+      DELETE d FROM vendorallocationlistdetail d WHERE d.listid = v_id;
+    END IF;
+    UPDATE vendorallocationlist l JOIN tmp_lh t
+       SET l.listdate = IFNULL(t.listdate, CURDATE()), l.valuecustorder = t.valuecustorder, l.valuestkorder = t.valuestkorder, l.remarks = t.remarks,
+           l.coid = t.coid, l.boid = t.boid
+     WHERE l.id = v_id;
+    INSERT INTO vendorallocationlistdetail (listid, indentid, itemid, suplid, quoteno, quotedate, quoterate, itemquantity, itemrate, laborrate, brandid, remarks)
+      SELECT v_id, d.indentid, d.itemid, d.suplid, d.quoteno, d.quotedate, d.quoterate, d.itemquantity, d.itemrate, d.laborrate, d.brandid, d.remarks
+        FROM tmp_ld d;
+    SELECT v_id AS id, (SELECT l.listno FROM vendorallocationlist l WHERE l.id = v_id) AS listno,
+           IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
+  ELSE
+    SELECT 0 AS id, CONCAT('Unknown statement type ', statementtype) AS message;
+  END IF;
+  DROP TEMPORARY TABLE tmp_lh;
+  DROP TEMPORARY TABLE tmp_ld;
+END //
+
+-- Lists page by page: listtype U not confirmed, C confirmed and waiting for approval, A approved, anything else all; then the count.
+CREATE PROCEDURE pr_getvendorallocationlist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), searchtype VARCHAR(20), listtype VARCHAR(10))
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  SELECT SQL_CALC_FOUND_ROWS l.id AS listid, l.listno, DATE_FORMAT(l.listdate, '%Y-%m-%d') AS listdate, l.remarks, l.valuecustorder, l.valuestkorder,
+         l.isconfirmed, l.isapproved, u.name AS preparedby,
+         (SELECT COUNT(*) FROM vendorallocationlistdetail d WHERE d.listid = l.id) AS items,
+         (SELECT ROUND(SUM(d.itemquantity * IFNULL(d.itemrate, 0)), 2) FROM vendorallocationlistdetail d WHERE d.listid = l.id) AS listvalue,
+         (SELECT COUNT(*) FROM poheader h WHERE h.listid = l.id) AS pos
+    FROM vendorallocationlist l LEFT JOIN db_general.users u ON u.id = l.createdby
+   WHERE l.isactive = 1 AND (IFNULL(coid, 0) = 0 OR l.coid = coid) AND (IFNULL(boid, 0) = 0 OR l.boid = boid)
+     AND (IFNULL(listtype, '') NOT IN ('U', 'C', 'A') OR (listtype = 'U' AND l.isconfirmed = 0)
+          OR (listtype = 'C' AND l.isconfirmed = 1 AND l.isapproved = 0) OR (listtype = 'A' AND l.isapproved = 1))
+     AND (IFNULL(search, '') = '' OR l.listno LIKE CONCAT('%', search, '%') OR l.remarks LIKE CONCAT('%', search, '%'))
+   ORDER BY IF(sortorder = 'asc', IF(sort = 'listdate', DATE_FORMAT(l.listdate, '%Y%m%d'), LPAD(l.listno, 10, '0')), NULL),
+            IF(sort = 'listdate', DATE_FORMAT(l.listdate, '%Y%m%d'), LPAD(l.listno, 10, '0')) DESC
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
+END //
+
+-- The list, then its lines with item, supplier and indent.
+CREATE PROCEDURE pr_getvendorallocationlistitems(coid INT, boid INT, fyid INT, listid INT)
+BEGIN
+  SELECT l.id AS listid, l.listno, DATE_FORMAT(l.listdate, '%Y-%m-%d') AS listdate, l.userid, l.valuecustorder, l.valuestkorder, l.remarks, l.coid, l.boid,
+         l.isactive, l.isconfirmed, l.confirmedon, l.isapproved, l.approvedby, l.approvedon, l.approvallevel, l.approvalremarks
+    FROM vendorallocationlist l WHERE l.id = listid;
+  SELECT d.id, d.listid, d.indentid, h.indentnumber, d.itemid, i.itemcode, i.itemname, d.suplid, p.name AS supplier, d.quoteno,
+         DATE_FORMAT(d.quotedate, '%Y-%m-%d') AS quotedate, d.quoterate, d.itemquantity, d.itemrate, d.laborrate, d.poid, d.brandid,
+         d.qtyapproved, d.approvedrate, d.qtyrejected, d.remarks, d.remarksforappvl
+    FROM vendorallocationlistdetail d LEFT JOIN itemmaster i ON i.id = d.itemid LEFT JOIN db_masters.party p ON p.id = d.suplid
+         LEFT JOIN indentheader h ON h.id = d.indentid
+   WHERE d.listid = listid ORDER BY d.id;
+END //
+
+-- The POs generated from a list.
+CREATE PROCEDURE pr_getvendorallocationlistpos(coid INT, boid INT, fyid INT, listid INT)
+BEGIN
+  SELECT h.id AS orderid, h.ordernumber, DATE_FORMAT(h.orderdate, '%Y-%m-%d') AS orderdate, h.suplid, h.suplname, h.poamount, h.ispassed, h.isclosed,
+         (SELECT COUNT(*) FROM podetail d WHERE d.orderid = h.id) AS items
+    FROM poheader h WHERE h.listid = listid ORDER BY h.id;
+END //
+
+-- A confirmed list goes to approval.
+CREATE PROCEDURE pr_confirmvendorallocationlist(userid INT, listid INT)
+BEGIN
+  UPDATE vendorallocationlist l SET l.isconfirmed = 1, l.confirmedby = userid, l.confirmedon = NOW() WHERE l.id = listid AND l.isconfirmed = 0;
+  IF ROW_COUNT() > 0 THEN
+    SELECT listid AS id, 'List confirmed' AS message;
+  ELSE
+    SELECT 0 AS id, 'List not found or already confirmed' AS message;
+  END IF;
+END //
+
+-- Confirmed lists waiting for approval, page by page, then the count.
+CREATE PROCEDURE pr_getvendorallocationlistforapprovals(coid INT, boid INT, PageNumber INT, PageSize INT, supervisorid INT, userid INT, sort VARCHAR(50),
+  sortorder VARCHAR(10), search VARCHAR(200), searchtype VARCHAR(20))
+BEGIN
+  CALL pr_getvendorallocationlist(PageNumber, PageSize, coid, boid, userid, sort, sortorder, search, searchtype, 'C');
+END //
+
+-- Approves a confirmed list: the rows of dt_items give each line's approved and rejected quantity and rate (by line id, or by item).
+CREATE PROCEDURE pr_savevendorallocationlistapprovals(coid INT, boid INT, userid INT, listid INT, level INT, remarks VARCHAR(1000), dt_items LONGTEXT,
+  statementtype VARCHAR(20))
+BEGIN
+  IF NOT EXISTS (SELECT 1 FROM vendorallocationlist l WHERE l.id = listid AND l.isconfirmed = 1 AND l.isapproved = 0) THEN
+    SELECT 0 AS id, 'List not found, not confirmed or already approved' AS message;
+  ELSE
+    UPDATE vendorallocationlistdetail d
+      JOIN JSON_TABLE(IFNULL(dt_items, '[]'), '$[*]' COLUMNS(id VARCHAR(20) PATH '$.id', itemid VARCHAR(20) PATH '$.itemid',
+             qtyapproved VARCHAR(30) PATH '$.qtyapproved', approvedrate VARCHAR(30) PATH '$.approvedrate', qtyrejected VARCHAR(30) PATH '$.qtyrejected',
+             remarksforappvl VARCHAR(500) PATH '$.remarksforappvl')) j
+        ON IF(IFNULL(j.id, '') IN ('', '0'), d.itemid = CAST(j.itemid AS SIGNED), d.id = CAST(j.id AS SIGNED))
+       SET d.qtyapproved = NULLIF(j.qtyapproved, ''), d.approvedrate = NULLIF(j.approvedrate, ''), d.qtyrejected = NULLIF(j.qtyrejected, ''),
+           d.remarksforappvl = j.remarksforappvl
+     WHERE d.listid = listid;
+    UPDATE vendorallocationlist l SET l.isapproved = 1, l.approvedby = userid, l.approvedon = NOW(), l.approvallevel = level, l.approvalremarks = remarks
+     WHERE l.id = listid;
+    SELECT listid AS id, 'List approved' AS message;
+  END IF;
+END //
+
+-- One PO a supplier of an approved list, for the approved quantity at the approved rate (the allocated ones when not given);
+-- the indent lines are marked with their PO. Answers the POs made (or id 0 and a message).
+CREATE PROCEDURE pr_generatepoforVAL(coid INT, boid INT, fyid INT, userid INT, listid INT)
+BEGIN
+  DECLARE v_supl INT;
+  DECLARE v_id INT;
+  IF NOT EXISTS (SELECT 1 FROM vendorallocationlist l WHERE l.id = listid AND l.isapproved = 1) THEN
+    SELECT 0 AS id, 'List not found or not approved' AS message;
+  ELSEIF EXISTS (SELECT 1 FROM poheader h WHERE h.listid = listid) THEN
+    SELECT 0 AS id, 'POs already generated for this list' AS message;
+  ELSE
+    WHILE EXISTS (SELECT 1 FROM vendorallocationlistdetail d WHERE d.listid = listid AND d.poid IS NULL AND IFNULL(d.qtyapproved, d.itemquantity) > 0) DO
+      SET v_supl = (SELECT MIN(d.suplid) FROM vendorallocationlistdetail d
+                     WHERE d.listid = listid AND d.poid IS NULL AND IFNULL(d.qtyapproved, d.itemquantity) > 0);
+      INSERT INTO poheader (orderdate, ordernumber, suplid, suplname, supladdress1, supladdress2, suplcity, suplstate, suplpincode, suplphoneNo,
+                            supltaxregistrationnumber, coid, boid, fyid, createdby, directpo, listid, remarks)
+        SELECT CURDATE(), (SELECT IFNULL(MAX(h.ordernumber), 0) + 1 FROM poheader h), p.id, p.name, p.address1, p.address2, IFNULL(p.newcity, p.city),
+               p.state, p.pin, p.mobile_number, p.gstin, coid, boid, fyid, userid, 'N', listid,
+               CONCAT('From vendor allocation list ', (SELECT l.listno FROM vendorallocationlist l WHERE l.id = listid))
+          FROM db_masters.party p WHERE p.id = v_supl;
+      SET v_id = LAST_INSERT_ID();
+      INSERT INTO podetail (orderid, itemid, orderedquantity, itemname, itemrate, netrate, indentid, brandid, gstid, remarks)
+        SELECT v_id, d.itemid, IFNULL(d.qtyapproved, d.itemquantity), i.itemname, IFNULL(d.approvedrate, d.itemrate), IFNULL(d.approvedrate, d.itemrate),
+               d.indentid, d.brandid, i.gstid, d.remarks
+          FROM vendorallocationlistdetail d LEFT JOIN itemmaster i ON i.id = d.itemid
+         WHERE d.listid = listid AND d.suplid = v_supl AND d.poid IS NULL AND IFNULL(d.qtyapproved, d.itemquantity) > 0;
+      UPDATE vendorallocationlistdetail d SET d.poid = v_id
+       WHERE d.listid = listid AND d.suplid = v_supl AND d.poid IS NULL AND IFNULL(d.qtyapproved, d.itemquantity) > 0;
+      UPDATE poheader h SET h.poamount = (SELECT ROUND(SUM(d.orderedquantity * IFNULL(d.itemrate, 0)), 2) FROM podetail d WHERE d.orderid = v_id)
+       WHERE h.id = v_id;
+    END WHILE;
+    UPDATE indentdetail x JOIN vendorallocationlistdetail d ON d.indentid = x.indentid AND d.itemid = x.itemid
+       SET x.poid = d.poid WHERE d.listid = listid AND d.poid IS NOT NULL;
+    SELECT h.id AS orderid, h.ordernumber, h.suplid, h.suplname, h.poamount, 'PO generated' AS message
+      FROM poheader h WHERE h.listid = listid ORDER BY h.id;
+  END IF;
 END //
 
 DELIMITER ;
