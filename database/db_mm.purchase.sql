@@ -677,4 +677,58 @@ BEGIN
   END IF;
 END //
 
+-- ---------- reports ----------
+-- What purchase did day by day between the dates (POs raised, passed and closed, allocation lists made and approved; userid: by that user),
+-- then the count of each activity a day.
+CREATE PROCEDURE reports_daywiseactivityregister(coid INT, boid INT, fyid INT, userid INT, fromdate DATE, todate DATE)
+BEGIN
+  CREATE TEMPORARY TABLE tmp_act AS
+    SELECT DATE(h.createdon) AS activitydate, 'PO raised' AS activity, h.id AS refid, h.ordernumber AS refno, h.suplname AS party, h.poamount AS amount,
+           h.createdby AS byuser, h.coid, h.boid FROM poheader h
+    UNION ALL SELECT DATE(h.passedon), 'PO passed', h.id, h.ordernumber, h.suplname, h.poamount, h.passedby, h.coid, h.boid FROM poheader h WHERE h.ispassed = 1
+    UNION ALL SELECT DATE(h.closedon), IF(h.iscancelled = 1, 'PO cancelled', 'PO knocked off'), h.id, h.ordernumber, h.suplname, h.poamount, h.closedby,
+           h.coid, h.boid FROM poheader h WHERE h.isclosed = 1
+    UNION ALL SELECT DATE(l.createdon), 'Vendor allocation list made', l.id, l.listno, NULL, NULL, l.createdby, l.coid, l.boid FROM vendorallocationlist l
+    UNION ALL SELECT DATE(l.approvedon), 'Vendor allocation list approved', l.id, l.listno, NULL, NULL, l.approvedby, l.coid, l.boid
+                FROM vendorallocationlist l WHERE l.isapproved = 1;
+  DELETE t FROM tmp_act t
+   WHERE NOT ((IFNULL(coid, 0) = 0 OR t.coid = coid) AND (IFNULL(boid, 0) = 0 OR t.boid = boid) AND (IFNULL(userid, 0) = 0 OR t.byuser = userid)
+              AND (fromdate IS NULL OR t.activitydate >= fromdate) AND (todate IS NULL OR t.activitydate <= todate));
+  SELECT DATE_FORMAT(t.activitydate, '%Y-%m-%d') AS activitydate, t.activity, t.refid, t.refno, t.party, t.amount, u.name AS username
+    FROM tmp_act t LEFT JOIN db_general.users u ON u.id = t.byuser ORDER BY t.activitydate, t.activity, t.refno;
+  SELECT DATE_FORMAT(t.activitydate, '%Y-%m-%d') AS activitydate, t.activity, COUNT(*) AS count, SUM(t.amount) AS amount
+    FROM tmp_act t GROUP BY t.activitydate, t.activity ORDER BY t.activitydate, t.activity;
+  DROP TEMPORARY TABLE tmp_act;
+END //
+
+-- The purchase register of the year: every line of the passed POs, with its supplier, quantities, amount and taxes; then the totals a supplier.
+CREATE PROCEDURE reports_purchaseRegister(coid INT, boid INT, fyid INT)
+BEGIN
+  SELECT h.id AS orderid, h.ordernumber, DATE_FORMAT(h.orderdate, '%Y-%m-%d') AS orderdate, h.suplid, h.suplname, IFNULL(h.supltaxregistrationnumber, p.gstin) AS gstin,
+         d.itemid, i.itemcode, IFNULL(d.itemname, i.itemname) AS itemname, d.orderedquantity, d.receivedquantity, d.itemrate,
+         ROUND(d.orderedquantity * IFNULL(NULLIF(d.netrate, 0), d.itemrate), 2) AS amount, IFNULL(d.igstamount, 0) AS igstamount,
+         IFNULL(d.cgstamount, 0) AS cgstamount, IFNULL(d.sgstamount, 0) AS sgstamount, h.isclosed
+    FROM poheader h JOIN podetail d ON d.orderid = h.id LEFT JOIN itemmaster i ON i.id = d.itemid LEFT JOIN db_masters.party p ON p.id = h.suplid
+   WHERE h.ispassed = 1 AND h.iscancelled = 0 AND (IFNULL(coid, 0) = 0 OR h.coid = coid) AND (IFNULL(boid, 0) = 0 OR h.boid = boid)
+     AND (IFNULL(fyid, 0) = 0 OR h.fyid = fyid)
+   ORDER BY h.orderdate, h.ordernumber, d.id;
+  SELECT h.suplid, h.suplname, COUNT(DISTINCT h.id) AS pos, ROUND(SUM(d.orderedquantity * IFNULL(NULLIF(d.netrate, 0), d.itemrate)), 2) AS amount,
+         SUM(IFNULL(d.igstamount, 0) + IFNULL(d.cgstamount, 0) + IFNULL(d.sgstamount, 0)) AS taxamount
+    FROM poheader h JOIN podetail d ON d.orderid = h.id
+   WHERE h.ispassed = 1 AND h.iscancelled = 0 AND (IFNULL(coid, 0) = 0 OR h.coid = coid) AND (IFNULL(boid, 0) = 0 OR h.boid = boid)
+     AND (IFNULL(fyid, 0) = 0 OR h.fyid = fyid)
+   GROUP BY h.suplid, h.suplname ORDER BY h.suplname;
+END //
+
+-- The gross requirement of the items of PO poid: stock in hand, passed indent quantities not yet ordered, and what open passed POs still bring.
+CREATE PROCEDURE pogrossrequirement(coid INT, boid INT, fyid INT, poid INT, userid INT, accesstoken VARCHAR(500))
+BEGIN
+  SELECT d.itemid, i.itemcode, IFNULL(d.itemname, i.itemname) AS itemname, d.orderedquantity, d.receivedquantity,
+         (SELECT IFNULL(SUM(s.qty), 0) FROM stockledger s WHERE s.itemid = d.itemid) AS stockinhand,
+         (SELECT IFNULL(SUM(x.quantityapproved), 0) FROM indentdetail x WHERE x.itemid = d.itemid AND x.approvedon IS NOT NULL AND x.poid IS NULL) AS indentpending,
+         (SELECT IFNULL(SUM(GREATEST(o.orderedquantity - o.receivedquantity, 0)), 0) FROM podetail o JOIN poheader oh ON oh.id = o.orderid
+           WHERE o.itemid = d.itemid AND oh.ispassed = 1 AND oh.isclosed = 0) AS pendingonpos
+    FROM podetail d LEFT JOIN itemmaster i ON i.id = d.itemid WHERE d.orderid = poid ORDER BY d.id;
+END //
+
 DELIMITER ;
