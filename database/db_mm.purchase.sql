@@ -220,9 +220,11 @@ BEGIN
       SELECT v_id, d.itemid, d.orderedquantity, d.itemname, d.itemrate, d.itemuom, d.itemdiscount, d.itemtax, d.netrate, d.indentid,
              d.remarks, d.brandid, d.gstid, d.igstamount, d.cgstamount, d.sgstamount, d.selectedbrandid, d.bomversion, d.discpercent
         FROM tmp_d d;
-    UPDATE indentdetail x JOIN JSON_TABLE(IFNULL(indentdetail, '[]'), '$[*]' COLUMNS(indentid VARCHAR(20) PATH '$.indentid',
-             itemid VARCHAR(20) PATH '$.itemid')) j ON x.indentid = CAST(j.indentid AS SIGNED) AND x.itemid = CAST(j.itemid AS SIGNED)
-       SET x.poid = v_id;
+    IF JSON_LENGTH(IFNULL(indentdetail, '[]')) > 0 THEN
+      UPDATE indentdetail x JOIN JSON_TABLE(indentdetail, '$[*]' COLUMNS(indentid VARCHAR(20) PATH '$.indentid',
+               itemid VARCHAR(20) PATH '$.itemid')) j ON x.indentid = CAST(j.indentid AS SIGNED) AND x.itemid = CAST(j.itemid AS SIGNED)
+         SET x.poid = v_id;
+    END IF;
     INSERT INTO popaymentterms (orderid, paymenttermid, paymentterm, coid, boid, createdby)
       SELECT v_id, NULLIF(j.paymenttermid, ''), j.paymentterm, NULLIF(j.coid, ''), NULLIF(j.boid, ''), userid
         FROM JSON_TABLE(IFNULL(popaymentterms, '[]'), '$[*]' COLUMNS(paymenttermid VARCHAR(20) PATH '$.paymenttermid',
