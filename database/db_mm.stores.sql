@@ -14,6 +14,60 @@ CREATE TABLE indentdetail (
   deactivatedby INT, deactivatedon DATETIME, brandid INT, remarks VARCHAR(500), leadtimeremarks VARCHAR(500), requiredby DATE, suplid INT,
   stockinhand DECIMAL(18,4));
 
+-- requisitions: a department asks a store for items; issuance adds to issuedquantity, a cancel writes the rest off (status P pending, I issued, C cancelled)
+CREATE TABLE requisitionheader (
+  id INT AUTO_INCREMENT PRIMARY KEY, reqnno INT, batchno VARCHAR(50), deptid INT, costcentreid INT, subcostcenterid INT, storeid INT, manualslipno VARCHAR(50),
+  reqndate DATE, isconfirm TINYINT(1), remarks VARCHAR(500), coid INT, boid INT, confirmedby INT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP,
+  modifiedby INT, modifiedon DATETIME, fyid INT, productid INT, bomid INT, lotsize DECIMAL(18,4), batchmfgdate DATE, batchexpirydate DATE, irdid INT,
+  frommaintorder CHAR(1), status CHAR(1) NOT NULL DEFAULT 'P');
+CREATE TABLE requisitiondetail (
+  id INT AUTO_INCREMENT PRIMARY KEY, reqnid INT NOT NULL, itemid INT NOT NULL, brandid INT, grnid INT, arno VARCHAR(50), requestedquantity DECIMAL(18,4),
+  exactrequestedquantity DECIMAL(18,4), issuedquantity DECIMAL(18,4) NOT NULL DEFAULT 0, woffquantity DECIMAL(18,4) NOT NULL DEFAULT 0, remarks VARCHAR(500),
+  leadtimeremarks VARCHAR(500), receivedby VARCHAR(200), requiredby DATE);
+CREATE TABLE requisitionarwise (
+  id INT AUTO_INCREMENT PRIMARY KEY, reqnid INT NOT NULL, itemid INT, brandid INT, arno VARCHAR(50), requestedquantity DECIMAL(18,4),
+  issuedquantity DECIMAL(18,4), woffquantity DECIMAL(18,4), remarks VARCHAR(500));
+-- issuance of material against requisitions: each line takes its quantity out of the store (stockledger trantype ISSUE)
+CREATE TABLE issuanceheader (
+  id INT AUTO_INCREMENT PRIMARY KEY, issuanceno INT, reqnid INT, reqnno VARCHAR(50), batchno VARCHAR(50), deptid INT, costcentreid INT, subcostcentreid INT,
+  storeid INT, manualslipno VARCHAR(50), issuancedate DATE, remarks VARCHAR(500), coid INT, boid INT, confirmedby INT, createdby INT,
+  createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME, fyid INT, batchmfgdate DATE, batchexpirydate DATE, collectedby VARCHAR(200));
+CREATE TABLE issuancedetail (
+  id INT AUTO_INCREMENT PRIMARY KEY, issuanceid INT NOT NULL, itemid INT NOT NULL, brandid INT, grnid INT, arno VARCHAR(50), requestedquantity DECIMAL(18,4),
+  exactrequestedquantity DECIMAL(18,4), issuedquantity DECIMAL(18,4), remarks VARCHAR(500), partno VARCHAR(50), batchno VARCHAR(50), expirydate DATE,
+  mfgdate DATE, storeid INT, assay VARCHAR(50), lod VARCHAR(50));
+-- batch-wise rows of issuances (trntype ISSUE) and stock transfers (trntype STKTFR)
+CREATE TABLE issuancebatchwise (
+  id INT AUTO_INCREMENT PRIMARY KEY, trntypeid INT, trntype VARCHAR(30), refid INT, itemid INT, issuedquantity DECIMAL(18,4), brandid INT, arnumber VARCHAR(50),
+  batchno VARCHAR(50), expirydate DATE, mfgdate DATE, coid INT, boid INT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, storeid INT,
+  grnno VARCHAR(50), grndate DATE, supplier VARCHAR(200), suplid INT);
+-- issue returns: material given back to the store (stockledger trantype ISSUERETURN)
+CREATE TABLE issuereturnheader (
+  id INT AUTO_INCREMENT PRIMARY KEY, issuereturnno INT, issuereturndate DATE, issuanceid INT, departmentid INT, storeid INT, costcentreid INT,
+  remarks VARCHAR(500), coid INT, boid INT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME, fyid INT);
+CREATE TABLE issuereturndetail (
+  id INT AUTO_INCREMENT PRIMARY KEY, issuereturnid INT NOT NULL, itemid INT NOT NULL, quantityreturned DECIMAL(18,4), arno VARCHAR(50), batch VARCHAR(50),
+  returnreason VARCHAR(500));
+-- stock transfers between stores (tfrtype R: a request, else a transfer); the stock moves when the transfer is confirmed (trantype STKTFR)
+CREATE TABLE stktransferheader (
+  id INT AUTO_INCREMENT PRIMARY KEY, stktransferno INT, manualslipno VARCHAR(50), departmentid INT, receivingstoreid INT, issuingstoreid INT,
+  remarks VARCHAR(500), coid INT, boid INT, fyid INT, stktransferdate DATE, tfrtype VARCHAR(10), requestid INT, irdid INT,
+  isconfirmed TINYINT(1) NOT NULL DEFAULT 0, confirmedby INT, confirmedon DATETIME, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP,
+  modifiedby INT, modifiedon DATETIME);
+CREATE TABLE stktransferdetail (
+  id INT AUTO_INCREMENT PRIMARY KEY, stktransferid INT NOT NULL, itemid INT NOT NULL, quantity DECIMAL(18,4), arno VARCHAR(50), batchno VARCHAR(50),
+  batchmfgdate DATE, batchexpdate DATE, remarks VARCHAR(500), issuingunit VARCHAR(50), oldcode VARCHAR(200), writeoffqty DECIMAL(18,4));
+-- destruction (write-off) of material: the header names no store, so the stock leaves store 1, the main store (trantype DESTRUCTION)
+CREATE TABLE destructionheader (
+  id INT AUTO_INCREMENT PRIMARY KEY, destructionno INT, destructiondate DATE, olnrno VARCHAR(50), presenceofuserid1 INT, presenceofuserid2 INT,
+  presenceofuserid3 INT, approvedbyproduction INT, approvedbystorehead INT, approvedbyqa INT, igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4),
+  sgstamt DECIMAL(18,4), totalamt DECIMAL(18,4), coid INT, boid INT, remarks VARCHAR(500), fyid INT, othercharges DECIMAL(18,4), createdby INT,
+  createdon DATETIME DEFAULT CURRENT_TIMESTAMP);
+CREATE TABLE destructiondetail (
+  id INT AUTO_INCREMENT PRIMARY KEY, destructionid INT NOT NULL, itemid INT NOT NULL, suplid INT, quantity DECIMAL(18,4), itemrate DECIMAL(18,4), brandid INT,
+  arnumber VARCHAR(50), grnno VARCHAR(50), batchno VARCHAR(50), batchmfgdate DATE, batchexpdate DATE, destructionreason VARCHAR(500), destructionmodeid INT,
+  igstamount DECIMAL(18,4), cgstamount DECIMAL(18,4), sgstamount DECIMAL(18,4));
+
 DELIMITER //
 
 -- Stock of an item in a store (all stores when storeid is 0 or NULL): the sum of its stockledger rows.
@@ -268,6 +322,492 @@ BEGIN
      SET x.quantityapproved = IFNULL(qtyapproved, 0), x.quantitywoff = IFNULL(woffqty, 0), x.brandid = IF(IFNULL(brandid, 0) = 0, x.brandid, brandid),
          x.approvedby = userid, x.approvedon = NOW()
    WHERE x.indentid = indentid AND x.itemid = itemid AND h.issubmitted = 1;
+END //
+
+-- ---------- material requisition ----------
+CREATE PROCEDURE pr_getstore(coid INT, boid INT)
+BEGIN
+  SELECT s.id, s.name, s.code FROM store s WHERE s.isactive = 1 AND (IFNULL(coid, 0) = 0 OR s.coid = coid) ORDER BY s.id;
+END //
+
+-- The last requisition number of the company, branch and year, and the next one.
+CREATE PROCEDURE pr_getlastreqnno(coid INT, boid INT, fyid INT)
+BEGIN
+  SELECT IFNULL(MAX(r.reqnno), 0) AS lastreqnno, IFNULL(MAX(r.reqnno), 0) + 1 AS reqnno
+    FROM requisitionheader r WHERE r.coid <=> coid AND r.boid <=> boid AND r.fyid <=> fyid;
+END //
+
+-- The requisition screen's lists: departments, cost centres, sub cost centres, stores, items with their stock, and the next number.
+CREATE PROCEDURE pr_commonapirequisition(coid INT, boid INT, fyid INT)
+BEGIN
+  CALL pr_getdepartment(coid, boid);
+  CALL pr_getcostcentre(coid, boid);
+  CALL pr_getsubcostcentre(coid, boid, 0);
+  CALL pr_getstore(coid, boid);
+  SELECT i.id AS itemid, i.itemcode, i.itemname, i.issuingunitid, fn_storestock(i.id, 0) AS stockinhand
+    FROM itemmaster i WHERE i.isactive = 1 AND (IFNULL(coid, 0) = 0 OR i.coid = coid) ORDER BY i.itemname;
+  CALL pr_getlastreqnno(coid, boid, fyid);
+END //
+
+-- The quantity of the item that each department's pending requisitions hold, then the item's stock store by store.
+CREATE PROCEDURE pr_getdeptwisereservedstock(coid INT, boid INT, itemid INT)
+BEGIN
+  SELECT r.deptid, d.name AS department, SUM(x.requestedquantity - x.issuedquantity - x.woffquantity) AS reservedquantity
+    FROM requisitiondetail x JOIN requisitionheader r ON r.id = x.reqnid LEFT JOIN db_masters.department d ON d.id = r.deptid
+   WHERE x.itemid = itemid AND r.status = 'P' AND r.coid <=> coid AND r.boid <=> boid AND x.requestedquantity > x.issuedquantity + x.woffquantity
+   GROUP BY r.deptid, d.name;
+  SELECT s.id AS storeid, s.name AS store, fn_storestock(itemid, s.id) AS stock FROM store s WHERE s.isactive = 1 ORDER BY s.id;
+END //
+
+-- The item's lead time, then the suppliers its indents named, with the last rate.
+CREATE PROCEDURE pr_getsupplierwiseleadtime(coid INT, boid INT, itemid INT)
+BEGIN
+  SELECT i.id AS itemid, i.itemname, i.leadtime FROM itemmaster i WHERE i.id = itemid;
+  SELECT x.suplid, IFNULL(p.name, MAX(x.suplname)) AS supplier, i.leadtime, MAX(x.itemrate) AS itemrate
+    FROM indentdetail x JOIN itemmaster i ON i.id = x.itemid LEFT JOIN db_masters.party p ON p.id = x.suplid
+   WHERE x.itemid = itemid AND x.suplid IS NOT NULL AND x.coid <=> coid
+   GROUP BY x.suplid, p.name, i.leadtime;
+END //
+
+-- statementtype Insert adds the requisition (numbered next in its year when reqnno is blank) with its lines and AR-wise rows;
+-- Update changes the requisition reqnid names and replaces its lines while nothing is issued against it. Answers id, reqnno and message.
+CREATE PROCEDURE pr_saverequisition(statementtype VARCHAR(20), userid INT, fyid INT, requisitionheader LONGTEXT, requisitiondetail LONGTEXT,
+                                    requisitionarwise LONGTEXT, frommaintorder CHAR(1))
+BEGIN
+  DECLARE v_id INT;
+  DECLARE v_no INT;
+  CREATE TEMPORARY TABLE tmp_rh AS
+    SELECT NULLIF(j.reqnid, '') AS reqnid, NULLIF(j.reqnno, '') AS reqnno, j.batchno, NULLIF(j.deptid, '') AS deptid,
+           NULLIF(j.costcentreid, '') AS costcentreid, NULLIF(j.subcostcenterid, '') AS subcostcenterid, NULLIF(j.storeid, '') AS storeid,
+           j.manualslipno, db_general.fn_todate(j.reqndate) AS reqndate, IF(j.isconfirm IN ('1', 'true', 'True'), 1, 0) AS isconfirm, j.remarks,
+           NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid, NULLIF(j.confirmedby, '') AS confirmedby, NULLIF(j.productid, '') AS productid,
+           NULLIF(j.bomid, '') AS bomid, NULLIF(j.lotsize, '') AS lotsize, db_general.fn_todate(j.batchmfgdate) AS batchmfgdate,
+           db_general.fn_todate(j.batchexpirydate) AS batchexpirydate, NULLIF(j.irdid, '') AS irdid
+      FROM JSON_TABLE(requisitionheader, '$[*]' COLUMNS(
+             reqnid VARCHAR(20) PATH '$.reqnid', reqnno VARCHAR(20) PATH '$.reqnno', batchno VARCHAR(50) PATH '$.batchno', deptid VARCHAR(20) PATH '$.deptid',
+             costcentreid VARCHAR(20) PATH '$.costcentreid', subcostcenterid VARCHAR(20) PATH '$.subcostcenterid', storeid VARCHAR(20) PATH '$.storeid',
+             manualslipno VARCHAR(50) PATH '$.manualslipno', reqndate VARCHAR(30) PATH '$.reqndate', isconfirm VARCHAR(10) PATH '$.isconfirm',
+             remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid', confirmedby VARCHAR(20) PATH '$.confirmedby',
+             productid VARCHAR(20) PATH '$.productid', bomid VARCHAR(20) PATH '$.bomid', lotsize VARCHAR(30) PATH '$.lotsize',
+             batchmfgdate VARCHAR(30) PATH '$.batchmfgdate', batchexpirydate VARCHAR(30) PATH '$.batchexpirydate', irdid VARCHAR(20) PATH '$.irdid')) j LIMIT 1;
+  CREATE TEMPORARY TABLE tmp_rd AS
+    SELECT NULLIF(j.itemid, '') AS itemid, NULLIF(j.brandid, '') AS brandid, NULLIF(j.grnid, '') AS grnid, j.arno,
+           NULLIF(j.requestedquantity, '') AS requestedquantity, NULLIF(j.exactrequestedquantity, '') AS exactrequestedquantity, j.remarks,
+           j.leadtimeremarks, j.receivedby, db_general.fn_todate(j.requiredby) AS requiredby
+      FROM JSON_TABLE(requisitiondetail, '$[*]' COLUMNS(
+             itemid VARCHAR(20) PATH '$.itemid', brandid VARCHAR(20) PATH '$.brandid', grnid VARCHAR(20) PATH '$.grnid', arno VARCHAR(50) PATH '$.arno',
+             requestedquantity VARCHAR(30) PATH '$.requestedquantity', exactrequestedquantity VARCHAR(30) PATH '$.exactrequestedquantity',
+             remarks VARCHAR(500) PATH '$.remarks', leadtimeremarks VARCHAR(500) PATH '$.leadtimeremarks', receivedby VARCHAR(200) PATH '$.receivedby',
+             requiredby VARCHAR(30) PATH '$.requiredby')) j;
+  CREATE TEMPORARY TABLE tmp_ra AS
+    SELECT NULLIF(j.itemid, '') AS itemid, NULLIF(j.brandid, '') AS brandid, j.arno, NULLIF(j.requestedquantity, '') AS requestedquantity, j.remarks
+      FROM JSON_TABLE(IFNULL(requisitionarwise, '[]'), '$[*]' COLUMNS(
+             itemid VARCHAR(20) PATH '$.itemid', brandid VARCHAR(20) PATH '$.brandid', arno VARCHAR(50) PATH '$.arno',
+             requestedquantity VARCHAR(30) PATH '$.requestedquantity', remarks VARCHAR(500) PATH '$.remarks')) j;
+  SELECT t.reqnid INTO v_id FROM tmp_rh t;
+  IF NOT EXISTS (SELECT 1 FROM tmp_rh) OR NOT EXISTS (SELECT 1 FROM tmp_rd) THEN
+    SELECT 0 AS id, NULL AS reqnno, 'A requisition needs a header and at least one item' AS message;
+  ELSEIF EXISTS (SELECT 1 FROM tmp_rh t WHERE t.storeid IS NULL) THEN
+    SELECT 0 AS id, NULL AS reqnno, 'The store is required' AS message;
+  ELSEIF EXISTS (SELECT 1 FROM tmp_rd t WHERE t.itemid IS NULL OR IFNULL(t.requestedquantity, 0) <= 0) THEN
+    SELECT 0 AS id, NULL AS reqnno, 'Every item needs a quantity above zero' AS message;
+  ELSEIF statementtype = 'Insert' THEN
+    SELECT IFNULL(t.reqnno, (SELECT IFNULL(MAX(r.reqnno), 0) + 1 FROM requisitionheader r WHERE r.coid <=> t.coid AND r.boid <=> t.boid AND r.fyid <=> fyid))
+      INTO v_no FROM tmp_rh t;
+    INSERT INTO requisitionheader (reqnno, batchno, deptid, costcentreid, subcostcenterid, storeid, manualslipno, reqndate, isconfirm, remarks, coid, boid,
+                                   confirmedby, createdby, fyid, productid, bomid, lotsize, batchmfgdate, batchexpirydate, irdid, frommaintorder)
+      SELECT v_no, t.batchno, t.deptid, t.costcentreid, t.subcostcenterid, t.storeid, t.manualslipno, IFNULL(t.reqndate, CURDATE()), t.isconfirm, t.remarks,
+             t.coid, t.boid, t.confirmedby, userid, fyid, t.productid, t.bomid, t.lotsize, t.batchmfgdate, t.batchexpirydate, t.irdid, frommaintorder
+        FROM tmp_rh t;
+    SET v_id = LAST_INSERT_ID();
+    INSERT INTO requisitiondetail (reqnid, itemid, brandid, grnid, arno, requestedquantity, exactrequestedquantity, remarks, leadtimeremarks, receivedby, requiredby)
+      SELECT v_id, d.itemid, d.brandid, d.grnid, d.arno, d.requestedquantity, IFNULL(d.exactrequestedquantity, d.requestedquantity), d.remarks,
+             d.leadtimeremarks, d.receivedby, d.requiredby FROM tmp_rd d;
+    INSERT INTO requisitionarwise (reqnid, itemid, brandid, arno, requestedquantity, issuedquantity, woffquantity, remarks)
+      SELECT v_id, a.itemid, a.brandid, a.arno, a.requestedquantity, 0, 0, a.remarks FROM tmp_ra a;
+    SELECT v_id AS id, v_no AS reqnno, 'Saved successfully' AS message;
+  ELSEIF statementtype = 'Update' AND EXISTS (SELECT 1 FROM requisitionheader r WHERE r.id = v_id AND r.status = 'P')
+         AND NOT EXISTS (SELECT 1 FROM requisitiondetail x WHERE x.reqnid = v_id AND x.issuedquantity > 0) THEN
+    UPDATE requisitionheader r JOIN tmp_rh t ON t.reqnid = r.id
+       SET r.batchno = t.batchno, r.deptid = t.deptid, r.costcentreid = t.costcentreid, r.subcostcenterid = t.subcostcenterid, r.storeid = t.storeid,
+           r.manualslipno = t.manualslipno, r.reqndate = IFNULL(t.reqndate, r.reqndate), r.isconfirm = t.isconfirm, r.remarks = t.remarks,
+           r.productid = t.productid, r.bomid = t.bomid, r.lotsize = t.lotsize, r.modifiedby = userid, r.modifiedon = NOW();
+    DELETE x FROM requisitiondetail x WHERE x.reqnid = v_id;
+    DELETE a FROM requisitionarwise a WHERE a.reqnid = v_id;
+    INSERT INTO requisitiondetail (reqnid, itemid, brandid, grnid, arno, requestedquantity, exactrequestedquantity, remarks, leadtimeremarks, receivedby, requiredby)
+      SELECT v_id, d.itemid, d.brandid, d.grnid, d.arno, d.requestedquantity, IFNULL(d.exactrequestedquantity, d.requestedquantity), d.remarks,
+             d.leadtimeremarks, d.receivedby, d.requiredby FROM tmp_rd d;
+    INSERT INTO requisitionarwise (reqnid, itemid, brandid, arno, requestedquantity, issuedquantity, woffquantity, remarks)
+      SELECT v_id, a.itemid, a.brandid, a.arno, a.requestedquantity, 0, 0, a.remarks FROM tmp_ra a;
+    SELECT v_id AS id, (SELECT r.reqnno FROM requisitionheader r WHERE r.id = v_id) AS reqnno, 'Updated successfully' AS message;
+  ELSE
+    SELECT 0 AS id, NULL AS reqnno, CONCAT('Nothing to ', statementtype, ' (a requisition issued against or cancelled cannot be changed)') AS message;
+  END IF;
+  DROP TEMPORARY TABLE tmp_rh;
+  DROP TEMPORARY TABLE tmp_rd;
+  DROP TEMPORARY TABLE tmp_ra;
+END //
+
+-- The requisition, its lines (with what is still pending and the store's stock; forreqn 'N': only the lines still pending, as the issuance
+-- screen takes them), then its AR-wise rows.
+CREATE PROCEDURE pr_getrequisitiondata(coid INT, boid INT, fyid INT, reqnid INT, forreqn CHAR(1))
+BEGIN
+  SELECT r.id AS reqnid, r.reqnno, r.batchno, r.deptid, d.name AS department, r.costcentreid, c.name AS costcentre, r.subcostcenterid, r.storeid,
+         s.name AS store, r.manualslipno, r.reqndate, r.isconfirm, r.remarks, r.coid, r.boid, r.confirmedby, r.createdby, r.createdon, r.modifiedby,
+         r.modifiedon, r.fyid, r.productid, r.bomid, r.lotsize, r.batchmfgdate, r.batchexpirydate, r.irdid, r.status
+    FROM requisitionheader r LEFT JOIN db_masters.department d ON d.id = r.deptid LEFT JOIN db_masters.costcentre c ON c.id = r.costcentreid
+         LEFT JOIN store s ON s.id = r.storeid
+   WHERE r.id = reqnid;
+  SELECT x.id, x.reqnid, x.itemid, i.itemcode, i.itemname, x.brandid, x.grnid, x.arno, x.requestedquantity, x.exactrequestedquantity, x.issuedquantity,
+         x.woffquantity, x.requestedquantity - x.issuedquantity - x.woffquantity AS pendingquantity, x.remarks, x.leadtimeremarks, x.receivedby,
+         x.requiredby, fn_storestock(x.itemid, r.storeid) AS stockinstore
+    FROM requisitiondetail x JOIN requisitionheader r ON r.id = x.reqnid LEFT JOIN itemmaster i ON i.id = x.itemid
+   WHERE x.reqnid = reqnid AND (IFNULL(forreqn, 'Y') <> 'N' OR x.requestedquantity > x.issuedquantity + x.woffquantity)
+   ORDER BY x.id;
+  SELECT a.id, a.reqnid, a.itemid, a.brandid, a.arno, a.requestedquantity, a.issuedquantity, a.woffquantity, a.remarks
+    FROM requisitionarwise a WHERE a.reqnid = reqnid ORDER BY a.id;
+END //
+
+-- A page of the requisitions of the year (store, department, status P/I/C; number, slip, department or item LIKE search), then the total count.
+CREATE PROCEDURE pr_getrequisitionlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+                                       search VARCHAR(200), searchtype VARCHAR(50), storeid INT, status VARCHAR(10), deptid INT)
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  SELECT SQL_CALC_FOUND_ROWS r.id AS reqnid, r.reqnno, r.reqndate, r.manualslipno, r.deptid, d.name AS department, r.storeid, s.name AS store,
+         r.costcentreid, r.remarks, r.status, r.batchno
+    FROM requisitionheader r LEFT JOIN db_masters.department d ON d.id = r.deptid LEFT JOIN store s ON s.id = r.storeid
+   WHERE r.coid <=> coid AND r.boid <=> boid AND (IFNULL(fyid, 0) = 0 OR r.fyid = fyid) AND (IFNULL(storeid, 0) = 0 OR r.storeid = storeid)
+     AND (IFNULL(deptid, 0) = 0 OR r.deptid = deptid) AND (IFNULL(status, '') = '' OR r.status = status)
+     AND (IFNULL(search, '') = '' OR r.reqnno LIKE CONCAT('%', search, '%') OR r.manualslipno LIKE CONCAT('%', search, '%')
+          OR d.name LIKE CONCAT('%', search, '%')
+          OR EXISTS (SELECT 1 FROM requisitiondetail x JOIN itemmaster i ON i.id = x.itemid WHERE x.reqnid = r.id AND i.itemname LIKE CONCAT('%', search, '%')))
+   ORDER BY IF(sortorder = 'desc', IF(sort = 'reqnno', LPAD(r.reqnno, 10, '0'), IF(sort = 'reqndate', r.reqndate, LPAD(r.id, 10, '0'))), NULL) DESC,
+            IF(sort = 'reqnno', LPAD(r.reqnno, 10, '0'), IF(sort = 'reqndate', r.reqndate, LPAD(r.id, 10, '0')))
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
+END //
+
+-- Cancels what is still pending of the requisition: the rest of each line is written off and the requisition closed.
+CREATE PROCEDURE pr_cancelpendingreqn(coid INT, boid INT, reqnid INT)
+BEGIN
+  IF NOT EXISTS (SELECT 1 FROM requisitionheader r WHERE r.id = reqnid AND r.status = 'P') THEN
+    SELECT 0 AS id, 'Requisition not found or not pending' AS message;
+  ELSE
+    UPDATE requisitiondetail x SET x.woffquantity = x.requestedquantity - x.issuedquantity
+     WHERE x.reqnid = reqnid AND x.requestedquantity > x.issuedquantity + x.woffquantity;
+    UPDATE requisitionheader r SET r.status = 'C' WHERE r.id = reqnid;
+    SELECT reqnid AS id, 'Pending quantity cancelled' AS message;
+  END IF;
+END //
+
+-- The requisition for printing: company and branch, the requisition, its lines.
+CREATE PROCEDURE pr_printrequisitiondata(coid INT, boid INT, reqnid INT)
+BEGIN
+  SELECT c.name AS company, b.name AS branch FROM db_general.company c LEFT JOIN db_general.branch b ON b.id = boid WHERE c.id = coid;
+  SELECT r.id AS reqnid, r.reqnno, r.reqndate, r.manualslipno, d.name AS department, cc.name AS costcentre, s.name AS store, r.remarks, r.status,
+         u.name AS createdby
+    FROM requisitionheader r LEFT JOIN db_masters.department d ON d.id = r.deptid LEFT JOIN db_masters.costcentre cc ON cc.id = r.costcentreid
+         LEFT JOIN store s ON s.id = r.storeid LEFT JOIN db_general.users u ON u.id = r.createdby
+   WHERE r.id = reqnid;
+  SELECT i.itemcode, i.itemname, x.requestedquantity, x.issuedquantity, x.woffquantity, x.requiredby, x.remarks
+    FROM requisitiondetail x LEFT JOIN itemmaster i ON i.id = x.itemid WHERE x.reqnid = reqnid ORDER BY x.id;
+END //
+
+-- The requisition slip: one row a line, with the requisition's heading repeated, and the store's stock.
+CREATE PROCEDURE pr_print_requisition(coid INT, boid INT, reqnid INT)
+BEGIN
+  SELECT r.reqnno, r.reqndate, d.name AS department, s.name AS store, i.itemcode, i.itemname, x.requestedquantity, x.issuedquantity,
+         x.requestedquantity - x.issuedquantity - x.woffquantity AS pendingquantity, fn_storestock(x.itemid, r.storeid) AS stockinstore, x.remarks
+    FROM requisitiondetail x JOIN requisitionheader r ON r.id = x.reqnid LEFT JOIN itemmaster i ON i.id = x.itemid
+         LEFT JOIN db_masters.department d ON d.id = r.deptid LEFT JOIN store s ON s.id = r.storeid
+   WHERE r.id = reqnid ORDER BY x.id;
+END //
+
+-- The lines of the requisition whose pending quantity the store cannot meet, with the shortfall to indent.
+CREATE PROCEDURE pr_getautoindentfromissuance(coid INT, boid INT, reqnid INT)
+BEGIN
+  SELECT r.id AS reqnid, r.reqnno, r.deptid AS departmentid, r.costcentreid, r.storeid FROM requisitionheader r WHERE r.id = reqnid;
+  SELECT x.itemid, i.itemcode, i.itemname, x.brandid, x.requestedquantity - x.issuedquantity - x.woffquantity AS pendingquantity,
+         fn_storestock(x.itemid, r.storeid) AS stockinhand,
+         x.requestedquantity - x.issuedquantity - x.woffquantity - GREATEST(fn_storestock(x.itemid, r.storeid), 0) AS quantityrequired
+    FROM requisitiondetail x JOIN requisitionheader r ON r.id = x.reqnid LEFT JOIN itemmaster i ON i.id = x.itemid
+   WHERE x.reqnid = reqnid AND x.requestedquantity - x.issuedquantity - x.woffquantity > GREATEST(fn_storestock(x.itemid, r.storeid), 0)
+   ORDER BY x.id;
+END //
+
+-- ---------- issuance ----------
+CREATE PROCEDURE pr_getlastissuanceno(coid INT, boid INT, fyid INT)
+BEGIN
+  SELECT IFNULL(MAX(h.issuanceno), 0) AS lastissuanceno, IFNULL(MAX(h.issuanceno), 0) + 1 AS issuanceno
+    FROM issuanceheader h WHERE h.coid <=> coid AND h.boid <=> boid AND h.fyid <=> fyid;
+END //
+
+-- The requisitions not yet issued in full, then their pending lines with the store's stock.
+CREATE PROCEDURE pr_getpendingreqn(coid INT, boid INT)
+BEGIN
+  SELECT r.id AS reqnid, r.reqnno, r.reqndate, r.deptid, d.name AS department, r.costcentreid, r.subcostcenterid, r.storeid, s.name AS store,
+         r.manualslipno, r.batchno, r.remarks
+    FROM requisitionheader r LEFT JOIN db_masters.department d ON d.id = r.deptid LEFT JOIN store s ON s.id = r.storeid
+   WHERE r.status = 'P' AND r.coid <=> coid AND r.boid <=> boid
+     AND EXISTS (SELECT 1 FROM requisitiondetail x WHERE x.reqnid = r.id AND x.requestedquantity > x.issuedquantity + x.woffquantity)
+   ORDER BY r.id;
+  SELECT x.id, x.reqnid, x.itemid, i.itemcode, i.itemname, x.brandid, x.requestedquantity, x.issuedquantity,
+         x.requestedquantity - x.issuedquantity - x.woffquantity AS pendingquantity, fn_storestock(x.itemid, r.storeid) AS stockinstore
+    FROM requisitiondetail x JOIN requisitionheader r ON r.id = x.reqnid LEFT JOIN itemmaster i ON i.id = x.itemid
+   WHERE r.status = 'P' AND r.coid <=> coid AND r.boid <=> boid AND x.requestedquantity > x.issuedquantity + x.woffquantity
+   ORDER BY x.reqnid, x.id;
+END //
+
+-- statementtype Insert issues the lines out of the store (a stockledger row each, qty < 0, trantype ISSUE), keeps the batch-wise rows and adds
+-- the quantities to the requisition's issued quantities (a requisition issued in full is closed). Refused: no store, a quantity not above zero,
+-- more than the requisition still asks, more than the store holds. Answers id, issuanceno and message.
+CREATE PROCEDURE pr_saveissuance(statementtype VARCHAR(20), userid INT, fyid INT, issuanceheader LONGTEXT, issuancedetail LONGTEXT, issuancebatchwise LONGTEXT)
+BEGIN
+  DECLARE v_id INT;
+  DECLARE v_no INT;
+  DECLARE v_reqnid INT;
+  DECLARE v_msg VARCHAR(300);
+  CREATE TEMPORARY TABLE tmp_sh AS
+    SELECT NULLIF(j.issuanceno, '') AS issuanceno, NULLIF(j.reqnid, '') AS reqnid, j.reqnno, j.batchno, NULLIF(j.deptid, '') AS deptid,
+           NULLIF(j.costcentreid, '') AS costcentreid, NULLIF(j.subcostcentreid, '') AS subcostcentreid, NULLIF(j.storeid, '') AS storeid,
+           j.manualslipno, db_general.fn_todate(j.issuancedate) AS issuancedate, j.remarks, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid,
+           NULLIF(j.confirmedby, '') AS confirmedby, db_general.fn_todate(j.batchmfgdate) AS batchmfgdate,
+           db_general.fn_todate(j.batchexpirydate) AS batchexpirydate, j.collectedby
+      FROM JSON_TABLE(issuanceheader, '$[*]' COLUMNS(
+             issuanceno VARCHAR(20) PATH '$.issuanceno', reqnid VARCHAR(20) PATH '$.reqnid', reqnno VARCHAR(50) PATH '$.reqnno',
+             batchno VARCHAR(50) PATH '$.batchno', deptid VARCHAR(20) PATH '$.deptid', costcentreid VARCHAR(20) PATH '$.costcentreid',
+             subcostcentreid VARCHAR(20) PATH '$.subcostcentreid', storeid VARCHAR(20) PATH '$.storeid', manualslipno VARCHAR(50) PATH '$.manualslipno',
+             issuancedate VARCHAR(30) PATH '$.issuancedate', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(20) PATH '$.coid',
+             boid VARCHAR(20) PATH '$.boid', confirmedby VARCHAR(20) PATH '$.confirmedby', batchmfgdate VARCHAR(30) PATH '$.batchmfgdate',
+             batchexpirydate VARCHAR(30) PATH '$.batchexpirydate', collectedby VARCHAR(200) PATH '$.collectedby')) j LIMIT 1;
+  CREATE TEMPORARY TABLE tmp_sd AS
+    SELECT NULLIF(j.itemid, '') AS itemid, NULLIF(j.brandid, '') AS brandid, NULLIF(j.grnid, '') AS grnid, j.arno,
+           NULLIF(j.requestedquantity, '') AS requestedquantity, NULLIF(j.exactrequestedquantity, '') AS exactrequestedquantity,
+           NULLIF(j.issuedquantity, '') AS issuedquantity, j.remarks, j.partno, j.batchno, db_general.fn_todate(j.expirydate) AS expirydate,
+           db_general.fn_todate(j.mfgdate) AS mfgdate, NULLIF(j.storeid, '') AS storeid, j.assay, j.lod
+      FROM JSON_TABLE(issuancedetail, '$[*]' COLUMNS(
+             itemid VARCHAR(20) PATH '$.itemid', brandid VARCHAR(20) PATH '$.brandid', grnid VARCHAR(20) PATH '$.grnid', arno VARCHAR(50) PATH '$.arno',
+             requestedquantity VARCHAR(30) PATH '$.requestedquantity', exactrequestedquantity VARCHAR(30) PATH '$.exactrequestedquantity',
+             issuedquantity VARCHAR(30) PATH '$.issuedquantity', remarks VARCHAR(500) PATH '$.remarks', partno VARCHAR(50) PATH '$.partno',
+             batchno VARCHAR(50) PATH '$.batchno', expirydate VARCHAR(30) PATH '$.expirydate', mfgdate VARCHAR(30) PATH '$.mfgdate',
+             storeid VARCHAR(20) PATH '$.storeid', assay VARCHAR(50) PATH '$.assay', lod VARCHAR(50) PATH '$.lod')) j;
+  CREATE TEMPORARY TABLE tmp_sb AS
+    SELECT NULLIF(j.trntypeid, '') AS trntypeid, NULLIF(j.itemid, '') AS itemid, NULLIF(j.issuedquantity, '') AS issuedquantity,
+           NULLIF(j.brandid, '') AS brandid, j.arnumber, j.batchno, db_general.fn_todate(j.expirydate) AS expirydate, db_general.fn_todate(j.mfgdate) AS mfgdate,
+           NULLIF(j.storeid, '') AS storeid, j.grnno, db_general.fn_todate(j.grndate) AS grndate, j.supplier, NULLIF(j.suplid, '') AS suplid
+      FROM JSON_TABLE(IFNULL(issuancebatchwise, '[]'), '$[*]' COLUMNS(
+             trntypeid VARCHAR(20) PATH '$.trntypeid', itemid VARCHAR(20) PATH '$.itemid', issuedquantity VARCHAR(30) PATH '$.issuedquantity',
+             brandid VARCHAR(20) PATH '$.brandid', arnumber VARCHAR(50) PATH '$.arnumber', batchno VARCHAR(50) PATH '$.batchno',
+             expirydate VARCHAR(30) PATH '$.expirydate', mfgdate VARCHAR(30) PATH '$.mfgdate', storeid VARCHAR(20) PATH '$.storeid',
+             grnno VARCHAR(50) PATH '$.grnno', grndate VARCHAR(30) PATH '$.grndate', supplier VARCHAR(200) PATH '$.supplier', suplid VARCHAR(20) PATH '$.suplid')) j;
+  UPDATE tmp_sd d JOIN tmp_sh h SET d.storeid = IFNULL(d.storeid, h.storeid);
+  SELECT h.reqnid INTO v_reqnid FROM tmp_sh h;
+  CREATE TEMPORARY TABLE tmp_ss AS SELECT d.itemid, d.storeid, SUM(d.issuedquantity) AS qty FROM tmp_sd d GROUP BY d.itemid, d.storeid;
+  IF NOT EXISTS (SELECT 1 FROM tmp_sh) OR NOT EXISTS (SELECT 1 FROM tmp_sd) THEN
+    SET v_msg = 'An issuance needs a header and at least one item';
+  ELSEIF statementtype <> 'Insert' THEN
+    SET v_msg = CONCAT('Nothing to ', statementtype, ' (an issuance cannot be changed; return the material instead)');
+  ELSEIF EXISTS (SELECT 1 FROM tmp_sd d WHERE d.storeid IS NULL) THEN
+    SET v_msg = 'The store is required';
+  ELSEIF EXISTS (SELECT 1 FROM tmp_sd d WHERE d.itemid IS NULL OR IFNULL(d.issuedquantity, 0) <= 0) THEN
+    SET v_msg = 'Every item needs an issued quantity above zero';
+  ELSEIF v_reqnid IS NOT NULL AND NOT EXISTS (SELECT 1 FROM requisitionheader r WHERE r.id = v_reqnid AND r.status = 'P') THEN
+    SET v_msg = 'The requisition is not pending';
+  ELSE
+    SELECT CONCAT('Issued quantity of ', IFNULL(i.itemname, t.itemid), ' is more than the requisition asks') INTO v_msg
+      FROM (SELECT s.itemid, SUM(s.qty) AS qty FROM tmp_ss s GROUP BY s.itemid) t LEFT JOIN itemmaster i ON i.id = t.itemid
+     WHERE v_reqnid IS NOT NULL AND t.qty > IFNULL((SELECT SUM(x.requestedquantity - x.issuedquantity - x.woffquantity) FROM requisitiondetail x
+                                                     WHERE x.reqnid = v_reqnid AND x.itemid = t.itemid), 0)
+     LIMIT 1;
+    IF v_msg IS NULL THEN
+      SELECT CONCAT('Not enough stock of ', IFNULL(i.itemname, t.itemid), ' in the store (', fn_storestock(t.itemid, t.storeid), ')') INTO v_msg
+        FROM tmp_ss t LEFT JOIN itemmaster i ON i.id = t.itemid WHERE t.qty > fn_storestock(t.itemid, t.storeid) LIMIT 1;
+    END IF;
+  END IF;
+  IF v_msg IS NOT NULL THEN
+    SELECT 0 AS id, NULL AS issuanceno, v_msg AS message;
+  ELSE
+    SELECT IFNULL(t.issuanceno, (SELECT IFNULL(MAX(h.issuanceno), 0) + 1 FROM issuanceheader h WHERE h.coid <=> t.coid AND h.boid <=> t.boid AND h.fyid <=> fyid))
+      INTO v_no FROM tmp_sh t;
+    INSERT INTO issuanceheader (issuanceno, reqnid, reqnno, batchno, deptid, costcentreid, subcostcentreid, storeid, manualslipno, issuancedate, remarks,
+                                coid, boid, confirmedby, createdby, fyid, batchmfgdate, batchexpirydate, collectedby)
+      SELECT v_no, t.reqnid, IFNULL(t.reqnno, (SELECT r.reqnno FROM requisitionheader r WHERE r.id = t.reqnid)), t.batchno, t.deptid, t.costcentreid,
+             t.subcostcentreid, t.storeid, t.manualslipno, IFNULL(t.issuancedate, CURDATE()), t.remarks, t.coid, t.boid, t.confirmedby, userid, fyid,
+             t.batchmfgdate, t.batchexpirydate, t.collectedby
+        FROM tmp_sh t;
+    SET v_id = LAST_INSERT_ID();
+    INSERT INTO issuancedetail (issuanceid, itemid, brandid, grnid, arno, requestedquantity, exactrequestedquantity, issuedquantity, remarks, partno, batchno,
+                                expirydate, mfgdate, storeid, assay, lod)
+      SELECT v_id, d.itemid, d.brandid, d.grnid, d.arno, d.requestedquantity, d.exactrequestedquantity, d.issuedquantity, d.remarks, d.partno, d.batchno,
+             d.expirydate, d.mfgdate, d.storeid, d.assay, d.lod FROM tmp_sd d;
+    INSERT INTO issuancebatchwise (trntypeid, trntype, refid, itemid, issuedquantity, brandid, arnumber, batchno, expirydate, mfgdate, coid, boid, createdby,
+                                   storeid, grnno, grndate, supplier, suplid)
+      SELECT b.trntypeid, 'ISSUE', v_id, b.itemid, b.issuedquantity, b.brandid, b.arnumber, b.batchno, b.expirydate, b.mfgdate, h.coid, h.boid, userid,
+             IFNULL(b.storeid, h.storeid), b.grnno, b.grndate, b.supplier, b.suplid
+        FROM tmp_sb b JOIN issuanceheader h ON h.id = v_id;
+    INSERT INTO stockledger (itemid, storeid, brandid, trantype, tranid, tranno, trandate, qty, batchno, arno, grnid, expirydate, mfgdate, coid, boid, fyid, createdby)
+      SELECT d.itemid, d.storeid, d.brandid, 'ISSUE', v_id, v_no, h.issuancedate, -d.issuedquantity, d.batchno, d.arno, d.grnid, d.expirydate, d.mfgdate,
+             h.coid, h.boid, fyid, userid
+        FROM tmp_sd d JOIN issuanceheader h ON h.id = v_id;
+    IF v_reqnid IS NOT NULL THEN
+      UPDATE requisitiondetail x JOIN (SELECT s.itemid, SUM(s.qty) AS qty FROM tmp_ss s GROUP BY s.itemid) t ON t.itemid = x.itemid
+         SET x.issuedquantity = x.issuedquantity + t.qty WHERE x.reqnid = v_reqnid;
+      UPDATE requisitionheader r SET r.status = 'I'
+       WHERE r.id = v_reqnid AND NOT EXISTS (SELECT 1 FROM requisitiondetail x WHERE x.reqnid = v_reqnid AND x.requestedquantity > x.issuedquantity + x.woffquantity);
+    END IF;
+    SELECT v_id AS id, v_no AS issuanceno, 'Saved successfully' AS message;
+  END IF;
+  DROP TEMPORARY TABLE tmp_sh;
+  DROP TEMPORARY TABLE tmp_sd;
+  DROP TEMPORARY TABLE tmp_sb;
+  DROP TEMPORARY TABLE tmp_ss;
+END //
+
+-- The issuance, its lines with the store's stock now, then its batch-wise rows.
+CREATE PROCEDURE pr_getissuancedata(coid INT, boid INT, issuanceid INT)
+BEGIN
+  SELECT h.id AS issuanceid, h.issuanceno, h.reqnid, h.reqnno, h.batchno, h.deptid, d.name AS department, h.costcentreid, h.subcostcentreid, h.storeid,
+         s.name AS store, h.manualslipno, h.issuancedate, h.remarks, h.coid, h.boid, h.confirmedby, h.createdby, h.createdon, h.modifiedby, h.modifiedon,
+         h.fyid, h.batchmfgdate, h.batchexpirydate, h.collectedby
+    FROM issuanceheader h LEFT JOIN db_masters.department d ON d.id = h.deptid LEFT JOIN store s ON s.id = h.storeid
+   WHERE h.id = issuanceid;
+  SELECT x.id, x.issuanceid, x.itemid, i.itemcode, i.itemname, x.brandid, x.grnid, x.arno, x.requestedquantity, x.exactrequestedquantity, x.issuedquantity,
+         x.remarks, x.partno, x.batchno, x.expirydate, x.mfgdate, x.storeid, x.assay, x.lod, fn_storestock(x.itemid, x.storeid) AS stockinstore
+    FROM issuancedetail x LEFT JOIN itemmaster i ON i.id = x.itemid WHERE x.issuanceid = issuanceid ORDER BY x.id;
+  SELECT b.id, b.trntypeid, b.trntype, b.refid, b.itemid, b.issuedquantity, b.brandid, b.arnumber, b.batchno, b.expirydate, b.mfgdate, b.storeid,
+         b.grnno, b.grndate, b.supplier, b.suplid
+    FROM issuancebatchwise b WHERE b.trntype = 'ISSUE' AND b.refid = issuanceid ORDER BY b.id;
+END //
+
+-- A page of the issuances of the year (store; number, requisition number, slip or department LIKE search), then the total count.
+CREATE PROCEDURE pr_getissuancelist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200),
+                                    storeid INT)
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  SELECT SQL_CALC_FOUND_ROWS h.id AS issuanceid, h.issuanceno, h.issuancedate, h.reqnid, h.reqnno, h.deptid, d.name AS department, h.storeid,
+         s.name AS store, h.manualslipno, h.collectedby, h.remarks
+    FROM issuanceheader h LEFT JOIN db_masters.department d ON d.id = h.deptid LEFT JOIN store s ON s.id = h.storeid
+   WHERE h.coid <=> coid AND h.boid <=> boid AND (IFNULL(fyid, 0) = 0 OR h.fyid = fyid) AND (IFNULL(storeid, 0) = 0 OR h.storeid = storeid)
+     AND (IFNULL(search, '') = '' OR h.issuanceno LIKE CONCAT('%', search, '%') OR h.reqnno LIKE CONCAT('%', search, '%')
+          OR h.manualslipno LIKE CONCAT('%', search, '%') OR d.name LIKE CONCAT('%', search, '%'))
+   ORDER BY IF(sortorder = 'desc', IF(sort = 'issuanceno', LPAD(h.issuanceno, 10, '0'), IF(sort = 'issuancedate', h.issuancedate, LPAD(h.id, 10, '0'))), NULL) DESC,
+            IF(sort = 'issuanceno', LPAD(h.issuanceno, 10, '0'), IF(sort = 'issuancedate', h.issuancedate, LPAD(h.id, 10, '0')))
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
+END //
+
+-- The issue slip: company and branch, the issuance, its lines.
+CREATE PROCEDURE pr_printissuancedata(coid INT, boid INT, issuanceid INT)
+BEGIN
+  SELECT c.name AS company, b.name AS branch FROM db_general.company c LEFT JOIN db_general.branch b ON b.id = boid WHERE c.id = coid;
+  SELECT h.issuanceno, h.issuancedate, h.reqnno, d.name AS department, s.name AS store, h.manualslipno, h.collectedby, h.remarks, u.name AS issuedby
+    FROM issuanceheader h LEFT JOIN db_masters.department d ON d.id = h.deptid LEFT JOIN store s ON s.id = h.storeid
+         LEFT JOIN db_general.users u ON u.id = h.createdby
+   WHERE h.id = issuanceid;
+  SELECT i.itemcode, i.itemname, x.requestedquantity, x.issuedquantity, x.batchno, x.arno, x.remarks
+    FROM issuancedetail x LEFT JOIN itemmaster i ON i.id = x.itemid WHERE x.issuanceid = issuanceid ORDER BY x.id;
+END //
+
+-- ---------- issue return ----------
+CREATE PROCEDURE pr_getlastissuereturnno(coid INT, boid INT, fyid INT)
+BEGIN
+  SELECT IFNULL(MAX(h.issuereturnno), 0) AS lastissuereturnno, IFNULL(MAX(h.issuereturnno), 0) + 1 AS issuereturnno
+    FROM issuereturnheader h WHERE h.coid <=> coid AND h.boid <=> boid AND h.fyid <=> fyid;
+END //
+
+-- statementtype Insert takes the lines back into the store (a stockledger row each, qty > 0, trantype ISSUERETURN); refused: no store,
+-- a quantity not above zero, or more than the issuance named gave out less what came back already. Answers id, issuereturnno and message.
+CREATE PROCEDURE pr_saveissuereturn(statementtype VARCHAR(20), userid INT, issuereturnheader LONGTEXT, issuereturndetail LONGTEXT)
+BEGIN
+  DECLARE v_id INT;
+  DECLARE v_no INT;
+  DECLARE v_issuanceid INT;
+  DECLARE v_msg VARCHAR(300);
+  CREATE TEMPORARY TABLE tmp_rrh AS
+    SELECT NULLIF(j.issuereturnno, '') AS issuereturnno, NULLIF(j.issuanceid, '') AS issuanceid, NULLIF(j.departmentid, '') AS departmentid,
+           NULLIF(j.storeid, '') AS storeid, NULLIF(j.costcentreid, '') AS costcentreid, j.remarks, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid,
+           NULLIF(j.fyid, '') AS fyid
+      FROM JSON_TABLE(issuereturnheader, '$[*]' COLUMNS(
+             issuereturnno VARCHAR(20) PATH '$.issuereturnno', issuanceid VARCHAR(20) PATH '$.issuanceid', departmentid VARCHAR(20) PATH '$.departmentid',
+             storeid VARCHAR(20) PATH '$.storeid', costcentreid VARCHAR(20) PATH '$.costcentreid', remarks VARCHAR(500) PATH '$.remarks',
+             coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid', fyid VARCHAR(20) PATH '$.fyid')) j LIMIT 1;
+  CREATE TEMPORARY TABLE tmp_rrd AS
+    SELECT NULLIF(j.itemid, '') AS itemid, NULLIF(j.quantityreturned, '') AS quantityreturned, j.arno, j.batch, j.returnreason
+      FROM JSON_TABLE(issuereturndetail, '$[*]' COLUMNS(
+             itemid VARCHAR(20) PATH '$.itemid', quantityreturned VARCHAR(30) PATH '$.quantityreturned', arno VARCHAR(50) PATH '$.arno',
+             batch VARCHAR(50) PATH '$.batch', returnreason VARCHAR(500) PATH '$.returnreason')) j;
+  UPDATE tmp_rrh t SET t.storeid = IFNULL(t.storeid, (SELECT h.storeid FROM issuanceheader h WHERE h.id = t.issuanceid));
+  SELECT t.issuanceid INTO v_issuanceid FROM tmp_rrh t;
+  CREATE TEMPORARY TABLE tmp_rrs AS SELECT d.itemid, SUM(d.quantityreturned) AS qty FROM tmp_rrd d GROUP BY d.itemid;
+  IF NOT EXISTS (SELECT 1 FROM tmp_rrh) OR NOT EXISTS (SELECT 1 FROM tmp_rrd) THEN
+    SET v_msg = 'An issue return needs a header and at least one item';
+  ELSEIF statementtype <> 'Insert' THEN
+    SET v_msg = CONCAT('Nothing to ', statementtype, ' (an issue return cannot be changed)');
+  ELSEIF EXISTS (SELECT 1 FROM tmp_rrh t WHERE t.storeid IS NULL) THEN
+    SET v_msg = 'The store is required';
+  ELSEIF EXISTS (SELECT 1 FROM tmp_rrd d WHERE d.itemid IS NULL OR IFNULL(d.quantityreturned, 0) <= 0) THEN
+    SET v_msg = 'Every item needs a returned quantity above zero';
+  ELSE
+    SELECT CONCAT('Returned quantity of ', IFNULL(i.itemname, t.itemid), ' is more than the issuance gave out') INTO v_msg
+      FROM tmp_rrs t LEFT JOIN itemmaster i ON i.id = t.itemid
+     WHERE v_issuanceid IS NOT NULL
+       AND t.qty > IFNULL((SELECT SUM(x.issuedquantity) FROM issuancedetail x WHERE x.issuanceid = v_issuanceid AND x.itemid = t.itemid), 0)
+                 - IFNULL((SELECT SUM(y.quantityreturned) FROM issuereturndetail y JOIN issuereturnheader z ON z.id = y.issuereturnid
+                            WHERE z.issuanceid = v_issuanceid AND y.itemid = t.itemid), 0)
+     LIMIT 1;
+  END IF;
+  IF v_msg IS NOT NULL THEN
+    SELECT 0 AS id, NULL AS issuereturnno, v_msg AS message;
+  ELSE
+    SELECT IFNULL(t.issuereturnno, (SELECT IFNULL(MAX(h.issuereturnno), 0) + 1 FROM issuereturnheader h
+                                     WHERE h.coid <=> t.coid AND h.boid <=> t.boid AND h.fyid <=> t.fyid)) INTO v_no FROM tmp_rrh t;
+    INSERT INTO issuereturnheader (issuereturnno, issuereturndate, issuanceid, departmentid, storeid, costcentreid, remarks, coid, boid, createdby, fyid)
+      SELECT v_no, CURDATE(), t.issuanceid, t.departmentid, t.storeid, t.costcentreid, t.remarks, t.coid, t.boid, userid, t.fyid FROM tmp_rrh t;
+    SET v_id = LAST_INSERT_ID();
+    INSERT INTO issuereturndetail (issuereturnid, itemid, quantityreturned, arno, batch, returnreason)
+      SELECT v_id, d.itemid, d.quantityreturned, d.arno, d.batch, d.returnreason FROM tmp_rrd d;
+    INSERT INTO stockledger (itemid, storeid, trantype, tranid, tranno, trandate, qty, batchno, arno, coid, boid, fyid, createdby)
+      SELECT d.itemid, h.storeid, 'ISSUERETURN', v_id, v_no, h.issuereturndate, d.quantityreturned, d.batch, d.arno, h.coid, h.boid, h.fyid, userid
+        FROM tmp_rrd d JOIN issuereturnheader h ON h.id = v_id;
+    SELECT v_id AS id, v_no AS issuereturnno, 'Saved successfully' AS message;
+  END IF;
+  DROP TEMPORARY TABLE tmp_rrh;
+  DROP TEMPORARY TABLE tmp_rrd;
+  DROP TEMPORARY TABLE tmp_rrs;
+END //
+
+-- The issue return, then its lines with the store's stock now.
+CREATE PROCEDURE pr_getissuereturndata(coid INT, boid INT, issuereturnid INT)
+BEGIN
+  SELECT h.id AS issuereturnid, h.issuereturnno, h.issuereturndate, h.issuanceid, s2.issuanceno, h.departmentid, d.name AS department, h.storeid,
+         s.name AS store, h.costcentreid, h.remarks, h.coid, h.boid, h.createdby, h.createdon, h.fyid
+    FROM issuereturnheader h LEFT JOIN issuanceheader s2 ON s2.id = h.issuanceid LEFT JOIN db_masters.department d ON d.id = h.departmentid
+         LEFT JOIN store s ON s.id = h.storeid
+   WHERE h.id = issuereturnid;
+  SELECT x.id, x.issuereturnid, x.itemid, i.itemcode, i.itemname, x.quantityreturned, x.arno, x.batch, x.returnreason,
+         fn_storestock(x.itemid, h.storeid) AS stockinstore
+    FROM issuereturndetail x JOIN issuereturnheader h ON h.id = x.issuereturnid LEFT JOIN itemmaster i ON i.id = x.itemid
+   WHERE x.issuereturnid = issuereturnid ORDER BY x.id;
+END //
+
+-- A page of the issue returns (number, issuance number or department LIKE search), then the total count.
+CREATE PROCEDURE pr_getissuereturnlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200))
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  SELECT SQL_CALC_FOUND_ROWS h.id AS issuereturnid, h.issuereturnno, h.issuereturndate, h.issuanceid, s2.issuanceno, h.departmentid, d.name AS department,
+         h.storeid, s.name AS store, h.remarks
+    FROM issuereturnheader h LEFT JOIN issuanceheader s2 ON s2.id = h.issuanceid LEFT JOIN db_masters.department d ON d.id = h.departmentid
+         LEFT JOIN store s ON s.id = h.storeid
+   WHERE h.coid <=> coid AND h.boid <=> boid
+     AND (IFNULL(search, '') = '' OR h.issuereturnno LIKE CONCAT('%', search, '%') OR s2.issuanceno LIKE CONCAT('%', search, '%')
+          OR d.name LIKE CONCAT('%', search, '%'))
+   ORDER BY IF(sortorder = 'desc', IF(sort = 'issuereturnno', LPAD(h.issuereturnno, 10, '0'), LPAD(h.id, 10, '0')), NULL) DESC,
+            IF(sort = 'issuereturnno', LPAD(h.issuereturnno, 10, '0'), LPAD(h.id, 10, '0'))
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
 END //
 
 DELIMITER ;
