@@ -68,6 +68,9 @@ CREATE TABLE destructiondetail (
   arnumber VARCHAR(50), grnno VARCHAR(50), batchno VARCHAR(50), batchmfgdate DATE, batchexpdate DATE, destructionreason VARCHAR(500), destructionmodeid INT,
   igstamount DECIMAL(18,4), cgstamount DECIMAL(18,4), sgstamount DECIMAL(18,4));
 
+-- a transfer needs a second store, and no job of the surface saves stores
+INSERT IGNORE INTO store (id, name, code, coid, boid) VALUES (2, 'Production Store', 'PS', 1, 1);
+
 DELIMITER //
 
 -- Stock of an item in a store (all stores when storeid is 0 or NULL): the sum of its stockledger rows.
@@ -806,6 +809,336 @@ BEGIN
           OR d.name LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'desc', IF(sort = 'issuereturnno', LPAD(h.issuereturnno, 10, '0'), LPAD(h.id, 10, '0')), NULL) DESC,
             IF(sort = 'issuereturnno', LPAD(h.issuereturnno, 10, '0'), LPAD(h.id, 10, '0'))
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
+END //
+
+-- ---------- stock transfer ----------
+CREATE PROCEDURE pr_getlaststktransferno(coid INT, boid INT, fyid INT)
+BEGIN
+  SELECT IFNULL(MAX(h.stktransferno), 0) AS laststktransferno, IFNULL(MAX(h.stktransferno), 0) + 1 AS stktransferno
+    FROM stktransferheader h WHERE h.coid <=> coid AND h.boid <=> boid AND h.fyid <=> fyid;
+END //
+
+-- The stock transfer screen's lists: stores, departments, items with their stock, open transfer requests, and the next number.
+CREATE PROCEDURE pr_commonapistktransfer(coid INT, boid INT, fyid INT)
+BEGIN
+  CALL pr_getstore(coid, boid);
+  CALL pr_getdepartment(coid, boid);
+  SELECT i.id AS itemid, i.itemcode, i.itemname, i.oldcode, i.issuingunitid, fn_storestock(i.id, 0) AS stockinhand
+    FROM itemmaster i WHERE i.isactive = 1 AND (IFNULL(coid, 0) = 0 OR i.coid = coid) ORDER BY i.itemname;
+  SELECT h.id AS stktransferid, h.stktransferno, h.stktransferdate, h.issuingstoreid, h.receivingstoreid, h.departmentid
+    FROM stktransferheader h
+   WHERE h.tfrtype = 'R' AND h.coid <=> coid AND h.boid <=> boid
+     AND EXISTS (SELECT 1 FROM stktransferdetail x WHERE x.stktransferid = h.id
+                  AND x.quantity > IFNULL((SELECT SUM(y.quantity) FROM stktransferdetail y JOIN stktransferheader z ON z.id = y.stktransferid
+                                            WHERE z.requestid = h.id AND y.itemid = x.itemid), 0))
+   ORDER BY h.id;
+  CALL pr_getlaststktransferno(coid, boid, fyid);
+END //
+
+-- statementtype Insert adds a transfer request (tfrtype R) or a transfer from the issuing store to the receiving store, with its lines and
+-- batch-wise rows; a transfer moves no stock until it is confirmed (pr_stockconfirm). Update changes one not yet confirmed.
+-- Refused: the same store on both sides, a quantity not above zero, a transfer of more than the issuing store holds. Answers id, stktransferno, message.
+CREATE PROCEDURE pr_savestktransfer(statementtype VARCHAR(20), userid INT, tfrtype VARCHAR(10), stktransferheader LONGTEXT, stktransferdetail LONGTEXT,
+                                    stkbatchwise LONGTEXT, irdid INT)
+BEGIN
+  DECLARE v_id INT;
+  DECLARE v_no INT;
+  DECLARE v_msg VARCHAR(300);
+  CREATE TEMPORARY TABLE tmp_th AS
+    SELECT NULLIF(j.stktransferid, '') AS stktransferid, NULLIF(j.stktransferno, '') AS stktransferno, j.manualslipno,
+           NULLIF(j.departmentid, '') AS departmentid, NULLIF(j.receivingstoreid, '') AS receivingstoreid, NULLIF(j.issuingstoreid, '') AS issuingstoreid,
+           j.remarks, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid, NULLIF(j.fyid, '') AS fyid,
+           db_general.fn_todate(j.stktransferdate) AS stktransferdate, IFNULL(NULLIF(tfrtype, ''), NULLIF(j.tfrtype, '')) AS tfrtype,
+           NULLIF(j.requestid, '') AS requestid
+      FROM JSON_TABLE(stktransferheader, '$[*]' COLUMNS(
+             stktransferid VARCHAR(20) PATH '$.stktransferid', stktransferno VARCHAR(20) PATH '$.stktransferno', manualslipno VARCHAR(50) PATH '$.manualslipno',
+             departmentid VARCHAR(20) PATH '$.departmentid', receivingstoreid VARCHAR(20) PATH '$.receivingstoreid',
+             issuingstoreid VARCHAR(20) PATH '$.issuingstoreid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(20) PATH '$.coid',
+             boid VARCHAR(20) PATH '$.boid', fyid VARCHAR(20) PATH '$.fyid', stktransferdate VARCHAR(30) PATH '$.stktransferdate',
+             tfrtype VARCHAR(10) PATH '$.tfrtype', requestid VARCHAR(20) PATH '$.requestid')) j LIMIT 1;
+  CREATE TEMPORARY TABLE tmp_td AS
+    SELECT NULLIF(j.itemid, '') AS itemid, NULLIF(j.quantity, '') AS quantity, j.arno, j.batchno, db_general.fn_todate(j.batchmfgdate) AS batchmfgdate,
+           db_general.fn_todate(j.batchexpdate) AS batchexpdate, j.remarks, j.issuingunit, j.oldcode, NULLIF(j.writeoffqty, '') AS writeoffqty
+      FROM JSON_TABLE(stktransferdetail, '$[*]' COLUMNS(
+             itemid VARCHAR(20) PATH '$.itemid', quantity VARCHAR(30) PATH '$.quantity', arno VARCHAR(50) PATH '$.arno', batchno VARCHAR(50) PATH '$.batchno',
+             batchmfgdate VARCHAR(30) PATH '$.batchmfgdate', batchexpdate VARCHAR(30) PATH '$.batchexpdate', remarks VARCHAR(500) PATH '$.remarks',
+             issuingunit VARCHAR(50) PATH '$.issuingunit', oldcode VARCHAR(200) PATH '$.oldcode', writeoffqty VARCHAR(30) PATH '$.writeoffqty')) j;
+  CREATE TEMPORARY TABLE tmp_tb AS
+    SELECT NULLIF(j.trntypeid, '') AS trntypeid, NULLIF(j.itemid, '') AS itemid, NULLIF(j.issuedquantity, '') AS issuedquantity,
+           NULLIF(j.brandid, '') AS brandid, j.arnumber, j.batchno, db_general.fn_todate(j.expirydate) AS expirydate, db_general.fn_todate(j.mfgdate) AS mfgdate,
+           NULLIF(j.storeid, '') AS storeid, j.grnno, db_general.fn_todate(j.grndate) AS grndate, j.supplier, NULLIF(j.suplid, '') AS suplid
+      FROM JSON_TABLE(IFNULL(stkbatchwise, '[]'), '$[*]' COLUMNS(
+             trntypeid VARCHAR(20) PATH '$.trntypeid', itemid VARCHAR(20) PATH '$.itemid', issuedquantity VARCHAR(30) PATH '$.issuedquantity',
+             brandid VARCHAR(20) PATH '$.brandid', arnumber VARCHAR(50) PATH '$.arnumber', batchno VARCHAR(50) PATH '$.batchno',
+             expirydate VARCHAR(30) PATH '$.expirydate', mfgdate VARCHAR(30) PATH '$.mfgdate', storeid VARCHAR(20) PATH '$.storeid',
+             grnno VARCHAR(50) PATH '$.grnno', grndate VARCHAR(30) PATH '$.grndate', supplier VARCHAR(200) PATH '$.supplier', suplid VARCHAR(20) PATH '$.suplid')) j;
+  SELECT t.stktransferid INTO v_id FROM tmp_th t;
+  CREATE TEMPORARY TABLE tmp_ts AS SELECT d.itemid, SUM(d.quantity) AS qty FROM tmp_td d GROUP BY d.itemid;
+  IF NOT EXISTS (SELECT 1 FROM tmp_th) OR NOT EXISTS (SELECT 1 FROM tmp_td) THEN
+    SET v_msg = 'A stock transfer needs a header and at least one item';
+  ELSEIF EXISTS (SELECT 1 FROM tmp_th t WHERE t.issuingstoreid IS NULL OR t.receivingstoreid IS NULL OR t.issuingstoreid = t.receivingstoreid) THEN
+    SET v_msg = 'The issuing and receiving stores are required and must differ';
+  ELSEIF EXISTS (SELECT 1 FROM tmp_td d WHERE d.itemid IS NULL OR IFNULL(d.quantity, 0) <= 0) THEN
+    SET v_msg = 'Every item needs a quantity above zero';
+  ELSEIF statementtype = 'Update' AND NOT EXISTS (SELECT 1 FROM stktransferheader h WHERE h.id = v_id AND h.isconfirmed = 0) THEN
+    SET v_msg = 'Nothing to Update (a confirmed transfer cannot be changed)';
+  ELSEIF statementtype NOT IN ('Insert', 'Update') THEN
+    SET v_msg = CONCAT('Unknown statement type ', statementtype);
+  ELSE
+    SELECT CONCAT('Not enough stock of ', IFNULL(i.itemname, s.itemid), ' in the issuing store (', fn_storestock(s.itemid, t.issuingstoreid), ')') INTO v_msg
+      FROM tmp_ts s JOIN tmp_th t LEFT JOIN itemmaster i ON i.id = s.itemid
+     WHERE IFNULL(t.tfrtype, '') <> 'R' AND s.qty > fn_storestock(s.itemid, t.issuingstoreid) LIMIT 1;
+  END IF;
+  IF v_msg IS NOT NULL THEN
+    SELECT 0 AS id, NULL AS stktransferno, v_msg AS message;
+  ELSE
+    IF statementtype = 'Insert' THEN
+      SELECT IFNULL(t.stktransferno, (SELECT IFNULL(MAX(h.stktransferno), 0) + 1 FROM stktransferheader h
+                                       WHERE h.coid <=> t.coid AND h.boid <=> t.boid AND h.fyid <=> t.fyid)) INTO v_no FROM tmp_th t;
+      INSERT INTO stktransferheader (stktransferno, manualslipno, departmentid, receivingstoreid, issuingstoreid, remarks, coid, boid, fyid, stktransferdate,
+                                     tfrtype, requestid, irdid, createdby)
+        SELECT v_no, t.manualslipno, t.departmentid, t.receivingstoreid, t.issuingstoreid, t.remarks, t.coid, t.boid, t.fyid, IFNULL(t.stktransferdate, CURDATE()),
+               t.tfrtype, t.requestid, NULLIF(irdid, 0), userid
+          FROM tmp_th t;
+      SET v_id = LAST_INSERT_ID();
+    ELSE
+      UPDATE stktransferheader h JOIN tmp_th t ON t.stktransferid = h.id
+         SET h.manualslipno = t.manualslipno, h.departmentid = t.departmentid, h.receivingstoreid = t.receivingstoreid, h.issuingstoreid = t.issuingstoreid,
+             h.remarks = t.remarks, h.stktransferdate = IFNULL(t.stktransferdate, h.stktransferdate), h.requestid = t.requestid, h.modifiedby = userid,
+             h.modifiedon = NOW();
+      DELETE x FROM stktransferdetail x WHERE x.stktransferid = v_id;
+      DELETE b FROM issuancebatchwise b WHERE b.trntype = 'STKTFR' AND b.refid = v_id;
+      SELECT h.stktransferno INTO v_no FROM stktransferheader h WHERE h.id = v_id;
+    END IF;
+    INSERT INTO stktransferdetail (stktransferid, itemid, quantity, arno, batchno, batchmfgdate, batchexpdate, remarks, issuingunit, oldcode, writeoffqty)
+      SELECT v_id, d.itemid, d.quantity, d.arno, d.batchno, d.batchmfgdate, d.batchexpdate, d.remarks, d.issuingunit, d.oldcode, d.writeoffqty FROM tmp_td d;
+    INSERT INTO issuancebatchwise (trntypeid, trntype, refid, itemid, issuedquantity, brandid, arnumber, batchno, expirydate, mfgdate, coid, boid, createdby,
+                                   storeid, grnno, grndate, supplier, suplid)
+      SELECT b.trntypeid, 'STKTFR', v_id, b.itemid, b.issuedquantity, b.brandid, b.arnumber, b.batchno, b.expirydate, b.mfgdate, h.coid, h.boid, userid,
+             IFNULL(b.storeid, h.issuingstoreid), b.grnno, b.grndate, b.supplier, b.suplid
+        FROM tmp_tb b JOIN stktransferheader h ON h.id = v_id;
+    SELECT v_id AS id, v_no AS stktransferno, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
+  END IF;
+  DROP TEMPORARY TABLE tmp_th;
+  DROP TEMPORARY TABLE tmp_td;
+  DROP TEMPORARY TABLE tmp_tb;
+  DROP TEMPORARY TABLE tmp_ts;
+END //
+
+-- The transfer, its lines with the stock of both stores now, then its batch-wise rows.
+CREATE PROCEDURE pr_getstktransferdata(coid INT, boid INT, stktransferid INT)
+BEGIN
+  SELECT h.id AS stktransferid, h.stktransferno, h.manualslipno, h.departmentid, d.name AS department, h.receivingstoreid, r.name AS receivingstore,
+         h.issuingstoreid, s.name AS issuingstore, h.remarks, h.coid, h.boid, h.fyid, h.stktransferdate, h.tfrtype, h.requestid, h.irdid, h.isconfirmed,
+         h.confirmedby, h.confirmedon, h.createdby, h.createdon
+    FROM stktransferheader h LEFT JOIN db_masters.department d ON d.id = h.departmentid LEFT JOIN store r ON r.id = h.receivingstoreid
+         LEFT JOIN store s ON s.id = h.issuingstoreid
+   WHERE h.id = stktransferid;
+  SELECT x.id, x.stktransferid, x.itemid, i.itemcode, i.itemname, x.quantity, x.arno, x.batchno, x.batchmfgdate, x.batchexpdate, x.remarks, x.issuingunit,
+         x.oldcode, x.writeoffqty, fn_storestock(x.itemid, h.issuingstoreid) AS issuingstorestock, fn_storestock(x.itemid, h.receivingstoreid) AS receivingstorestock
+    FROM stktransferdetail x JOIN stktransferheader h ON h.id = x.stktransferid LEFT JOIN itemmaster i ON i.id = x.itemid
+   WHERE x.stktransferid = stktransferid ORDER BY x.id;
+  SELECT b.id, b.trntypeid, b.trntype, b.refid, b.itemid, b.issuedquantity, b.brandid, b.arnumber, b.batchno, b.expirydate, b.mfgdate, b.storeid,
+         b.grnno, b.grndate, b.supplier, b.suplid
+    FROM issuancebatchwise b WHERE b.trntype = 'STKTFR' AND b.refid = stktransferid ORDER BY b.id;
+END //
+
+-- A page of the transfers (tfrtype; isconfirmed 1: confirmed, 2: not yet, else all; department; number, slip or store LIKE search), then the total count.
+CREATE PROCEDURE pr_getstktransferlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200),
+                                       tfrtype VARCHAR(10), isconfirmed INT, deptid INT)
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  SELECT SQL_CALC_FOUND_ROWS h.id AS stktransferid, h.stktransferno, h.stktransferdate, h.manualslipno, h.tfrtype, h.requestid, h.departmentid,
+         d.name AS department, h.issuingstoreid, s.name AS issuingstore, h.receivingstoreid, r.name AS receivingstore, h.isconfirmed, h.confirmedon, h.remarks
+    FROM stktransferheader h LEFT JOIN db_masters.department d ON d.id = h.departmentid LEFT JOIN store r ON r.id = h.receivingstoreid
+         LEFT JOIN store s ON s.id = h.issuingstoreid
+   WHERE h.coid <=> coid AND h.boid <=> boid AND (IFNULL(tfrtype, '') = '' OR h.tfrtype = tfrtype) AND (IFNULL(deptid, 0) = 0 OR h.departmentid = deptid)
+     AND (IFNULL(isconfirmed, 0) NOT IN (1, 2) OR h.isconfirmed = IF(isconfirmed = 1, 1, 0))
+     AND (IFNULL(search, '') = '' OR h.stktransferno LIKE CONCAT('%', search, '%') OR h.manualslipno LIKE CONCAT('%', search, '%')
+          OR s.name LIKE CONCAT('%', search, '%') OR r.name LIKE CONCAT('%', search, '%'))
+   ORDER BY IF(sortorder = 'desc', IF(sort = 'stktransferno', LPAD(h.stktransferno, 10, '0'), IF(sort = 'stktransferdate', h.stktransferdate, LPAD(h.id, 10, '0'))), NULL) DESC,
+            IF(sort = 'stktransferno', LPAD(h.stktransferno, 10, '0'), IF(sort = 'stktransferdate', h.stktransferdate, LPAD(h.id, 10, '0')))
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
+END //
+
+-- A transfer request, then its lines with what is still to transfer and the issuing store's stock.
+CREATE PROCEDURE pr_getdatafromstktfrrequisition(coid INT, boid INT, stkreqnid INT)
+BEGIN
+  SELECT h.id AS requestid, h.stktransferno, h.stktransferdate, h.departmentid, h.issuingstoreid, h.receivingstoreid, h.remarks
+    FROM stktransferheader h WHERE h.id = stkreqnid AND h.tfrtype = 'R';
+  SELECT x.itemid, i.itemcode, i.itemname, i.oldcode, x.quantity AS requestedquantity,
+         x.quantity - IFNULL((SELECT SUM(y.quantity) FROM stktransferdetail y JOIN stktransferheader z ON z.id = y.stktransferid
+                               WHERE z.requestid = h.id AND y.itemid = x.itemid), 0) AS quantity,
+         fn_storestock(x.itemid, h.issuingstoreid) AS issuingstorestock, x.remarks
+    FROM stktransferdetail x JOIN stktransferheader h ON h.id = x.stktransferid LEFT JOIN itemmaster i ON i.id = x.itemid
+   WHERE h.id = stkreqnid AND h.tfrtype = 'R' ORDER BY x.id;
+END //
+
+-- The transfer slip: company and branch, the transfer, its lines.
+CREATE PROCEDURE pr_printstktransferdata(coid INT, boid INT, stktransferid INT)
+BEGIN
+  SELECT c.name AS company, b.name AS branch FROM db_general.company c LEFT JOIN db_general.branch b ON b.id = boid WHERE c.id = coid;
+  SELECT h.stktransferno, h.stktransferdate, h.manualslipno, h.tfrtype, d.name AS department, s.name AS issuingstore, r.name AS receivingstore,
+         h.isconfirmed, h.confirmedon, h.remarks
+    FROM stktransferheader h LEFT JOIN db_masters.department d ON d.id = h.departmentid LEFT JOIN store r ON r.id = h.receivingstoreid
+         LEFT JOIN store s ON s.id = h.issuingstoreid
+   WHERE h.id = stktransferid;
+  SELECT i.itemcode, i.itemname, x.quantity, x.batchno, x.arno, x.issuingunit, x.remarks
+    FROM stktransferdetail x LEFT JOIN itemmaster i ON i.id = x.itemid WHERE x.stktransferid = stktransferid ORDER BY x.id;
+END //
+
+-- Confirms the transfers stktrnsfrid names (one id or several, comma-separated): each line leaves the issuing store and enters the receiving
+-- store (two stockledger rows, trantype STKTFR). Refused when one is a request, already confirmed, or more than the issuing store holds.
+CREATE PROCEDURE pr_stockconfirm(userid INT, coid INT, boid INT, stktrnsfrid VARCHAR(1000))
+BEGIN
+  DECLARE v_msg VARCHAR(300);
+  CREATE TEMPORARY TABLE tmp_sc AS
+    SELECT h.id, h.issuingstoreid, h.receivingstoreid, h.isconfirmed, h.tfrtype FROM stktransferheader h
+     WHERE FIND_IN_SET(h.id, REPLACE(IFNULL(stktrnsfrid, ''), ' ', '')) > 0;
+  CREATE TEMPORARY TABLE tmp_scq AS
+    SELECT x.itemid, t.issuingstoreid, SUM(x.quantity) AS qty FROM stktransferdetail x JOIN tmp_sc t ON t.id = x.stktransferid GROUP BY x.itemid, t.issuingstoreid;
+  IF NOT EXISTS (SELECT 1 FROM tmp_sc) THEN
+    SET v_msg = 'Stock transfer not found';
+  ELSEIF EXISTS (SELECT 1 FROM tmp_sc t WHERE t.isconfirmed = 1 OR IFNULL(t.tfrtype, '') = 'R') THEN
+    SET v_msg = 'A transfer request or a confirmed transfer cannot be confirmed';
+  ELSE
+    SELECT CONCAT('Not enough stock of ', IFNULL(i.itemname, q.itemid), ' in the issuing store (', fn_storestock(q.itemid, q.issuingstoreid), ')') INTO v_msg
+      FROM tmp_scq q LEFT JOIN itemmaster i ON i.id = q.itemid WHERE q.qty > fn_storestock(q.itemid, q.issuingstoreid) LIMIT 1;
+  END IF;
+  IF v_msg IS NOT NULL THEN
+    SELECT 0 AS id, v_msg AS message;
+  ELSE
+    INSERT INTO stockledger (itemid, storeid, trantype, tranid, tranno, trandate, qty, batchno, arno, mfgdate, expirydate, coid, boid, fyid, createdby)
+      SELECT x.itemid, IF(k.n = 1, h.issuingstoreid, h.receivingstoreid), 'STKTFR', h.id, h.stktransferno, CURDATE(), IF(k.n = 1, -x.quantity, x.quantity),
+             x.batchno, x.arno, x.batchmfgdate, x.batchexpdate, h.coid, h.boid, h.fyid, userid
+        FROM stktransferdetail x JOIN stktransferheader h ON h.id = x.stktransferid JOIN tmp_sc t ON t.id = h.id
+             JOIN (SELECT 1 AS n UNION ALL SELECT 2) k
+       ORDER BY h.id, x.id, k.n;
+    UPDATE stktransferheader h JOIN tmp_sc t ON t.id = h.id SET h.isconfirmed = 1, h.confirmedby = userid, h.confirmedon = NOW();
+    SELECT (SELECT MIN(t.id) FROM tmp_sc t) AS id, 'Stock transfer confirmed' AS message;
+  END IF;
+  DROP TEMPORARY TABLE tmp_sc;
+  DROP TEMPORARY TABLE tmp_scq;
+END //
+
+-- ---------- destruction ----------
+CREATE PROCEDURE pr_getlastdestructionno(coid INT, boid INT, fyid INT)
+BEGIN
+  SELECT IFNULL(MAX(h.destructionno), 0) AS lastdestructionno, IFNULL(MAX(h.destructionno), 0) + 1 AS destructionno
+    FROM destructionheader h WHERE h.coid <=> coid AND h.boid <=> boid AND h.fyid <=> fyid;
+END //
+
+-- statementtype Insert writes the lines off: each leaves store 1, the main store (a stockledger row, qty < 0, trantype DESTRUCTION).
+-- Refused: a quantity not above zero, more than the store holds. Answers id, destructionno and message.
+CREATE PROCEDURE pr_savedestruction(statementtype VARCHAR(20), userid INT, destructionheader LONGTEXT, destructiondetail LONGTEXT)
+BEGIN
+  DECLARE v_id INT;
+  DECLARE v_no INT;
+  DECLARE v_msg VARCHAR(300);
+  CREATE TEMPORARY TABLE tmp_dh AS
+    SELECT NULLIF(j.destructionno, '') AS destructionno, j.olnrno, NULLIF(j.presenceofuserid1, '') AS presenceofuserid1,
+           NULLIF(j.presenceofuserid2, '') AS presenceofuserid2, NULLIF(j.presenceofuserid3, '') AS presenceofuserid3,
+           NULLIF(j.approvedbyproduction, '') AS approvedbyproduction, NULLIF(j.approvedbystorehead, '') AS approvedbystorehead,
+           NULLIF(j.approvedbyqa, '') AS approvedbyqa, NULLIF(j.igstamt, '') AS igstamt, NULLIF(j.cgstamt, '') AS cgstamt, NULLIF(j.sgstamt, '') AS sgstamt,
+           NULLIF(j.totalamt, '') AS totalamt, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid, j.remarks, NULLIF(j.fyid, '') AS fyid,
+           NULLIF(j.othercharges, '') AS othercharges
+      FROM JSON_TABLE(destructionheader, '$[*]' COLUMNS(
+             destructionno VARCHAR(20) PATH '$.destructionno', olnrno VARCHAR(50) PATH '$.olnrno', presenceofuserid1 VARCHAR(20) PATH '$.presenceofuserid1',
+             presenceofuserid2 VARCHAR(20) PATH '$.presenceofuserid2', presenceofuserid3 VARCHAR(20) PATH '$.presenceofuserid3',
+             approvedbyproduction VARCHAR(20) PATH '$.approvedbyproduction', approvedbystorehead VARCHAR(20) PATH '$.approvedbystorehead',
+             approvedbyqa VARCHAR(20) PATH '$.approvedbyqa', igstamt VARCHAR(30) PATH '$.igstamt', cgstamt VARCHAR(30) PATH '$.cgstamt',
+             sgstamt VARCHAR(30) PATH '$.sgstamt', totalamt VARCHAR(30) PATH '$.totalamt', coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid',
+             remarks VARCHAR(500) PATH '$.remarks', fyid VARCHAR(20) PATH '$.fyid', othercharges VARCHAR(30) PATH '$.othercharges')) j LIMIT 1;
+  CREATE TEMPORARY TABLE tmp_dd AS
+    SELECT NULLIF(j.itemid, '') AS itemid, NULLIF(j.suplid, '') AS suplid, NULLIF(j.quantity, '') AS quantity, NULLIF(j.itemrate, '') AS itemrate,
+           NULLIF(j.brandid, '') AS brandid, j.arnumber, j.grnno, j.batchno, db_general.fn_todate(j.batchmfgdate) AS batchmfgdate,
+           db_general.fn_todate(j.batchexpdate) AS batchexpdate, j.destructionreason, NULLIF(j.destructionmodeid, '') AS destructionmodeid,
+           NULLIF(j.igstamount, '') AS igstamount, NULLIF(j.cgstamount, '') AS cgstamount, NULLIF(j.sgstamount, '') AS sgstamount
+      FROM JSON_TABLE(destructiondetail, '$[*]' COLUMNS(
+             itemid VARCHAR(20) PATH '$.itemid', suplid VARCHAR(20) PATH '$.suplid', quantity VARCHAR(30) PATH '$.quantity',
+             itemrate VARCHAR(30) PATH '$.itemrate', brandid VARCHAR(20) PATH '$.brandid', arnumber VARCHAR(50) PATH '$.arnumber',
+             grnno VARCHAR(50) PATH '$.grnno', batchno VARCHAR(50) PATH '$.batchno', batchmfgdate VARCHAR(30) PATH '$.batchmfgdate',
+             batchexpdate VARCHAR(30) PATH '$.batchexpdate', destructionreason VARCHAR(500) PATH '$.destructionreason',
+             destructionmodeid VARCHAR(20) PATH '$.destructionmodeid', igstamount VARCHAR(30) PATH '$.igstamount', cgstamount VARCHAR(30) PATH '$.cgstamount',
+             sgstamount VARCHAR(30) PATH '$.sgstamount')) j;
+  CREATE TEMPORARY TABLE tmp_ds AS SELECT d.itemid, SUM(d.quantity) AS qty FROM tmp_dd d GROUP BY d.itemid;
+  IF NOT EXISTS (SELECT 1 FROM tmp_dh) OR NOT EXISTS (SELECT 1 FROM tmp_dd) THEN
+    SET v_msg = 'A destruction needs a header and at least one item';
+  ELSEIF statementtype <> 'Insert' THEN
+    SET v_msg = CONCAT('Nothing to ', statementtype, ' (a destruction cannot be changed)');
+  ELSEIF EXISTS (SELECT 1 FROM tmp_dd d WHERE d.itemid IS NULL OR IFNULL(d.quantity, 0) <= 0) THEN
+    SET v_msg = 'Every item needs a quantity above zero';
+  ELSE
+    SELECT CONCAT('Not enough stock of ', IFNULL(i.itemname, s.itemid), ' to destroy (', fn_storestock(s.itemid, 1), ')') INTO v_msg
+      FROM tmp_ds s LEFT JOIN itemmaster i ON i.id = s.itemid WHERE s.qty > fn_storestock(s.itemid, 1) LIMIT 1;
+  END IF;
+  IF v_msg IS NOT NULL THEN
+    SELECT 0 AS id, NULL AS destructionno, v_msg AS message;
+  ELSE
+    SELECT IFNULL(t.destructionno, (SELECT IFNULL(MAX(h.destructionno), 0) + 1 FROM destructionheader h
+                                     WHERE h.coid <=> t.coid AND h.boid <=> t.boid AND h.fyid <=> t.fyid)) INTO v_no FROM tmp_dh t;
+    INSERT INTO destructionheader (destructionno, destructiondate, olnrno, presenceofuserid1, presenceofuserid2, presenceofuserid3, approvedbyproduction,
+                                   approvedbystorehead, approvedbyqa, igstamt, cgstamt, sgstamt, totalamt, coid, boid, remarks, fyid, othercharges, createdby)
+      SELECT v_no, CURDATE(), t.olnrno, t.presenceofuserid1, t.presenceofuserid2, t.presenceofuserid3, t.approvedbyproduction, t.approvedbystorehead,
+             t.approvedbyqa, t.igstamt, t.cgstamt, t.sgstamt, t.totalamt, t.coid, t.boid, t.remarks, t.fyid, t.othercharges, userid
+        FROM tmp_dh t;
+    SET v_id = LAST_INSERT_ID();
+    INSERT INTO destructiondetail (destructionid, itemid, suplid, quantity, itemrate, brandid, arnumber, grnno, batchno, batchmfgdate, batchexpdate,
+                                   destructionreason, destructionmodeid, igstamount, cgstamount, sgstamount)
+      SELECT v_id, d.itemid, d.suplid, d.quantity, d.itemrate, d.brandid, d.arnumber, d.grnno, d.batchno, d.batchmfgdate, d.batchexpdate, d.destructionreason,
+             d.destructionmodeid, d.igstamount, d.cgstamount, d.sgstamount FROM tmp_dd d;
+    INSERT INTO stockledger (itemid, storeid, brandid, trantype, tranid, tranno, trandate, qty, rate, batchno, arno, expirydate, mfgdate, coid, boid, fyid, createdby)
+      SELECT d.itemid, 1, d.brandid, 'DESTRUCTION', v_id, v_no, h.destructiondate, -d.quantity, d.itemrate, d.batchno, d.arnumber, d.batchexpdate,
+             d.batchmfgdate, h.coid, h.boid, h.fyid, userid
+        FROM tmp_dd d JOIN destructionheader h ON h.id = v_id;
+    SELECT v_id AS id, v_no AS destructionno, 'Saved successfully' AS message;
+  END IF;
+  DROP TEMPORARY TABLE tmp_dh;
+  DROP TEMPORARY TABLE tmp_dd;
+  DROP TEMPORARY TABLE tmp_ds;
+END //
+
+-- The destruction, then its lines with the items' names and the value destroyed.
+CREATE PROCEDURE pr_getdestructiondata(coid INT, boid INT, destructionid INT)
+BEGIN
+  SELECT h.id AS destructionid, h.destructionno, h.destructiondate, h.olnrno, h.presenceofuserid1, h.presenceofuserid2, h.presenceofuserid3,
+         h.approvedbyproduction, h.approvedbystorehead, h.approvedbyqa, h.igstamt, h.cgstamt, h.sgstamt, h.totalamt, h.coid, h.boid, h.remarks, h.fyid,
+         h.othercharges, h.createdby, h.createdon
+    FROM destructionheader h WHERE h.id = destructionid;
+  SELECT x.id, x.destructionid, x.itemid, i.itemcode, i.itemname, x.suplid, x.quantity, x.itemrate, x.quantity * IFNULL(x.itemrate, 0) AS amount, x.brandid,
+         x.arnumber, x.grnno, x.batchno, x.batchmfgdate, x.batchexpdate, x.destructionreason, x.destructionmodeid, x.igstamount, x.cgstamount, x.sgstamount
+    FROM destructiondetail x LEFT JOIN itemmaster i ON i.id = x.itemid WHERE x.destructionid = destructionid ORDER BY x.id;
+END //
+
+-- The destruction note: company and branch, the destruction with the names of those present, its lines.
+CREATE PROCEDURE pr_printdestruction(coid INT, boid INT, destructionid INT)
+BEGIN
+  SELECT c.name AS company, b.name AS branch FROM db_general.company c LEFT JOIN db_general.branch b ON b.id = boid WHERE c.id = coid;
+  SELECT h.destructionno, h.destructiondate, h.olnrno, u1.name AS presence1, u2.name AS presence2, u3.name AS presence3, h.totalamt, h.othercharges, h.remarks
+    FROM destructionheader h LEFT JOIN db_general.users u1 ON u1.id = h.presenceofuserid1 LEFT JOIN db_general.users u2 ON u2.id = h.presenceofuserid2
+         LEFT JOIN db_general.users u3 ON u3.id = h.presenceofuserid3
+   WHERE h.id = destructionid;
+  SELECT i.itemcode, i.itemname, x.quantity, x.itemrate, x.quantity * IFNULL(x.itemrate, 0) AS amount, x.batchno, x.arnumber, x.destructionreason
+    FROM destructiondetail x LEFT JOIN itemmaster i ON i.id = x.itemid WHERE x.destructionid = destructionid ORDER BY x.id;
+END //
+
+-- A page of the destructions (number, OLNR number or remarks LIKE search), then the total count.
+CREATE PROCEDURE pr_getdestructionlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200))
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  SELECT SQL_CALC_FOUND_ROWS h.id AS destructionid, h.destructionno, h.destructiondate, h.olnrno, h.totalamt, h.remarks,
+         (SELECT SUM(x.quantity) FROM destructiondetail x WHERE x.destructionid = h.id) AS quantity
+    FROM destructionheader h
+   WHERE h.coid <=> coid AND h.boid <=> boid
+     AND (IFNULL(search, '') = '' OR h.destructionno LIKE CONCAT('%', search, '%') OR h.olnrno LIKE CONCAT('%', search, '%')
+          OR h.remarks LIKE CONCAT('%', search, '%'))
+   ORDER BY IF(sortorder = 'desc', IF(sort = 'destructionno', LPAD(h.destructionno, 10, '0'), LPAD(h.id, 10, '0')), NULL) DESC,
+            IF(sort = 'destructionno', LPAD(h.destructionno, 10, '0'), LPAD(h.id, 10, '0'))
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
 END //
