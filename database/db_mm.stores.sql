@@ -149,6 +149,12 @@ BEGIN
    WHERE h.coid <=> coid AND h.boid <=> boid AND (IFNULL(fyid, 0) = 0 OR h.fyid = fyid) ORDER BY u.name;
 END //
 
+-- The brands (the item master's brand table).
+CREATE PROCEDURE pr_getbrandlist(coid INT, boid INT)
+BEGIN
+  SELECT b.id, b.name FROM db_masters.brand b WHERE b.isactive = 1 AND (IFNULL(coid, 0) = 0 OR b.coid = coid) ORDER BY b.name;
+END //
+
 -- The indent screen's lists: departments, cost centres, indentors, stores, and the next indent number.
 CREATE PROCEDURE pr_commonapiindent(coid INT, boid INT, fyid INT)
 BEGIN
@@ -362,14 +368,13 @@ BEGIN
   SELECT s.id AS storeid, s.name AS store, fn_storestock(itemid, s.id) AS stock FROM store s WHERE s.isactive = 1 ORDER BY s.id;
 END //
 
--- The item's lead time, then the suppliers its indents named, with the last rate.
+-- The item's lead time, then its suppliers (item_supplier of the item master) with their rates and lead times.
 CREATE PROCEDURE pr_getsupplierwiseleadtime(coid INT, boid INT, itemid INT)
 BEGIN
   SELECT i.id AS itemid, i.itemname, i.leadtime FROM itemmaster i WHERE i.id = itemid;
-  SELECT x.suplid, IFNULL(p.name, MAX(x.suplname)) AS supplier, i.leadtime, MAX(x.itemrate) AS itemrate
-    FROM indentdetail x JOIN itemmaster i ON i.id = x.itemid LEFT JOIN db_masters.party p ON p.id = x.suplid
-   WHERE x.itemid = itemid AND x.suplid IS NOT NULL AND x.coid <=> coid
-   GROUP BY x.suplid, p.name, i.leadtime;
+  SELECT s.suplid, p.name AS supplier, s.brandid, s.suplitemrate, s.leadtimeair, s.leadtimesurface, s.priority
+    FROM item_supplier s LEFT JOIN db_masters.party p ON p.id = s.suplid
+   WHERE s.itemid = itemid AND s.isactive = 1 ORDER BY s.priority, s.id;
 END //
 
 -- statementtype Insert adds the requisition (numbered next in its year when reqnno is blank) with its lines and AR-wise rows;
