@@ -36,7 +36,7 @@ namespace GalsaTo.Tests
             var form = new Dictionary<string, string>
             {
                 ["entrytype"] = "Insert", ["userid"] = "1", ["fyid"] = "1", ["reqnid"] = "",
-                ["indentheaderarray"] = "[{\"indentdate\":\"10/12/2026\",\"indentorid\":\"1\",\"departmentid\":\"2\",\"coid\":\"1\",\"boid\":\"1\"}]",
+                ["indentheaderarray"] = "[{\"indentdate\":\"10/12/2026\",\"indentorid\":\"1\",\"departmentid\":\"4\",\"coid\":\"1\",\"boid\":\"1\"}]",
                 ["indentdetailarray"] = "[{\"itemid\":\"" + itemid + "\",\"quantityrequired\":\"0\"}]",
             };
             Assert.Equal(0, (int)(await api.Post($"{MM}/Indents/saveindent", form))[0]["id"]);
@@ -68,7 +68,7 @@ namespace GalsaTo.Tests
             var reqn = await api.Post($"{MM}/Requisition/saverequisition", new()
             {
                 ["entrytype"] = "Insert", ["userid"] = "1", ["fyid"] = "1", ["requisitionarwisearray"] = "[]",
-                ["requisitionheaderarray"] = "[{\"deptid\":\"2\",\"storeid\":\"1\",\"reqndate\":\"2026-12-10\",\"coid\":\"1\",\"boid\":\"1\"}]",
+                ["requisitionheaderarray"] = "[{\"deptid\":\"4\",\"storeid\":\"1\",\"reqndate\":\"2026-12-10\",\"coid\":\"1\",\"boid\":\"1\"}]",
                 ["requisitiondetailarray"] = "[{\"itemid\":\"" + itemid + "\",\"requestedquantity\":\"30\"}]",
             });
             int reqnid = (int)reqn[0]["id"];
@@ -78,7 +78,7 @@ namespace GalsaTo.Tests
             Task<JToken> Issue(int qty) => api.Post($"{MM}/issuance/saveissuance", new()
             {
                 ["entrytype"] = "Insert", ["userid"] = "1", ["fyid"] = "1", ["issuancebatchwisearray"] = "[]",
-                ["issuanceheaderarray"] = "[{\"reqnid\":\"" + reqnid + "\",\"deptid\":\"2\",\"storeid\":\"1\",\"coid\":\"1\",\"boid\":\"1\"}]",
+                ["issuanceheaderarray"] = "[{\"reqnid\":\"" + reqnid + "\",\"deptid\":\"4\",\"storeid\":\"1\",\"coid\":\"1\",\"boid\":\"1\"}]",
                 ["issuancedetailarray"] = "[{\"itemid\":\"" + itemid + "\",\"issuedquantity\":\"" + qty + "\"}]",
             });
             Assert.Contains("more than the requisition", (string)(await Issue(35))[0]["message"]);
@@ -109,7 +109,7 @@ namespace GalsaTo.Tests
             Task<JToken> Transfer(int qty) => api.Post($"{MM}/stktransfer/savestktransfer", new()
             {
                 ["entrytype"] = "Insert", ["userid"] = "1", ["tfrtype"] = "T", ["irdid"] = "0", ["stkbatchwisearray"] = "[]",
-                ["stktransferheaderarray"] = "[{\"issuingstoreid\":\"1\",\"receivingstoreid\":\"2\",\"departmentid\":\"2\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\"}]",
+                ["stktransferheaderarray"] = "[{\"issuingstoreid\":\"1\",\"receivingstoreid\":\"2\",\"departmentid\":\"4\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\"}]",
                 ["stktransferdetailarray"] = "[{\"itemid\":\"" + itemid + "\",\"quantity\":\"" + qty + "\"}]",
             });
             Assert.Equal(0, (int)(await Transfer(101))[0]["id"]);
