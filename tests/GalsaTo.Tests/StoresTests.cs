@@ -53,12 +53,13 @@ namespace GalsaTo.Tests
             var passed = await api.Post($"{MM}/Indents/saveindentpassing", new()
             {
                 ["userid"] = "1", ["coid"] = "1", ["boid"] = "1",
-                ["indentdetail"] = "[{\"itemid\":\"" + itemid + "\",\"indentid\":\"" + id + "\",\"brandid\":\"0\",\"qtyapproved\":\"35\",\"woffqty\":\"5\"}]",
+                ["indentdetail"] = "[{\"itemid\":\"" + itemid + "\",\"indentid\":\"" + id + "\",\"brandid\":\"2\",\"qtyapproved\":\"35\",\"woffqty\":\"5\"}]",
             });
             Assert.Equal("true", (string)passed);
             Assert.Empty((await api.Get($"{MM}/Indents/getindentlistforpassing?coid=1&boid=1&fyid=1&itemid={itemid}"))["Table"]);
             var data = await api.Get($"{MM}/Indents/getindentdata?coid=1&boid=1&indentid={id}");
             Assert.Equal(35m, (decimal)data["Table1"][0]["quantityapproved"]);
+            Assert.Equal(2, (int)data["Table1"][0]["brandid"]);
         }
 
         [Fact]

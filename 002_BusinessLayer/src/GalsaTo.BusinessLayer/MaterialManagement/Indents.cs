@@ -302,7 +302,7 @@ namespace GalsaTo.BusinessLayer.MaterialManagement
                     Utility.AddParameters("@userid", SqlDbType.Int, userid);
                     Utility.AddParameters("@itemid", SqlDbType.Int, Convert.ToInt32(item[0].ToString()));
                     Utility.AddParameters("@indentid", SqlDbType.Int, Convert.ToInt32(item[1].ToString()));
-                    Utility.AddParameters("@brandid", SqlDbType.Int, Convert.ToInt32(0));
+                    Utility.AddParameters("@brandid", SqlDbType.Int, item[2].ToString());
                     Utility.AddParameters("@qtyapproved", SqlDbType.Decimal, item[3].ToString());
                     Utility.AddParameters("@woffqty", SqlDbType.Decimal, item[4].ToString());
 
