@@ -247,7 +247,9 @@ namespace GalsaTo.Controllers.MaterialMgmt
             CommonFunctions cf = new CommonFunctions();
             grn ge = new grn();
             DataTable dt = cf.ToDataTable<inprocessqcmodel>(grnbatchwisemodels);
+            System.Data.DataTable ds = ge.saveinprocessqc(userid, coid, boid, dt);
             string JSONString = string.Empty;
+            JSONString = JsonConvert.SerializeObject(ds);
             return Content(JSONString, "application/json");
         }
 
@@ -263,7 +265,7 @@ namespace GalsaTo.Controllers.MaterialMgmt
             return Content(JSONString, "application/json");
         }
 
-        public JsonResult printgrndata1(int coid, int boid, int grnid)
+        public ActionResult printgrndata1(int coid, int boid, int grnid)
         {
 
 
@@ -272,9 +274,9 @@ namespace GalsaTo.Controllers.MaterialMgmt
             string JSONString = string.Empty;
             JSONString = JsonConvert.SerializeObject(ds);
 
-            var tup = new { table0 = ds.Tables[0].Select(), table1 = ds.Tables[1].Select(), table2 = ds.Tables[2].Select(), table3 = ds.Tables[3].Select(), table4 = ds.Tables[4].Select() };
+            var tup = new { table0 = ds.Tables[0], table1 = ds.Tables[1], table2 = ds.Tables[2], table3 = ds.Tables[3], table4 = ds.Tables[4] };
 
-            return Json(tup);
+            return Content(JsonConvert.SerializeObject(tup), "application/json");
         }
 
         public ActionResult printgrndata(int coid, int boid, int grnid)
