@@ -45,6 +45,15 @@ CREATE TABLE drcradvicedetail (
   id INT AUTO_INCREMENT PRIMARY KEY, adviceid INT NOT NULL, itemid INT, batchid INT, quantity DECIMAL(18,4), rate DECIMAL(18,4), amount DECIMAL(18,2),
   reason VARCHAR(200));
 
+-- inward notes: the supplier's debit/credit notes (notetype 'D'/'C') received against our advices
+CREATE TABLE inwardnote (
+  id INT AUTO_INCREMENT PRIMARY KEY, noteno INT, notedate DATE, notetype CHAR(1), billno VARCHAR(50), billdate DATE, partyacid INT, purchaseacid INT,
+  inwardid INT, drcrvoucherno VARCHAR(50), amount DECIMAL(18,2), boid INT, coid INT, remarks VARCHAR(500), createdby INT,
+  createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME, fyid INT);
+CREATE TABLE inwardnotedetail (
+  id INT AUTO_INCREMENT PRIMARY KEY, noteid INT NOT NULL, itemid INT, adviceid INT, rate DECIMAL(18,4), quantity DECIMAL(18,4), amount DECIMAL(18,2),
+  igstamount DECIMAL(18,2), cgstamount DECIMAL(18,2), sgstamount DECIMAL(18,2), reference VARCHAR(200));
+
 DELIMITER //
 
 -- the rows of a grnbatchwisemodel TVP
@@ -71,6 +80,17 @@ BEGIN
              supplierretestdate VARCHAR(30) PATH '$.supplierretestdate', quantityrejected VARCHAR(30) PATH '$.quantityrejected',
              confirmdate VARCHAR(30) PATH '$.confirmdate', rejectionreasonid VARCHAR(20) PATH '$.rejectionreasonid',
              qcexpirydate VARCHAR(30) PATH '$.qcexpirydate', confirmedby VARCHAR(20) PATH '$.confirmedby', blankcatgid VARCHAR(20) PATH '$.blankcatgid')) j;
+END //
+
+-- Adds (sign 1) or takes back (sign -1) the quantities a GRN received against PO lines (podetail.receivedquantity of the purchase module).
+CREATE PROCEDURE pr_grnpoqty(grnid INT, sign INT)
+BEGIN
+  IF EXISTS (SELECT 1 FROM grndetail d WHERE d.grnid = grnid AND d.orderid IS NOT NULL) THEN
+    UPDATE podetail p JOIN (SELECT d.orderid, d.itemid, SUM(d.quantityreceived) AS qty FROM grndetail d WHERE d.grnid = grnid AND d.orderid IS NOT NULL
+                             GROUP BY d.orderid, d.itemid) r ON r.orderid = p.orderid AND r.itemid = p.itemid
+       SET p.receivedquantity = p.receivedquantity + sign * r.qty
+     WHERE p.id = (SELECT MIN(x.id) FROM podetail x WHERE x.orderid = r.orderid AND x.itemid = r.itemid);
+  END IF;
 END //
 
 CREATE PROCEDURE pr_getgrncategory(coid INT, boid INT)
@@ -269,6 +289,7 @@ BEGIN
       DELETE l FROM grnlevies l WHERE l.grnid = v_id;
       DELETE c FROM grnblankcatg c WHERE c.grnid = v_id;
       DELETE s FROM stockledger s WHERE s.trantype = 'GRN' AND s.tranid = v_id;
+      CALL pr_grnpoqty(v_id, -1);
     END IF;
     INSERT INTO grndetail (grnid, itemid, quantitybilled, quantityreceived, quantityrejected, quantitshortage, quantitysurplus, quantitybroken, itemrate,
                            itemdiscount, ratediff, itemtax, brandid, hsncode, arnumber, qtyissued, receiptuom, issueuom, batchno, expirydate, mfgdate, orderid,
@@ -305,6 +326,7 @@ BEGIN
              (SELECT MAX(d.itemrate) FROM grndetail d WHERE d.grnid = g.id AND d.itemid = b.itemid), b.batchno, b.arnumber, g.id, b.expirydate, b.mfgdate,
              g.coid, g.boid, g.fyid, userid
         FROM grnbatchwise b JOIN grn g ON g.id = b.grnid WHERE b.grnid = v_id AND b.quantity > 0;
+    CALL pr_grnpoqty(v_id, 1);
     SELECT v_id AS id, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message,
            (SELECT g.grnnumber FROM grn g WHERE g.id = v_id) AS grnnumber;
   END IF;
@@ -395,6 +417,7 @@ BEGIN
   ELSE
     UPDATE grn g SET g.isactive = 0, g.modifiedby = userid, g.modifiedon = NOW() WHERE g.id = grnid;
     DELETE s FROM stockledger s WHERE s.trantype = 'GRN' AND s.tranid = grnid;
+    CALL pr_grnpoqty(grnid, -1);
     SELECT grnid AS id, 'GRN rolled back' AS message;
   END IF;
 END //
@@ -658,6 +681,223 @@ BEGIN
     FROM grn g LEFT JOIN db_masters.party p ON p.id = g.suplid WHERE g.id = grnid;
   SELECT v.id, v.grnid, v.accountid, h.name AS account, v.drcr, v.amount, v.narration
     FROM db_accounts.purchasevoucher v LEFT JOIN db_accounts.accountheads h ON h.id = v.accountid WHERE v.grnid = grnid ORDER BY v.id;
+END //
+
+-- The inward-note screen's look-ups: account heads (Table), confirmed GRNs (Table1), advices without a note (Table2), the next note number (Table3).
+CREATE PROCEDURE pr_commonapiinwardnote(coid INT, boid INT, fyid INT)
+BEGIN
+  SELECT h.id, h.name FROM db_accounts.accountheads h WHERE IFNULL(coid, 0) = 0 OR h.coid = coid ORDER BY h.name;
+  SELECT g.id AS grnid, g.grnnumber, g.grndate, g.suplid, p.name AS supplier, g.billno FROM grn g LEFT JOIN db_masters.party p ON p.id = g.suplid
+   WHERE g.isactive = 1 AND g.isconfirmed = 1 AND (IFNULL(coid, 0) = 0 OR g.coid = coid) ORDER BY g.id;
+  SELECT a.id AS adviceid, a.adviceno, a.advicedate, a.type, a.grnid, a.suplid, p.name AS supplier, a.amount
+    FROM drcradvice a LEFT JOIN db_masters.party p ON p.id = a.suplid
+   WHERE a.noteid IS NULL AND a.isrejected = 0 AND (IFNULL(coid, 0) = 0 OR a.coid = coid) ORDER BY a.id;
+  SELECT IFNULL(MAX(n.noteno), 0) + 1 AS nextnoteno FROM inwardnote n WHERE IFNULL(coid, 0) = 0 OR n.coid = coid;
+END //
+
+-- statementtype Insert saves an inward note with its items and marks the advices it answers; Update replaces them.
+CREATE PROCEDURE pr_saveinwardnote(statementtype VARCHAR(20), userid INT, inwardnoteheader LONGTEXT, inwardnotedetail LONGTEXT)
+BEGIN
+  DECLARE v_id INT;
+  DROP TEMPORARY TABLE IF EXISTS tmp_inh;
+  DROP TEMPORARY TABLE IF EXISTS tmp_ind;
+  CREATE TEMPORARY TABLE tmp_inh AS
+    SELECT NULLIF(j.noteid, '') + 0 AS noteid, NULLIF(j.noteno, '') + 0 AS noteno, db_general.fn_todate(j.notedate) AS notedate,
+           NULLIF(j.notetype, '') AS notetype, NULLIF(j.billno, '') AS billno, db_general.fn_todate(j.billdate) AS billdate,
+           NULLIF(j.partyacid, '') + 0 AS partyacid, NULLIF(j.purchaseacid, '') + 0 AS purchaseacid, NULLIF(j.inwardid, '') + 0 AS inwardid,
+           NULLIF(j.drcrvoucherno, '') AS drcrvoucherno, NULLIF(j.amount, '') + 0 AS amount, NULLIF(j.boid, '') + 0 AS boid,
+           NULLIF(j.coid, '') + 0 AS coid, j.remarks, NULLIF(j.fyid, '') + 0 AS fyid
+      FROM JSON_TABLE(inwardnoteheader, '$[*]' COLUMNS(
+             noteid VARCHAR(20) PATH '$.noteid', noteno VARCHAR(20) PATH '$.noteno', notedate VARCHAR(30) PATH '$.notedate',
+             notetype VARCHAR(5) PATH '$.notetype', billno VARCHAR(50) PATH '$.billno', billdate VARCHAR(30) PATH '$.billdate',
+             partyacid VARCHAR(20) PATH '$.partyacid', purchaseacid VARCHAR(20) PATH '$.purchaseacid', inwardid VARCHAR(20) PATH '$.inwardid',
+             drcrvoucherno VARCHAR(50) PATH '$.drcrvoucherno', amount VARCHAR(30) PATH '$.amount', boid VARCHAR(20) PATH '$.boid',
+             coid VARCHAR(20) PATH '$.coid', remarks VARCHAR(500) PATH '$.remarks', fyid VARCHAR(20) PATH '$.fyid')) j
+     LIMIT 1;
+  CREATE TEMPORARY TABLE tmp_ind AS
+    SELECT NULLIF(j.itemid, '') + 0 AS itemid, NULLIF(j.adviceid, '') + 0 AS adviceid, NULLIF(j.rate, '') + 0 AS rate,
+           NULLIF(j.quantity, '') + 0 AS quantity, NULLIF(j.amount, '') + 0 AS amount, NULLIF(j.igstamount, '') + 0 AS igstamount,
+           NULLIF(j.cgstamount, '') + 0 AS cgstamount, NULLIF(j.sgstamount, '') + 0 AS sgstamount, j.reference
+      FROM JSON_TABLE(IFNULL(inwardnotedetail, '[]'), '$[*]' COLUMNS(
+             itemid VARCHAR(20) PATH '$.itemid', adviceid VARCHAR(20) PATH '$.adviceid', rate VARCHAR(30) PATH '$.rate',
+             quantity VARCHAR(30) PATH '$.quantity', amount VARCHAR(30) PATH '$.amount', igstamount VARCHAR(30) PATH '$.igstamount',
+             cgstamount VARCHAR(30) PATH '$.cgstamount', sgstamount VARCHAR(30) PATH '$.sgstamount', reference VARCHAR(200) PATH '$.reference')) j;
+  SELECT h.noteid INTO v_id FROM tmp_inh h;
+  IF NOT EXISTS (SELECT 1 FROM tmp_inh h WHERE h.notetype IN ('D', 'C')) THEN
+    SELECT 0 AS id, 'Note type (D or C) is required' AS message;
+  ELSEIF EXISTS (SELECT 1 FROM tmp_ind d JOIN drcradvice a ON a.id = d.adviceid WHERE a.noteid IS NOT NULL AND a.noteid <> IFNULL(v_id, 0)) THEN
+    SELECT 0 AS id, 'An advice already has an inward note' AS message;
+  ELSEIF statementtype NOT IN ('Insert', 'Update') OR (statementtype = 'Update' AND NOT EXISTS (SELECT 1 FROM inwardnote n WHERE n.id = v_id)) THEN
+    SELECT 0 AS id, CONCAT('Nothing to ', statementtype) AS message;
+  ELSE
+    IF statementtype = 'Insert' THEN
+      INSERT INTO inwardnote (noteno, notedate, notetype, billno, billdate, partyacid, purchaseacid, inwardid, drcrvoucherno, amount, boid, coid, remarks,
+                              createdby, fyid)
+        SELECT IFNULL(h.noteno, (SELECT IFNULL(MAX(n.noteno), 0) + 1 FROM inwardnote n)), IFNULL(h.notedate, CURDATE()), h.notetype, h.billno, h.billdate,
+               h.partyacid, h.purchaseacid, h.inwardid, h.drcrvoucherno, IFNULL(h.amount, (SELECT SUM(d.amount) FROM tmp_ind d)), h.boid, h.coid, h.remarks,
+               userid, h.fyid
+          FROM tmp_inh h;
+      SET v_id = LAST_INSERT_ID();
+    ELSE
+      UPDATE inwardnote n JOIN tmp_inh h ON h.noteid = n.id
+         SET n.notedate = IFNULL(h.notedate, n.notedate), n.notetype = h.notetype, n.billno = h.billno, n.billdate = h.billdate, n.partyacid = h.partyacid,
+             n.purchaseacid = h.purchaseacid, n.inwardid = h.inwardid, n.drcrvoucherno = h.drcrvoucherno,
+             n.amount = IFNULL(h.amount, (SELECT SUM(d.amount) FROM tmp_ind d)), n.remarks = h.remarks, n.modifiedby = userid, n.modifiedon = NOW();
+      DELETE d FROM inwardnotedetail d WHERE d.noteid = v_id;
+      UPDATE drcradvice a SET a.noteid = NULL WHERE a.noteid = v_id;
+    END IF;
+    INSERT INTO inwardnotedetail (noteid, itemid, adviceid, rate, quantity, amount, igstamount, cgstamount, sgstamount, reference)
+      SELECT v_id, d.itemid, d.adviceid, d.rate, d.quantity, d.amount, d.igstamount, d.cgstamount, d.sgstamount, d.reference FROM tmp_ind d;
+    UPDATE drcradvice a SET a.noteid = v_id WHERE a.id IN (SELECT d.adviceid FROM tmp_ind d);
+    SELECT v_id AS id, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message,
+           (SELECT n.noteno FROM inwardnote n WHERE n.id = v_id) AS noteno;
+  END IF;
+  DROP TEMPORARY TABLE tmp_inh;
+  DROP TEMPORARY TABLE tmp_ind;
+END //
+
+-- A page of inward notes (searchtype noteno, billno or account; otherwise any of them), then the total count.
+CREATE PROCEDURE pr_getinwardnotelist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200),
+                                      searchtype VARCHAR(50))
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  SELECT SQL_CALC_FOUND_ROWS n.id AS noteid, n.noteno, n.notedate, n.notetype, n.billno, n.billdate, n.partyacid, a.name AS partyaccount,
+         n.purchaseacid, n.inwardid, g.grnnumber, n.drcrvoucherno, n.amount, n.remarks
+    FROM inwardnote n LEFT JOIN db_accounts.accountheads a ON a.id = n.partyacid LEFT JOIN grn g ON g.id = n.inwardid
+   WHERE (IFNULL(coid, 0) = 0 OR n.coid = coid)
+     AND (IFNULL(search, '') = ''
+          OR (IFNULL(searchtype, '') IN ('', 'noteno') AND n.noteno LIKE CONCAT('%', search, '%'))
+          OR (IFNULL(searchtype, '') IN ('', 'billno') AND n.billno LIKE CONCAT('%', search, '%'))
+          OR (IFNULL(searchtype, '') IN ('', 'account') AND a.name LIKE CONCAT('%', search, '%')))
+   ORDER BY IF(sortorder = 'desc', IF(sort = 'notedate', n.notedate, LPAD(n.id, 10, '0')), NULL) DESC,
+            IF(sort = 'notedate', n.notedate, LPAD(n.id, 10, '0'))
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
+END //
+
+-- An inward note (Table) and its items (Table1).
+CREATE PROCEDURE pr_getinwardnotedata(coid INT, boid INT, inwardnoteid INT)
+BEGIN
+  SELECT n.id AS noteid, n.noteno, n.notedate, n.notetype, n.billno, n.billdate, n.partyacid, n.purchaseacid, n.inwardid, n.drcrvoucherno, n.amount,
+         n.boid, n.coid, n.remarks, n.fyid
+    FROM inwardnote n WHERE n.id = inwardnoteid;
+  SELECT d.id, d.noteid, d.itemid, i.itemname, d.adviceid, a.adviceno, d.rate, d.quantity, d.amount, d.igstamount, d.cgstamount, d.sgstamount, d.reference
+    FROM inwardnotedetail d LEFT JOIN itemmaster i ON i.id = d.itemid LEFT JOIN drcradvice a ON a.id = d.adviceid
+   WHERE d.noteid = inwardnoteid ORDER BY d.id;
+END //
+
+-- A Dr/Cr note (an inward note) for printing: the note with its account and GRN (Table), its items (Table1).
+CREATE PROCEDURE reports_drcrnote(coid INT, boid INT, fyid INT, drcrnoteid INT)
+BEGIN
+  SELECT n.id AS noteid, n.noteno, n.notedate, IF(n.notetype = 'D', 'Debit note', 'Credit note') AS title, n.billno, n.billdate, a.name AS partyaccount,
+         pa.name AS purchaseaccount, g.grnnumber, g.grndate, p.name AS supplier, n.amount, n.remarks, c.name AS company
+    FROM inwardnote n LEFT JOIN db_accounts.accountheads a ON a.id = n.partyacid LEFT JOIN db_accounts.accountheads pa ON pa.id = n.purchaseacid
+    LEFT JOIN grn g ON g.id = n.inwardid LEFT JOIN db_masters.party p ON p.id = g.suplid LEFT JOIN db_general.company c ON c.id = n.coid
+   WHERE n.id = drcrnoteid;
+  SELECT d.itemid, i.itemname, d.quantity, d.rate, d.amount, d.igstamount, d.cgstamount, d.sgstamount, d.reference
+    FROM inwardnotedetail d LEFT JOIN itemmaster i ON i.id = d.itemid WHERE d.noteid = drcrnoteid ORDER BY d.id;
+END //
+
+-- A page of debit/credit advices (type D or C, supplier, dates; searchtype adviceno or supplier), then the total count.
+CREATE PROCEDURE pr_getdrcradvicelist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200),
+                                      searchtype VARCHAR(50), suplid INT, fromdate DATE, todate DATE, type VARCHAR(5))
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  SELECT SQL_CALC_FOUND_ROWS a.id AS adviceid, a.adviceno, a.advicedate, a.type, a.grnid, g.grnnumber, a.suplid, p.name AS supplier, a.amount, a.drcrno,
+         a.isrejected, a.noteid
+    FROM drcradvice a LEFT JOIN grn g ON g.id = a.grnid LEFT JOIN db_masters.party p ON p.id = a.suplid
+   WHERE (IFNULL(coid, 0) = 0 OR a.coid = coid) AND (IFNULL(type, '') = '' OR a.type = type) AND (IFNULL(suplid, 0) = 0 OR a.suplid = suplid)
+     AND (fromdate IS NULL OR a.advicedate >= fromdate) AND (todate IS NULL OR a.advicedate <= todate)
+     AND (IFNULL(search, '') = ''
+          OR (IFNULL(searchtype, '') IN ('', 'adviceno') AND a.adviceno LIKE CONCAT('%', search, '%'))
+          OR (IFNULL(searchtype, '') IN ('', 'supplier') AND p.name LIKE CONCAT('%', search, '%')))
+   ORDER BY IF(sortorder = 'desc', IF(sort = 'supplier', p.name, LPAD(a.id, 10, '0')), NULL) DESC, IF(sort = 'supplier', p.name, LPAD(a.id, 10, '0'))
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
+END //
+
+-- An advice (Table) and its items (Table1).
+CREATE PROCEDURE pr_getdrcradvicedata(coid INT, boid INT, adviceid INT)
+BEGIN
+  SELECT a.id AS adviceid, a.adviceno, a.advicedate, a.type, a.grnid, g.grnnumber, a.suplid, p.name AS supplier, a.amount, a.drcrno, a.isrejected, a.noteid
+    FROM drcradvice a LEFT JOIN grn g ON g.id = a.grnid LEFT JOIN db_masters.party p ON p.id = a.suplid WHERE a.id = adviceid;
+  SELECT x.id, x.adviceid, x.itemid, i.itemname, x.batchid, x.quantity, x.rate, x.amount, x.reason
+    FROM drcradvicedetail x LEFT JOIN itemmaster i ON i.id = x.itemid WHERE x.adviceid = adviceid ORDER BY x.id;
+END //
+
+-- Records the Dr/Cr note number that answers advice adviceno of this type, or rejects the advice (isrejected 1/true).
+CREATE PROCEDURE pr_insertrejectdrcrno(userid VARCHAR(20), type VARCHAR(5), adviceno VARCHAR(20), drcrno VARCHAR(50), isrejected VARCHAR(10))
+BEGIN
+  DECLARE v_id INT;
+  SELECT MAX(a.id) INTO v_id FROM drcradvice a WHERE a.type = type AND a.adviceno = adviceno;
+  IF v_id IS NULL THEN
+    SELECT 0 AS id, 'Advice not found' AS message;
+  ELSE
+    UPDATE drcradvice a SET a.drcrno = IFNULL(NULLIF(drcrno, ''), a.drcrno), a.isrejected = IFNULL(isrejected, '') IN ('1', 'true', 'True', 'Y'),
+           a.modifiedby = NULLIF(userid, '') + 0, a.modifiedon = NOW()
+     WHERE a.id = v_id;
+    SELECT v_id AS id, IF(IFNULL(isrejected, '') IN ('1', 'true', 'True', 'Y'), 'Advice rejected', 'Dr/Cr number saved') AS message;
+  END IF;
+END //
+
+
+-- The supplier's passed, open POs with something still to receive.
+CREATE PROCEDURE pr_getsupplierpos(coid INT, boid INT, suplid INT)
+BEGIN
+  SELECT h.id AS poid, h.id AS orderid, h.ordernumber, h.orderdate, h.poamount, SUM(d.orderedquantity) AS orderedquantity,
+         SUM(d.receivedquantity) AS receivedquantity, SUM(GREATEST(d.orderedquantity - d.receivedquantity, 0)) AS pendingquantity
+    FROM poheader h JOIN podetail d ON d.orderid = h.id
+   WHERE h.ispassed = 1 AND h.isclosed = 0 AND h.iscancelled = 0 AND h.suplid = suplid AND (IFNULL(coid, 0) = 0 OR h.coid = coid)
+   GROUP BY h.id, h.ordernumber, h.orderdate, h.poamount
+  HAVING SUM(GREATEST(d.orderedquantity - d.receivedquantity, 0)) > 0
+   ORDER BY h.id;
+END //
+
+-- The lines of the POs poid names (one id or a comma-separated list) with what is still open; for a GRN being edited (grnid),
+-- its own receipt counts as open again.
+CREATE PROCEDURE pr_getsupplierpoitems(coid INT, boid INT, poid VARCHAR(1000), grnid VARCHAR(20))
+BEGIN
+  SELECT d.id AS podetailid, d.orderid, h.ordernumber, h.orderdate, d.itemid, i.itemcode, IFNULL(d.itemname, i.itemname) AS itemname, i.hsncode,
+         d.itemuom, d.orderedquantity, d.receivedquantity - IFNULL(r.qty, 0) AS receivedquantity,
+         GREATEST(d.orderedquantity - d.receivedquantity + IFNULL(r.qty, 0), 0) AS pendingquantity, d.itemrate, d.itemdiscount, d.discpercent, d.netrate,
+         d.brandid, d.gstid, m.igst, m.cgst, m.sgst
+    FROM podetail d JOIN poheader h ON h.id = d.orderid LEFT JOIN itemmaster i ON i.id = d.itemid LEFT JOIN gstmaster m ON m.id = d.gstid
+    LEFT JOIN (SELECT x.orderid, x.itemid, SUM(x.quantityreceived) AS qty FROM grndetail x JOIN grn g ON g.id = x.grnid
+                WHERE g.isactive = 1 AND x.grnid = NULLIF(grnid, '') GROUP BY x.orderid, x.itemid) r ON r.orderid = d.orderid AND r.itemid = d.itemid
+   WHERE FIND_IN_SET(d.orderid, REPLACE(IFNULL(poid, ''), ' ', ''))
+   ORDER BY d.orderid, d.id;
+END //
+
+-- PO delivery schedule lines due between the dates, with what GRNs received against them and how many days late
+-- (recdqty Y: received lines only, N: lines not received yet).
+CREATE PROCEDURE reports_latedelivery(coid INT, boid INT, fyid INT, fromdate DATE, todate DATE, recdqty VARCHAR(5))
+BEGIN
+  SELECT h.id AS orderid, h.ordernumber, h.orderdate, h.suplname AS supplier, s.itemid, i.itemname, s.deliverydate, s.requiredqty,
+         IFNULL(r.qty, 0) AS receivedqty, r.lastgrndate,
+         GREATEST(DATEDIFF(IFNULL(r.lastgrndate, CURDATE()), s.deliverydate), 0) AS delaydays
+    FROM podeliveryschedule s JOIN poheader h ON h.id = s.orderid LEFT JOIN itemmaster i ON i.id = s.itemid
+    LEFT JOIN (SELECT d.orderid, d.itemid, SUM(d.quantityreceived) AS qty, MAX(g.grndate) AS lastgrndate FROM grndetail d JOIN grn g ON g.id = d.grnid
+                WHERE g.isactive = 1 GROUP BY d.orderid, d.itemid) r ON r.orderid = s.orderid AND r.itemid = s.itemid
+   WHERE h.iscancelled = 0 AND (IFNULL(coid, 0) = 0 OR h.coid = coid) AND (fromdate IS NULL OR s.deliverydate >= fromdate)
+     AND (todate IS NULL OR s.deliverydate <= todate)
+     AND CASE IFNULL(recdqty, '') WHEN 'Y' THEN r.qty IS NOT NULL WHEN 'N' THEN r.qty IS NULL ELSE TRUE END
+     AND IFNULL(r.lastgrndate, CURDATE()) > s.deliverydate
+   ORDER BY s.deliverydate, h.id;
+END //
+
+-- Indent lines dated between the dates that no PO has taken yet (the stores module's indents), with what is still to order.
+CREATE PROCEDURE reports_pendingindentregister(coid INT, boid INT, fyid INT, fromdate DATETIME, todate DATETIME)
+BEGIN
+  SELECT h.id AS indentid, h.indentnumber, h.indentdate, dp.name AS department, d.itemid, i.itemname, d.quantityrequired, d.quantityapproved,
+         IFNULL(d.quantitywoff, 0) AS quantitywoff, IFNULL(d.quantityapproved, d.quantityrequired) - IFNULL(d.quantitywoff, 0) AS pendingquantity, d.requiredby
+    FROM indentheader h JOIN indentdetail d ON d.indentid = h.id LEFT JOIN itemmaster i ON i.id = d.itemid
+    LEFT JOIN db_masters.department dp ON dp.id = h.departmentid
+   WHERE h.isactive = 1 AND d.poid IS NULL AND (IFNULL(coid, 0) = 0 OR h.coid = coid)
+     AND (fromdate IS NULL OR h.indentdate >= DATE(fromdate)) AND (todate IS NULL OR h.indentdate <= DATE(todate))
+     AND IFNULL(d.quantityapproved, d.quantityrequired) - IFNULL(d.quantitywoff, 0) > 0
+   ORDER BY h.indentdate, h.id, d.id;
 END //
 
 DELIMITER ;
