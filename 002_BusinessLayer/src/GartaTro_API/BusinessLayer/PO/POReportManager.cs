@@ -572,7 +572,7 @@ namespace GalsaTo.BusinessLayer.PO
             Utility.AddParameters("@fyid", SqlDbType.Int, fyid); 
             Utility.AddParameters("@fyid", SqlDbType.Int, fyid);            
 
-            return (DataSet)dbo.ReturnObject(Utility.theParams, "[db_mm].[reports_stockstatus]", Utility.ObjectEnum.DataSet);
+            return (DataSet)dbo.ReturnObject(Utility.theParams, "[db_mm].[pr_getindentorlist]", Utility.ObjectEnum.DataSet);
         }
                
         //itemwiseMinMaxLevelReport
