@@ -96,7 +96,7 @@ namespace GalsaTo.Controllers.qc
 
 
             string strJSONContent = string.Empty;
-
+            strJSONContent = Newtonsoft.Json.JsonConvert.SerializeObject(dt);
 
             return Content(strJSONContent, "application/json");
         }
