@@ -172,7 +172,7 @@ BEGIN
 END //
 
 -- statementtype Insert saves the inspection report of an intimation (hdr_qcinsrpt) with its observed values (hdr_qcdtlrpt);
--- Update replaces report id. A released report passes its result to the GRN batch, whose incoming QC it is.
+-- Update replaces report id. A released report passes its result to the GRN batch (of a GRN not yet confirmed), whose incoming QC it is.
 CREATE PROCEDURE pr_saveqcinspectionrpt(statementtype VARCHAR(20), hdr_qcinsrpt LONGTEXT, hdr_qcdtlrpt LONGTEXT)
 BEGIN
   DECLARE v_id INT;
@@ -244,7 +244,7 @@ BEGIN
                qcstdvalue1 VARCHAR(100) PATH '$.qcstdvalue1', qcstdvalue2 VARCHAR(100) PATH '$.qcstdvalue2',
                qcobservedvalue1 VARCHAR(100) PATH '$.qcobservedvalue1', qcobservedvalue2 VARCHAR(100) PATH '$.qcobservedvalue2',
                coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid', fyid VARCHAR(20) PATH '$.fyid', createdby VARCHAR(20) PATH '$.createdby')) j;
-    UPDATE db_mm.grnbatchwise b JOIN tmp_qi t ON t.qcintimationno = b.id
+    UPDATE db_mm.grnbatchwise b JOIN tmp_qi t ON t.qcintimationno = b.id JOIN db_mm.grn g ON g.id = b.grnid AND g.isconfirmed = 0
        SET b.sampleqty = IFNULL(t.sampleqty, b.sampleqty), b.sampledate = IFNULL(t.samplecollectedon, b.sampledate), b.qcdate = IFNULL(t.inspectedon, CURDATE()),
            b.qcby = t.qcby, b.nextqcdate = t.nextqcdate, b.releasedate = t.releasedate, b.quantityrejected = t.quantityrejected
      WHERE t.releasedate IS NOT NULL;
