@@ -38,5 +38,61 @@ namespace GalsaTo.Tests
             var report = await api.Get($"/api/HR/Employee/getemployeelistforreports?PageNumber=1&PageSize=10&coid=1&boid=1&search={empno}");
             Assert.Equal(30000m, (decimal)Assert.Single(report["Table"])["grosspay"]);
         }
+    
+        [Fact]
+        public async Task UploadedEmployeeDocumentIsRecordedAndComesBackByteForByte()
+        {
+            int id = await SaveEmployee(Api.Unique("E"));
+            byte[] bytes = Guid.NewGuid().ToByteArray();
+            var form = new MultipartFormDataContent { { new ByteArrayContent(bytes), "file", "pan.pdf" } };
+            var up = await api.CreateClient().PostAsync($"/api/HR/Employee/Uploadempdocument?module=HR&form=Employee&empid={id}&coid=1&boid=1&fyid=1&userid=1&osservertype=Linux&statementtype=Insert", form);
+            Assert.StartsWith("\"Upload Success.", await up.Content.ReadAsStringAsync());
+            var back = await api.CreateClient().GetByteArrayAsync($"/api/HR/Employee/DownloadFile?fileName=pan.pdf&osservertype=Linux&module=HR&form=Employee&RefNo={id}");
+            Assert.Equal(bytes, back);
+            var data = await api.Get($"/api/HR/Employee/GetEmployeeData?coid=1&boid=1&userid=1&fyid=1&empid={id}");
+            Assert.Equal("pan.pdf", (string)data["Table10"][0]["filename"]);
+        }
+
+        [Fact]
+        public async Task ResumeIsSavedWithItsExperienceAndStatusAndADuplicateMobileIsRefused()
+        {
+            string phone = Api.Unique("9");
+            Dictionary<string, string> Resume(string name) => new()
+            {
+                ["statementtype"] = "Insert", ["coid"] = "1", ["boid"] = "1", ["fyid"] = "1", ["userid"] = "1",
+                ["hdrresume"] = "[{\"name\":\"" + name + "\",\"phone\":\"" + phone + "\",\"email\":\"" + name + "@example.com\",\"coid\":\"1\"}]",
+                ["resumeskills"] = "[{\"id\":0,\"resumeid\":0,\"skillid\":3}]", ["resumecategory"] = "[]",
+            };
+            string name = Api.Unique("Cand");
+            int id = (int)(await api.Post("/api/HR/HR/Savehdrresume", Resume(name)))[0]["id"];
+            Assert.Equal(0, (int)(await api.Post("/api/HR/HR/Savehdrresume", Resume(Api.Unique("Cand"))))[0]["id"]);
+            var dup = await api.Get($"/api/HR/HR/GetDuplicateEMorMNO?coid=1&boid=1&fyid=1&mobileno={phone}&resumeid=0");
+            Assert.Equal(id, (int)Assert.Single(dup["Table"])["id"]);
+
+            await api.CreateClient().PostAsync("/api/HR/HR/SaveResumeExperience", new FormUrlEncodedContent(new Dictionary<string, string> { ["userid"] = "1", ["resumeexp"] = "[{\"resumeid\":\"" + id + "\",\"organization\":\"Acme\",\"totexpyy\":\"4\"}]" }));
+            await api.CreateClient().PostAsync($"/api/HR/HR/UpdateResumeStatus?statementtype=Update&coid=1&boid=1&userid=1&resumeid={id}&statusId=4&remarks=ok&dueon=2026-12-20", null);
+            var details = await api.Get($"/api/HR/HR/GetResumedetails?coid=1&boid=1&fyid=1&resumeid={id}");
+            Assert.Equal("Acme", (string)details["Table3"][0]["organization"]);
+            Assert.Equal("Selected", (string)details["Table"][0]["status"]);
+            var list = await api.Get($"/api/HR/HR/Getresumelist?PageNumber=1&PageSize=10&coid=1&boid=1&search={name}&resumestatus=4");
+            Assert.Equal(id, (int)Assert.Single(list["Table"])["id"]);
+        }
+
+        [Fact]
+        public async Task ApprovedAdvanceLeavesTheApprovalList()
+        {
+            string empno = Api.Unique("E");
+            await SaveEmployee(empno);
+            var saved = await api.Post("/api/HR/HR/saveadvanceRequirement", new() { ["EntryType"] = "Insert", ["coid"] = "1", ["boid"] = "1", ["userid"] = "1", ["empno"] = empno,
+                ["data"] = "[{\"ADVANCEAMT\":20000,\"ADVANCETYPEID\":1,\"REASON\":\"Medical\",\"INSTALLMENTAMT\":2000}]" });
+            int id = (int)saved[0]["id"];
+            async Task<bool> Pending() => (await api.Get("/api/HR/HR/getAdvancePaymentReqForAprovalList?coid=1&boid=1&accesstoken=x&type=A&advtype=1"))["Table"].Any(r => (int)r["id"] == id);
+            Assert.True(await Pending());
+            await api.Post("/api/HR/HR/approveAdvanceRequirement", new() { ["coid"] = "1", ["boid"] = "1", ["userid"] = "1",
+                ["data"] = "[{\"ID\":" + id + ",\"PASSEDAMT\":18000,\"INSTALLMENTAMT\":1800,\"APPROVEDBYAUTHORITY\":\"GM\",\"APPROVEDBYHR\":\"HR\"}]" });
+            Assert.False(await Pending());
+            var mine = await api.Get($"/api/HR/HR/getAdvancePaymentReqList?coid=1&boid=1&empno={empno}&accesstoken=x");
+            Assert.Equal(18000m, (decimal)mine["Table"][0]["passedamt"]);
+        }
     }
 }
