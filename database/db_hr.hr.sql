@@ -290,17 +290,25 @@ END //
 -- Passes each request of the rows: the passed and instalment amounts and who approved; approved by HR, it leaves the approval list.
 CREATE PROCEDURE Approve_advancerequirement(coid INT, boid INT, data LONGTEXT, userid INT)
 BEGIN
+  DECLARE v_at DATETIME DEFAULT NOW();
   UPDATE advancerequirement a
     JOIN JSON_TABLE(IFNULL(data, '[]'), '$[*]' COLUMNS(id INT PATH '$.ID', passedamt DECIMAL(18,2) PATH '$.PASSEDAMT',
            installmentamt DECIMAL(18,2) PATH '$.INSTALLMENTAMT', byauthority VARCHAR(200) PATH '$.APPROVEDBYAUTHORITY',
            byhr VARCHAR(200) PATH '$.APPROVEDBYHR')) j ON j.id = a.id
      SET a.passedamt = IFNULL(j.passedamt, a.passedamt), a.installmentamt = IFNULL(j.installmentamt, a.installmentamt),
          a.approvedbyauthority = IFNULL(NULLIF(j.byauthority, ''), a.approvedbyauthority), a.approvedbyhr = IFNULL(NULLIF(j.byhr, ''), a.approvedbyhr),
-         a.status = IF(IFNULL(NULLIF(j.byhr, ''), a.approvedbyhr) IS NOT NULL, 'Approved', 'Passed'), a.approvedby = userid, a.approvedon = NOW()
+         a.status = IF(IFNULL(NULLIF(j.byhr, ''), a.approvedbyhr) IS NOT NULL, 'Approved', 'Passed'), a.approvedby = userid, a.approvedon = v_at
    WHERE a.status <> 'Approved';
   IF ROW_COUNT() = 0 THEN
     SELECT 0 AS id, 'No pending request to approve' AS message;
   ELSE
+    -- the user who raised each request is told
+    INSERT INTO db_general.notifications (coid, boid, refid, fromuserid, touserid, subject, message)
+      SELECT a.coid, a.boid, a.id, userid, a.createdby, CONCAT('Advance request ', a.status), CONCAT('Advance of ', e.empname, ' (', a.empno, '): ',
+             a.status, ', passed ', IFNULL(a.passedamt, 0), ', instalment ', IFNULL(a.installmentamt, 0))
+        FROM advancerequirement a JOIN db_masters.employee e ON e.id = a.empid
+        JOIN JSON_TABLE(IFNULL(data, '[]'), '$[*]' COLUMNS(id INT PATH '$.ID')) j ON j.id = a.id
+       WHERE a.approvedon = v_at AND a.approvedby = userid;
     SELECT 1 AS id, 'Approved successfully' AS message;
   END IF;
 END //

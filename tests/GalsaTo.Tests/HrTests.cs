@@ -93,6 +93,27 @@ namespace GalsaTo.Tests
             Assert.False(await Pending());
             var mine = await api.Get($"/api/HR/HR/getAdvancePaymentReqList?coid=1&boid=1&empno={empno}&accesstoken=x");
             Assert.Equal(18000m, (decimal)mine["Table"][0]["passedamt"]);
+
+            var told = await api.Get($"/api/Notification/UserNotification/GetNotificationlist?coid=1&boid=1&userid=1&search={empno}");
+            long nid = (long)Assert.Single(told["Table"])["id"];
+            var read = await api.Get($"/api/Notification/UserNotification/GetNotification?coid=1&boid=1&userid=1&notificationid={nid}");
+            Assert.True((bool)read["Table"][0]["isread"]);
+            Assert.Empty((await api.Get($"/api/Notification/UserNotification/GetNotificationlist?coid=1&boid=1&userid=2&search={empno}"))["Table"]);
+        }
+
+        [Fact]
+        public async Task NotificationTemplateIsSavedListedAndASecondActiveOneForTheDocumentIsRefused()
+        {
+            string subject = Api.Unique("Tpl");
+            string doc = new Random().Next(1000, 1000000).ToString();
+            Dictionary<string, string> Template(string s) => new() { ["entrytype"] = "Insert", ["userid"] = "1",
+                ["hdrarray"] = "[{\"documentid\":\"" + doc + "\",\"subject\":\"" + s + "\",\"message\":\"m\",\"isactive\":\"1\",\"coid\":\"1\",\"boid\":\"1\"}]" };
+            int id = (int)(await api.Post("/api/Notification/UserNotification/SavenotificationTemplate", Template(subject)))[0]["id"];
+            Assert.Equal(0, (int)(await api.Post("/api/Notification/UserNotification/SavenotificationTemplate", Template(subject + "b")))[0]["id"]);
+            var list = await api.Get($"/api/Notification/UserNotification/getnotificationtemplatelist?coid=1&boid=1&userid=1&search={subject}");
+            Assert.Equal(id, (int)Assert.Single(list["Table"])["id"]);
+            var data = await api.Get($"/api/Notification/UserNotification/getnotificationtemplatedata?coid=1&boid=1&id={id}");
+            Assert.Equal(subject, (string)data["Table"][0]["subject"]);
         }
     }
 }

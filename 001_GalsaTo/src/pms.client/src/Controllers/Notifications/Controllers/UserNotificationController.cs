@@ -24,7 +24,7 @@ namespace GalsaTo.Controllers.Notifications
         public ActionResult GetNotificationlist(int coid = 1,int boid = 1, int userid = 1, int moduleid=0,int PageNumber = 1, int PageSize = 100, string sort = "id", string sortorder = "desc", string flag = "U", string search = "", int fromuserid = 0, string fromdate = "", string todate = "")
         {
             Notification modelobj = new Notification();
-            DataSet ds = modelobj.Getnotificationlist(coid, boid, userid, moduleid, PageNumber, PageSize, sort, sortorder, flag, search, fromuserid, fromdate, todate);
+            DataSet ds = modelobj.Getnotificationlist1(coid, boid, userid, moduleid, PageNumber, PageSize, sort, sortorder, flag, search, fromuserid, fromdate, todate);
             string rtrnvalue = string.Empty;
             rtrnvalue = JsonConvert.SerializeObject(ds);
             return Content(rtrnvalue, "application/json");
