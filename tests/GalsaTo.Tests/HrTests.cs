@@ -115,5 +115,33 @@ namespace GalsaTo.Tests
             var data = await api.Get($"/api/Notification/UserNotification/getnotificationtemplatedata?coid=1&boid=1&id={id}");
             Assert.Equal(subject, (string)data["Table"][0]["subject"]);
         }
+    
+        private Task<HttpResponseMessage> PostForm(string url, Dictionary<string, string> form) => api.CreateClient().PostAsync(url, new FormUrlEncodedContent(form));
+
+        [Fact]
+        public async Task AppraisalDueIsAssignedThenTheSavedAppraisalCompletesIt()
+        {
+            string empno = Api.Unique("E");
+            int emp = await SaveEmployee(empno);
+            var b = new Dictionary<string, string> { ["coid"] = "1", ["boid"] = "1", ["fyid"] = "1", ["userid"] = "1" };
+            await PostForm("/api/HR/Appraisal/Saveappraisaldate", new(b) { ["nextapraisaldata"] = "[{\"empid\":\"" + emp + "\",\"nextaprdue\":\"2027-03-31\"}]" });
+            string due = $"/api/HR/Appraisal/getappraisalduelist?PageNumber=1&PageSize=10&coid=1&boid=1&search={empno}&statustype=";
+            Assert.Equal(new DateTime(2027, 3, 31), (DateTime)Assert.Single((await api.Get(due + "U"))["Table"])["appraisalduedate"]);
+            await PostForm("/api/HR/Appraisal/SaveAssignappraiserandreviewer", new(b) { ["apraisaldata"] = "[{\"empid\":\"" + emp + "\",\"appraiserid\":\"1\"}]" });
+            Assert.Single((await api.Get(due + "U"))["Table"]);
+            await PostForm("/api/HR/Appraisal/SaveAssignappraiserandreviewer", new(b) { ["apraisaldata"] = "[{\"empid\":\"" + emp + "\",\"appraiserid\":\"1\",\"reviewerid\":\"1\"}]" });
+            int dueid = (int)Assert.Single((await api.Get(due + "A"))["Table"])["id"];
+
+            await PostForm("/api/HR/Appraisal/SaveAppraisal", new(b) { ["statementtype"] = "Insert",
+                ["hdr_Appr"] = "[{\"empid\":\"" + emp + "\",\"apr_stage\":\"Reviewer\",\"apr_byid\":\"1\",\"apr_total_marks\":\"42\"}]",
+                ["dtl_Appr"] = "[{\"apr_kra_srno\":\"1\",\"apr_kraname\":\"Quality\",\"apr_marksawarded\":\"42\"}]",
+                ["apraisaldata"] = "[{\"id\":\"" + dueid + "\",\"empid\":\"" + emp + "\",\"confirmedbyappraiser\":\"true\",\"status\":\"Completed\"}]" });
+            Assert.Single((await api.Get(due + "C"))["Table"]);
+            var list = await api.Get($"/api/HR/Appraisal/getAppraisaldetails?PageNumber=1&PageSize=10&coid=1&boid=1&userid=1&type=A&search={empno}");
+            string aprid = (string)Assert.Single(list["Table"])["id"];
+            var data = await api.Get($"/api/HR/Appraisal/getallAppraisaldata?coid=1&boid=1&fyid=1&userid=1&aprid={aprid}&type=A");
+            Assert.Equal("Quality", (string)data["Table1"][0]["apr_kraname"]);
+            Assert.True((bool)data["Table2"][0]["confirmedbyappraiser"]);
+        }
     }
 }
