@@ -143,5 +143,23 @@ namespace GalsaTo.Tests
             Assert.Equal("Quality", (string)data["Table1"][0]["apr_kraname"]);
             Assert.True((bool)data["Table2"][0]["confirmedbyappraiser"]);
         }
+    
+        [Fact]
+        public async Task PurchaseServiceVoucherSavedFromHrIsListedByFaAndASecondEntryOfTheBillIsRefused()
+        {
+            string name = Api.Unique("Svc");
+            var supplier = await api.Post("/api/Masters/SupplierMaster/SaveSupplier", new() { ["Entrytype"] = "Insert", ["UserId"] = "1", ["fyid"] = "1",
+                ["CompanyDataarray"] = "[{\"coid\":\"1\",\"boid\":\"1\",\"name\":\"" + name + "\",\"categoryid\":\"2\"}]",
+                ["ContactDataarray"] = "[]", ["BankDataArray"] = "[]", ["LicenseDataArray"] = "[]" });
+            var voucher = new Dictionary<string, string> { ["EntryType"] = "Insert", ["userid"] = "1",
+                ["headerarray"] = "[{\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\",\"spvdate\":\"2026-12-10\",\"partyid\":\"" + supplier[0]["id"] + "\",\"partybillno\":\"B1\",\"totalamount\":\"11800\"}]",
+                ["detailarray"] = "[{\"accountheadid\":\"5\",\"basicamt\":\"10000\",\"cgstamt\":\"900\",\"sgstamt\":\"900\",\"totalamt\":\"11800\"}]" };
+            int id = (int)(await api.Post("/api/HR/HR/savepurchaseservice", voucher))[0]["id"];
+            Assert.Equal(0, (int)(await api.Post("/api/HR/HR/savepurchaseservice", voucher))[0]["id"]);
+            var list = await api.Get($"/api/FA/FA/getpurchaseservicelist?PageNumber=1&PageSize=10&coid=1&boid=1&fyid=1&search={name}");
+            Assert.Equal(id, (int)Assert.Single(list["Table"])["id"]);
+            var data = await api.Get($"/api/FA/FA/getpurchaseservicedata?coid=1&boid=1&id={id}");
+            Assert.Equal(900m, (decimal)data["Table1"][0]["cgstamt"]);
+        }
     }
 }
