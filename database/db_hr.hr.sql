@@ -313,4 +313,68 @@ BEGIN
   END IF;
 END //
 
+-- The PF ECR of month/year: each employee under PF on the rolls that month (of gradeid when given), wages from the salary heads saved with
+-- the employee: gross, EPF wages, EPS and EDLI wages up to 15000, the employee's share at the employee's PF rate (12 when none), the
+-- pension share at 8.33% and the difference; a page of them (name, number or UAN LIKE search), then the total count.
+CREATE PROCEDURE pr_pf_ecr(coid INT, boid INT, userid INT, month INT, year INT, gradeid INT, PageNumber INT, PageSize INT, sort VARCHAR(50),
+                           sortorder VARCHAR(10), search VARCHAR(200))
+BEGIN
+  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
+  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
+  DECLARE v_from DATE DEFAULT MAKEDATE(year, 1) + INTERVAL (month - 1) MONTH;
+  SELECT SQL_CALC_FOUND_ROWS x.empid, x.empno, x.uan, x.membername, x.gross_wages, x.gross_wages AS epf_wages, LEAST(x.gross_wages, 15000) AS eps_wages,
+         LEAST(x.gross_wages, 15000) AS edli_wages, ROUND(x.gross_wages * x.pfrate / 100) AS epf_contri_remitted,
+         ROUND(LEAST(x.gross_wages, 15000) * 8.33 / 100) AS eps_contri_remitted,
+         ROUND(x.gross_wages * x.pfrate / 100) - ROUND(LEAST(x.gross_wages, 15000) * 8.33 / 100) AS epf_eps_diff_remitted,
+         0 AS ncp_days, 0 AS refund_of_advances
+    FROM (SELECT e.id AS empid, e.empno, e.uan, e.empname AS membername, IFNULL(e.pfrate, 12) AS pfrate, SUM(s.amount) AS gross_wages
+            FROM db_masters.employee e JOIN db_masters.emp_salary s ON s.empid = e.id AND IFNULL(s.isactive, 1) = 1
+           WHERE e.pfflag = 1 AND (IFNULL(coid, 0) = 0 OR e.coid = coid) AND (IFNULL(gradeid, 0) = 0 OR s.gradeid = gradeid)
+             AND (e.doj IS NULL OR e.doj <= LAST_DAY(v_from)) AND (e.dol IS NULL OR e.dol >= v_from)
+             AND (IFNULL(search, '') = '' OR e.empname LIKE CONCAT('%', search, '%') OR e.empno LIKE CONCAT('%', search, '%')
+                  OR e.uan LIKE CONCAT('%', search, '%'))
+           GROUP BY e.id, e.empno, e.uan, e.empname, e.pfrate) x
+   ORDER BY IF(sortorder = 'desc', IF(sort = 'membername', x.membername, x.empno), NULL) DESC, IF(sort = 'membername', x.membername, x.empno)
+   LIMIT v_skip, v_size;
+  SELECT FOUND_ROWS() AS totalcount;
+END //
+
+-- The HR reports of month/year over the employees on the rolls that month and their salary heads: reportid 1 the salary register
+-- (gross per employee), 2 the bank statement (those with a bank account, of bankid when given), 3 those who joined that month, 4 those who
+-- left, any other the salary heads of each employee; filtered by empid (one or a comma list), emptype, department, grade, search.
+CREATE PROCEDURE pr_gethrreportdata(coid INT, boid INT, fyid INT, userid INT, month VARCHAR(10), year INT, gradeid INT, reportid INT, empid VARCHAR(500),
+                                    emptype CHAR(5), bankid VARCHAR(20), search VARCHAR(200), deptid VARCHAR(20))
+BEGIN
+  DECLARE v_from DATE DEFAULT MAKEDATE(IFNULL(year, YEAR(CURDATE())), 1) + INTERVAL (IFNULL(NULLIF(month, ''), MONTH(CURDATE())) - 1) MONTH;
+  DECLARE v_grade INT DEFAULT gradeid;
+  CREATE TEMPORARY TABLE tmp_rep AS
+    SELECT e.id AS empid, e.empno, e.empname, e.deptid, e.designationid, e.emptype, e.doj, e.dol, e.reasonofdol, e.bankid, e.bankacno, e.bankifsc,
+           e.bankbranch, e.pfno, e.uan, e.esino, MAX(s.gradeid) AS gradeid, IFNULL(SUM(s.amount), 0) AS grosspay
+      FROM db_masters.employee e LEFT JOIN db_masters.emp_salary s ON s.empid = e.id AND IFNULL(s.isactive, 1) = 1
+     WHERE (IFNULL(coid, 0) = 0 OR e.coid = coid) AND (e.doj IS NULL OR e.doj <= LAST_DAY(v_from))
+       AND (e.dol IS NULL OR e.dol >= v_from OR reportid = 4)
+       AND (IFNULL(empid, '') = '' OR FIND_IN_SET(e.id, empid)) AND (IFNULL(emptype, '') = '' OR e.emptype = emptype)
+       AND (IFNULL(deptid, '') = '' OR e.deptid = deptid)
+       AND (IFNULL(search, '') = '' OR e.empname LIKE CONCAT('%', search, '%') OR e.empno LIKE CONCAT('%', search, '%'))
+     GROUP BY e.id
+    HAVING IFNULL(v_grade, 0) = 0 OR MAX(s.gradeid) = v_grade;
+  IF reportid = 1 THEN
+    SELECT t.empid, t.empno, t.empname, t.deptid, t.designationid, t.gradeid, t.doj, t.grosspay FROM tmp_rep t ORDER BY t.empno;
+    SELECT COUNT(*) AS employees, SUM(t.grosspay) AS grosspay FROM tmp_rep t;
+  ELSEIF reportid = 2 THEN
+    SELECT t.empid, t.empno, t.empname, t.bankid, t.bankacno, t.bankifsc, t.bankbranch, t.grosspay FROM tmp_rep t
+     WHERE IFNULL(t.bankacno, '') <> '' AND (IFNULL(bankid, '') = '' OR t.bankid = bankid) ORDER BY t.empno;
+  ELSEIF reportid = 3 THEN
+    SELECT t.empid, t.empno, t.empname, t.deptid, t.designationid, t.doj, t.grosspay FROM tmp_rep t
+     WHERE t.doj BETWEEN v_from AND LAST_DAY(v_from) ORDER BY t.doj;
+  ELSEIF reportid = 4 THEN
+    SELECT t.empid, t.empno, t.empname, t.deptid, t.designationid, t.doj, t.dol, t.reasonofdol FROM tmp_rep t
+     WHERE t.dol BETWEEN v_from AND LAST_DAY(v_from) ORDER BY t.dol;
+  ELSE
+    SELECT t.empid, t.empno, t.empname, s.catgid, s.headid, s.gradeid, s.amount, s.grosspay, s.grosspercentage
+      FROM tmp_rep t JOIN db_masters.emp_salary s ON s.empid = t.empid AND IFNULL(s.isactive, 1) = 1 ORDER BY t.empno, s.headid;
+  END IF;
+  DROP TEMPORARY TABLE tmp_rep;
+END //
+
 DELIMITER ;

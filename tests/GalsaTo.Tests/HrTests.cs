@@ -127,8 +127,8 @@ namespace GalsaTo.Tests
             await PostForm("/api/HR/Appraisal/Saveappraisaldate", new(b) { ["nextapraisaldata"] = "[{\"empid\":\"" + emp + "\",\"nextaprdue\":\"2027-03-31\"}]" });
             string due = $"/api/HR/Appraisal/getappraisalduelist?PageNumber=1&PageSize=10&coid=1&boid=1&search={empno}&statustype=";
             Assert.Equal(new DateTime(2027, 3, 31), (DateTime)Assert.Single((await api.Get(due + "U"))["Table"])["appraisalduedate"]);
-            await PostForm("/api/HR/Appraisal/SaveAssignappraiserandreviewer", new(b) { ["apraisaldata"] = "[{\"empid\":\"" + emp + "\",\"appraiserid\":\"1\"}]" });
-            Assert.Single((await api.Get(due + "U"))["Table"]);
+            var noReviewer = await api.Post("/api/HR/Appraisal/SaveAssignappraiserandreviewer", new(b) { ["apraisaldata"] = "[{\"empid\":\"" + emp + "\",\"appraiserid\":\"1\"}]" });
+            Assert.Equal(0, (int)noReviewer[0]["id"]);
             await PostForm("/api/HR/Appraisal/SaveAssignappraiserandreviewer", new(b) { ["apraisaldata"] = "[{\"empid\":\"" + emp + "\",\"appraiserid\":\"1\",\"reviewerid\":\"1\"}]" });
             int dueid = (int)Assert.Single((await api.Get(due + "A"))["Table"])["id"];
 
@@ -160,6 +160,20 @@ namespace GalsaTo.Tests
             Assert.Equal(id, (int)Assert.Single(list["Table"])["id"]);
             var data = await api.Get($"/api/FA/FA/getpurchaseservicedata?coid=1&boid=1&id={id}");
             Assert.Equal(900m, (decimal)data["Table1"][0]["cgstamt"]);
+        }
+    
+        [Fact]
+        public async Task PfEcrAndHrReportsComputeFromTheEmployeesSalaryHeads()
+        {
+            string empno = Api.Unique("E");
+            int id = await SaveEmployee(empno, "[{\"headid\":\"1\",\"gradeid\":\"1\",\"amount\":\"18000\"},{\"headid\":\"2\",\"gradeid\":\"1\",\"amount\":\"6000\"}]");
+            var ecr = Assert.Single((await api.Get($"/api/HR/HR/getpfecr?coid=1&boid=1&userid=1&month=4&year=2026&gradeid=0&search={empno}"))["Table"]);
+            Assert.Equal(24000m, (decimal)ecr["epf_wages"]);
+            Assert.Equal(15000m, (decimal)ecr["eps_wages"]);
+            Assert.Equal(2880m - 1250m, (decimal)ecr["epf_eps_diff_remitted"]);
+            Assert.Empty((await api.Get($"/api/HR/HR/getpfecr?coid=1&boid=1&userid=1&month=3&year=2026&gradeid=0&search={empno}"))["Table"]);
+            var joined = await api.Get($"/api/HR/HR/Getallreportdata?coid=1&boid=1&fyid=1&userid=1&month=4&year=2026&gradeid=0&reportid=3&empid={id}");
+            Assert.Equal(24000m, (decimal)Assert.Single(joined["Table"])["grosspay"]);
         }
     }
 }

@@ -64,7 +64,7 @@ namespace GalsaTo.Controllers.HR
             HRmodule objHR = new HRmodule();
             DataTable dtExp = objcommon.ToDataTable(objresumeexp);
             DataTable dtach = objHR.SaveResumeExperience(dtExp, userid);
-            string gstrdata = string.Empty;
+            string gstrdata = JsonConvert.SerializeObject(dtach);
             return Content(gstrdata, "application/json");
         }
         [HttpPost]
@@ -75,7 +75,7 @@ namespace GalsaTo.Controllers.HR
             HRmodule objHR = new HRmodule();
             DataTable dtQuali = objcommon.ToDataTable(objresumeQual);
             DataTable dtach = objHR.SaveResumeQualification(dtQuali, userid);
-            string gstrdata = string.Empty;
+            string gstrdata = JsonConvert.SerializeObject(dtach);
             return Content(gstrdata, "application/json");
         }
         [HttpGet]
@@ -111,7 +111,7 @@ namespace GalsaTo.Controllers.HR
             CommonFunctions objcommon = new CommonFunctions();
             HRmodule objresume = new HRmodule();
             DataTable dtResult = objresume.UpdateResumeStatus(statementtype, coid, boid, userid, resumeid, statusId, remarks, dueon);
-            string gstrdata = string.Empty;
+            string gstrdata = JsonConvert.SerializeObject(dtResult);
             return Content(gstrdata, "application/json");
         }
         [HttpPost]

@@ -44,7 +44,7 @@ namespace GalsaTo.Controllers.HR
 
             DataTable validate = application.InsertUpdateApraisal(statementtype, coid, boid, fyid, userid, dt_header, dt_dtl, dt_appr);
 
-            string resultresp = string.Empty;
+            string resultresp = JsonConvert.SerializeObject(validate);
             return Content(resultresp, "application/json");
 
         }
@@ -88,7 +88,7 @@ namespace GalsaTo.Controllers.HR
 
             DataTable validate = application.InsertApraisalDue(coid, boid, fyid, userid, dt_appr);
 
-            string resultresp = string.Empty;
+            string resultresp = JsonConvert.SerializeObject(validate);
             return Content(resultresp, "application/json");
         }
 
@@ -133,7 +133,7 @@ namespace GalsaTo.Controllers.HR
 
             DataTable validate = application.Saveappraisaldate(coid, boid, fyid, userid, dt_appr);
 
-            string resultresp = string.Empty;
+            string resultresp = JsonConvert.SerializeObject(validate);
             return Content(resultresp, "application/json");
         }
     }
