@@ -175,5 +175,55 @@ namespace GalsaTo.Tests
             var joined = await api.Get($"/api/HR/HR/Getallreportdata?coid=1&boid=1&fyid=1&userid=1&month=4&year=2026&gradeid=0&reportid=3&empid={id}");
             Assert.Equal(24000m, (decimal)Assert.Single(joined["Table"])["grosspay"]);
         }
+    
+        private async Task<(int trg, int emp1, int emp2, string refno)> TrainingOfARequest()
+        {
+            int emp1 = await SaveEmployee(Api.Unique("E")), emp2 = await SaveEmployee(Api.Unique("E"));
+            string refno = Api.Unique("TR");
+            var req = await api.Post("/api/HR/Training/Savetrainingrequests", new() { ["Entrytype"] = "Insert", ["UserId"] = "1",
+                ["trainingreqdataarray"] = "[{\"coursedescription\":\"Fire safety " + refno + "\",\"coid\":\"1\",\"boid\":\"1\"}]",
+                ["recommendedArray"] = "[{\"empid\":\"" + emp1 + "\"},{\"empid\":\"" + emp2 + "\"}]" });
+            int reqid = (int)req[0]["id"];
+            Dictionary<string, string> Calendar() => new() { ["Entrytype"] = "Insert", ["UserId"] = "1", ["reqarr"] = reqid.ToString(),
+                ["trainingdataarray"] = "[{\"courserefno\":\"" + refno + "\",\"coursedescription\":\"Fire safety\",\"coursedatefrom\":\"2026-12-15\",\"coursedateto\":\"2026-12-15\",\"coid\":\"1\",\"boid\":\"1\"}]",
+                ["allocateemparr"] = "[{\"reqid\":\"" + reqid + "\",\"empid\":\"" + emp1 + "\"}]" };
+            int trg = (int)(await api.Post("/api/HR/Training/Savetrainingcalender", Calendar()))[0]["id"];
+            Assert.Equal(0, (int)(await api.Post("/api/HR/Training/Savetrainingcalender", Calendar()))[0]["id"]);
+            await api.Post("/api/HR/Training/Saveallocatetrgemploye", new() { ["allcempArray"] = "[{\"id\":\"" + trg + "\",\"empid\":\"" + emp2 + "\"}]" });
+            return (trg, emp1, emp2, refno);
+        }
+
+        [Fact]
+        public async Task TrainingRequestIsScheduledInTheCalendarWithItsEmployees()
+        {
+            var (trg, _, emp2, refno) = await TrainingOfARequest();
+            var data = await api.Get($"/api/HR/Training/GettrainingData?coid=1&boid=1&id={trg}");
+            Assert.Equal(2, data["Table1"].Count());
+            Assert.Single(data["Table2"]);
+            var list = await api.Get($"/api/HR/Training/Gettraininglist?PageNumber=1&PageSize=10&coid=1&boid=1&search={refno}");
+            Assert.Equal(2, (int)Assert.Single(list["Table"])["allocated"]);
+            var calendar = await api.Get($"/api/HR/Training/GettrainingcalenderData?coid=1&boid=1&fyid=1&year=2026&empid={emp2}");
+            Assert.Contains(calendar["Table"], t => (int)t["id"] == trg);
+        }
+
+        [Fact]
+        public async Task TrainingAttendanceAndFeedbackShowInTheListsAndTheReport()
+        {
+            var (trg, emp1, emp2, refno) = await TrainingOfARequest();
+            string Sheet(int t) => "[{\"trgid\":\"" + t + "\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\"}]";
+            var att = new Dictionary<string, string> { ["Entrytype"] = "Insert", ["UserId"] = "1", ["traininghdrdataarray"] = Sheet(trg),
+                ["trainingdtldataarray"] = "[{\"empid\":\"" + emp1 + "\",\"isattended\":\"true\"},{\"empid\":\"" + emp2 + "\",\"isattended\":\"false\"}]" };
+            Assert.True((int)(await api.Post("/api/HR/Training/savetrainingattendance", att))[0]["id"] > 0);
+            Assert.Equal(0, (int)(await api.Post("/api/HR/Training/savetrainingattendance", att))[0]["id"]);
+            var sheet = await api.Get($"/api/HR/Training/gettrainingattendanceData?coid=1&boid=1&trainingid={trg}");
+            Assert.Equal(2, sheet["Table1"].Count());
+            var attended = await api.Get($"/api/HR/Training/getattendedandnominatedtraininglist?PageNumber=1&PageSize=10&coid=1&boid=1&fyid=1&trgtype=A&search={refno}");
+            Assert.Equal(emp1, (int)Assert.Single(attended["Table"])["empid"]);
+            await api.Post("/api/HR/Training/savetrainingfeedback", new() { ["Entrytype"] = "Insert", ["UserId"] = "1", ["trainingdataarray"] = "[{\"trgid\":\"" + trg + "\",\"isrecommend\":\"true\",\"overallsatifaction\":\"4\",\"coid\":\"1\"}]", ["detailarray"] = "[]" });
+            Assert.Equal(1, (int)(await api.Get($"/api/HR/Training/checktrainingrecordexists?trgid={trg}"))["Table"][0]["feedback"]);
+            var report = await api.Get($"/api/HR/Training/gettrainingreportdata?coid=1&boid=1&fyid=1&userid=1&reportid=1&year=2026&trgid={trg}");
+            Assert.Equal(2, (int)report["Table"][0]["nominated"]);
+            Assert.Equal(1, (int)report["Table"][0]["attended"]);
+        }
     }
 }
