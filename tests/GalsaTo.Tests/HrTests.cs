@@ -69,8 +69,8 @@ namespace GalsaTo.Tests
             var dup = await api.Get($"/api/HR/HR/GetDuplicateEMorMNO?coid=1&boid=1&fyid=1&mobileno={phone}&resumeid=0");
             Assert.Equal(id, (int)Assert.Single(dup["Table"])["id"]);
 
-            await api.CreateClient().PostAsync("/api/HR/HR/SaveResumeExperience", new FormUrlEncodedContent(new Dictionary<string, string> { ["userid"] = "1", ["resumeexp"] = "[{\"resumeid\":\"" + id + "\",\"organization\":\"Acme\",\"totexpyy\":\"4\"}]" }));
-            await api.CreateClient().PostAsync($"/api/HR/HR/UpdateResumeStatus?statementtype=Update&coid=1&boid=1&userid=1&resumeid={id}&statusId=4&remarks=ok&dueon=2026-12-20", null);
+            await api.Post("/api/HR/HR/SaveResumeExperience", new() { ["userid"] = "1", ["resumeexp"] = "[{\"resumeid\":\"" + id + "\",\"organization\":\"Acme\",\"totexpyy\":\"4\"}]" });
+            Assert.Equal(id, (int)(await api.Post($"/api/HR/HR/UpdateResumeStatus?statementtype=Update&coid=1&boid=1&userid=1&resumeid={id}&statusId=4&remarks=ok&dueon=2026-12-20"))[0]["id"]);
             var details = await api.Get($"/api/HR/HR/GetResumedetails?coid=1&boid=1&fyid=1&resumeid={id}");
             Assert.Equal("Acme", (string)details["Table3"][0]["organization"]);
             Assert.Equal("Selected", (string)details["Table"][0]["status"]);
