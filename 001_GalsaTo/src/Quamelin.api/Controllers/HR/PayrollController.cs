@@ -37,7 +37,7 @@ namespace GalsaTo.Controllers.HR
             var header = JsonConvert.DeserializeObject<List<hdrdetails>>(headerArray);
             DataTable masterdata = cf.ToDataTable(header);
             DataTable Result = brep.SavePY(Entrytype, masterdata);
-            string res = string.Empty;
+            string res = JsonConvert.SerializeObject(Result);
             return Content(res, "application/json");
         }
 
@@ -59,7 +59,7 @@ namespace GalsaTo.Controllers.HR
             var header = JsonConvert.DeserializeObject<List<hdrgradepydetails>>(headerArray);
             DataTable masterdata = cf.ToDataTable(header);
             DataTable Result = brep.SaveheadwisegradePY(Entrytype, masterdata);
-            string res = string.Empty;
+            string res = JsonConvert.SerializeObject(Result);
             return Content(res, "application/json");
         }
 
@@ -121,7 +121,7 @@ namespace GalsaTo.Controllers.HR
             var header = JsonConvert.DeserializeObject<List<company>>(headerArray);
             DataTable masterdata = cf.ToDataTable(header);
             DataTable Result = brep.SaveCompanyMaster(Entrytype, masterdata);
-            string res = string.Empty;
+            string res = JsonConvert.SerializeObject(Result);
             return Content(res, "application/json");
         }
 
@@ -199,7 +199,7 @@ namespace GalsaTo.Controllers.HR
             var header = JsonConvert.DeserializeObject<List<ghrpay>>(ghrarray);
             DataTable masterdata = cf.ToDataTable(header);
             DataTable Result = brep.saveghrdetailpy(Entrytype, UserId, masterdata);
-            string res = string.Empty;
+            string res = JsonConvert.SerializeObject(Result);
             return Content(res, "application/json");
         }
 
@@ -318,7 +318,7 @@ namespace GalsaTo.Controllers.HR
             var header = JsonConvert.DeserializeObject<List<Grade>>(headerarray);
             DataTable masterdata = cf.ToDataTable(header);
             DataTable Result = brep.Savegrade(Entrytype, UserId, coid, boid, masterdata);
-            string res = string.Empty;
+            string res = JsonConvert.SerializeObject(Result);
             return Content(res, "application/json");
         }
 
@@ -372,7 +372,7 @@ namespace GalsaTo.Controllers.HR
             DataTable masterdata = cf.ToDataTable(header);
             DataTable detailsdata = cf.ToDataTable(details);
             DataTable Result = brep.savearrearamts(coid, boid, fyid, userid, masterdata, detailsdata);
-            string res = string.Empty;
+            string res = JsonConvert.SerializeObject(Result);
             return Content(res, "application/json");
         }
 
@@ -404,7 +404,7 @@ namespace GalsaTo.Controllers.HR
             var header = JsonConvert.DeserializeObject<List<Tax>>(headerArray);
             DataTable masterdata = cf.ToDataTable(header);
             DataTable Result = brep.Saveproftaxdet(Entrytype, masterdata);
-            string res = string.Empty;
+            string res = JsonConvert.SerializeObject(Result);
             return Content(res, "application/json");
         }
 
