@@ -732,7 +732,7 @@ BEGIN
 END //
 
 -- Write the month's salaries of the rows of hdrtvp (columns as pr_getallsalarydatatoexport_py gives them): an employee by EmpId or EmpNo,
--- a head amount under the head's name; PF, ESI, PROF_TAX, LWF as given; totals from them. A locked salary is not written.
+-- a head amount under the head's name (a name that the model salhdrdetails has, since only its properties reach here); PF, ESI, PROF_TAX, LWF as given; totals from them. A locked salary is not written.
 CREATE PROCEDURE pr_Saveimportsalarydata(statementtype VARCHAR(20), userid INT, month INT, year INT, coid INT, boid INT, gradeid INT, hdrtvp LONGTEXT)
 BEGIN
   CREATE OR REPLACE TEMPORARY TABLE tmp_is AS
@@ -765,8 +765,8 @@ BEGIN
     UPDATE pysalary s JOIN tmp_is t ON t.pyid = s.id
        SET s.earnings = (SELECT IFNULL(SUM(d.calculatedamt), 0) FROM pysalarydtl d WHERE d.pyid = s.id AND d.catgid = 1),
            s.pf = t.pf, s.esi = t.esi, s.proftax = t.proftax, s.lwf = t.lwf,
-           s.deductions = (SELECT IFNULL(SUM(d.calculatedamt), 0) FROM pysalarydtl d WHERE d.pyid = s.id AND d.catgid = 2) + t.pf + t.esi + t.proftax + t.lwf,
-           s.netpay = s.earnings - s.deductions;
+           s.deductions = (SELECT IFNULL(SUM(d.calculatedamt), 0) FROM pysalarydtl d WHERE d.pyid = s.id AND d.catgid = 2) + t.pf + t.esi + t.proftax + t.lwf;
+    UPDATE pysalary s JOIN tmp_is t ON t.pyid = s.id SET s.netpay = s.earnings - s.deductions;
     SELECT (SELECT COUNT(*) FROM tmp_is) AS id, CONCAT((SELECT COUNT(*) FROM tmp_is), ' salaries imported') AS message;
   END IF;
   DROP TEMPORARY TABLE tmp_is;
