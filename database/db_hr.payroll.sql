@@ -884,7 +884,7 @@ BEGIN
    WHERE s.coid <=> coid AND s.year = year AND s.month = month AND s.salarytype = 'S' AND FIND_IN_SET(s.empid, empid)
    ORDER BY m.empno;
   SELECT x.pyid, x.empid, x.head, x.catgid, x.rate, x.amount FROM (
-    SELECT s.id AS pyid, s.empid, IFNULL(NULLIF(h.displayname, ''), h.head) AS head, d.catgid, d.amount AS rate, d.calculatedamt AS amount, d.headid AS ord
+    SELECT s.id AS pyid, s.empid, IFNULL(NULLIF(h.displayname, ''), h.head) AS head, d.catgid, d.amount AS rate, d.calculatedamt AS amount, d.headid * 2 + d.isother AS ord
       FROM pysalary s JOIN pysalarydtl d ON d.pyid = s.id LEFT JOIN pymsthead h ON h.id = d.headid
      WHERE s.coid <=> coid AND s.year = year AND s.month = month AND s.salarytype = 'S' AND FIND_IN_SET(s.empid, empid) AND IFNULL(h.payslip, 1) = 1
     UNION ALL
