@@ -12,6 +12,7 @@ var app = builder.Build();
 DataMgr.ConnectionString = app.Configuration.GetConnectionString("GalsaTo");
 
 app.UseCorsMiddleware();
+app.UseStaticFiles();
 app.UseRouting();
 app.UseCors();
 app.UseSession();
