@@ -284,12 +284,12 @@ BEGIN
              g.freightandoctroi = h.freightandoctroi, g.othercharges = h.othercharges, g.customduty = h.customduty, g.otherdiscount = h.otherdiscount,
              g.jobworkamount = h.jobworkamount, g.levyamount = h.levyamount, g.transportid = h.transportid, g.vehicleno = h.vehicleno,
              g.modifiedby = userid, g.modifiedon = NOW();
+      CALL pr_grnpoqty(v_id, -1);
       DELETE d FROM grndetail d WHERE d.grnid = v_id;
       DELETE b FROM grnbatchwise b WHERE b.grnid = v_id;
       DELETE l FROM grnlevies l WHERE l.grnid = v_id;
       DELETE c FROM grnblankcatg c WHERE c.grnid = v_id;
       DELETE s FROM stockledger s WHERE s.trantype = 'GRN' AND s.tranid = v_id;
-      CALL pr_grnpoqty(v_id, -1);
     END IF;
     INSERT INTO grndetail (grnid, itemid, quantitybilled, quantityreceived, quantityrejected, quantitshortage, quantitysurplus, quantitybroken, itemrate,
                            itemdiscount, ratediff, itemtax, brandid, hsncode, arnumber, qtyissued, receiptuom, issueuom, batchno, expirydate, mfgdate, orderid,
