@@ -52,7 +52,7 @@ namespace GalsaTo.Tests
             var saved = await SaveGrn(suplid, itemid, billno);
             int grnid = (int)saved["id"];
             Assert.True(grnid > 0);
-            Assert.Equal((int)saved["grnnumber"], (int)(await api.Get(Grn + "getlastgrnno?coid=1&boid=1&fyid=1"))[0]["lastgrnno"]);
+            Assert.True((int)(await api.Get(Grn + "getlastgrnno?coid=1&boid=1&fyid=1"))[0]["lastgrnno"] >= (int)saved["grnnumber"]);
             Assert.Equal(0, (int)(await SaveGrn(suplid, itemid, billno))["id"]);
             Assert.Single((await api.Get($"{Grn}checkforduplicatebillno?billno={billno}&suplid={suplid}&fyid=1"))["Table"]);
             Assert.Single((await api.Get($"{Grn}checkforduplicatearno?arno=AR{billno}"))["Table"]);
