@@ -110,7 +110,7 @@ BEGIN
   DECLARE v_product INT;
   DECLARE v_type VARCHAR(10);
   SELECT IF(IFNULL(itemid, 0) = 0, b.productid, itemid), IFNULL(NULLIF(type, ''), b.type) INTO v_product, v_type FROM bomheader b WHERE b.id = bomid;
-  IF v_product IS NULL THEN
+  IF IFNULL(v_product, 0) = 0 THEN
     SELECT 0 AS id, NULL AS version, 'BOM not found' AS message;
   ELSEIF EXISTS (SELECT 1 FROM bomheader b WHERE b.productid = v_product AND b.type = v_type AND b.isactive = 1) THEN
     SELECT 0 AS id, NULL AS version, 'BOM already exists for this item' AS message;
@@ -195,7 +195,7 @@ BEGIN
              componentweight VARCHAR(30) PATH '$.componentweight', rmtype VARCHAR(50) PATH '$.rmtype', length VARCHAR(30) PATH '$.length',
              width VARCHAR(30) PATH '$.width')) j;
   SELECT t.bomid, t.productid INTO v_id, v_product FROM tmp_h t;
-  IF v_product IS NULL THEN
+  IF IFNULL(v_product, 0) = 0 THEN
     SET v_msg = 'Product is required';
   ELSEIF NOT EXISTS (SELECT 1 FROM tmp_d) OR EXISTS (SELECT 1 FROM tmp_d d WHERE d.cid IS NULL OR IFNULL(d.quantity, 0) <= 0) THEN
     SET v_msg = 'Every component needs a quantity above zero';

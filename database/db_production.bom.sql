@@ -42,7 +42,7 @@ BEGIN
     FROM bomdetail d LEFT JOIN db_mm.itemmaster i ON i.id = d.cid WHERE d.bomid = bomid ORDER BY d.id;
 END //
 
--- statementtype Insert adds a BOM for the product (the product's next version); Update replaces the lines of the BOM the row's bomid
+-- statementtype Insert adds a BOM of type ('S' when not given) for the product (the product's next version); Update replaces the lines of the BOM the row's bomid
 -- names. Answers id, version and a message (id 0 when nothing was saved).
 CREATE PROCEDURE pr_savebom_prodreq(statementtype VARCHAR(20), userid INT, bomheader LONGTEXT, bomdetail LONGTEXT, type VARCHAR(10))
 BEGIN
@@ -68,7 +68,7 @@ BEGIN
              componentweight VARCHAR(30) PATH '$.componentweight', rmtype VARCHAR(50) PATH '$.rmtype', length VARCHAR(30) PATH '$.length',
              width VARCHAR(30) PATH '$.width')) j;
   SELECT t.bomid, t.productid INTO v_id, v_product FROM tmp_h t;
-  IF v_product IS NULL THEN
+  IF IFNULL(v_product, 0) = 0 THEN
     SET v_msg = 'Product is required';
   ELSEIF NOT EXISTS (SELECT 1 FROM tmp_d) OR EXISTS (SELECT 1 FROM tmp_d d WHERE d.cid IS NULL OR IFNULL(d.quantity, 0) <= 0) THEN
     SET v_msg = 'Every component needs a quantity above zero';
@@ -84,7 +84,7 @@ BEGIN
   ELSE
     IF statementtype = 'Insert' THEN
       INSERT INTO bomheader (productid, type, version, createdby, remarks, coid, boid, drawingno, batchsize, bomcategoryid)
-        SELECT t.productid, type, (SELECT IFNULL(MAX(b.version), 0) + 1 FROM bomheader b WHERE b.productid = v_product), userid, t.remarks, t.coid,
+        SELECT t.productid, IFNULL(NULLIF(type, ''), 'S'), (SELECT IFNULL(MAX(b.version), 0) + 1 FROM bomheader b WHERE b.productid = v_product), userid, t.remarks, t.coid,
                t.boid, t.drawingno, t.batchsize, t.bomcategoryid
           FROM tmp_h t;
       SET v_id = LAST_INSERT_ID();
@@ -112,7 +112,7 @@ BEGIN
   DECLARE v_id INT;
   DECLARE v_product INT;
   SELECT IF(IFNULL(itemid, 0) = 0, b.productid, itemid) INTO v_product FROM db_mm.bomheader b WHERE b.id = bomid;
-  IF v_product IS NULL THEN
+  IF IFNULL(v_product, 0) = 0 THEN
     SELECT 0 AS id, NULL AS version, 'BOM not found' AS message;
   ELSE
     INSERT INTO bomheader (productid, type, version, sourcebomid, createdby, remarks, coid, boid, drawingno, batchsize, bomcategoryid)
