@@ -22,18 +22,21 @@ BEGIN
 END //
 
 -- The explosion of the item p_itemid through the BOMs into tmp_explode: one row a node (level 0 the item itself, qty 1), each child row
--- pointing at its parent row (parentid) and carrying the quantity per unit of the item (qty); at most 20 levels.
+-- pointing at its parent row (parentid) and carrying the quantity per unit of the item (qty); at most 20 levels, and an item
+-- that is already above itself on its path (a BOM that comes back to itself) is not exploded again.
 CREATE PROCEDURE pr_explode_into_tmp(p_itemid INT, p_bomid INT)
 BEGIN
   DECLARE v_level INT DEFAULT 0;
   DROP TEMPORARY TABLE IF EXISTS tmp_explode;
   CREATE TEMPORARY TABLE tmp_explode (id INT AUTO_INCREMENT PRIMARY KEY, bomid INT, parentitemid INT, level INT, parentid INT, itemid INT,
-    qty DECIMAL(24,6), unit INT, lineqty DECIMAL(18,6), brandid INT);
+    qty DECIMAL(24,6), unit INT, lineqty DECIMAL(18,6), brandid INT, path VARCHAR(2000));
   INSERT INTO tmp_explode (bomid, parentitemid, level, parentid, itemid, qty)
     VALUES (IFNULL(p_bomid, fn_itembom(p_itemid)), 0, 0, 0, IFNULL(p_itemid, (SELECT b.productid FROM bomheader b WHERE b.id = p_bomid)), 1);
+  UPDATE tmp_explode x SET x.path = CONCAT(',', x.itemid, ',');
   WHILE v_level < 20 AND EXISTS (SELECT 1 FROM tmp_explode x WHERE x.level = v_level AND x.bomid IS NOT NULL) DO
-    INSERT INTO tmp_explode (bomid, parentitemid, level, parentid, itemid, qty, unit, lineqty, brandid)
-      SELECT fn_itembom(d.cid), x.itemid, v_level + 1, x.id, d.cid, x.qty * d.quantity, d.unit, d.quantity, d.brandid
+    INSERT INTO tmp_explode (bomid, parentitemid, level, parentid, itemid, qty, unit, lineqty, brandid, path)
+      SELECT IF(LOCATE(CONCAT(',', d.cid, ','), x.path) > 0, NULL, fn_itembom(d.cid)), x.itemid, v_level + 1, x.id, d.cid, x.qty * d.quantity, d.unit,
+             d.quantity, d.brandid, CONCAT(x.path, d.cid, ',')
         FROM tmp_explode x JOIN bomdetail d ON d.bomid = x.bomid
        WHERE x.level = v_level ORDER BY x.id, d.id;
     SET v_level = v_level + 1;
