@@ -1148,4 +1148,33 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
+-- ---------- BOM-based indents and requisitions (over the BOM tables of the BOM job) ----------
+-- The BOM bomid, then its components with the quantity a lot of lotsize takes (wastage included), the stock, and what is short to indent.
+CREATE PROCEDURE pr_getitemlistforbomindent(coid INT, boid INT, bomid INT, lotsize INT, fyid INT, type VARCHAR(10))
+BEGIN
+  SELECT b.id AS bomid, b.productid, i.itemcode, i.itemname, b.type, b.version, lotsize AS lotsize
+    FROM bomheader b LEFT JOIN itemmaster i ON i.id = b.productid WHERE b.id = bomid;
+  SELECT t.itemid, t.itemcode, t.itemname, t.brandid, t.unit, t.quantityperunit, t.quantityrequired, t.stockinhand,
+         GREATEST(t.quantityrequired - GREATEST(t.stockinhand, 0), 0) AS quantitytoindent
+    FROM (SELECT d.cid AS itemid, i.itemcode, i.itemname, d.brandid, d.unit, d.quantity AS quantityperunit,
+                 CAST(d.quantity * IFNULL(lotsize, 1) * (1 + IFNULL(d.wastagepercent, 0) / 100) AS DECIMAL(18,4)) AS quantityrequired, fn_storestock(d.cid, 0) AS stockinhand, d.id
+            FROM bomdetail d LEFT JOIN itemmaster i ON i.id = d.cid WHERE d.bomid = bomid) t
+   ORDER BY t.id;
+END //
+
+-- The BOM of the product (of type type, 'S' when not given; the version bomversion, else the active one), then its components with the
+-- quantity a lot of lotsize takes (wastage included) and their stock, as requisition lines.
+CREATE PROCEDURE pr_getitemsforbombasereqn(productid INT, bomversion INT, lotsize INT, type CHAR(1))
+BEGIN
+  DECLARE v_bomid INT;
+  SELECT b.id INTO v_bomid FROM bomheader b
+   WHERE b.productid = productid AND b.type = IFNULL(NULLIF(TRIM(type), ''), 'S') AND (IFNULL(bomversion, 0) = 0 OR b.version = bomversion)
+   ORDER BY IF(IFNULL(bomversion, 0) = 0, b.isactive, 1) DESC, b.id DESC LIMIT 1;
+  SELECT b.id AS bomid, b.productid, i.itemname, b.type, b.version, lotsize AS lotsize
+    FROM bomheader b LEFT JOIN itemmaster i ON i.id = b.productid WHERE b.id = v_bomid;
+  SELECT d.cid AS itemid, i.itemcode, i.itemname, d.brandid, d.unit, d.quantity AS quantityperunit,
+         CAST(d.quantity * IFNULL(lotsize, 1) * (1 + IFNULL(d.wastagepercent, 0) / 100) AS DECIMAL(18,4)) AS requestedquantity, fn_storestock(d.cid, 0) AS stockinhand
+    FROM bomdetail d LEFT JOIN itemmaster i ON i.id = d.cid WHERE d.bomid = v_bomid ORDER BY d.id;
+END //
+
 DELIMITER ;
