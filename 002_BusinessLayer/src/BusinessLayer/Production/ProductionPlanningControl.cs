@@ -263,7 +263,7 @@ namespace GalsaTo.BusinessLayer.Production
         }
 
         public DataSet getppcjobcardlist(int PageNumber, int PageSize, string sort,
-          string sortorder, int coid, int boid, string search = "")
+          string sortorder, int coid, int boid, string search = "", int deptid = 0)
         {
 
             Utility.Init_Hashtable();
@@ -273,6 +273,7 @@ namespace GalsaTo.BusinessLayer.Production
             Utility.AddParameters("@PageNumber", SqlDbType.Int, PageNumber);
             Utility.AddParameters("@PageSize", SqlDbType.Int, PageSize);
             Utility.AddParameters("@coid", SqlDbType.Int, coid);
+            Utility.AddParameters("@deptid", SqlDbType.Int, deptid);
             Utility.AddParameters("@boid", SqlDbType.Int, boid);
             if (sort != null)
             {

@@ -188,7 +188,7 @@ namespace GalsaTo.Controllers.Production
             DataSet res = new DataSet();
 
 
-            res = pm.getppcjobcardlist(PageNumber, PageSize, sort, sortorder, coid, boid, search);
+            res = pm.getppcjobcardlist(PageNumber, PageSize, sort, sortorder, coid, boid, search, deptid);
             string result = string.Empty;
 
             result = JsonConvert.SerializeObject(res);

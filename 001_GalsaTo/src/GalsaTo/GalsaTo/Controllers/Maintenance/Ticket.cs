@@ -400,7 +400,7 @@ namespace GalsaTo.Controllers.Maintenance
                         using (var stream = new FileStream(fullPath, FileMode.Create))
                         {
                             file.CopyTo(stream);
-                            _obj.InsertUpdateTicketinfo("Insert","1",Filename,fullPath,mtno,coid,boid,fyid);
+                            _obj.InsertUpdateTicketinfo("Insert",userid,Filename,fullPath,mtno,coid,boid,fyid);
                         }
                     }
 
