@@ -100,11 +100,11 @@ BEGIN
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
   SELECT SQL_CALC_FOUND_ROWS x.* FROM (
     SELECT m.id AS machineid, m.MachineName AS machine, m.MCCatgId AS mccatgid, m.deptid, m.location, mt.templateid, tp.name AS template, m.LastMaint,
-           GREATEST(IFNULL(m.NextMaint, '1900-01-01'), IFNULL((SELECT MAX(o.nextmaintdate) FROM mo_header o JOIN mt_header t ON t.id = o.mtid
-                                                               WHERE t.mtassetid = m.id), '1900-01-01')) AS duedate,
+           GREATEST(IFNULL(m.NextMaint, DATE'1900-01-01'), IFNULL((SELECT MAX(o.nextmaintdate) FROM mo_header o JOIN mt_header t ON t.id = o.mtid
+                                                               WHERE t.mtassetid = m.id), DATE'1900-01-01')) AS duedate,
            (SELECT MAX(t.id) FROM mt_header t WHERE t.mtassetid = m.id AND t.mttype = 'P' AND IFNULL(t.mtstatusid, 1) <> 3) AS openticketid
       FROM db_masters.mst_machine m JOIN mt_machine_template mt ON mt.machineid = m.id JOIN mt_template tp ON tp.id = mt.templateid) x
-   WHERE x.duedate > '1900-01-01' AND (fromdate IS NULL OR x.duedate >= fromdate) AND (todate IS NULL OR x.duedate <= todate)
+   WHERE x.duedate > DATE'1900-01-01' AND (fromdate IS NULL OR x.duedate >= fromdate) AND (todate IS NULL OR x.duedate <= todate)
    ORDER BY IF(sortorder = 'desc', x.duedate, NULL) DESC, x.duedate, x.machineid
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
