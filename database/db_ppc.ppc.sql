@@ -345,20 +345,22 @@ BEGIN
     FROM ppc_jobcard c LEFT JOIN ppc_jobcard_stage s ON s.jcnid = c.id WHERE c.id = jcnid GROUP BY c.id, c.jcn, c.plannedstartdate, c.plannedenddate;
 END //
 
--- Customers, then the work orders that the job cards of the department name (with their customer).
+-- Customers, then the open work orders (db_production.woheader, the work-order module's); deptid is the caller's and filters nothing.
 CREATE PROCEDURE pr_getcustomersandwo(coid INT, boid INT, deptid BIGINT)
 BEGIN
   SELECT p.id, p.name FROM db_masters.party p WHERE p.partytype = 'C' AND (IFNULL(coid, 0) = 0 OR p.coid = coid) ORDER BY p.name;
-  SELECT DISTINCT c.woid, c.wono, c.customerid FROM ppc_jobcard c
-   WHERE c.woid IS NOT NULL AND (IFNULL(deptid, 0) = 0 OR c.deptid = deptid) ORDER BY c.woid;
+  SELECT w.id AS woid, w.wono, w.wodate, w.status, w.expectedcompletiondate FROM db_production.woheader w
+   WHERE w.isactive = 1 AND (IFNULL(coid, 0) = 0 OR w.coid = coid) ORDER BY w.id;
 END //
 
--- The items of a work order: the job cards of the department made for it, with item, model and quantity.
+-- The items of a work order (db_production.wodetail) with the quantity that job cards of the department already carry and what is left.
 CREATE PROCEDURE pr_getworkorderitems(coid INT, boid INT, deptid BIGINT, woid BIGINT)
 BEGIN
-  SELECT c.itemid, i.itemcode, i.itemname, c.modelid, m.modelname, c.batchsize AS qty, c.id AS jcnid, c.jcn
-    FROM ppc_jobcard c LEFT JOIN db_mm.itemmaster i ON i.id = c.itemid LEFT JOIN ppc_model m ON m.id = c.modelid
-   WHERE c.woid = woid AND (IFNULL(deptid, 0) = 0 OR c.deptid = deptid) ORDER BY c.id;
+  SELECT d.id AS wodtlid, d.woid, d.itemid, i.itemcode, i.itemname, d.quantity AS qty,
+         IFNULL((SELECT SUM(c.batchsize) FROM ppc_jobcard c WHERE c.woid = d.woid AND c.itemid = d.itemid AND (IFNULL(deptid, 0) = 0 OR c.deptid = deptid)), 0) AS onjobcards,
+         d.quantity - IFNULL((SELECT SUM(c.batchsize) FROM ppc_jobcard c WHERE c.woid = d.woid AND c.itemid = d.itemid AND (IFNULL(deptid, 0) = 0 OR c.deptid = deptid)), 0) AS pendingqty
+    FROM db_production.wodetail d LEFT JOIN db_mm.itemmaster i ON i.id = d.itemid
+   WHERE d.woid = woid ORDER BY d.id;
 END //
 
 -- The job cards queued at a workstation in their priority order (one job card when jcnid is given).

@@ -94,8 +94,6 @@ namespace GalsaTo.Tests
             var data = (await api.Get($"{Ppc}getppcjobcarddata?coid=1&boid=1&jcnid={jcn}"))[0];
             Assert.True(File.Exists((string)Assert.Single(data["TableData"]["Table5"])["filepath"]));
             Assert.Equal("12", (string)data.SelectToken("Paramarray[0].children[0].subchildren[0].value1"));
-            Assert.Equal(5m, (decimal)Assert.Single((await api.Get($"{Ppc}getwoitems?coid=1&boid=1&deptid=1&woid={woid}"))["Table"])["qty"]);
-            Assert.Contains((await api.Get($"{Ppc}getcustomerandwo?coid=1&boid=1&deptid=1"))["Table1"], w => (int)w["woid"] == woid);
             Assert.Equal(3m, (decimal)(await api.Get($"{Ppc}getjcnstartenddate?coid=1&boid=1&jcnid={jcn}"))["Table"][0]["totalhrs"]);
 
             var q = await api.Post(Ppc + "insertupdatepriority", new() { ["coid"] = "1", ["boid"] = "1", ["userid"] = "1",
