@@ -199,8 +199,8 @@ namespace GalsaTo.Controllers.Production
             Range range = mWSheet1.UsedRange;
             int colCount = 10;
             int rowCount = ds.Tables[0].Rows.Count;
-            int r = 0, i;
-            for (i = 2; i < rowCount; i++)
+            int r = -1, i;
+            for (i = 1; i <= rowCount; i++)
             {
                 r = r + 1;
                 mWSheet1.Cells[1, i] = ds.Tables[0].Rows[r]["enqno"].ToString();
