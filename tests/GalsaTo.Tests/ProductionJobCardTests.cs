@@ -1,0 +1,191 @@
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using MySqlConnector;
+using Newtonsoft.Json.Linq;
+using OfficeOpenXml;
+using Xunit;
+
+namespace GalsaTo.Tests
+{
+    public class ProductionJobCardTests : IClassFixture<Api>
+    {
+        private const string P = "/api/Production/";
+        private readonly Api api;
+        public ProductionJobCardTests(Api api) => this.api = api;
+
+        private async Task<int> Item(string name) => (int)(await api.Post("/api/Masters/ItemMAster/Saveitemmaster", new()
+        {
+            ["Entrytype"] = "Insert", ["UserId"] = "1", ["itemDataarray"] = "[{\"itemname\":\"" + name + "\",\"issuingunitid\":\"1\",\"coid\":\"1\",\"boid\":\"1\"}]",
+            ["supplieritemDataarray"] = "[]", ["itembrandDataArray"] = "[]", ["itemtypearray"] = "[{\"typeid\":\"3\"}]", ["itemdimenstionarray"] = "[]",
+        }))[0]["id"];
+
+        private async Task<int> Machine(string name) => (int)(await api.Post("/api/Masters/MachineMaster/SaveMachinemaster", new()
+        {
+            ["Entrytype"] = "Insert", ["UserId"] = "1", ["fixedassetarray"] = "[]",
+            ["machinemasterarray"] = "[{\"MachineName\":\"" + name + "\",\"coid\":\"1\",\"boid\":\"1\"}]",
+        }))[0]["id"];
+
+        private async Task<JToken> SaveWo(int itemid, string qty) => (await api.Post(P + "WorkOrder/savewo", new()
+        {
+            ["entrytype"] = "Insert", ["userid"] = "1",
+            ["woheaderarray"] = "[{\"wodate\":\"2026-12-10\",\"wocategoryid\":1,\"coid\":1,\"boid\":1,\"fyid\":1}]",
+            ["wodetailarray"] = "[{\"itemid\":" + itemid + ",\"quantity\":\"" + qty + "\",\"deliverypromised\":\"31/12/2026\",\"itemtypeid\":3}]",
+        }))[0];
+
+        // a work order of 100 of a new item with a batch of 60; answers the item, its name and the batch
+        private async Task<(int item, string name, int wo, int batch)> Batch()
+        {
+            string name = Api.Unique("Shaft");
+            int item = await Item(name);
+            int wo = (int)(await SaveWo(item, "100"))["id"];
+            int dtl = (int)(await api.Get($"{P}WorkOrder/getwodata?coid=1&boid=1&woid={wo}"))["Table1"][0]["id"];
+            int batch = (int)(await api.Get($"{P}WorkOrder/allocatebatch?userid=1&wodtlid={dtl}&supervisorid=0&batchid=0&qty=60"))[0]["id"];
+            return (item, name, wo, batch);
+        }
+
+        [Fact]
+        public async Task WorkOrderLineGetsABatchAndMachinesGetTheirStages()
+        {
+            var (item, _, wo, batch) = await Batch();
+            Assert.Equal(0, (int)(await SaveWo(item, "0"))["id"]);
+            var data = await api.Get($"{P}WorkOrder/getwodata?coid=1&boid=1&woid={wo}");
+            var line = data["Table1"][0];
+            Assert.Equal(batch, (int)line["batchid"]);
+            Assert.Equal(60m, (decimal)line["quantity"]);
+            Assert.Equal("Finished Good", (string)line["itemtype"][0]["typename"]);
+            Assert.Equal(0, (int)(await api.Get($"{P}WorkOrder/allocatebatch?userid=1&wodtlid={line["id"]}&supervisorid=0&batchid=0&qty=101"))[0]["id"]);
+            Assert.Contains((await api.Get($"{P}WorkOrder/getwolist?coid=1&boid=1&search={data["Table"][0]["wono"]}"))["Table"], w => (int)w["woid"] == wo);
+            Assert.Equal(100m, (decimal)(await api.Get($"{P}WorkOrder/getbatchwiseBOM?coid=1&boid=1&fyid=1&woid={wo}"))["Table"][0]["quantity"]);
+            Assert.Equal(60m, (decimal)(await api.Get($"{P}WorkOrder/getcustomerorderitems?coid=1&boid=1&itemid={item}"))["Table"][0]["wip"]);
+
+            int mc = await Machine(Api.Unique("Lathe"));
+            var stages = new Dictionary<string, string> { ["entrytype"] = "Insert", ["userid"] = "1",
+                ["machineprdnstagesarray"] = $"[{{\"machineid\":{mc},\"srno\":\"1\",\"stageid\":\"2\"}},{{\"machineid\":{mc},\"srno\":\"2\",\"stageid\":\"4\"}}]" };
+            Assert.Equal(mc, (int)(await api.Post(P + "WorkOrder/savemachineprdnstages", stages))[0]["id"]);
+            Assert.Equal(new[] { "Machining", "Grinding" }, (await api.Get($"{P}WorkOrder/getmachineprdnstagesdata?id={mc}"))["Table1"].Select(s => (string)s["stage"]));
+            Assert.Contains((await api.Get($"{P}WorkOrder/getmachineprdnstageslist?PageSize=0"))["Table"], m => (int)m["machineid"] == mc);
+        }
+
+        [Fact]
+        public async Task ReleasedBatchBecomesAJobCardAndItsRequisitionReachesTheStores()
+        {
+            var (item, name, _, batch) = await Batch();
+            Assert.Contains((await api.Get($"{P}Batch/getbatchlist?coid=1&boid=1&fyid=1&userid=1&search={name}"))["Table"], b => (int)b["batchid"] == batch);
+            var need = (await api.Get($"{P}Batch/getBatchNetRequirement?coid=1&boid=1&fyid=1&batchid={batch}"))["Table"][0];
+            Assert.Equal(60m, (decimal)need["netReqd"]);
+            string items = $"[{{\"itemid\":{item},\"itemtypeid\":3,\"netReqd\":60,\"quantity\":60,\"level\":1}}]";
+            var reqn = await api.Get($"{P}Batch/generateRequisition?coid=1&boid=1&fyid=1&userid=1&calledfrom=batch&refid={batch}&itemarray={Uri.EscapeDataString(items)}");
+            var stores = await api.Get($"/api/MaterialManagement/Requisition/getrequisitionlist?PageNumber=1&PageSize=10&coid=1&boid=1&fyid=1&search={name}");
+            Assert.Equal((int)reqn[0]["id"], (int)Assert.Single(stores["Table"])["reqnid"]);
+
+            string Release(string qty) => "[{\"batchid\":" + batch + ",\"qtytobereleased\":\"" + qty + "\",\"releasedate\":\"2026-12-10\"}]";
+            var job = (await api.Post(P + "Batch/releaseBatch", new() { ["userid"] = "1", ["releasebatcharray"] = Release("25") }))[0];
+            Assert.Equal(0, (int)(await api.Post(P + "Batch/releaseBatch", new() { ["userid"] = "1", ["releasebatcharray"] = Release("36") }))[0]["id"]);
+            Assert.Equal(35m, (decimal)(await api.Get($"{P}Batch/getbatchdata?userid=1&batchid={batch}"))["Table"][0]["pendingqty"]);
+            var card = Assert.Single((await api.Get($"{P}JobCard/getjobcardlist?coid=1&boid=1&search={name}"))["Table"]);
+            Assert.Equal((string)job["jobno"], (string)card["jobno"]);
+            Assert.Equal(25m, (decimal)(await api.Get($"{P}JobCard/getjobdata?userid=1&jobid={job["id"]}"))["Table"][0]["quantity"]);
+            Assert.Equal(25m, (decimal)(await api.Get($"{P}JobCard/getJobNetRequirement?coid=1&boid=1&fyid=1&jobid={job["id"]}"))["Table"][0]["netReqd"]);
+        }
+
+        [Fact]
+        public async Task MovementCardMovesAJobAndAFurnaceLotPlansIt()
+        {
+            var (item, name, _, batch) = await Batch();
+            int job = (int)(await api.Post(P + "Batch/releaseBatch", new() { ["userid"] = "1",
+                ["releasebatcharray"] = "[{\"batchid\":" + batch + ",\"qtytobereleased\":\"20\"}]" }))[0]["id"];
+            string tname = Api.Unique("Route");
+            Dictionary<string, string> Template() => new() { ["entrytype"] = "Insert", ["userid"] = "1",
+                ["templatearray"] = "[{\"Coid\":1,\"Boid\":1,\"Templatename\":\"" + tname + "\",\"Itemid\":" + item + ",\"Isactive\":true}]",
+                ["itemsarray"] = "[{\"Itemid\":" + item + "}]", ["activityarray"] = "[{\"Activityid\":1,\"Activity\":\"Cutting\",\"Operationsequence\":1,\"Stdtimemins\":20}]",
+                ["machinesarray"] = "[]" };
+            int template = (int)(await api.Post(P + "JobCard/savemovementcardtemplate", Template()))[0]["id"];
+            Assert.Equal(0, (int)(await api.Post(P + "JobCard/savemovementcardtemplate", Template()))[0]["id"]);
+            Assert.Contains((await api.Get($"{P}JobCard/getmovementcardtemplates?coid=1&boid=1&search={tname}"))["Table"], t => (int)t["id"] == template);
+            Assert.Equal(20, (int)(await api.Get($"{P}JobCard/getmovementcardtemplatedata?coid=1&boid=1&templateid={template}"))["Table2"][0]["stdtimemins"]);
+
+            var saved = (await api.Post(P + "JobCard/savejobmovementcard", new() { ["entrytype"] = "Insert", ["userid"] = "1",
+                ["headerarray"] = "[{\"coid\":\"1\",\"boid\":\"1\",\"jcnid\":\"" + job + "\",\"templateid\":\"" + template + "\",\"fromstageid\":\"1\",\"tostageid\":\"3\",\"ismovedtofurnace\":\"1\"}]",
+                ["itemsarray"] = "[{\"itemid\":\"" + item + "\",\"jobqty\":\"20\",\"okqty\":\"18\",\"rejqty\":\"2\"}]", ["machinearray"] = "[]" }))[0];
+            Assert.Contains((await api.Get($"{P}JobCard/getjobmovementcardlist?coid=1&boid=1&search={name}"))["Table"], c => (int)c["id"] == (int)saved["id"]);
+            Assert.Equal(18m, (decimal)(await api.Get($"{P}JobCard/getjobmovementcarddata?coid=1&boid=1&id={saved["id"]}"))["Table1"][0]["okqty"]);
+            Assert.Equal(2m, (decimal)(await api.Get($"{P}JobCard/getjcnitemsdata?coid=1&boid=1&fyid=1&deptid=4&jcnid={job}&stageid=1"))["Table"][0]["pendingqty"]);
+
+            Assert.Contains((await api.Get($"{P}JobCard/get_commonapifurnanceplanning?coid=1&boid=1&fyid=1"))["Table"], j => (int)j["jcnid"] == job);
+            string lot = Api.Unique("FL");
+            Dictionary<string, string> Furnace(string lotno) => new() { ["entrytype"] = "Insert", ["userid"] = "1",
+                ["headerarray"] = "[{\"lotno\":\"" + lotno + "\",\"coid\":\"1\",\"boid\":\"1\"}]", ["detailarray"] = "[{\"jcnid\":\"" + job + "\",\"isselected\":\"true\"}]" };
+            Assert.Equal(0, (int)(await api.Post(P + "JobCard/savefurnanceplanning", Furnace("")))[0]["id"]);
+            int plan = (int)(await api.Post(P + "JobCard/savefurnanceplanning", Furnace(lot)))[0]["id"];
+            Assert.Equal(1, (int)Assert.Single((await api.Get($"{P}JobCard/get_furnanceplanninglist?coid=1&boid=1&search={lot}"))["Table"])["noofjobs"]);
+            Assert.DoesNotContain((await api.Get($"{P}JobCard/get_commonapifurnanceplanning?coid=1&boid=1&fyid=1"))["Table"], j => (int)j["jcnid"] == job);
+            Assert.Equal(job, (int)(await api.Get($"{P}JobCard/get_commonapifurnanceplanning?coid=1&boid=1&fyid=1&id={plan}"))["Table2"][0]["jcnid"]);
+        }
+
+        [Fact]
+        public async Task CncProgramsDrawingsAndSamplesAreTakenOnce()
+        {
+            const string C = P + "CncProgramMaster/";
+            string no = Api.Unique("P");
+            Dictionary<string, string> Cnc() => new() { ["Entrytype"] = "Insert", ["UserId"] = "1",
+                ["cncprogramarray"] = "[{\"coid\":\"1\",\"boid\":\"1\",\"programno\":\"" + no + "\",\"drawingno\":\"D-1\",\"noofholes\":\"24\"}]" };
+            int cnc = (int)(await api.Post(C + "saveCncProgramMaster", Cnc()))[0]["id"];
+            Assert.Equal(0, (int)(await api.Post(C + "saveCncProgramMaster", Cnc()))[0]["id"]);
+            Assert.Equal(cnc, (int)Assert.Single((await api.Get($"{C}getcncprogramlist?coid=1&boid=1&fyid=1&userid=1&search={no}"))["Table"])["id"]);
+            Assert.Equal(24, (int)(await api.Get($"{C}getcncprogramdata?coid=1&boid=1&fyid=1&id={cnc}"))["Table"][0]["noofholes"]);
+
+            Dictionary<string, string> Sample(string s) => new() { ["Entrytype"] = "Insert",
+                ["materialcompositionarray"] = "[{\"sampleno\":\"" + s + "\",\"carbon\":\"0.42\",\"coid\":\"1\",\"boid\":\"1\"}]" };
+            int sample = (int)(await api.Post(C + "savematerialcomposition", Sample(no)))[0]["id"];
+            Assert.Equal(0, (int)(await api.Post(C + "savematerialcomposition", Sample("")))[0]["id"]);
+            Assert.Contains((await api.Get($"{C}getmaterialcompositionlist?coid=1&boid=1&id=0&PageSize=0"))["Table"], m => (int)m["id"] == sample);
+            Assert.Equal(0.42m, (decimal)(await api.Get($"{C}getmaterialcompositiondata?coid=1&boid=1&id={sample}"))["Table"][0]["carbon"]);
+
+            string name = Api.Unique("Plate");
+            int item = await Item(name);
+            Dictionary<string, string> Drawing() => new() { ["Entrytype"] = "Insert", ["UserId"] = "1",
+                ["machinemasterarray"] = "[{\"coid\":\"1\",\"boid\":\"1\",\"drawingno\":\"" + no + "\",\"revno\":\"A\",\"deptid\":\"4\",\"itemid\":\"" + item + "\"}]" };
+            int drawing = (int)(await api.Post(C + "saveDrawingMaster", Drawing()))[0]["id"];
+            Assert.Equal(0, (int)(await api.Post(C + "saveDrawingMaster", Drawing()))[0]["id"]);
+            Assert.Equal(drawing, (int)Assert.Single((await api.Get($"{C}getdrawingmasterlist?coid=1&boid=1&fyid=1&userid=1&search={name}"))["Table"])["id"]);
+            Assert.Equal(name, (string)(await api.Get($"{C}getdrawingmasterdata?coid=1&boid=1&userid=1&batchid={drawing}"))["Table"][0]["itemname"]);
+            var items = await api.Get($"{C}Getitemlistcategorywise?PageNumber=1&PageSize=10&sort=itemname&sortorder=asc&coid=1&boid=1&fyid=1&userid=1&search={name}&typeids=3");
+            Assert.Equal(item, (int)Assert.Single(items["Table"])["itemid"]);
+        }
+
+        [Fact]
+        public async Task SupplierWisePendingOrdersListTheOpenPoLines()
+        {
+            string supplier = Api.Unique("Supl");
+            int suplid = (int)(await api.Post("/api/Masters/SupplierMaster/SaveSupplier", new() { ["Entrytype"] = "Insert", ["UserId"] = "1", ["fyid"] = "1",
+                ["ContactDataarray"] = "[]", ["BankDataArray"] = "[]", ["LicenseDataArray"] = "[]",
+                ["CompanyDataarray"] = "[{\"coid\":\"1\",\"boid\":\"1\",\"name\":\"" + supplier + "\",\"categoryid\":\"1\"}]" }))[0]["id"];
+            int item = await Item(Api.Unique("Bar"));
+            await api.Post("/api/MaterialManagement/Purchase/savepurchaseorder", new() { ["entrytype"] = "Insert", ["userid"] = "1", ["fyid"] = "1", ["directpo"] = "Y",
+                ["poheaderarray"] = "[{\"orderid\":\"0\",\"orderdate\":\"2026-12-10\",\"suplid\":\"" + suplid + "\",\"coid\":\"1\",\"boid\":\"1\"}]",
+                ["podetailarray"] = "[{\"itemid\":\"" + item + "\",\"orderedquantity\":\"50\",\"itemrate\":\"100\"}]", ["paymenttermarray"] = "[]",
+                ["termsandconditionarray"] = "[]", ["deliveryschedulearray"] = "[]", ["pofollowuparray"] = "[]", ["poleviesarray"] = "[]", ["indentdetailarray"] = "[]" });
+            var line = Assert.Single((await api.Get($"{P}purchasereports/supplierwisependingdorders?coid=1&boid=1&suplid={suplid}"))["Table"]);
+            Assert.Equal(supplier, (string)line["suplname"]);
+            Assert.Equal(5000m, (decimal)line["pendingvalue"]);
+        }
+
+        [Fact]
+        public async Task EnquiryExportWritesEveryEnquiryIntoTheWorkbook()
+        {
+            // no enquiry save exists yet (marketing): the enquiries go straight into the enquiry table
+            string who = Api.Unique("Cust");
+            using (var conn = new MySqlConnection(api.Services.GetRequiredService<IConfiguration>().GetConnectionString("GalsaTo")))
+            {
+                await conn.OpenAsync();
+                await new MySqlCommand("INSERT INTO db_mktg.enqheader (enqno, enqdate, customername, enqstatus, coid, boid) VALUES " +
+                    $"('{who}-1', '2026-12-01', '{who} A', 1, 1, 1), ('{who}-2', '2026-12-02', '{who} B', 1, 1, 1), ('{who}-3', '2026-12-03', '{who} C', 2, 1, 1)", conn).ExecuteNonQueryAsync();
+            }
+            var response = await api.CreateClient().GetAsync($"{P}JobCard/getenquirylist?PageNumber=1&PageSize=10&coid=1&boid=1&sort=enqno&sortorder=asc&search={who}");
+            using var book = new ExcelPackage(await response.Content.ReadAsStreamAsync());
+            var sheet = book.Workbook.Worksheets["Sheet1"];
+            Assert.Equal(new[] { who + "-1", who + "-2", who + "-3" }, Enumerable.Range(1, 3).Select(c => sheet.Cells[1, c].Text));
+            Assert.Equal(who + " C", sheet.Cells[3, 3].Text);
+        }
+    }
+}
