@@ -890,6 +890,8 @@ namespace GalsaTo.BusinessLayer.Production
                 clsObject clsobj = new clsObject();
                 Utility.AddParameters("@statementtype", SqlDbType.VarChar, Entrytype);
                 Utility.AddParameters("@userid", SqlDbType.Int, UserId);
+                Utility.AddParameters("@hdrarray", SqlDbType.Structured, hdrarray);
+                Utility.AddParameters("@dtlarray", SqlDbType.Structured, dtlarray);
 
                 return (DataTable)clsobj.ReturnObject(Utility.theParams, "[db_production].[pr_savedispatchpackinglistdata1]", Utility.ObjectEnum.DataTable);
 
