@@ -769,7 +769,8 @@ BEGIN
     FROM dispatchteam_bom b LEFT JOIN db_masters.mst_machine m ON m.id = b.machineid LEFT JOIN db_masters.model o ON o.id = b.modelid
    WHERE b.isactive = 1 AND (IFNULL(id, 0) = 0 OR b.proddispatchid = id) AND (IFNULL(coid, 0) = 0 OR b.coid = coid)
      AND (IFNULL(search, '') = '' OR m.MachineName LIKE CONCAT('%', search, '%') OR o.model LIKE CONCAT('%', search, '%')
-          OR b.partdescription LIKE CONCAT('%', search, '%') OR b.partno LIKE CONCAT('%', search, '%'))
+          OR EXISTS (SELECT 1 FROM dispatchteam_bom x WHERE x.proddispatchid = b.proddispatchid AND x.isactive = 1
+                      AND (x.partdescription LIKE CONCAT('%', search, '%') OR x.partno LIKE CONCAT('%', search, '%'))))
    GROUP BY b.proddispatchid
    ORDER BY IF(sortorder = 'asc', LPAD(b.proddispatchid, 10, '0'), NULL), LPAD(b.proddispatchid, 10, '0') DESC
    LIMIT v_skip, v_size;
@@ -948,7 +949,7 @@ BEGIN
   ELSE
     DELETE d FROM pcnjondept d WHERE EXISTS (SELECT 1 FROM tmp_jd t WHERE t.pcnid = d.pcnid AND t.jontype <=> d.jontype);
     INSERT INTO pcnjondept (pcnid, jontype, deptid, ischecked) SELECT t.pcnid, t.jontype, t.deptid, t.ischecked FROM tmp_jd t;
-    SELECT (SELECT MIN(t.pcnid) FROM tmp_jd t) AS id, 'Saved successfully' AS message;
+    SELECT (SELECT MIN(CAST(t.pcnid AS SIGNED)) FROM tmp_jd t) AS id, 'Saved successfully' AS message;
   END IF;
   DROP TEMPORARY TABLE tmp_jd;
 END //

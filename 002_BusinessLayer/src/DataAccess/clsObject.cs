@@ -55,7 +55,7 @@ namespace GalsaTo.DataAccess
                     value = Convert(given.Item1, given.Item2);
                 parameters.AddWithValue("@p_" + name, value);
             }
-            return $"CALL {procedure}({string.Join(", ", names.Select(n => "@p_" + n))})";
+            return $"CALL `{procedure.Replace(".", "`.`")}`({string.Join(", ", names.Select(n => "@p_" + n))})";
         }
 
         private string[] Declared(MySqlConnection connection, string procedure)
