@@ -222,7 +222,7 @@ BEGIN
    WHERE h.planid = planid AND ((statementtype = 'Confirm' AND h.status = 'E') OR (statementtype = 'Approve' AND h.status = 'C')
                                 OR (statementtype = 'Unconfirm' AND h.status = 'C' AND h.wopogenerated = 0));
   IF ROW_COUNT() > 0 THEN
-    SELECT planid AS planid, CONCAT('Plan ', LOWER(statementtype), 'ed') AS message;
+    SELECT planid AS planid, CASE statementtype WHEN 'Confirm' THEN 'Plan confirmed' WHEN 'Approve' THEN 'Plan approved' ELSE 'Plan unconfirmed' END AS message;
   ELSE
     SELECT 0 AS planid, CONCAT('Cannot ', IFNULL(statementtype, ''), ' this plan: not found or not in the right status') AS message;
   END IF;
