@@ -145,13 +145,13 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
--- statementtype Insert adds the supplier (the one row of party_tvp) with its contacts, banks and licences;
--- Update changes the supplier that the row's id names and replaces its contacts, banks and licences.
-CREATE PROCEDURE pr_savesupplier(statementtype VARCHAR(20), userid INT, party_tvp LONGTEXT, party_contacts_tvp LONGTEXT,
+-- A party of type ptype (S supplier, C customer, P prospect): statementtype Insert adds it (the one row of party_tvp) with its
+-- contacts, banks and licences; Update changes the party of that type that the row's id names and replaces them.
+CREATE PROCEDURE pr_saveparty(ptype CHAR(1), statementtype VARCHAR(20), userid INT, party_tvp LONGTEXT, party_contacts_tvp LONGTEXT,
                                  party_bank_tvp LONGTEXT, party_license_tvp LONGTEXT, fyid INT)
 BEGIN
   DECLARE v_id INT;
-  CREATE TEMPORARY TABLE tmp_party AS
+  CREATE TEMPORARY TABLE tmp_cparty AS
     SELECT NULLIF(j.id, '') AS id, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid, j.title, j.vendorcode, j.name,
            NULLIF(j.categoryid, '') AS categoryid, NULLIF(j.segmentid, '') AS segmentid, j.gstin, j.pan, j.address1, j.address2,
            NULLIF(j.zone, '') AS zone, NULLIF(j.area, '') AS area, NULLIF(j.region, '') AS region, NULLIF(j.city, '') AS city,
@@ -184,21 +184,21 @@ BEGIN
              associateacid VARCHAR(20) PATH '$.associateacid', parentid VARCHAR(20) PATH '$.parentid',
              paymenttermid VARCHAR(20) PATH '$.paymenttermid', mktguserid VARCHAR(20) PATH '$.mktguserid',
              territoryid VARCHAR(20) PATH '$.territoryid')) j;
-  SELECT t.id INTO v_id FROM tmp_party t LIMIT 1;
-  IF (SELECT COUNT(*) FROM tmp_party t WHERE IFNULL(t.name, '') <> '') <> 1 THEN
-    SELECT 0 AS id, 'One supplier with a name is required' AS message;
-  ELSEIF statementtype = 'Update' AND NOT EXISTS (SELECT 1 FROM party p WHERE p.id = v_id AND p.partytype = 'S') THEN
-    SELECT 0 AS id, 'Supplier not found' AS message;
+  SELECT t.id INTO v_id FROM tmp_cparty t LIMIT 1;
+  IF (SELECT COUNT(*) FROM tmp_cparty t WHERE IFNULL(t.name, '') <> '') <> 1 THEN
+    SELECT 0 AS id, CONCAT('One ', CASE ptype WHEN 'S' THEN 'supplier' WHEN 'C' THEN 'customer' ELSE 'prospect' END, ' with a name is required') AS message;
+  ELSEIF statementtype = 'Update' AND NOT EXISTS (SELECT 1 FROM party p WHERE p.id = v_id AND p.partytype = ptype) THEN
+    SELECT 0 AS id, CONCAT(CASE ptype WHEN 'S' THEN 'Supplier' WHEN 'C' THEN 'Customer' ELSE 'Prospect' END, ' not found') AS message;
   ELSEIF statementtype NOT IN ('Insert', 'Update') THEN
     SELECT 0 AS id, CONCAT('Unknown statement type ', statementtype) AS message;
   ELSE
     IF statementtype = 'Insert' THEN
-      INSERT INTO party (partytype, name, createdby, fyid) SELECT 'S', t.name, userid, fyid FROM tmp_party t;
+      INSERT INTO party (partytype, name, createdby, fyid) SELECT ptype, t.name, userid, fyid FROM tmp_cparty t;
       SET v_id = LAST_INSERT_ID();
     ELSE
       UPDATE party p SET p.modifiedby = userid, p.modifiedon = NOW() WHERE p.id = v_id;
     END IF;
-    UPDATE party p JOIN tmp_party t
+    UPDATE party p JOIN tmp_cparty t
        SET p.coid = t.coid, p.boid = t.boid, p.title = t.title, p.vendorcode = t.vendorcode, p.name = t.name, p.categoryid = t.categoryid,
            p.segmentid = t.segmentid, p.gstin = t.gstin, p.pan = t.pan, p.address1 = t.address1, p.address2 = t.address2, p.zone = t.zone,
            p.area = t.area, p.region = t.region, p.city = t.city, p.state = t.state, p.country = t.country, p.newcity = t.newcity,
@@ -232,7 +232,13 @@ BEGIN
                authentication VARCHAR(200) PATH '$.authentication', isactive VARCHAR(10) PATH '$.isactive')) j;
     SELECT v_id AS id, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
-  DROP TEMPORARY TABLE tmp_party;
+  DROP TEMPORARY TABLE tmp_cparty;
+END //
+
+CREATE PROCEDURE pr_savesupplier(statementtype VARCHAR(20), userid INT, party_tvp LONGTEXT, party_contacts_tvp LONGTEXT,
+                                 party_bank_tvp LONGTEXT, party_license_tvp LONGTEXT, fyid INT)
+BEGIN
+  CALL pr_saveparty('S', statementtype, userid, party_tvp, party_contacts_tvp, party_bank_tvp, party_license_tvp, fyid);
 END //
 
 DELIMITER ;
