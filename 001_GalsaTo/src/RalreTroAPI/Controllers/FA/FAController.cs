@@ -255,7 +255,7 @@ namespace GalsaTo.Controllers.FA
         [HttpGet]
         public IActionResult Index(int coid,int boid,string type, string fromdate, string todate,int fyid)
         {
-            string rp = System.IO.Path.Combine(_hostingEnvironment.ContentRootPath + "\\std_pdfs\\", "Untitled1.pdf");
+            string rp = System.IO.Path.Combine(_hostingEnvironment.ContentRootPath, "std_pdfs", "Untitled1.pdf");
             PdfReader pdfReader = new PdfReader(rp);
             DateTime Dt = DateTime.UtcNow;
             string fname = "";
@@ -264,7 +264,7 @@ namespace GalsaTo.Controllers.FA
             string st22 = s1.Replace(":", string.Empty);
             string s = st22.Replace("-", string.Empty);
             string s2 = s.Replace("/", string.Empty);
-            string pp = System.IO.Path.Combine(_hostingEnvironment.ContentRootPath + "\\std_pdfs\\", s2);
+            string pp = System.IO.Path.Combine(_hostingEnvironment.ContentRootPath, "std_pdfs", s2);
             PdfStamper pdfStamper = new PdfStamper(pdfReader, new FileStream(pp, FileMode.Create));
             AcroFields pdfFormFields = pdfStamper.AcroFields;
             BusinessLayer.FA.voucher voucher = new BusinessLayer.FA.voucher();
@@ -440,7 +440,7 @@ namespace GalsaTo.Controllers.FA
                 
                 DataRow[] foundRows;
                 // Use the Select method to find all rows matching the filter.
-                foundRows = ds.Tables[0].Select("name = " + drow.ItemArray[4].ToString() + "");
+                foundRows = ds.Tables[0].Select("name = '" + drow.ItemArray[4].ToString() + "'");
                 lstDetail = new List<trialdetail>();
                 foreach (DataRow detailrow in foundRows)
                 {
