@@ -10,14 +10,15 @@ CREATE TABLE accountheads (
 DELIMITER //
 
 -- A page of the groups (those under parentgroupid when it is given, names LIKE search), then the total count.
-CREATE PROCEDURE pr_getFAUserGroups(PageNumber INT, PageSize INT, coid INT, boid INT, parentgroupid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200))
+CREATE PROCEDURE pr_getFAUserGroups(PageNumber INT, PageSize INT, coid INT, boid INT, parentgroupid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200),
+                                    groupid INT)
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
   SELECT SQL_CALC_FOUND_ROWS g.id, g.name, g.parentid, p.name AS parentgroup, g.subledger, g.position, g.coid, g.boid
     FROM accountGroups g LEFT JOIN accountGroups p ON p.id = g.parentid
    WHERE (IFNULL(coid, 0) = 0 OR g.coid = coid) AND (IFNULL(parentgroupid, 0) = 0 OR g.parentid = parentgroupid)
-     AND (IFNULL(search, '') = '' OR g.name LIKE CONCAT('%', search, '%'))
+     AND (IFNULL(groupid, 0) = 0 OR g.id = groupid) AND (IFNULL(search, '') = '' OR g.name LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'desc', IF(sort = 'name', g.name, IF(sort = 'parentgroup', p.name, LPAD(g.id, 10, '0'))), NULL) DESC,
             IF(sort = 'name', g.name, IF(sort = 'parentgroup', p.name, LPAD(g.id, 10, '0')))
    LIMIT v_skip, v_size;
