@@ -978,3 +978,14 @@ BEGIN
 END //
 
 DELIMITER ;
+
+DELIMITER //
+
+-- the sales work orders (sales issue's db_sop.saleworkorder) of a customer order
+CREATE PROCEDURE pr_getcustwolistforpms(coid INT, boid INT, fyid INT, oaid BIGINT)
+BEGIN
+  SELECT w.id, w.swono, w.swodate, w.oaid, w.itemid, w.itemname, w.status FROM db_sop.saleworkorder w
+   WHERE w.oaid = oaid AND (IFNULL(coid, 0) = 0 OR w.coid = coid) ORDER BY w.id DESC;
+END //
+
+DELIMITER ;

@@ -1319,10 +1319,11 @@ namespace GalsaTo.Controllers.PMS
 
             try
             {
+                var settings = ((IConfiguration)HttpContext.RequestServices.GetService(typeof(IConfiguration))).GetSection("SendGmail");
                 var smtpClient = new SmtpClient
                 {
-                    Host = "smtp.gmail.com",
-                    Port = 587,
+                    Host = settings["Host"],
+                    Port = int.Parse(settings["Port"]),
                     EnableSsl = true,
                     DeliveryMethod = SmtpDeliveryMethod.Network,
                     Credentials = new NetworkCredential(fromAddress.Address, "<SMTP_PASSWORD>"),
