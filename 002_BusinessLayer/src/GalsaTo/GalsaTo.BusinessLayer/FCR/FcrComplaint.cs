@@ -163,7 +163,7 @@ namespace GalsaTo.BusinessLayer.FCR
 
             Utility.AddParameters("@followupdate", SqlDbType.VarChar, followupdate.ToString());
             Utility.AddParameters("@followuptime", SqlDbType.VarChar, followuptime);
-            Utility.AddParameters("@nextfollowupdate", SqlDbType.VarChar, nextfollowupdate.ToString());
+            Utility.AddParameters("@nextfollowupdate", SqlDbType.VarChar, nextfollowupdate?.ToString());
             Utility.AddParameters("@remarks", SqlDbType.VarChar, remarks.ToString());
             Utility.AddParameters("@coid", SqlDbType.Int, coid.ToString());
             Utility.AddParameters("@boid", SqlDbType.Int, boid.ToString());
