@@ -78,7 +78,7 @@ namespace GalsaTo.Controllers.SOP
                         using (var stream = new FileStream(fullPath, FileMode.Create))
                         {
                             file.CopyTo(stream);
-                            userDetail.InsertUpdateOrderinfo("Insert","1", fileName, fullPath,Orderid, Orderno,coid, boid, fyid);
+                            userDetail.InsertUpdateOrderinfo("Insert",userid, fileName, fullPath,Orderid, Orderno,coid, boid, fyid);
                         }
                     }
                 }
@@ -564,13 +564,13 @@ namespace GalsaTo.Controllers.SOP
 
         }
         [HttpPost]
-        public ActionResult Convertdatoproforma(string coid,string boid,string userid,string daid)
+        public ActionResult Convertdatoproforma(string coid,string boid,string userid,string daid,string fyid)
         {
             var userDetail = new SOPDetail();
             CommonFunctions commFun = new CommonFunctions();
           
 
-            DataTable dtSet = userDetail.Convertdatoproforma(coid, boid , userid,daid);
+            DataTable dtSet = userDetail.Convertdatoproforma(coid, boid , fyid,daid);
 
             string jsonString = string.Empty;
             jsonString = JsonConvert.SerializeObject(dtSet);
@@ -833,6 +833,7 @@ namespace GalsaTo.Controllers.SOP
                                         {
                                             DataSet DDLds_indent = Ppc.getdropdownlistdata(stgRow.ItemArray[6].ToString());
                                             DataRow[] DDLItemRows = DDLds_indent.Tables[0].Select();
+                                            DDLCategories = new List<dropdownmstmodel>();
 
                                             foreach (DataRow itempgRow in DDLItemRows)
                                             {
