@@ -436,7 +436,7 @@ END //
 CREATE PROCEDURE pr_confirmorderbyprdn(flag VARCHAR(10), userid INT, sopdeliveryschedule LONGTEXT)
 BEGIN
   CREATE OR REPLACE TEMPORARY TABLE tmp_ds AS
-    SELECT NULLIF(j.id, '') AS id, NULLIF(j.orderid, '') AS orderid, db_general.fn_todate(j.deliverydatebyproduction) AS deliverydatebyproduction, j.remarks
+    SELECT CAST(NULLIF(j.id, '') AS UNSIGNED) AS id, CAST(NULLIF(j.orderid, '') AS UNSIGNED) AS orderid, db_general.fn_todate(j.deliverydatebyproduction) AS deliverydatebyproduction, j.remarks
       FROM JSON_TABLE(IFNULL(sopdeliveryschedule, '[]'), '$[*]' COLUMNS(id VARCHAR(20) PATH '$.id', orderid VARCHAR(20) PATH '$.orderid',
              deliverydatebyproduction VARCHAR(30) PATH '$.deliverydatebyproduction', remarks VARCHAR(500) PATH '$.remarks')) j;
   IF NOT EXISTS (SELECT 1 FROM tmp_ds t JOIN customerorder o ON o.id = t.orderid WHERE o.orderstatus = 'Submitted') THEN
