@@ -491,7 +491,7 @@ BEGIN
       SELECT NULLIF(j.swoid, ''), j.customer, j.blankno, NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.productionoutput, j.remarks, db_general.fn_todate(j.deliverydate), db_general.fn_todate(j.nextfeedbackdate), db_general.fn_todate(j.closeddate), coid, boid, userid
         FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', customer VARCHAR(500) PATH '$.customer', blankno VARCHAR(500) PATH '$.blankno', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', productionoutput VARCHAR(500) PATH '$.productionoutput', remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate', nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j WHERE IFNULL(j.id, '') IN ('', '0');
     SET v_id = LAST_INSERT_ID();
-    SELECT IF(v_id = 0, CAST(JSON_VALUE(detaildata, '$[0].id') AS UNSIGNED), v_id) AS id, 'Saved successfully' AS message;
+    SELECT CAST(IF(v_id = 0, JSON_VALUE(detaildata, '$[0].id'), v_id) AS UNSIGNED) AS id, 'Saved successfully' AS message;
   END IF;
 END //
 
