@@ -69,7 +69,10 @@ CREATE TABLE dispatchadvice (
   freightamount DECIMAL(18,4),
   freighttypeid BIGINT,
   deliveryarea VARCHAR(200),
-  tobecheckedby VARCHAR(200), status VARCHAR(20) NOT NULL DEFAULT 'Open', checkedby INT, checkedon DATETIME, checkedremarks TEXT, approvedby INT, approvedon DATETIME, approvedremarks TEXT, acceptedby INT, acceptedon DATETIME, dispatchremarks TEXT, cancelledreason TEXT, proformaid BIGINT);
+  tobecheckedby VARCHAR(200),
+  status VARCHAR(20) NOT NULL DEFAULT 'Open', checkedby INT, checkedon DATETIME, checkedremarks TEXT, approvedby INT,
+  approvedon DATETIME, approvedremarks TEXT, acceptedby INT, acceptedon DATETIME, dispatchremarks TEXT,
+  cancelledreason TEXT, proformaid BIGINT);
 CREATE TABLE dispatchadvicedetail (
   id BIGINT AUTO_INCREMENT PRIMARY KEY, daid BIGINT NOT NULL,
   fyid BIGINT,
@@ -253,13 +256,108 @@ BEGIN
     SELECT 0 AS id, v_dano AS dano, 'Dispatch advice number already exists' AS message;
   ELSE
     IF statementtype = 'Insert' THEN
-      INSERT INTO dispatchadvice (coid, boid, irdid, oaids, invprefix, invpostfix, billseriesid, dano, dadate, wono, wodate, customerid, customername, customeraddr1, customeraddr2, city, state, pin, country, phone, customergstno, billtocustomerid, billtocustomername, billtocustomeraddr1, billtocustomeraddr2, billtocity, billtostate, billtopin, billtocountry, billtophone, billtocustomergstno, consigneeid, consigneecustomername, consigneecustomeraddr1, consigneecustomeraddr2, consigneecity, consigneestate, consigneepin, consigneecountry, consigneecustomergstno, freight, pytdetailid, pytdetail, specialinstruction, remarks, userid, fyid, confirmed, confirmedbyuserid, confirmedon, revisedbyuserid, revisedon, cancelledon, cancelledbyuserid, createdby, createdon, modifiedby, modifiedon, ordertype, revisedno, deliverytypeid, pendingamount, freightamount, freighttypeid, deliveryarea, tobecheckedby)
-      SELECT NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.irdid, ''), j.oaids, j.invprefix, j.invpostfix, NULLIF(j.billseriesid, ''), v_dano, db_general.fn_todate(j.dadate), j.wono, db_general.fn_todate(j.wodate), NULLIF(j.customerid, ''), j.customername, j.customeraddr1, j.customeraddr2, j.city, j.state, j.pin, j.country, j.phone, j.customergstno, NULLIF(j.billtocustomerid, ''), j.billtocustomername, j.billtocustomeraddr1, j.billtocustomeraddr2, j.billtocity, j.billtostate, j.billtopin, j.billtocountry, j.billtophone, j.billtocustomergstno, NULLIF(j.consigneeid, ''), j.consigneecustomername, j.consigneecustomeraddr1, j.consigneecustomeraddr2, j.consigneecity, j.consigneestate, j.consigneepin, j.consigneecountry, j.consigneecustomergstno, j.freight, NULLIF(j.pytdetailid, ''), j.pytdetail, j.specialinstruction, j.remarks, userid, NULLIF(j.fyid, ''), '0', NULLIF(j.confirmedbyuserid, ''), db_general.fn_todate(j.confirmedon), NULLIF(j.revisedbyuserid, ''), db_general.fn_todate(j.revisedon), db_general.fn_todate(j.cancelledon), NULLIF(j.cancelledbyuserid, ''), userid, NOW(), j.modifiedby, db_general.fn_todate(j.modifiedon), j.ordertype, j.revisedno, NULLIF(j.deliverytypeid, ''), NULLIF(j.pendingamount, ''), NULLIF(j.freightamount, ''), NULLIF(j.freighttypeid, ''), j.deliveryarea, j.tobecheckedby
-        FROM JSON_TABLE(IFNULL(daheader, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', irdid VARCHAR(500) PATH '$.irdid', oaids VARCHAR(500) PATH '$.oaids', invprefix VARCHAR(500) PATH '$.invprefix', invpostfix VARCHAR(500) PATH '$.invpostfix', billseriesid VARCHAR(500) PATH '$.billseriesid', dano VARCHAR(500) PATH '$.dano', dadate VARCHAR(500) PATH '$.dadate', wono VARCHAR(500) PATH '$.wono', wodate VARCHAR(500) PATH '$.wodate', customerid VARCHAR(500) PATH '$.customerid', customername VARCHAR(500) PATH '$.customername', customeraddr1 VARCHAR(500) PATH '$.customeraddr1', customeraddr2 VARCHAR(500) PATH '$.customeraddr2', city VARCHAR(500) PATH '$.city', state VARCHAR(500) PATH '$.state', pin VARCHAR(500) PATH '$.pin', country VARCHAR(500) PATH '$.country', phone VARCHAR(500) PATH '$.phone', customergstno VARCHAR(500) PATH '$.customergstno', billtocustomerid VARCHAR(500) PATH '$.billtocustomerid', billtocustomername VARCHAR(500) PATH '$.billtocustomername', billtocustomeraddr1 VARCHAR(500) PATH '$.billtocustomeraddr1', billtocustomeraddr2 VARCHAR(500) PATH '$.billtocustomeraddr2', billtocity VARCHAR(500) PATH '$.billtocity', billtostate VARCHAR(500) PATH '$.billtostate', billtopin VARCHAR(500) PATH '$.billtopin', billtocountry VARCHAR(500) PATH '$.billtocountry', billtophone VARCHAR(500) PATH '$.billtophone', billtocustomergstno VARCHAR(500) PATH '$.billtocustomergstno', consigneeid VARCHAR(500) PATH '$.consigneeid', consigneecustomername VARCHAR(500) PATH '$.consigneecustomername', consigneecustomeraddr1 VARCHAR(500) PATH '$.consigneecustomeraddr1', consigneecustomeraddr2 VARCHAR(500) PATH '$.consigneecustomeraddr2', consigneecity VARCHAR(500) PATH '$.consigneecity', consigneestate VARCHAR(500) PATH '$.consigneestate', consigneepin VARCHAR(500) PATH '$.consigneepin', consigneecountry VARCHAR(500) PATH '$.consigneecountry', consigneecustomergstno VARCHAR(500) PATH '$.consigneecustomergstno', freight VARCHAR(500) PATH '$.freight', pytdetailid VARCHAR(500) PATH '$.pytdetailid', pytdetail VARCHAR(500) PATH '$.pytdetail', specialinstruction VARCHAR(500) PATH '$.specialinstruction', remarks VARCHAR(500) PATH '$.remarks', userid VARCHAR(500) PATH '$.userid', fyid VARCHAR(500) PATH '$.fyid', confirmed VARCHAR(500) PATH '$.confirmed', confirmedbyuserid VARCHAR(500) PATH '$.confirmedbyuserid', confirmedon VARCHAR(500) PATH '$.confirmedon', revisedbyuserid VARCHAR(500) PATH '$.revisedbyuserid', revisedon VARCHAR(500) PATH '$.revisedon', cancelledon VARCHAR(500) PATH '$.cancelledon', cancelledbyuserid VARCHAR(500) PATH '$.cancelledbyuserid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', ordertype VARCHAR(500) PATH '$.ordertype', revisedno VARCHAR(500) PATH '$.revisedno', deliverytypeid VARCHAR(500) PATH '$.deliverytypeid', pendingamount VARCHAR(500) PATH '$.pendingamount', freightamount VARCHAR(500) PATH '$.freightamount', freighttypeid VARCHAR(500) PATH '$.freighttypeid', deliveryarea VARCHAR(500) PATH '$.deliveryarea', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
+      INSERT INTO dispatchadvice (coid, boid, irdid, oaids, invprefix, invpostfix, billseriesid, dano, dadate, wono, wodate, customerid, customername, customeraddr1,
+         customeraddr2, city, state, pin, country, phone, customergstno, billtocustomerid, billtocustomername, billtocustomeraddr1,
+         billtocustomeraddr2, billtocity, billtostate, billtopin, billtocountry, billtophone, billtocustomergstno, consigneeid,
+         consigneecustomername, consigneecustomeraddr1, consigneecustomeraddr2, consigneecity, consigneestate, consigneepin,
+         consigneecountry, consigneecustomergstno, freight, pytdetailid, pytdetail, specialinstruction, remarks, userid, fyid, confirmed,
+         confirmedbyuserid, confirmedon, revisedbyuserid, revisedon, cancelledon, cancelledbyuserid, createdby, createdon, modifiedby,
+         modifiedon, ordertype, revisedno, deliverytypeid, pendingamount, freightamount, freighttypeid, deliveryarea, tobecheckedby)
+      SELECT NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.irdid, ''), j.oaids, j.invprefix, j.invpostfix, NULLIF(j.billseriesid, ''),
+         v_dano, db_general.fn_todate(j.dadate), j.wono, db_general.fn_todate(j.wodate), NULLIF(j.customerid, ''), j.customername,
+         j.customeraddr1, j.customeraddr2, j.city, j.state, j.pin, j.country, j.phone, j.customergstno, NULLIF(j.billtocustomerid, ''),
+         j.billtocustomername, j.billtocustomeraddr1, j.billtocustomeraddr2, j.billtocity, j.billtostate, j.billtopin, j.billtocountry,
+         j.billtophone, j.billtocustomergstno, NULLIF(j.consigneeid, ''), j.consigneecustomername, j.consigneecustomeraddr1,
+         j.consigneecustomeraddr2, j.consigneecity, j.consigneestate, j.consigneepin, j.consigneecountry, j.consigneecustomergstno,
+         j.freight, NULLIF(j.pytdetailid, ''), j.pytdetail, j.specialinstruction, j.remarks, userid, NULLIF(j.fyid, ''), '0',
+         NULLIF(j.confirmedbyuserid, ''), db_general.fn_todate(j.confirmedon), NULLIF(j.revisedbyuserid, ''),
+         db_general.fn_todate(j.revisedon), db_general.fn_todate(j.cancelledon), NULLIF(j.cancelledbyuserid, ''), userid, NOW(),
+         j.modifiedby, db_general.fn_todate(j.modifiedon), j.ordertype, j.revisedno, NULLIF(j.deliverytypeid, ''),
+         NULLIF(j.pendingamount, ''), NULLIF(j.freightamount, ''), NULLIF(j.freighttypeid, ''), j.deliveryarea, j.tobecheckedby
+        FROM JSON_TABLE(IFNULL(daheader, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', irdid VARCHAR(500) PATH '$.irdid',
+             oaids VARCHAR(500) PATH '$.oaids', invprefix VARCHAR(500) PATH '$.invprefix', invpostfix VARCHAR(500) PATH '$.invpostfix',
+             billseriesid VARCHAR(500) PATH '$.billseriesid', dano VARCHAR(500) PATH '$.dano', dadate VARCHAR(500) PATH '$.dadate',
+             wono VARCHAR(500) PATH '$.wono', wodate VARCHAR(500) PATH '$.wodate', customerid VARCHAR(500) PATH '$.customerid',
+             customername VARCHAR(500) PATH '$.customername', customeraddr1 VARCHAR(500) PATH '$.customeraddr1',
+             customeraddr2 VARCHAR(500) PATH '$.customeraddr2', city VARCHAR(500) PATH '$.city', state VARCHAR(500) PATH '$.state',
+             pin VARCHAR(500) PATH '$.pin', country VARCHAR(500) PATH '$.country', phone VARCHAR(500) PATH '$.phone',
+             customergstno VARCHAR(500) PATH '$.customergstno', billtocustomerid VARCHAR(500) PATH '$.billtocustomerid',
+             billtocustomername VARCHAR(500) PATH '$.billtocustomername', billtocustomeraddr1 VARCHAR(500) PATH '$.billtocustomeraddr1',
+             billtocustomeraddr2 VARCHAR(500) PATH '$.billtocustomeraddr2', billtocity VARCHAR(500) PATH '$.billtocity',
+             billtostate VARCHAR(500) PATH '$.billtostate', billtopin VARCHAR(500) PATH '$.billtopin',
+             billtocountry VARCHAR(500) PATH '$.billtocountry', billtophone VARCHAR(500) PATH '$.billtophone',
+             billtocustomergstno VARCHAR(500) PATH '$.billtocustomergstno', consigneeid VARCHAR(500) PATH '$.consigneeid',
+             consigneecustomername VARCHAR(500) PATH '$.consigneecustomername',
+             consigneecustomeraddr1 VARCHAR(500) PATH '$.consigneecustomeraddr1',
+             consigneecustomeraddr2 VARCHAR(500) PATH '$.consigneecustomeraddr2', consigneecity VARCHAR(500) PATH '$.consigneecity',
+             consigneestate VARCHAR(500) PATH '$.consigneestate', consigneepin VARCHAR(500) PATH '$.consigneepin',
+             consigneecountry VARCHAR(500) PATH '$.consigneecountry', consigneecustomergstno VARCHAR(500) PATH '$.consigneecustomergstno',
+             freight VARCHAR(500) PATH '$.freight', pytdetailid VARCHAR(500) PATH '$.pytdetailid', pytdetail VARCHAR(500) PATH '$.pytdetail',
+             specialinstruction VARCHAR(500) PATH '$.specialinstruction', remarks VARCHAR(500) PATH '$.remarks',
+             userid VARCHAR(500) PATH '$.userid', fyid VARCHAR(500) PATH '$.fyid', confirmed VARCHAR(500) PATH '$.confirmed',
+             confirmedbyuserid VARCHAR(500) PATH '$.confirmedbyuserid', confirmedon VARCHAR(500) PATH '$.confirmedon',
+             revisedbyuserid VARCHAR(500) PATH '$.revisedbyuserid', revisedon VARCHAR(500) PATH '$.revisedon',
+             cancelledon VARCHAR(500) PATH '$.cancelledon', cancelledbyuserid VARCHAR(500) PATH '$.cancelledbyuserid',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon', ordertype VARCHAR(500) PATH '$.ordertype', revisedno VARCHAR(500) PATH '$.revisedno',
+             deliverytypeid VARCHAR(500) PATH '$.deliverytypeid', pendingamount VARCHAR(500) PATH '$.pendingamount',
+             freightamount VARCHAR(500) PATH '$.freightamount', freighttypeid VARCHAR(500) PATH '$.freighttypeid',
+             deliveryarea VARCHAR(500) PATH '$.deliveryarea', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
       SET v_id = LAST_INSERT_ID();
     ELSE
-      UPDATE dispatchadvice t JOIN JSON_TABLE(IFNULL(daheader, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', irdid VARCHAR(500) PATH '$.irdid', oaids VARCHAR(500) PATH '$.oaids', invprefix VARCHAR(500) PATH '$.invprefix', invpostfix VARCHAR(500) PATH '$.invpostfix', billseriesid VARCHAR(500) PATH '$.billseriesid', dano VARCHAR(500) PATH '$.dano', dadate VARCHAR(500) PATH '$.dadate', wono VARCHAR(500) PATH '$.wono', wodate VARCHAR(500) PATH '$.wodate', customerid VARCHAR(500) PATH '$.customerid', customername VARCHAR(500) PATH '$.customername', customeraddr1 VARCHAR(500) PATH '$.customeraddr1', customeraddr2 VARCHAR(500) PATH '$.customeraddr2', city VARCHAR(500) PATH '$.city', state VARCHAR(500) PATH '$.state', pin VARCHAR(500) PATH '$.pin', country VARCHAR(500) PATH '$.country', phone VARCHAR(500) PATH '$.phone', customergstno VARCHAR(500) PATH '$.customergstno', billtocustomerid VARCHAR(500) PATH '$.billtocustomerid', billtocustomername VARCHAR(500) PATH '$.billtocustomername', billtocustomeraddr1 VARCHAR(500) PATH '$.billtocustomeraddr1', billtocustomeraddr2 VARCHAR(500) PATH '$.billtocustomeraddr2', billtocity VARCHAR(500) PATH '$.billtocity', billtostate VARCHAR(500) PATH '$.billtostate', billtopin VARCHAR(500) PATH '$.billtopin', billtocountry VARCHAR(500) PATH '$.billtocountry', billtophone VARCHAR(500) PATH '$.billtophone', billtocustomergstno VARCHAR(500) PATH '$.billtocustomergstno', consigneeid VARCHAR(500) PATH '$.consigneeid', consigneecustomername VARCHAR(500) PATH '$.consigneecustomername', consigneecustomeraddr1 VARCHAR(500) PATH '$.consigneecustomeraddr1', consigneecustomeraddr2 VARCHAR(500) PATH '$.consigneecustomeraddr2', consigneecity VARCHAR(500) PATH '$.consigneecity', consigneestate VARCHAR(500) PATH '$.consigneestate', consigneepin VARCHAR(500) PATH '$.consigneepin', consigneecountry VARCHAR(500) PATH '$.consigneecountry', consigneecustomergstno VARCHAR(500) PATH '$.consigneecustomergstno', freight VARCHAR(500) PATH '$.freight', pytdetailid VARCHAR(500) PATH '$.pytdetailid', pytdetail VARCHAR(500) PATH '$.pytdetail', specialinstruction VARCHAR(500) PATH '$.specialinstruction', remarks VARCHAR(500) PATH '$.remarks', userid VARCHAR(500) PATH '$.userid', fyid VARCHAR(500) PATH '$.fyid', confirmed VARCHAR(500) PATH '$.confirmed', confirmedbyuserid VARCHAR(500) PATH '$.confirmedbyuserid', confirmedon VARCHAR(500) PATH '$.confirmedon', revisedbyuserid VARCHAR(500) PATH '$.revisedbyuserid', revisedon VARCHAR(500) PATH '$.revisedon', cancelledon VARCHAR(500) PATH '$.cancelledon', cancelledbyuserid VARCHAR(500) PATH '$.cancelledbyuserid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', ordertype VARCHAR(500) PATH '$.ordertype', revisedno VARCHAR(500) PATH '$.revisedno', deliverytypeid VARCHAR(500) PATH '$.deliverytypeid', pendingamount VARCHAR(500) PATH '$.pendingamount', freightamount VARCHAR(500) PATH '$.freightamount', freighttypeid VARCHAR(500) PATH '$.freighttypeid', deliveryarea VARCHAR(500) PATH '$.deliveryarea', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.id
-       SET t.coid = NULLIF(j.coid, ''), t.boid = NULLIF(j.boid, ''), t.irdid = NULLIF(j.irdid, ''), t.oaids = j.oaids, t.invprefix = j.invprefix, t.invpostfix = j.invpostfix, t.billseriesid = NULLIF(j.billseriesid, ''), t.dano = v_dano, t.dadate = db_general.fn_todate(j.dadate), t.wono = j.wono, t.wodate = db_general.fn_todate(j.wodate), t.customerid = NULLIF(j.customerid, ''), t.customername = j.customername, t.customeraddr1 = j.customeraddr1, t.customeraddr2 = j.customeraddr2, t.city = j.city, t.state = j.state, t.pin = j.pin, t.country = j.country, t.phone = j.phone, t.customergstno = j.customergstno, t.billtocustomerid = NULLIF(j.billtocustomerid, ''), t.billtocustomername = j.billtocustomername, t.billtocustomeraddr1 = j.billtocustomeraddr1, t.billtocustomeraddr2 = j.billtocustomeraddr2, t.billtocity = j.billtocity, t.billtostate = j.billtostate, t.billtopin = j.billtopin, t.billtocountry = j.billtocountry, t.billtophone = j.billtophone, t.billtocustomergstno = j.billtocustomergstno, t.consigneeid = NULLIF(j.consigneeid, ''), t.consigneecustomername = j.consigneecustomername, t.consigneecustomeraddr1 = j.consigneecustomeraddr1, t.consigneecustomeraddr2 = j.consigneecustomeraddr2, t.consigneecity = j.consigneecity, t.consigneestate = j.consigneestate, t.consigneepin = j.consigneepin, t.consigneecountry = j.consigneecountry, t.consigneecustomergstno = j.consigneecustomergstno, t.freight = j.freight, t.pytdetailid = NULLIF(j.pytdetailid, ''), t.pytdetail = j.pytdetail, t.specialinstruction = j.specialinstruction, t.remarks = j.remarks, t.userid = t.userid, t.fyid = NULLIF(j.fyid, ''), t.confirmed = t.confirmed, t.confirmedbyuserid = NULLIF(j.confirmedbyuserid, ''), t.confirmedon = db_general.fn_todate(j.confirmedon), t.revisedbyuserid = userid, t.revisedon = NOW(), t.cancelledon = db_general.fn_todate(j.cancelledon), t.cancelledbyuserid = NULLIF(j.cancelledbyuserid, ''), t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid, t.modifiedon = NOW(), t.ordertype = j.ordertype, t.revisedno = IFNULL(t.revisedno, 0) + 1, t.deliverytypeid = NULLIF(j.deliverytypeid, ''), t.pendingamount = NULLIF(j.pendingamount, ''), t.freightamount = NULLIF(j.freightamount, ''), t.freighttypeid = NULLIF(j.freighttypeid, ''), t.deliveryarea = j.deliveryarea, t.tobecheckedby = j.tobecheckedby;
+      UPDATE dispatchadvice t JOIN JSON_TABLE(IFNULL(daheader, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', irdid VARCHAR(500) PATH '$.irdid',
+             oaids VARCHAR(500) PATH '$.oaids', invprefix VARCHAR(500) PATH '$.invprefix', invpostfix VARCHAR(500) PATH '$.invpostfix',
+             billseriesid VARCHAR(500) PATH '$.billseriesid', dano VARCHAR(500) PATH '$.dano', dadate VARCHAR(500) PATH '$.dadate',
+             wono VARCHAR(500) PATH '$.wono', wodate VARCHAR(500) PATH '$.wodate', customerid VARCHAR(500) PATH '$.customerid',
+             customername VARCHAR(500) PATH '$.customername', customeraddr1 VARCHAR(500) PATH '$.customeraddr1',
+             customeraddr2 VARCHAR(500) PATH '$.customeraddr2', city VARCHAR(500) PATH '$.city', state VARCHAR(500) PATH '$.state',
+             pin VARCHAR(500) PATH '$.pin', country VARCHAR(500) PATH '$.country', phone VARCHAR(500) PATH '$.phone',
+             customergstno VARCHAR(500) PATH '$.customergstno', billtocustomerid VARCHAR(500) PATH '$.billtocustomerid',
+             billtocustomername VARCHAR(500) PATH '$.billtocustomername', billtocustomeraddr1 VARCHAR(500) PATH '$.billtocustomeraddr1',
+             billtocustomeraddr2 VARCHAR(500) PATH '$.billtocustomeraddr2', billtocity VARCHAR(500) PATH '$.billtocity',
+             billtostate VARCHAR(500) PATH '$.billtostate', billtopin VARCHAR(500) PATH '$.billtopin',
+             billtocountry VARCHAR(500) PATH '$.billtocountry', billtophone VARCHAR(500) PATH '$.billtophone',
+             billtocustomergstno VARCHAR(500) PATH '$.billtocustomergstno', consigneeid VARCHAR(500) PATH '$.consigneeid',
+             consigneecustomername VARCHAR(500) PATH '$.consigneecustomername',
+             consigneecustomeraddr1 VARCHAR(500) PATH '$.consigneecustomeraddr1',
+             consigneecustomeraddr2 VARCHAR(500) PATH '$.consigneecustomeraddr2', consigneecity VARCHAR(500) PATH '$.consigneecity',
+             consigneestate VARCHAR(500) PATH '$.consigneestate', consigneepin VARCHAR(500) PATH '$.consigneepin',
+             consigneecountry VARCHAR(500) PATH '$.consigneecountry', consigneecustomergstno VARCHAR(500) PATH '$.consigneecustomergstno',
+             freight VARCHAR(500) PATH '$.freight', pytdetailid VARCHAR(500) PATH '$.pytdetailid', pytdetail VARCHAR(500) PATH '$.pytdetail',
+             specialinstruction VARCHAR(500) PATH '$.specialinstruction', remarks VARCHAR(500) PATH '$.remarks',
+             userid VARCHAR(500) PATH '$.userid', fyid VARCHAR(500) PATH '$.fyid', confirmed VARCHAR(500) PATH '$.confirmed',
+             confirmedbyuserid VARCHAR(500) PATH '$.confirmedbyuserid', confirmedon VARCHAR(500) PATH '$.confirmedon',
+             revisedbyuserid VARCHAR(500) PATH '$.revisedbyuserid', revisedon VARCHAR(500) PATH '$.revisedon',
+             cancelledon VARCHAR(500) PATH '$.cancelledon', cancelledbyuserid VARCHAR(500) PATH '$.cancelledbyuserid',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon', ordertype VARCHAR(500) PATH '$.ordertype', revisedno VARCHAR(500) PATH '$.revisedno',
+             deliverytypeid VARCHAR(500) PATH '$.deliverytypeid', pendingamount VARCHAR(500) PATH '$.pendingamount',
+             freightamount VARCHAR(500) PATH '$.freightamount', freighttypeid VARCHAR(500) PATH '$.freighttypeid',
+             deliveryarea VARCHAR(500) PATH '$.deliveryarea', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.id
+       SET t.coid = NULLIF(j.coid, ''), t.boid = NULLIF(j.boid, ''), t.irdid = NULLIF(j.irdid, ''), t.oaids = j.oaids,
+           t.invprefix = j.invprefix, t.invpostfix = j.invpostfix, t.billseriesid = NULLIF(j.billseriesid, ''), t.dano = v_dano,
+           t.dadate = db_general.fn_todate(j.dadate), t.wono = j.wono, t.wodate = db_general.fn_todate(j.wodate),
+           t.customerid = NULLIF(j.customerid, ''), t.customername = j.customername, t.customeraddr1 = j.customeraddr1,
+           t.customeraddr2 = j.customeraddr2, t.city = j.city, t.state = j.state, t.pin = j.pin, t.country = j.country, t.phone = j.phone,
+           t.customergstno = j.customergstno, t.billtocustomerid = NULLIF(j.billtocustomerid, ''),
+           t.billtocustomername = j.billtocustomername, t.billtocustomeraddr1 = j.billtocustomeraddr1,
+           t.billtocustomeraddr2 = j.billtocustomeraddr2, t.billtocity = j.billtocity, t.billtostate = j.billtostate,
+           t.billtopin = j.billtopin, t.billtocountry = j.billtocountry, t.billtophone = j.billtophone,
+           t.billtocustomergstno = j.billtocustomergstno, t.consigneeid = NULLIF(j.consigneeid, ''),
+           t.consigneecustomername = j.consigneecustomername, t.consigneecustomeraddr1 = j.consigneecustomeraddr1,
+           t.consigneecustomeraddr2 = j.consigneecustomeraddr2, t.consigneecity = j.consigneecity, t.consigneestate = j.consigneestate,
+           t.consigneepin = j.consigneepin, t.consigneecountry = j.consigneecountry, t.consigneecustomergstno = j.consigneecustomergstno,
+           t.freight = j.freight, t.pytdetailid = NULLIF(j.pytdetailid, ''), t.pytdetail = j.pytdetail,
+           t.specialinstruction = j.specialinstruction, t.remarks = j.remarks, t.userid = t.userid, t.fyid = NULLIF(j.fyid, ''),
+           t.confirmed = t.confirmed, t.confirmedbyuserid = NULLIF(j.confirmedbyuserid, ''),
+           t.confirmedon = db_general.fn_todate(j.confirmedon), t.revisedbyuserid = userid, t.revisedon = NOW(),
+           t.cancelledon = db_general.fn_todate(j.cancelledon), t.cancelledbyuserid = NULLIF(j.cancelledbyuserid, ''),
+           t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid, t.modifiedon = NOW(), t.ordertype = j.ordertype,
+           t.revisedno = IFNULL(t.revisedno, 0) + 1, t.deliverytypeid = NULLIF(j.deliverytypeid, ''),
+           t.pendingamount = NULLIF(j.pendingamount, ''), t.freightamount = NULLIF(j.freightamount, ''),
+           t.freighttypeid = NULLIF(j.freighttypeid, ''), t.deliveryarea = j.deliveryarea, t.tobecheckedby = j.tobecheckedby;
     END IF;
     DELETE x FROM dispatchadvicedetail x WHERE x.daid = v_id;
     DELETE x FROM dispatchpackinglist x WHERE x.daid = v_id;
@@ -272,39 +370,129 @@ BEGIN
     DELETE x FROM dispatchdocuments x WHERE x.daid = v_id;
     DELETE x FROM dispatchtransport x WHERE x.daid = v_id;
     DELETE x FROM dispatchlevies x WHERE x.daid = v_id;
-    INSERT INTO dispatchadvicedetail (daid, fyid, oano, oaid, itemid, uom, hsncode, gstid, orderedquantity, qtybooked, qtytodispatch, totalamt, collectedfrom, collectfrmdate, remarks, createdby, createdon, modifiedby, modifiedon, dispatched_qty, dispatchremarks, rate, nextdeliverydate, igstamt, sgstamt, cgstamt)
-      SELECT v_id, NULLIF(j.fyid, ''), j.oano, NULLIF(j.oaid, ''), NULLIF(j.itemid, ''), j.uom, j.hsncode, NULLIF(j.gstid, ''), NULLIF(j.orderedquantity, ''), NULLIF(j.qtybooked, ''), NULLIF(j.qtytodispatch, ''), NULLIF(j.totalamt, ''), j.collectedfrom, db_general.fn_todate(j.collectfrmdate), j.remarks, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon), NULLIF(j.dispatched_qty, ''), j.dispatchremarks, NULLIF(j.rate, ''), db_general.fn_todate(j.nextdeliverydate), NULLIF(j.igstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.cgstamt, '')
-        FROM JSON_TABLE(IFNULL(dadetail, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', fyid VARCHAR(500) PATH '$.fyid', daid VARCHAR(500) PATH '$.daid', oano VARCHAR(500) PATH '$.oano', oaid VARCHAR(500) PATH '$.oaid', itemid VARCHAR(500) PATH '$.itemid', uom VARCHAR(500) PATH '$.uom', hsncode VARCHAR(500) PATH '$.hsncode', gstid VARCHAR(500) PATH '$.gstid', orderedquantity VARCHAR(500) PATH '$.orderedquantity', qtybooked VARCHAR(500) PATH '$.qtybooked', qtytodispatch VARCHAR(500) PATH '$.qtytodispatch', totalamt VARCHAR(500) PATH '$.totalamt', collectedfrom VARCHAR(500) PATH '$.collectedfrom', collectfrmdate VARCHAR(500) PATH '$.collectfrmdate', remarks VARCHAR(500) PATH '$.remarks', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', dispatched_qty VARCHAR(500) PATH '$.dispatched_qty', dispatchremarks VARCHAR(500) PATH '$.dispatchremarks', rate VARCHAR(500) PATH '$.rate', nextdeliverydate VARCHAR(500) PATH '$.nextdeliverydate', igstamt VARCHAR(500) PATH '$.igstamt', sgstamt VARCHAR(500) PATH '$.sgstamt', cgstamt VARCHAR(500) PATH '$.cgstamt')) j;
-    INSERT INTO dispatchpackinglist (daid, catno, couriertype, description, qty, unit, netweight, grossweight, length, breadth, height, totalweight, amount, packingtypeid, packingmaterialid, shiptypeid, machineref, partref)
-      SELECT v_id, j.catno, j.couriertype, j.description, NULLIF(j.qty, ''), j.unit, NULLIF(j.netweight, ''), NULLIF(j.grossweight, ''), j.length, j.breadth, j.height, NULLIF(j.totalweight, ''), NULLIF(j.amount, ''), NULLIF(j.packingtypeid, ''), NULLIF(j.packingmaterialid, ''), NULLIF(j.shiptypeid, ''), j.machineref, j.partref
-        FROM JSON_TABLE(IFNULL(dapackinglist, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', catno VARCHAR(500) PATH '$.catno', couriertype VARCHAR(500) PATH '$.couriertype', description VARCHAR(500) PATH '$.description', qty VARCHAR(500) PATH '$.qty', unit VARCHAR(500) PATH '$.unit', netweight VARCHAR(500) PATH '$.netweight', grossweight VARCHAR(500) PATH '$.grossweight', length VARCHAR(500) PATH '$.length', breadth VARCHAR(500) PATH '$.breadth', height VARCHAR(500) PATH '$.height', totalweight VARCHAR(500) PATH '$.totalweight', amount VARCHAR(500) PATH '$.amount', packingtypeid VARCHAR(500) PATH '$.packingtypeid', packingmaterialid VARCHAR(500) PATH '$.packingmaterialid', shiptypeid VARCHAR(500) PATH '$.shiptypeid', machineref VARCHAR(500) PATH '$.machineref', partref VARCHAR(500) PATH '$.partref')) j;
-    INSERT INTO dispatchexpcarriage (daid, precarriageby, placeofreceiptbyprecarriage, vesselflightno, portofloading, portofdischarge, postcarriageby, placeofreceiptbypostcarriage, finaldestination, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, j.precarriageby, j.placeofreceiptbyprecarriage, j.vesselflightno, j.portofloading, j.portofdischarge, j.postcarriageby, j.placeofreceiptbypostcarriage, j.finaldestination, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(daexpcarriage, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', precarriageby VARCHAR(500) PATH '$.precarriageby', placeofreceiptbyprecarriage VARCHAR(500) PATH '$.placeofreceiptbyprecarriage', vesselflightno VARCHAR(500) PATH '$.vesselflightno', portofloading VARCHAR(500) PATH '$.portofloading', portofdischarge VARCHAR(500) PATH '$.portofdischarge', postcarriageby VARCHAR(500) PATH '$.postcarriageby', placeofreceiptbypostcarriage VARCHAR(500) PATH '$.placeofreceiptbypostcarriage', finaldestination VARCHAR(500) PATH '$.finaldestination', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+    INSERT INTO dispatchadvicedetail (daid, fyid, oano, oaid, itemid, uom, hsncode, gstid, orderedquantity, qtybooked, qtytodispatch, totalamt, collectedfrom,
+    collectfrmdate, remarks, createdby, createdon, modifiedby, modifiedon, dispatched_qty, dispatchremarks, rate, nextdeliverydate,
+    igstamt, sgstamt, cgstamt)
+      SELECT v_id, NULLIF(j.fyid, ''), j.oano, NULLIF(j.oaid, ''), NULLIF(j.itemid, ''), j.uom, j.hsncode, NULLIF(j.gstid, ''),
+           NULLIF(j.orderedquantity, ''), NULLIF(j.qtybooked, ''), NULLIF(j.qtytodispatch, ''), NULLIF(j.totalamt, ''), j.collectedfrom,
+           db_general.fn_todate(j.collectfrmdate), j.remarks, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby,
+           db_general.fn_todate(j.modifiedon), NULLIF(j.dispatched_qty, ''), j.dispatchremarks, NULLIF(j.rate, ''),
+           db_general.fn_todate(j.nextdeliverydate), NULLIF(j.igstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.cgstamt, '')
+        FROM JSON_TABLE(IFNULL(dadetail, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', fyid VARCHAR(500) PATH '$.fyid', daid VARCHAR(500) PATH '$.daid', oano VARCHAR(500) PATH '$.oano',
+             oaid VARCHAR(500) PATH '$.oaid', itemid VARCHAR(500) PATH '$.itemid', uom VARCHAR(500) PATH '$.uom',
+             hsncode VARCHAR(500) PATH '$.hsncode', gstid VARCHAR(500) PATH '$.gstid', orderedquantity VARCHAR(500) PATH '$.orderedquantity',
+             qtybooked VARCHAR(500) PATH '$.qtybooked', qtytodispatch VARCHAR(500) PATH '$.qtytodispatch',
+             totalamt VARCHAR(500) PATH '$.totalamt', collectedfrom VARCHAR(500) PATH '$.collectedfrom',
+             collectfrmdate VARCHAR(500) PATH '$.collectfrmdate', remarks VARCHAR(500) PATH '$.remarks',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon', dispatched_qty VARCHAR(500) PATH '$.dispatched_qty',
+             dispatchremarks VARCHAR(500) PATH '$.dispatchremarks', rate VARCHAR(500) PATH '$.rate',
+             nextdeliverydate VARCHAR(500) PATH '$.nextdeliverydate', igstamt VARCHAR(500) PATH '$.igstamt',
+             sgstamt VARCHAR(500) PATH '$.sgstamt', cgstamt VARCHAR(500) PATH '$.cgstamt')) j;
+    INSERT INTO dispatchpackinglist (daid, catno, couriertype, description, qty, unit, netweight, grossweight, length, breadth, height, totalweight, amount,
+    packingtypeid, packingmaterialid, shiptypeid, machineref, partref)
+      SELECT v_id, j.catno, j.couriertype, j.description, NULLIF(j.qty, ''), j.unit, NULLIF(j.netweight, ''), NULLIF(j.grossweight, ''),
+           j.length, j.breadth, j.height, NULLIF(j.totalweight, ''), NULLIF(j.amount, ''), NULLIF(j.packingtypeid, ''),
+           NULLIF(j.packingmaterialid, ''), NULLIF(j.shiptypeid, ''), j.machineref, j.partref
+        FROM JSON_TABLE(IFNULL(dapackinglist, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', catno VARCHAR(500) PATH '$.catno',
+             couriertype VARCHAR(500) PATH '$.couriertype', description VARCHAR(500) PATH '$.description', qty VARCHAR(500) PATH '$.qty',
+             unit VARCHAR(500) PATH '$.unit', netweight VARCHAR(500) PATH '$.netweight', grossweight VARCHAR(500) PATH '$.grossweight',
+             length VARCHAR(500) PATH '$.length', breadth VARCHAR(500) PATH '$.breadth', height VARCHAR(500) PATH '$.height',
+             totalweight VARCHAR(500) PATH '$.totalweight', amount VARCHAR(500) PATH '$.amount',
+             packingtypeid VARCHAR(500) PATH '$.packingtypeid', packingmaterialid VARCHAR(500) PATH '$.packingmaterialid',
+             shiptypeid VARCHAR(500) PATH '$.shiptypeid', machineref VARCHAR(500) PATH '$.machineref', partref VARCHAR(500) PATH '$.partref')) j;
+    INSERT INTO dispatchexpcarriage (daid, precarriageby, placeofreceiptbyprecarriage, vesselflightno, portofloading, portofdischarge, postcarriageby,
+    placeofreceiptbypostcarriage, finaldestination, createdby, createdon, modifiedby, modifiedon)
+      SELECT v_id, j.precarriageby, j.placeofreceiptbyprecarriage, j.vesselflightno, j.portofloading, j.portofdischarge, j.postcarriageby,
+           j.placeofreceiptbypostcarriage, j.finaldestination, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby,
+           db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(daexpcarriage, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', precarriageby VARCHAR(500) PATH '$.precarriageby',
+             placeofreceiptbyprecarriage VARCHAR(500) PATH '$.placeofreceiptbyprecarriage', vesselflightno VARCHAR(500) PATH '$.vesselflightno',
+             portofloading VARCHAR(500) PATH '$.portofloading', portofdischarge VARCHAR(500) PATH '$.portofdischarge',
+             postcarriageby VARCHAR(500) PATH '$.postcarriageby',
+             placeofreceiptbypostcarriage VARCHAR(500) PATH '$.placeofreceiptbypostcarriage',
+             finaldestination VARCHAR(500) PATH '$.finaldestination', createdby VARCHAR(500) PATH '$.createdby',
+             createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
     INSERT INTO dispatchpackinginstruction (daid, srno, packinginstructionid, packinginstruction, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, j.srno, NULLIF(j.packinginstructionid, ''), j.packinginstruction, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(dapackinginstructions, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', srno VARCHAR(500) PATH '$.srno', packinginstructionid VARCHAR(500) PATH '$.packinginstructionid', packinginstruction VARCHAR(500) PATH '$.packinginstruction', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+      SELECT v_id, j.srno, NULLIF(j.packinginstructionid, ''), j.packinginstruction, j.createdby, db_general.fn_todate(j.createdon),
+           j.modifiedby, db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(dapackinginstructions, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', srno VARCHAR(500) PATH '$.srno',
+             packinginstructionid VARCHAR(500) PATH '$.packinginstructionid', packinginstruction VARCHAR(500) PATH '$.packinginstruction',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
     INSERT INTO dispatchpaymentterm (daid, srno, paymenttermid, paymentterm, createdby, createdon, modifiedby, modifiedon, coid, boid, percent, amount)
-      SELECT v_id, j.srno, NULLIF(j.paymenttermid, ''), j.paymentterm, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.percent, ''), NULLIF(j.amount, '')
-        FROM JSON_TABLE(IFNULL(dapaymentterms, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', srno VARCHAR(500) PATH '$.srno', paymenttermid VARCHAR(500) PATH '$.paymenttermid', paymentterm VARCHAR(500) PATH '$.paymentterm', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', percent VARCHAR(500) PATH '$.percent', amount VARCHAR(500) PATH '$.amount')) j;
-    INSERT INTO dispatchlc (daid, lcno, lcdate, lcamendmentno, lcamendmentdate, lcdescription, lcbankname, lcbankbranch, lcareacode, lctinno, lcvatno, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, j.lcno, db_general.fn_todate(j.lcdate), j.lcamendmentno, db_general.fn_todate(j.lcamendmentdate), j.lcdescription, j.lcbankname, j.lcbankbranch, j.lcareacode, j.lctinno, j.lcvatno, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(dalcarray, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', lcno VARCHAR(500) PATH '$.lcno', lcdate VARCHAR(500) PATH '$.lcdate', lcamendmentno VARCHAR(500) PATH '$.lcamendmentno', lcamendmentdate VARCHAR(500) PATH '$.lcamendmentdate', lcdescription VARCHAR(500) PATH '$.lcdescription', lcbankname VARCHAR(500) PATH '$.lcbankname', lcbankbranch VARCHAR(500) PATH '$.lcbankbranch', lcareacode VARCHAR(500) PATH '$.lcareacode', lctinno VARCHAR(500) PATH '$.lctinno', lcvatno VARCHAR(500) PATH '$.lcvatno', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+      SELECT v_id, j.srno, NULLIF(j.paymenttermid, ''), j.paymentterm, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby,
+           db_general.fn_todate(j.modifiedon), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.percent, ''), NULLIF(j.amount, '')
+        FROM JSON_TABLE(IFNULL(dapaymentterms, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', srno VARCHAR(500) PATH '$.srno',
+             paymenttermid VARCHAR(500) PATH '$.paymenttermid', paymentterm VARCHAR(500) PATH '$.paymentterm',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid',
+             percent VARCHAR(500) PATH '$.percent', amount VARCHAR(500) PATH '$.amount')) j;
+    INSERT INTO dispatchlc (daid, lcno, lcdate, lcamendmentno, lcamendmentdate, lcdescription, lcbankname, lcbankbranch, lcareacode, lctinno, lcvatno,
+    createdby, createdon, modifiedby, modifiedon)
+      SELECT v_id, j.lcno, db_general.fn_todate(j.lcdate), j.lcamendmentno, db_general.fn_todate(j.lcamendmentdate), j.lcdescription,
+           j.lcbankname, j.lcbankbranch, j.lcareacode, j.lctinno, j.lcvatno, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby,
+           db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(dalcarray, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', lcno VARCHAR(500) PATH '$.lcno', lcdate VARCHAR(500) PATH '$.lcdate',
+             lcamendmentno VARCHAR(500) PATH '$.lcamendmentno', lcamendmentdate VARCHAR(500) PATH '$.lcamendmentdate',
+             lcdescription VARCHAR(500) PATH '$.lcdescription', lcbankname VARCHAR(500) PATH '$.lcbankname',
+             lcbankbranch VARCHAR(500) PATH '$.lcbankbranch', lcareacode VARCHAR(500) PATH '$.lcareacode',
+             lctinno VARCHAR(500) PATH '$.lctinno', lcvatno VARCHAR(500) PATH '$.lcvatno', createdby VARCHAR(500) PATH '$.createdby',
+             createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
     INSERT INTO dispatchtnc (daid, srno, termsandconditionsid, termsandcondition, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, j.srno, NULLIF(j.termsandconditionsid, ''), j.termsandcondition, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(datermsandconditionarray, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', srno VARCHAR(500) PATH '$.srno', termsandconditionsid VARCHAR(500) PATH '$.termsandconditionsid', termsandcondition VARCHAR(500) PATH '$.termsandcondition', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+      SELECT v_id, j.srno, NULLIF(j.termsandconditionsid, ''), j.termsandcondition, j.createdby, db_general.fn_todate(j.createdon),
+           j.modifiedby, db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(datermsandconditionarray, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', srno VARCHAR(500) PATH '$.srno',
+             termsandconditionsid VARCHAR(500) PATH '$.termsandconditionsid', termsandcondition VARCHAR(500) PATH '$.termsandcondition',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
     INSERT INTO dispatchdelivery (daid, itemid, remarks, deliverydate, qtytobedispatch, dispatchqty, dispatchon, deliverydatebyproduction)
-      SELECT v_id, NULLIF(j.itemid, ''), j.remarks, db_general.fn_todate(j.deliverydate), NULLIF(j.qtytobedispatch, ''), NULLIF(j.dispatchqty, ''), db_general.fn_todate(j.dispatchon), db_general.fn_todate(j.deliverydatebyproduction)
-        FROM JSON_TABLE(IFNULL(dadeliveryschedule, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', itemid VARCHAR(500) PATH '$.itemid', remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate', qtytobedispatch VARCHAR(500) PATH '$.qtytobedispatch', dispatchqty VARCHAR(500) PATH '$.dispatchqty', dispatchon VARCHAR(500) PATH '$.dispatchon', deliverydatebyproduction VARCHAR(500) PATH '$.deliverydatebyproduction')) j;
+      SELECT v_id, NULLIF(j.itemid, ''), j.remarks, db_general.fn_todate(j.deliverydate), NULLIF(j.qtytobedispatch, ''),
+           NULLIF(j.dispatchqty, ''), db_general.fn_todate(j.dispatchon), db_general.fn_todate(j.deliverydatebyproduction)
+        FROM JSON_TABLE(IFNULL(dadeliveryschedule, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', itemid VARCHAR(500) PATH '$.itemid',
+             remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate',
+             qtytobedispatch VARCHAR(500) PATH '$.qtytobedispatch', dispatchqty VARCHAR(500) PATH '$.dispatchqty',
+             dispatchon VARCHAR(500) PATH '$.dispatchon', deliverydatebyproduction VARCHAR(500) PATH '$.deliverydatebyproduction')) j;
     INSERT INTO dispatchdocuments (daid, srno, documentid, documentinfo, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, j.srno, NULLIF(j.documentid, ''), j.documentinfo, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(dadocumentsrequiredarray, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', srno VARCHAR(500) PATH '$.srno', documentid VARCHAR(500) PATH '$.documentid', documentinfo VARCHAR(500) PATH '$.documentinfo', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
-    INSERT INTO dispatchtransport (daid, dispatchqty, dispatchdate, expecteddeliverydate, glrno, glrdate, transportid, transportname, vehicleno, weight, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, NULLIF(j.dispatchqty, ''), db_general.fn_todate(j.dispatchdate), db_general.fn_todate(j.expecteddeliverydate), j.glrno, db_general.fn_todate(j.glrdate), NULLIF(j.transportid, ''), j.transportname, j.vehicleno, NULLIF(j.weight, ''), j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(datransport, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', dispatchqty VARCHAR(500) PATH '$.dispatchqty', dispatchdate VARCHAR(500) PATH '$.dispatchdate', expecteddeliverydate VARCHAR(500) PATH '$.expecteddeliverydate', glrno VARCHAR(500) PATH '$.glrno', glrdate VARCHAR(500) PATH '$.glrdate', transportid VARCHAR(500) PATH '$.transportid', transportname VARCHAR(500) PATH '$.transportname', vehicleno VARCHAR(500) PATH '$.vehicleno', weight VARCHAR(500) PATH '$.weight', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+      SELECT v_id, j.srno, NULLIF(j.documentid, ''), j.documentinfo, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby,
+           db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(dadocumentsrequiredarray, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', srno VARCHAR(500) PATH '$.srno',
+             documentid VARCHAR(500) PATH '$.documentid', documentinfo VARCHAR(500) PATH '$.documentinfo',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+    INSERT INTO dispatchtransport (daid, dispatchqty, dispatchdate, expecteddeliverydate, glrno, glrdate, transportid, transportname, vehicleno, weight, createdby,
+    createdon, modifiedby, modifiedon)
+      SELECT v_id, NULLIF(j.dispatchqty, ''), db_general.fn_todate(j.dispatchdate), db_general.fn_todate(j.expecteddeliverydate), j.glrno,
+           db_general.fn_todate(j.glrdate), NULLIF(j.transportid, ''), j.transportname, j.vehicleno, NULLIF(j.weight, ''), j.createdby,
+           db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(datransport, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', dispatchqty VARCHAR(500) PATH '$.dispatchqty',
+             dispatchdate VARCHAR(500) PATH '$.dispatchdate', expecteddeliverydate VARCHAR(500) PATH '$.expecteddeliverydate',
+             glrno VARCHAR(500) PATH '$.glrno', glrdate VARCHAR(500) PATH '$.glrdate', transportid VARCHAR(500) PATH '$.transportid',
+             transportname VARCHAR(500) PATH '$.transportname', vehicleno VARCHAR(500) PATH '$.vehicleno', weight VARCHAR(500) PATH '$.weight',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
     INSERT INTO dispatchlevies (daid, levyid, quantity, rate, amount, hsncode, gstid, igstamt, cgstamt, sgstamt, igstrate, cgstrate, sgstrate)
-      SELECT v_id, NULLIF(j.levyid, ''), NULLIF(j.quantity, ''), NULLIF(j.rate, ''), NULLIF(j.amount, ''), j.hsncode, NULLIF(j.gstid, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.igstrate, ''), NULLIF(j.cgstrate, ''), NULLIF(j.sgstrate, '')
-        FROM JSON_TABLE(IFNULL(dalevies, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', levyid VARCHAR(500) PATH '$.levyid', quantity VARCHAR(500) PATH '$.quantity', rate VARCHAR(500) PATH '$.rate', amount VARCHAR(500) PATH '$.amount', hsncode VARCHAR(500) PATH '$.hsncode', gstid VARCHAR(500) PATH '$.gstid', igstamt VARCHAR(500) PATH '$.igstamt', cgstamt VARCHAR(500) PATH '$.cgstamt', sgstamt VARCHAR(500) PATH '$.sgstamt', igstrate VARCHAR(500) PATH '$.igstrate', cgstrate VARCHAR(500) PATH '$.cgstrate', sgstrate VARCHAR(500) PATH '$.sgstrate')) j;
+      SELECT v_id, NULLIF(j.levyid, ''), NULLIF(j.quantity, ''), NULLIF(j.rate, ''), NULLIF(j.amount, ''), j.hsncode, NULLIF(j.gstid, ''),
+           NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.igstrate, ''), NULLIF(j.cgstrate, ''),
+           NULLIF(j.sgstrate, '')
+        FROM JSON_TABLE(IFNULL(dalevies, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', daid VARCHAR(500) PATH '$.daid', levyid VARCHAR(500) PATH '$.levyid',
+             quantity VARCHAR(500) PATH '$.quantity', rate VARCHAR(500) PATH '$.rate', amount VARCHAR(500) PATH '$.amount',
+             hsncode VARCHAR(500) PATH '$.hsncode', gstid VARCHAR(500) PATH '$.gstid', igstamt VARCHAR(500) PATH '$.igstamt',
+             cgstamt VARCHAR(500) PATH '$.cgstamt', sgstamt VARCHAR(500) PATH '$.sgstamt', igstrate VARCHAR(500) PATH '$.igstrate',
+             cgstrate VARCHAR(500) PATH '$.cgstrate', sgstrate VARCHAR(500) PATH '$.sgstrate')) j;
     SELECT v_id AS id, v_dano AS dano, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
 END //
@@ -313,25 +501,53 @@ END //
 -- terms and conditions, delivery schedule, documents required, transport, levies.
 CREATE PROCEDURE pr_getdispatchdata(coid INT, boid INT, fyid INT, daid BIGINT)
 BEGIN
-  SELECT d.id, d.coid, d.boid, d.irdid, d.oaids, d.invprefix, d.invpostfix, d.billseriesid, d.dano, d.dadate, d.wono, d.wodate, d.customerid, d.customername, d.customeraddr1, d.customeraddr2, d.city, d.state, d.pin, d.country, d.phone, d.customergstno, d.billtocustomerid, d.billtocustomername, d.billtocustomeraddr1, d.billtocustomeraddr2, d.billtocity, d.billtostate, d.billtopin, d.billtocountry, d.billtophone, d.billtocustomergstno, d.consigneeid, d.consigneecustomername, d.consigneecustomeraddr1, d.consigneecustomeraddr2, d.consigneecity, d.consigneestate, d.consigneepin, d.consigneecountry, d.consigneecustomergstno, d.freight, d.pytdetailid, d.pytdetail, d.specialinstruction, d.remarks, d.userid, d.fyid, d.confirmed, d.confirmedbyuserid, d.confirmedon, d.revisedbyuserid, d.revisedon, d.cancelledon, d.cancelledbyuserid, d.createdby, d.createdon, d.modifiedby, d.modifiedon, d.ordertype, d.revisedno, d.deliverytypeid, d.pendingamount, d.freightamount, d.freighttypeid, d.deliveryarea, d.tobecheckedby, d.status, d.checkedon, d.checkedremarks, d.approvedon, d.approvedremarks, d.acceptedon, d.dispatchremarks, d.cancelledreason, d.proformaid FROM dispatchadvice d WHERE d.id = daid;
-  SELECT x.id, x.daid, x.fyid, x.oano, x.oaid, x.itemid, x.uom, x.hsncode, x.gstid, x.orderedquantity, x.qtybooked, x.qtytodispatch, x.totalamt, x.collectedfrom, x.collectfrmdate, x.remarks, x.createdby, x.createdon, x.modifiedby, x.modifiedon, x.dispatched_qty, x.dispatchremarks, x.rate, x.nextdeliverydate, x.igstamt, x.sgstamt, x.cgstamt, i.itemcode, i.itemname FROM dispatchadvicedetail x LEFT JOIN db_mm.itemmaster i ON i.id = x.itemid WHERE x.daid = daid ORDER BY x.id;
-  SELECT x.id, x.daid, x.catno, x.couriertype, x.description, x.qty, x.unit, x.netweight, x.grossweight, x.length, x.breadth, x.height, x.totalweight, x.amount, x.packingtypeid, x.packingmaterialid, x.shiptypeid, x.machineref, x.partref FROM dispatchpackinglist x WHERE x.daid = daid ORDER BY x.id;
-  SELECT x.id, x.daid, x.precarriageby, x.placeofreceiptbyprecarriage, x.vesselflightno, x.portofloading, x.portofdischarge, x.postcarriageby, x.placeofreceiptbypostcarriage, x.finaldestination, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM dispatchexpcarriage x WHERE x.daid = daid ORDER BY x.id;
+  SELECT d.id, d.coid, d.boid, d.irdid, d.oaids, d.invprefix, d.invpostfix, d.billseriesid, d.dano, d.dadate, d.wono, d.wodate,
+         d.customerid, d.customername, d.customeraddr1, d.customeraddr2, d.city, d.state, d.pin, d.country, d.phone, d.customergstno,
+         d.billtocustomerid, d.billtocustomername, d.billtocustomeraddr1, d.billtocustomeraddr2, d.billtocity, d.billtostate, d.billtopin,
+         d.billtocountry, d.billtophone, d.billtocustomergstno, d.consigneeid, d.consigneecustomername, d.consigneecustomeraddr1,
+         d.consigneecustomeraddr2, d.consigneecity, d.consigneestate, d.consigneepin, d.consigneecountry, d.consigneecustomergstno,
+         d.freight, d.pytdetailid, d.pytdetail, d.specialinstruction, d.remarks, d.userid, d.fyid, d.confirmed, d.confirmedbyuserid,
+         d.confirmedon, d.revisedbyuserid, d.revisedon, d.cancelledon, d.cancelledbyuserid, d.createdby, d.createdon, d.modifiedby,
+         d.modifiedon, d.ordertype, d.revisedno, d.deliverytypeid, d.pendingamount, d.freightamount, d.freighttypeid, d.deliveryarea,
+         d.tobecheckedby, d.status, d.checkedon, d.checkedremarks, d.approvedon, d.approvedremarks, d.acceptedon, d.dispatchremarks,
+         d.cancelledreason, d.proformaid FROM dispatchadvice d WHERE d.id = daid;
+  SELECT x.id, x.daid, x.fyid, x.oano, x.oaid, x.itemid, x.uom, x.hsncode, x.gstid, x.orderedquantity, x.qtybooked, x.qtytodispatch,
+         x.totalamt, x.collectedfrom, x.collectfrmdate, x.remarks, x.createdby, x.createdon, x.modifiedby, x.modifiedon, x.dispatched_qty,
+         x.dispatchremarks, x.rate, x.nextdeliverydate, x.igstamt, x.sgstamt, x.cgstamt, i.itemcode, i.itemname FROM dispatchadvicedetail x LEFT JOIN db_mm.itemmaster i ON i.id = x.itemid WHERE x.daid = daid ORDER BY x.id;
+  SELECT x.id, x.daid, x.catno, x.couriertype, x.description, x.qty, x.unit, x.netweight, x.grossweight, x.length, x.breadth, x.height,
+         x.totalweight, x.amount, x.packingtypeid, x.packingmaterialid, x.shiptypeid, x.machineref, x.partref FROM dispatchpackinglist x WHERE x.daid = daid ORDER BY x.id;
+  SELECT x.id, x.daid, x.precarriageby, x.placeofreceiptbyprecarriage, x.vesselflightno, x.portofloading, x.portofdischarge,
+         x.postcarriageby, x.placeofreceiptbypostcarriage, x.finaldestination, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM dispatchexpcarriage x WHERE x.daid = daid ORDER BY x.id;
   SELECT x.id, x.daid, x.srno, x.packinginstructionid, x.packinginstruction, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM dispatchpackinginstruction x WHERE x.daid = daid ORDER BY x.id;
-  SELECT x.id, x.daid, x.srno, x.paymenttermid, x.paymentterm, x.createdby, x.createdon, x.modifiedby, x.modifiedon, x.coid, x.boid, x.percent, x.amount FROM dispatchpaymentterm x WHERE x.daid = daid ORDER BY x.id;
-  SELECT x.id, x.daid, x.lcno, x.lcdate, x.lcamendmentno, x.lcamendmentdate, x.lcdescription, x.lcbankname, x.lcbankbranch, x.lcareacode, x.lctinno, x.lcvatno, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM dispatchlc x WHERE x.daid = daid ORDER BY x.id;
+  SELECT x.id, x.daid, x.srno, x.paymenttermid, x.paymentterm, x.createdby, x.createdon, x.modifiedby, x.modifiedon, x.coid, x.boid,
+         x.percent, x.amount FROM dispatchpaymentterm x WHERE x.daid = daid ORDER BY x.id;
+  SELECT x.id, x.daid, x.lcno, x.lcdate, x.lcamendmentno, x.lcamendmentdate, x.lcdescription, x.lcbankname, x.lcbankbranch, x.lcareacode,
+         x.lctinno, x.lcvatno, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM dispatchlc x WHERE x.daid = daid ORDER BY x.id;
   SELECT x.id, x.daid, x.srno, x.termsandconditionsid, x.termsandcondition, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM dispatchtnc x WHERE x.daid = daid ORDER BY x.id;
   SELECT x.id, x.daid, x.itemid, x.remarks, x.deliverydate, x.qtytobedispatch, x.dispatchqty, x.dispatchon, x.deliverydatebyproduction FROM dispatchdelivery x WHERE x.daid = daid ORDER BY x.id;
   SELECT x.id, x.daid, x.srno, x.documentid, x.documentinfo, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM dispatchdocuments x WHERE x.daid = daid ORDER BY x.id;
-  SELECT x.id, x.daid, x.dispatchqty, x.dispatchdate, x.expecteddeliverydate, x.glrno, x.glrdate, x.transportid, x.transportname, x.vehicleno, x.weight, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM dispatchtransport x WHERE x.daid = daid ORDER BY x.id;
-  SELECT x.id, x.daid, x.levyid, x.quantity, x.rate, x.amount, x.hsncode, x.gstid, x.igstamt, x.cgstamt, x.sgstamt, x.igstrate, x.cgstrate, x.sgstrate FROM dispatchlevies x WHERE x.daid = daid ORDER BY x.id;
+  SELECT x.id, x.daid, x.dispatchqty, x.dispatchdate, x.expecteddeliverydate, x.glrno, x.glrdate, x.transportid, x.transportname,
+         x.vehicleno, x.weight, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM dispatchtransport x WHERE x.daid = daid ORDER BY x.id;
+  SELECT x.id, x.daid, x.levyid, x.quantity, x.rate, x.amount, x.hsncode, x.gstid, x.igstamt, x.cgstamt, x.sgstamt, x.igstrate, x.cgstrate,
+         x.sgstrate FROM dispatchlevies x WHERE x.daid = daid ORDER BY x.id;
 END //
 
 -- The DA print: header with the customer's GSTIN, then its lines with item, HSN and order number.
 CREATE PROCEDURE pr_printdispatch(coid INT, boid INT, id BIGINT, userid INT)
 BEGIN
-  SELECT d.id, d.coid, d.boid, d.irdid, d.oaids, d.invprefix, d.invpostfix, d.billseriesid, d.dano, d.dadate, d.wono, d.wodate, d.customerid, d.customername, d.customeraddr1, d.customeraddr2, d.city, d.state, d.pin, d.country, d.phone, d.customergstno, d.billtocustomerid, d.billtocustomername, d.billtocustomeraddr1, d.billtocustomeraddr2, d.billtocity, d.billtostate, d.billtopin, d.billtocountry, d.billtophone, d.billtocustomergstno, d.consigneeid, d.consigneecustomername, d.consigneecustomeraddr1, d.consigneecustomeraddr2, d.consigneecity, d.consigneestate, d.consigneepin, d.consigneecountry, d.consigneecustomergstno, d.freight, d.pytdetailid, d.pytdetail, d.specialinstruction, d.remarks, d.userid, d.fyid, d.confirmed, d.confirmedbyuserid, d.confirmedon, d.revisedbyuserid, d.revisedon, d.cancelledon, d.cancelledbyuserid, d.createdby, d.createdon, d.modifiedby, d.modifiedon, d.ordertype, d.revisedno, d.deliverytypeid, d.pendingamount, d.freightamount, d.freighttypeid, d.deliveryarea, d.tobecheckedby, d.status, d.checkedon, d.checkedremarks, d.approvedon, d.approvedremarks, d.acceptedon, d.dispatchremarks, d.cancelledreason, d.proformaid, p.gstin, p.email AS customeremail FROM dispatchadvice d LEFT JOIN db_masters.party p ON p.id = d.customerid WHERE d.id = id;
-  SELECT x.id, x.daid, x.fyid, x.oano, x.oaid, x.itemid, x.uom, x.hsncode, x.gstid, x.orderedquantity, x.qtybooked, x.qtytodispatch, x.totalamt, x.collectedfrom, x.collectfrmdate, x.remarks, x.createdby, x.createdon, x.modifiedby, x.modifiedon, x.dispatched_qty, x.dispatchremarks, x.rate, x.nextdeliverydate, x.igstamt, x.sgstamt, x.cgstamt, i.itemcode, i.itemname, o.oano AS orderno, o.custpono
+  SELECT d.id, d.coid, d.boid, d.irdid, d.oaids, d.invprefix, d.invpostfix, d.billseriesid, d.dano, d.dadate, d.wono, d.wodate,
+         d.customerid, d.customername, d.customeraddr1, d.customeraddr2, d.city, d.state, d.pin, d.country, d.phone, d.customergstno,
+         d.billtocustomerid, d.billtocustomername, d.billtocustomeraddr1, d.billtocustomeraddr2, d.billtocity, d.billtostate, d.billtopin,
+         d.billtocountry, d.billtophone, d.billtocustomergstno, d.consigneeid, d.consigneecustomername, d.consigneecustomeraddr1,
+         d.consigneecustomeraddr2, d.consigneecity, d.consigneestate, d.consigneepin, d.consigneecountry, d.consigneecustomergstno,
+         d.freight, d.pytdetailid, d.pytdetail, d.specialinstruction, d.remarks, d.userid, d.fyid, d.confirmed, d.confirmedbyuserid,
+         d.confirmedon, d.revisedbyuserid, d.revisedon, d.cancelledon, d.cancelledbyuserid, d.createdby, d.createdon, d.modifiedby,
+         d.modifiedon, d.ordertype, d.revisedno, d.deliverytypeid, d.pendingamount, d.freightamount, d.freighttypeid, d.deliveryarea,
+         d.tobecheckedby, d.status, d.checkedon, d.checkedremarks, d.approvedon, d.approvedremarks, d.acceptedon, d.dispatchremarks,
+         d.cancelledreason, d.proformaid, p.gstin, p.email AS customeremail FROM dispatchadvice d LEFT JOIN db_masters.party p ON p.id = d.customerid WHERE d.id = id;
+  SELECT x.id, x.daid, x.fyid, x.oano, x.oaid, x.itemid, x.uom, x.hsncode, x.gstid, x.orderedquantity, x.qtybooked, x.qtytodispatch,
+         x.totalamt, x.collectedfrom, x.collectfrmdate, x.remarks, x.createdby, x.createdon, x.modifiedby, x.modifiedon, x.dispatched_qty,
+         x.dispatchremarks, x.rate, x.nextdeliverydate, x.igstamt, x.sgstamt, x.cgstamt, i.itemcode, i.itemname, o.oano AS orderno, o.custpono
     FROM dispatchadvicedetail x LEFT JOIN db_mm.itemmaster i ON i.id = x.itemid LEFT JOIN customerorder o ON o.id = x.oaid
    WHERE x.daid = id ORDER BY x.id;
   SELECT t.transportname, t.vehicleno, t.glrno, t.glrdate, t.dispatchdate, t.weight FROM dispatchtransport t WHERE t.daid = id ORDER BY t.id;
@@ -443,52 +659,67 @@ BEGIN
 END //
 
 -- A page of all DAs (type filters the order type), then the count.
-CREATE PROCEDURE pr_getdispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), userid VARCHAR(20), type VARCHAR(10))
+CREATE PROCEDURE pr_getdispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), userid VARCHAR(20), type VARCHAR(10))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon, d.acceptedon, d.proformaid, d.remarks
+  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon,
+         d.acceptedon, d.proformaid, d.remarks
     FROM dispatchadvice d
-   WHERE (IFNULL(coid, 0) = 0 OR d.coid = coid) AND (IFNULL(type, '') = '' OR d.ordertype = type) AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
+   WHERE (IFNULL(coid, 0) = 0 OR d.coid = coid) AND (IFNULL(type, '') = '' OR d.ordertype = type)
+     AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', d.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', d.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- DAs waiting: passtype 'C' confirmed and not checked, 'A' checked and not approved, otherwise confirmed and not accepted; then the count.
-CREATE PROCEDURE pr_getpendingaccepteddispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), type VARCHAR(10), passtype VARCHAR(10))
+CREATE PROCEDURE pr_getpendingaccepteddispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, sort VARCHAR(50),
+  sortorder VARCHAR(10), search VARCHAR(200), type VARCHAR(10), passtype VARCHAR(10))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon, d.acceptedon, d.proformaid, d.remarks
+  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon,
+         d.acceptedon, d.proformaid, d.remarks
     FROM dispatchadvice d
-   WHERE d.status = 'Confirmed' AND (IFNULL(passtype, '') <> 'C' OR d.checkedon IS NULL) AND (IFNULL(passtype, '') <> 'A' OR (d.checkedon IS NOT NULL AND d.approvedon IS NULL)) AND (IFNULL(coid, 0) = 0 OR d.coid = coid) AND (IFNULL(type, '') = '' OR d.ordertype = type) AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
+   WHERE d.status = 'Confirmed' AND (IFNULL(passtype, '') <> 'C' OR d.checkedon IS NULL)
+     AND (IFNULL(passtype, '') <> 'A' OR (d.checkedon IS NOT NULL AND d.approvedon IS NULL))
+     AND (IFNULL(coid, 0) = 0 OR d.coid = coid) AND (IFNULL(type, '') = '' OR d.ordertype = type)
+     AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', d.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', d.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- Accepted DAs, then the count.
-CREATE PROCEDURE pr_getaccepteddispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), type VARCHAR(10))
+CREATE PROCEDURE pr_getaccepteddispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), type VARCHAR(10))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon, d.acceptedon, d.proformaid, d.remarks
+  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon,
+         d.acceptedon, d.proformaid, d.remarks
     FROM dispatchadvice d
-   WHERE d.status = 'Accepted' AND (IFNULL(coid, 0) = 0 OR d.coid = coid) AND (IFNULL(type, '') = '' OR d.ordertype = type) AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
+   WHERE d.status = 'Accepted' AND (IFNULL(coid, 0) = 0 OR d.coid = coid) AND (IFNULL(type, '') = '' OR d.ordertype = type)
+     AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', d.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', d.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- Accepted DAs not yet turned into a proforma, then the count.
-CREATE PROCEDURE pr_getdispatchadvicelist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), type VARCHAR(10))
+CREATE PROCEDURE pr_getdispatchadvicelist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), type VARCHAR(10))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon, d.acceptedon, d.proformaid, d.remarks
+  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon,
+         d.acceptedon, d.proformaid, d.remarks
     FROM dispatchadvice d
-   WHERE d.status = 'Accepted' AND d.proformaid IS NULL AND (IFNULL(coid, 0) = 0 OR d.coid = coid) AND (IFNULL(type, '') = '' OR d.ordertype = type) AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
+   WHERE d.status = 'Accepted' AND d.proformaid IS NULL AND (IFNULL(coid, 0) = 0 OR d.coid = coid)
+     AND (IFNULL(type, '') = '' OR d.ordertype = type)
+     AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', d.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', d.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;

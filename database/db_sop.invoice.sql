@@ -64,7 +64,8 @@ CREATE TABLE salesinvoice (
   invcertification VARCHAR(200),
   totalamtinfc DECIMAL(18,4),
   levyamount DECIMAL(18,4),
-  title VARCHAR(200), daid BIGINT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP);
+  title VARCHAR(200),
+  daid BIGINT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP);
 CREATE TABLE salesinvoicedetail (
   id BIGINT AUTO_INCREMENT PRIMARY KEY, invid BIGINT NOT NULL,
   fyid BIGINT,

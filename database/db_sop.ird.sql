@@ -16,7 +16,9 @@ CREATE TABLE ird (
   createdon DATE,
   modifiedby VARCHAR(200),
   modifiedon DATE,
-  tobecheckedby VARCHAR(200), status VARCHAR(20) NOT NULL DEFAULT 'Open', revisedno INT, confirmedon DATETIME, checkedby INT, checkedon DATETIME, checkedbyremarks TEXT, approvedby INT, approvedon DATETIME, approvedbyremarks TEXT);
+  tobecheckedby VARCHAR(200),
+  status VARCHAR(20) NOT NULL DEFAULT 'Open', revisedno INT, confirmedon DATETIME, checkedby INT, checkedon DATETIME,
+  checkedbyremarks TEXT, approvedby INT, approvedon DATETIME, approvedbyremarks TEXT);
 CREATE TABLE irddetail (
   id BIGINT AUTO_INCREMENT PRIMARY KEY, irdid BIGINT NOT NULL,
   machineid BIGINT,
@@ -60,21 +62,45 @@ BEGIN
     SELECT 0 AS id, v_no AS irdno, 'Order is not of this customer' AS message;
   ELSE
     IF statementtype = 'Insert' THEN
-      INSERT INTO ird (customerid, irdno, irddate, oaid, targetdate, statusid, remarks, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon, tobecheckedby)
-      SELECT NULLIF(j.customerid, ''), v_no, db_general.fn_todate(j.irddate), NULLIF(j.oaid, ''), db_general.fn_todate(j.targetdate), NULLIF(j.statusid, ''), j.remarks, v_coid, NULLIF(j.boid, ''), v_fyid, userid, NOW(), j.modifiedby, db_general.fn_todate(j.modifiedon), j.tobecheckedby
-        FROM JSON_TABLE(IFNULL(hdrdata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', customerid VARCHAR(500) PATH '$.customerid', irdno VARCHAR(500) PATH '$.irdno', irddate VARCHAR(500) PATH '$.irddate', oaid VARCHAR(500) PATH '$.oaid', targetdate VARCHAR(500) PATH '$.targetdate', statusid VARCHAR(500) PATH '$.statusid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
+      INSERT INTO ird (customerid, irdno, irddate, oaid, targetdate, statusid, remarks, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon,
+    tobecheckedby)
+      SELECT NULLIF(j.customerid, ''), v_no, db_general.fn_todate(j.irddate), NULLIF(j.oaid, ''), db_general.fn_todate(j.targetdate),
+           NULLIF(j.statusid, ''), j.remarks, v_coid, NULLIF(j.boid, ''), v_fyid, userid, NOW(), j.modifiedby,
+           db_general.fn_todate(j.modifiedon), j.tobecheckedby
+        FROM JSON_TABLE(IFNULL(hdrdata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', customerid VARCHAR(500) PATH '$.customerid', irdno VARCHAR(500) PATH '$.irdno',
+             irddate VARCHAR(500) PATH '$.irddate', oaid VARCHAR(500) PATH '$.oaid', targetdate VARCHAR(500) PATH '$.targetdate',
+             statusid VARCHAR(500) PATH '$.statusid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid',
+             boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
+             createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
       SET v_id = LAST_INSERT_ID();
     ELSE
       INSERT INTO ird_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM ird h WHERE h.id = v_id), NOW() FROM ird x WHERE x.id = v_id;
       INSERT INTO irddetail_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM ird h WHERE h.id = v_id), NOW() FROM irddetail x WHERE x.irdid = v_id;
-      UPDATE ird t JOIN JSON_TABLE(IFNULL(hdrdata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', customerid VARCHAR(500) PATH '$.customerid', irdno VARCHAR(500) PATH '$.irdno', irddate VARCHAR(500) PATH '$.irddate', oaid VARCHAR(500) PATH '$.oaid', targetdate VARCHAR(500) PATH '$.targetdate', statusid VARCHAR(500) PATH '$.statusid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.id
-       SET t.customerid = NULLIF(j.customerid, ''), t.irdno = v_no, t.irddate = db_general.fn_todate(j.irddate), t.oaid = NULLIF(j.oaid, ''), t.targetdate = db_general.fn_todate(j.targetdate), t.statusid = t.statusid, t.remarks = j.remarks, t.coid = t.coid, t.boid = NULLIF(j.boid, ''), t.fyid = t.fyid, t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid, t.modifiedon = NOW(), t.tobecheckedby = j.tobecheckedby;
+      UPDATE ird t JOIN JSON_TABLE(IFNULL(hdrdata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', customerid VARCHAR(500) PATH '$.customerid', irdno VARCHAR(500) PATH '$.irdno',
+             irddate VARCHAR(500) PATH '$.irddate', oaid VARCHAR(500) PATH '$.oaid', targetdate VARCHAR(500) PATH '$.targetdate',
+             statusid VARCHAR(500) PATH '$.statusid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid',
+             boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
+             createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.id
+       SET t.customerid = NULLIF(j.customerid, ''), t.irdno = v_no, t.irddate = db_general.fn_todate(j.irddate), t.oaid = NULLIF(j.oaid, ''),
+           t.targetdate = db_general.fn_todate(j.targetdate), t.statusid = t.statusid, t.remarks = j.remarks, t.coid = t.coid,
+           t.boid = NULLIF(j.boid, ''), t.fyid = t.fyid, t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid,
+           t.modifiedon = NOW(), t.tobecheckedby = j.tobecheckedby;
       UPDATE ird h SET h.revisedno = IFNULL(h.revisedno, 0) + 1 WHERE h.id = v_id;
     END IF;
     DELETE x FROM irddetail x WHERE x.irdid = v_id;
     INSERT INTO irddetail (irdid, machineid, modelid, itemid, qty, targetdate, assigneddeptid, remarksbysale, remarksbydept, statusid)
-      SELECT v_id, NULLIF(j.machineid, ''), NULLIF(j.modelid, ''), NULLIF(j.itemid, ''), NULLIF(j.qty, ''), db_general.fn_todate(j.targetdate), NULLIF(j.assigneddeptid, ''), j.remarksbysale, j.remarksbydept, NULLIF(j.statusid, '')
-        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', irdid VARCHAR(500) PATH '$.irdid', machineid VARCHAR(500) PATH '$.machineid', modelid VARCHAR(500) PATH '$.modelid', itemid VARCHAR(500) PATH '$.itemid', qty VARCHAR(500) PATH '$.qty', targetdate VARCHAR(500) PATH '$.targetdate', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid', remarksbysale VARCHAR(500) PATH '$.remarksbysale', remarksbydept VARCHAR(500) PATH '$.remarksbydept', statusid VARCHAR(500) PATH '$.statusid')) j;
+      SELECT v_id, NULLIF(j.machineid, ''), NULLIF(j.modelid, ''), NULLIF(j.itemid, ''), NULLIF(j.qty, ''), db_general.fn_todate(j.targetdate),
+           NULLIF(j.assigneddeptid, ''), j.remarksbysale, j.remarksbydept, NULLIF(j.statusid, '')
+        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', irdid VARCHAR(500) PATH '$.irdid', machineid VARCHAR(500) PATH '$.machineid',
+             modelid VARCHAR(500) PATH '$.modelid', itemid VARCHAR(500) PATH '$.itemid', qty VARCHAR(500) PATH '$.qty',
+             targetdate VARCHAR(500) PATH '$.targetdate', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid',
+             remarksbysale VARCHAR(500) PATH '$.remarksbysale', remarksbydept VARCHAR(500) PATH '$.remarksbydept',
+             statusid VARCHAR(500) PATH '$.statusid')) j;
     SELECT v_id AS id, v_no AS irdno, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
 END //
@@ -82,9 +108,12 @@ END //
 -- One IRD: header with customer and order, then its lines with machine, model, item and department.
 CREATE PROCEDURE pr_getirddata(coid INT, boid INT, irdid INT)
 BEGIN
-  SELECT r.id, r.customerid, r.irdno, r.irddate, r.oaid, r.targetdate, r.statusid, r.remarks, r.coid, r.boid, r.fyid, r.createdby, r.createdon, r.modifiedby, r.modifiedon, r.tobecheckedby, r.status, r.revisedno, r.confirmedon, r.checkedon, r.checkedbyremarks, r.approvedon, r.approvedbyremarks, p.name AS customername, o.oano FROM ird r LEFT JOIN db_masters.party p ON p.id = r.customerid LEFT JOIN customerorder o ON o.id = r.oaid
+  SELECT r.id, r.customerid, r.irdno, r.irddate, r.oaid, r.targetdate, r.statusid, r.remarks, r.coid, r.boid, r.fyid, r.createdby,
+         r.createdon, r.modifiedby, r.modifiedon, r.tobecheckedby, r.status, r.revisedno, r.confirmedon, r.checkedon, r.checkedbyremarks,
+         r.approvedon, r.approvedbyremarks, p.name AS customername, o.oano FROM ird r LEFT JOIN db_masters.party p ON p.id = r.customerid LEFT JOIN customerorder o ON o.id = r.oaid
    WHERE r.id = irdid;
-  SELECT d.id, d.irdid, d.machineid, d.modelid, d.itemid, d.qty, d.targetdate, d.assigneddeptid, d.remarksbysale, d.remarksbydept, d.statusid, m.MachineName AS machinename, md.model AS modelname, i.itemcode, i.itemname, dp.name AS department
+  SELECT d.id, d.irdid, d.machineid, d.modelid, d.itemid, d.qty, d.targetdate, d.assigneddeptid, d.remarksbysale, d.remarksbydept,
+         d.statusid, m.MachineName AS machinename, md.model AS modelname, i.itemcode, i.itemname, dp.name AS department
     FROM irddetail d LEFT JOIN db_masters.mst_machine m ON m.id = d.machineid LEFT JOIN db_masters.model md ON md.id = d.modelid
     LEFT JOIN db_mm.itemmaster i ON i.id = d.itemid LEFT JOIN db_masters.department dp ON dp.id = d.assigneddeptid
    WHERE d.irdid = irdid ORDER BY d.id;
@@ -98,9 +127,12 @@ END //
 -- The IRD as it was before update revisedid (header, lines); without revisedid, all its revisions.
 CREATE PROCEDURE pr_printirdreviseddata(coid INT, boid INT, irdid INT, revisedid INT)
 BEGIN
-  SELECT r.revisedid, r.revisedon, r.id, r.customerid, r.irdno, r.irddate, r.oaid, r.targetdate, r.statusid, r.remarks, r.coid, r.boid, r.fyid, r.createdby, r.createdon, r.modifiedby, r.modifiedon, r.tobecheckedby, r.status, r.revisedno AS revno, r.confirmedon, r.checkedon, r.checkedbyremarks, r.approvedon, r.approvedbyremarks FROM ird_rev r
+  SELECT r.revisedid, r.revisedon, r.id, r.customerid, r.irdno, r.irddate, r.oaid, r.targetdate, r.statusid, r.remarks, r.coid, r.boid, r.fyid, r.createdby,
+         r.createdon, r.modifiedby, r.modifiedon, r.tobecheckedby, r.status, r.revisedno AS revno, r.confirmedon, r.checkedon, r.checkedbyremarks,
+         r.approvedon, r.approvedbyremarks FROM ird_rev r
    WHERE r.id = irdid AND (IFNULL(revisedid, -1) = -1 OR r.revisedid = revisedid) ORDER BY r.revisedid;
-  SELECT d.revisedid, d.id, d.irdid, d.machineid, d.modelid, d.itemid, d.qty, d.targetdate, d.assigneddeptid, d.remarksbysale, d.remarksbydept, d.statusid FROM irddetail_rev d WHERE d.irdid = irdid AND (IFNULL(revisedid, -1) = -1 OR d.revisedid = revisedid) ORDER BY d.revisedid, d.id;
+  SELECT d.revisedid, d.id, d.irdid, d.machineid, d.modelid, d.itemid, d.qty, d.targetdate, d.assigneddeptid, d.remarksbysale, d.remarksbydept,
+         d.statusid FROM irddetail_rev d WHERE d.irdid = irdid AND (IFNULL(revisedid, -1) = -1 OR d.revisedid = revisedid) ORDER BY d.revisedid, d.id;
 END //
 
 -- The look-ups of the IRD screen: customers with confirmed orders, machines, models, departments, IRD statuses, the next IRD number.
@@ -182,26 +214,43 @@ BEGIN
 END //
 
 -- A page of IRDs (status id, a line of department deptid, type 'O' open/'A' approved, dates on irddate), then the count.
-CREATE PROCEDURE pr_getirdlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, sort VARCHAR(50), sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1), search VARCHAR(200), fromdate VARCHAR(30), todate VARCHAR(30))
+CREATE PROCEDURE pr_getirdlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, sort VARCHAR(50),
+  sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1), search VARCHAR(200),
+  fromdate VARCHAR(30), todate VARCHAR(30))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS r.id AS irdid, r.irdno, r.irddate, r.customerid, p.name AS customername, r.oaid, o.oano, r.targetdate, r.statusid, r.status, r.revisedno, r.remarks
+  SELECT SQL_CALC_FOUND_ROWS r.id AS irdid, r.irdno, r.irddate, r.customerid, p.name AS customername, r.oaid, o.oano, r.targetdate, r.statusid,
+         r.status, r.revisedno, r.remarks
     FROM ird r LEFT JOIN db_masters.party p ON p.id = r.customerid LEFT JOIN customerorder o ON o.id = r.oaid
-   WHERE (IFNULL(type, '') = '' OR (type = 'A') = (r.status = 'Approved')) AND (IFNULL(coid, 0) = 0 OR r.coid = coid) AND (IFNULL(fyid, 0) = 0 OR r.fyid = fyid) AND (IFNULL(statusid, 0) = 0 OR r.statusid = statusid) AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM irddetail d WHERE d.irdid = r.id AND d.assigneddeptid = deptid)) AND (IFNULL(fromdate, '') = '' OR r.irddate >= db_general.fn_todate(fromdate)) AND (IFNULL(todate, '') = '' OR r.irddate <= db_general.fn_todate(todate)) AND (IFNULL(search, '') = '' OR r.irdno LIKE CONCAT('%', search, '%') OR p.name LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
+   WHERE (IFNULL(type, '') = '' OR (type = 'A') = (r.status = 'Approved')) AND (IFNULL(coid, 0) = 0 OR r.coid = coid)
+     AND (IFNULL(fyid, 0) = 0 OR r.fyid = fyid) AND (IFNULL(statusid, 0) = 0 OR r.statusid = statusid)
+     AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM irddetail d WHERE d.irdid = r.id AND d.assigneddeptid = deptid))
+     AND (IFNULL(fromdate, '') = '' OR r.irddate >= db_general.fn_todate(fromdate))
+     AND (IFNULL(todate, '') = '' OR r.irddate <= db_general.fn_todate(todate))
+     AND (IFNULL(search, '') = '' OR r.irdno LIKE CONCAT('%', search, '%') OR p.name LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', r.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', r.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- IRDs waiting: passtype 'C' confirmed (to check), 'A' checked (to approve), otherwise approved; then the count.
-CREATE PROCEDURE pr_getpendingconfirmedirdlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, sort VARCHAR(50), sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1), passtype CHAR(1), search VARCHAR(200), fromdate VARCHAR(30), todate VARCHAR(30))
+CREATE PROCEDURE pr_getpendingconfirmedirdlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, sort VARCHAR(50),
+  sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1), passtype CHAR(1),
+  search VARCHAR(200), fromdate VARCHAR(30), todate VARCHAR(30))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS r.id AS irdid, r.irdno, r.irddate, r.customerid, p.name AS customername, r.oaid, o.oano, r.targetdate, r.statusid, r.status, r.revisedno, r.remarks
+  SELECT SQL_CALC_FOUND_ROWS r.id AS irdid, r.irdno, r.irddate, r.customerid, p.name AS customername, r.oaid, o.oano, r.targetdate, r.statusid,
+         r.status, r.revisedno, r.remarks
     FROM ird r LEFT JOIN db_masters.party p ON p.id = r.customerid LEFT JOIN customerorder o ON o.id = r.oaid
-   WHERE r.status = CASE passtype WHEN 'C' THEN 'Confirmed' WHEN 'A' THEN 'Checked' ELSE 'Approved' END AND (IFNULL(coid, 0) = 0 OR r.coid = coid) AND (IFNULL(fyid, 0) = 0 OR r.fyid = fyid) AND (IFNULL(statusid, 0) = 0 OR r.statusid = statusid) AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM irddetail d WHERE d.irdid = r.id AND d.assigneddeptid = deptid)) AND (IFNULL(fromdate, '') = '' OR r.irddate >= db_general.fn_todate(fromdate)) AND (IFNULL(todate, '') = '' OR r.irddate <= db_general.fn_todate(todate)) AND (IFNULL(search, '') = '' OR r.irdno LIKE CONCAT('%', search, '%') OR p.name LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
+   WHERE r.status = CASE passtype WHEN 'C' THEN 'Confirmed' WHEN 'A' THEN 'Checked' ELSE 'Approved' END
+     AND (IFNULL(coid, 0) = 0 OR r.coid = coid) AND (IFNULL(fyid, 0) = 0 OR r.fyid = fyid)
+     AND (IFNULL(statusid, 0) = 0 OR r.statusid = statusid)
+     AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM irddetail d WHERE d.irdid = r.id AND d.assigneddeptid = deptid))
+     AND (IFNULL(fromdate, '') = '' OR r.irddate >= db_general.fn_todate(fromdate))
+     AND (IFNULL(todate, '') = '' OR r.irddate <= db_general.fn_todate(todate))
+     AND (IFNULL(search, '') = '' OR r.irdno LIKE CONCAT('%', search, '%') OR p.name LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', r.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', r.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;

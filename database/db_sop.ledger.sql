@@ -20,7 +20,8 @@ CREATE TABLE custledger (
   createdby VARCHAR(200),
   createdon DATE,
   modifiedby VARCHAR(200),
-  modifiedon DATE, confirmed TINYINT(1) NOT NULL DEFAULT 0, confirmedby INT, confirmedon DATETIME);
+  modifiedon DATE,
+  confirmed TINYINT(1) NOT NULL DEFAULT 0, confirmedby INT, confirmedon DATETIME);
 
 DELIMITER //
 
@@ -37,14 +38,37 @@ BEGIN
                 LEFT JOIN custledger l ON l.id = j.id WHERE l.id IS NULL OR l.confirmed = 1) THEN
     SELECT 0 AS id, 'Ledger entry not found or already confirmed' AS message;
   ELSEIF statementtype = 'Insert' THEN
-    INSERT INTO custledger (coid, boid, fyid, userid, customerid, oaid, accountid, vtype, refid, refno, dated, amount, pytmode, instrument_no, instrument_date, remarks, createdby, createdon, modifiedby, modifiedon)
-      SELECT coid, boid, fyid, userid, NULLIF(j.customerid, ''), NULLIF(j.oaid, ''), NULLIF(j.accountid, ''), j.vtype, NULLIF(j.refid, ''), j.refno, db_general.fn_todate(j.dated), NULLIF(j.amount, ''), j.pytmode, j.instrument_no, db_general.fn_todate(j.instrument_date), j.remarks, userid, NOW(), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(ledgerdata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', userid VARCHAR(500) PATH '$.userid', customerid VARCHAR(500) PATH '$.customerid', oaid VARCHAR(500) PATH '$.oaid', accountid VARCHAR(500) PATH '$.accountid', vtype VARCHAR(500) PATH '$.vtype', refid VARCHAR(500) PATH '$.refid', refno VARCHAR(500) PATH '$.refno', dated VARCHAR(500) PATH '$.dated', amount VARCHAR(500) PATH '$.amount', pytmode VARCHAR(500) PATH '$.pytmode', instrument_no VARCHAR(500) PATH '$.instrument_no', instrument_date VARCHAR(500) PATH '$.instrument_date', remarks VARCHAR(500) PATH '$.remarks', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+    INSERT INTO custledger (coid, boid, fyid, userid, customerid, oaid, accountid, vtype, refid, refno, dated, amount, pytmode, instrument_no, instrument_date,
+         remarks, createdby, createdon, modifiedby, modifiedon)
+      SELECT coid, boid, fyid, userid, NULLIF(j.customerid, ''), NULLIF(j.oaid, ''), NULLIF(j.accountid, ''), j.vtype, NULLIF(j.refid, ''),
+         j.refno, db_general.fn_todate(j.dated), NULLIF(j.amount, ''), j.pytmode, j.instrument_no, db_general.fn_todate(j.instrument_date),
+         j.remarks, userid, NOW(), j.modifiedby, db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(ledgerdata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid',
+             userid VARCHAR(500) PATH '$.userid', customerid VARCHAR(500) PATH '$.customerid', oaid VARCHAR(500) PATH '$.oaid',
+             accountid VARCHAR(500) PATH '$.accountid', vtype VARCHAR(500) PATH '$.vtype', refid VARCHAR(500) PATH '$.refid',
+             refno VARCHAR(500) PATH '$.refno', dated VARCHAR(500) PATH '$.dated', amount VARCHAR(500) PATH '$.amount',
+             pytmode VARCHAR(500) PATH '$.pytmode', instrument_no VARCHAR(500) PATH '$.instrument_no',
+             instrument_date VARCHAR(500) PATH '$.instrument_date', remarks VARCHAR(500) PATH '$.remarks',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
     SET v_id = LAST_INSERT_ID();
     SELECT v_id AS id, 'Saved successfully' AS message;
   ELSE
-    UPDATE custledger t JOIN JSON_TABLE(IFNULL(ledgerdata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', userid VARCHAR(500) PATH '$.userid', customerid VARCHAR(500) PATH '$.customerid', oaid VARCHAR(500) PATH '$.oaid', accountid VARCHAR(500) PATH '$.accountid', vtype VARCHAR(500) PATH '$.vtype', refid VARCHAR(500) PATH '$.refid', refno VARCHAR(500) PATH '$.refno', dated VARCHAR(500) PATH '$.dated', amount VARCHAR(500) PATH '$.amount', pytmode VARCHAR(500) PATH '$.pytmode', instrument_no VARCHAR(500) PATH '$.instrument_no', instrument_date VARCHAR(500) PATH '$.instrument_date', remarks VARCHAR(500) PATH '$.remarks', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j ON t.id = j.id
-       SET t.coid = t.coid, t.boid = t.boid, t.fyid = t.fyid, t.userid = t.userid, t.customerid = NULLIF(j.customerid, ''), t.oaid = NULLIF(j.oaid, ''), t.accountid = NULLIF(j.accountid, ''), t.vtype = j.vtype, t.refid = NULLIF(j.refid, ''), t.refno = j.refno, t.dated = db_general.fn_todate(j.dated), t.amount = NULLIF(j.amount, ''), t.pytmode = j.pytmode, t.instrument_no = j.instrument_no, t.instrument_date = db_general.fn_todate(j.instrument_date), t.remarks = j.remarks, t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid, t.modifiedon = NOW();
+    UPDATE custledger t JOIN JSON_TABLE(IFNULL(ledgerdata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid',
+             userid VARCHAR(500) PATH '$.userid', customerid VARCHAR(500) PATH '$.customerid', oaid VARCHAR(500) PATH '$.oaid',
+             accountid VARCHAR(500) PATH '$.accountid', vtype VARCHAR(500) PATH '$.vtype', refid VARCHAR(500) PATH '$.refid',
+             refno VARCHAR(500) PATH '$.refno', dated VARCHAR(500) PATH '$.dated', amount VARCHAR(500) PATH '$.amount',
+             pytmode VARCHAR(500) PATH '$.pytmode', instrument_no VARCHAR(500) PATH '$.instrument_no',
+             instrument_date VARCHAR(500) PATH '$.instrument_date', remarks VARCHAR(500) PATH '$.remarks',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j ON t.id = j.id
+       SET t.coid = t.coid, t.boid = t.boid, t.fyid = t.fyid, t.userid = t.userid, t.customerid = NULLIF(j.customerid, ''),
+           t.oaid = NULLIF(j.oaid, ''), t.accountid = NULLIF(j.accountid, ''), t.vtype = j.vtype, t.refid = NULLIF(j.refid, ''),
+           t.refno = j.refno, t.dated = db_general.fn_todate(j.dated), t.amount = NULLIF(j.amount, ''), t.pytmode = j.pytmode,
+           t.instrument_no = j.instrument_no, t.instrument_date = db_general.fn_todate(j.instrument_date), t.remarks = j.remarks,
+           t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid, t.modifiedon = NOW();
     SELECT CAST(JSON_VALUE(ledgerdata, '$[0].id') AS UNSIGNED) AS id, 'Updated successfully' AS message;
   END IF;
 END //
@@ -52,7 +76,8 @@ END //
 -- One ledger row with its customer and order, then the customer's orders with their amounts received (confirmed rows) so far.
 CREATE PROCEDURE pr_getcustledgerdata(coid INT, boid INT, fyid INT, id BIGINT)
 BEGIN
-  SELECT l.id, l.coid, l.boid, l.fyid, l.userid, l.customerid, l.oaid, l.accountid, l.vtype, l.refid, l.refno, l.dated, l.amount, l.pytmode, l.instrument_no, l.instrument_date, l.remarks, l.createdby, l.createdon, l.modifiedby, l.modifiedon, l.confirmed, l.confirmedon, p.name AS customername, o.oano, a.name AS accountname
+  SELECT l.id, l.coid, l.boid, l.fyid, l.userid, l.customerid, l.oaid, l.accountid, l.vtype, l.refid, l.refno, l.dated, l.amount, l.pytmode,
+         l.instrument_no, l.instrument_date, l.remarks, l.createdby, l.createdon, l.modifiedby, l.modifiedon, l.confirmed, l.confirmedon, p.name AS customername, o.oano, a.name AS accountname
     FROM custledger l LEFT JOIN db_masters.party p ON p.id = l.customerid LEFT JOIN customerorder o ON o.id = l.oaid
     LEFT JOIN db_accounts.accountheads a ON a.id = l.accountid WHERE l.id = id;
   SELECT o.id AS oaid, o.oano, o.oadate, o.orderamt,
@@ -82,26 +107,40 @@ BEGIN
 END //
 
 -- A page of ledger rows (type filters vtype; dates on dated), then the count.
-CREATE PROCEDURE pr_getcustledgerlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, custtype CHAR(1), sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), type CHAR(1), fromdate VARCHAR(30), todate VARCHAR(30))
+CREATE PROCEDURE pr_getcustledgerlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, custtype CHAR(1),
+  sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), type CHAR(1),
+  fromdate VARCHAR(30), todate VARCHAR(30))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS l.id, l.dated, l.customerid, p.name AS customername, l.oaid, o.oano, l.vtype, l.refno, l.amount, l.pytmode, l.instrument_no, l.instrument_date, l.remarks, l.confirmed, l.confirmedon
+  SELECT SQL_CALC_FOUND_ROWS l.id, l.dated, l.customerid, p.name AS customername, l.oaid, o.oano, l.vtype, l.refno, l.amount, l.pytmode,
+         l.instrument_no, l.instrument_date, l.remarks, l.confirmed, l.confirmedon
     FROM custledger l LEFT JOIN db_masters.party p ON p.id = l.customerid LEFT JOIN customerorder o ON o.id = l.oaid
-   WHERE (IFNULL(coid, 0) = 0 OR l.coid = coid) AND (IFNULL(fyid, 0) = 0 OR l.fyid = fyid) AND (IFNULL(type, '') = '' OR l.vtype = type) AND (IFNULL(fromdate, '') = '' OR l.dated >= db_general.fn_todate(fromdate)) AND (IFNULL(todate, '') = '' OR l.dated <= db_general.fn_todate(todate)) AND (IFNULL(search, '') = '' OR p.name LIKE CONCAT('%', search, '%') OR l.refno LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
+   WHERE (IFNULL(coid, 0) = 0 OR l.coid = coid) AND (IFNULL(fyid, 0) = 0 OR l.fyid = fyid)
+     AND (IFNULL(type, '') = '' OR l.vtype = type) AND (IFNULL(fromdate, '') = '' OR l.dated >= db_general.fn_todate(fromdate))
+     AND (IFNULL(todate, '') = '' OR l.dated <= db_general.fn_todate(todate))
+     AND (IFNULL(search, '') = '' OR p.name LIKE CONCAT('%', search, '%') OR l.refno LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', l.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', l.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- Rows waiting for accounts (passtype 'P') or confirmed ones (any other passtype), then the count.
-CREATE PROCEDURE pr_getcustledgerconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, menuid INT, custtype CHAR(1), passtype CHAR(1), requestedid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), type CHAR(1), fromdate VARCHAR(30), todate VARCHAR(30))
+CREATE PROCEDURE pr_getcustledgerconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, menuid INT,
+  custtype CHAR(1), passtype CHAR(1), requestedid INT, sort VARCHAR(50),
+  sortorder VARCHAR(10), search VARCHAR(200), type CHAR(1), fromdate VARCHAR(30),
+  todate VARCHAR(30))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS l.id, l.dated, l.customerid, p.name AS customername, l.oaid, o.oano, l.vtype, l.refno, l.amount, l.pytmode, l.instrument_no, l.instrument_date, l.remarks, l.confirmed, l.confirmedon
+  SELECT SQL_CALC_FOUND_ROWS l.id, l.dated, l.customerid, p.name AS customername, l.oaid, o.oano, l.vtype, l.refno, l.amount, l.pytmode,
+         l.instrument_no, l.instrument_date, l.remarks, l.confirmed, l.confirmedon
     FROM custledger l LEFT JOIN db_masters.party p ON p.id = l.customerid LEFT JOIN customerorder o ON o.id = l.oaid
-   WHERE l.confirmed = IF(passtype = 'P', 0, 1) AND (IFNULL(requestedid, 0) = 0 OR l.id = requestedid) AND (IFNULL(coid, 0) = 0 OR l.coid = coid) AND (IFNULL(fyid, 0) = 0 OR l.fyid = fyid) AND (IFNULL(type, '') = '' OR l.vtype = type) AND (IFNULL(fromdate, '') = '' OR l.dated >= db_general.fn_todate(fromdate)) AND (IFNULL(todate, '') = '' OR l.dated <= db_general.fn_todate(todate)) AND (IFNULL(search, '') = '' OR p.name LIKE CONCAT('%', search, '%') OR l.refno LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
+   WHERE l.confirmed = IF(passtype = 'P', 0, 1) AND (IFNULL(requestedid, 0) = 0 OR l.id = requestedid)
+     AND (IFNULL(coid, 0) = 0 OR l.coid = coid) AND (IFNULL(fyid, 0) = 0 OR l.fyid = fyid)
+     AND (IFNULL(type, '') = '' OR l.vtype = type) AND (IFNULL(fromdate, '') = '' OR l.dated >= db_general.fn_todate(fromdate))
+     AND (IFNULL(todate, '') = '' OR l.dated <= db_general.fn_todate(todate))
+     AND (IFNULL(search, '') = '' OR p.name LIKE CONCAT('%', search, '%') OR l.refno LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', l.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', l.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;

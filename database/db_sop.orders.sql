@@ -83,7 +83,9 @@ CREATE TABLE customerorder (
   conversionrate DECIMAL(18,4),
   billtocountry VARCHAR(200),
   consigneecountry VARCHAR(200),
-  country VARCHAR(200), issubmitted TINYINT(1) NOT NULL DEFAULT 0, submittedby INT, submittedon DATETIME, prdnconfirmedby INT, prdnconfirmedon DATETIME);
+  country VARCHAR(200),
+  issubmitted TINYINT(1) NOT NULL DEFAULT 0, submittedby INT, submittedon DATETIME, prdnconfirmedby INT,
+  prdnconfirmedon DATETIME);
 -- order lines (SOPdetailmodel); qtyalreadydispatched grows as dispatch advices are accepted
 CREATE TABLE customerorderdetail (
   id BIGINT AUTO_INCREMENT PRIMARY KEY, orderid BIGINT NOT NULL,
@@ -245,7 +247,8 @@ CREATE TABLE contractreview (
   remarks TEXT,
   reviewone TEXT,
   reviewtwo TEXT,
-  reviewthree TEXT, coid INT, boid INT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME);
+  reviewthree TEXT,
+  coid INT, boid INT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME);
 
 DELIMITER //
 
@@ -272,16 +275,145 @@ BEGIN
     SELECT 0 AS id, v_oano AS oano, 'Order number already exists' AS message;
   ELSE
     IF statementtype = 'Insert' THEN
-      INSERT INTO customerorder (oano, oadate, customerid, customername, customeraddr1, customeraddr2, city, state, pin, customergstno, customercontactpersonname, customercontactpersonphone, customercontactpersondesignation, customercontactpersondepartment, billtocustomerid, billtocustomername, billtocustomeraddr1, billtocustomeraddr2, billtocity, billtostate, billtopin, billtocustomergstno, consigneecustomerid, consigneecustomername, consigneecustomeraddr1, consigneecustomeraddr2, consigneecity, consigneestate, consigneepin, consigneecustomergstno, custpono, custPodate, ourquoteno, ourquotedate, basicamt, discamt, netamt, igstamt, cgstamt, sgstamt, orderamt, cessamt, userid, orderstatus, confirmedbyuserid, approvedbymarketingheaduserid, approvedbycommercialuserid, approvedbyrandduserid, approvedbyproductionuserid, approvedbyceouserid, amendmentno, amendmentdate, cancelledon, cancelledbyuserid, remarks, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon, ordertype, marketexecutive, concessionaltax, advancereceived, packinginstructions, installationinfo, roundoff, totalamtinfc, currency, conversionrate, billtocountry, consigneecountry, country)
-      SELECT v_oano, db_general.fn_todate(j.oadate), NULLIF(j.customerid, ''), j.customername, j.customeraddr1, j.customeraddr2, j.city, j.state, j.pin, j.customergstno, j.customercontactpersonname, j.customercontactpersonphone, j.customercontactpersondesignation, j.customercontactpersondepartment, NULLIF(j.billtocustomerid, ''), j.billtocustomername, j.billtocustomeraddr1, j.billtocustomeraddr2, j.billtocity, j.billtostate, j.billtopin, j.billtocustomergstno, NULLIF(j.consigneecustomerid, ''), j.consigneecustomername, j.consigneecustomeraddr1, j.consigneecustomeraddr2, j.consigneecity, j.consigneestate, j.consigneepin, j.consigneecustomergstno, j.custpono, db_general.fn_todate(j.custPodate), j.ourquoteno, db_general.fn_todate(j.ourquotedate), NULLIF(j.basicamt, ''), NULLIF(j.discamt, ''), NULLIF(j.netamt, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.orderamt, ''), NULLIF(j.cessamt, ''), userid, 'Open', NULLIF(j.confirmedbyuserid, ''), NULLIF(j.approvedbymarketingheaduserid, ''), NULLIF(j.approvedbycommercialuserid, ''), NULLIF(j.approvedbyrandduserid, ''), NULLIF(j.approvedbyproductionuserid, ''), NULLIF(j.approvedbyceouserid, ''), j.amendmentno, db_general.fn_todate(j.amendmentdate), db_general.fn_todate(j.cancelledon), NULLIF(j.cancelledbyuserid, ''), j.remarks, NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''), userid, NOW(), j.modifiedby, db_general.fn_todate(j.modifiedon), j.ordertype, j.marketexecutive, j.concessionaltax, j.advancereceived, j.packinginstructions, j.installationinfo, NULLIF(j.roundoff, ''), NULLIF(j.totalamtinfc, ''), j.currency, NULLIF(j.conversionrate, ''), j.billtocountry, j.consigneecountry, j.country
-        FROM JSON_TABLE(IFNULL(SOPheader, '[]'), '$[*]' COLUMNS(oaid VARCHAR(500) PATH '$.oaid', oano VARCHAR(500) PATH '$.oano', oadate VARCHAR(500) PATH '$.oadate', customerid VARCHAR(500) PATH '$.customerid', customername VARCHAR(500) PATH '$.customername', customeraddr1 VARCHAR(500) PATH '$.customeraddr1', customeraddr2 VARCHAR(500) PATH '$.customeraddr2', city VARCHAR(500) PATH '$.city', state VARCHAR(500) PATH '$.state', pin VARCHAR(500) PATH '$.pin', customergstno VARCHAR(500) PATH '$.customergstno', customercontactpersonname VARCHAR(500) PATH '$.customercontactpersonname', customercontactpersonphone VARCHAR(500) PATH '$.customercontactpersonphone', customercontactpersondesignation VARCHAR(500) PATH '$.customercontactpersondesignation', customercontactpersondepartment VARCHAR(500) PATH '$.customercontactpersondepartment', billtocustomerid VARCHAR(500) PATH '$.billtocustomerid', billtocustomername VARCHAR(500) PATH '$.billtocustomername', billtocustomeraddr1 VARCHAR(500) PATH '$.billtocustomeraddr1', billtocustomeraddr2 VARCHAR(500) PATH '$.billtocustomeraddr2', billtocity VARCHAR(500) PATH '$.billtocity', billtostate VARCHAR(500) PATH '$.billtostate', billtopin VARCHAR(500) PATH '$.billtopin', billtocustomergstno VARCHAR(500) PATH '$.billtocustomergstno', consigneecustomerid VARCHAR(500) PATH '$.consigneecustomerid', consigneecustomername VARCHAR(500) PATH '$.consigneecustomername', consigneecustomeraddr1 VARCHAR(500) PATH '$.consigneecustomeraddr1', consigneecustomeraddr2 VARCHAR(500) PATH '$.consigneecustomeraddr2', consigneecity VARCHAR(500) PATH '$.consigneecity', consigneestate VARCHAR(500) PATH '$.consigneestate', consigneepin VARCHAR(500) PATH '$.consigneepin', consigneecustomergstno VARCHAR(500) PATH '$.consigneecustomergstno', custpono VARCHAR(500) PATH '$.custpono', custPodate VARCHAR(500) PATH '$.custPodate', ourquoteno VARCHAR(500) PATH '$.ourquoteno', ourquotedate VARCHAR(500) PATH '$.ourquotedate', basicamt VARCHAR(500) PATH '$.basicamt', discamt VARCHAR(500) PATH '$.discamt', netamt VARCHAR(500) PATH '$.netamt', igstamt VARCHAR(500) PATH '$.igstamt', cgstamt VARCHAR(500) PATH '$.cgstamt', sgstamt VARCHAR(500) PATH '$.sgstamt', orderamt VARCHAR(500) PATH '$.orderamt', cessamt VARCHAR(500) PATH '$.cessamt', userid VARCHAR(500) PATH '$.userid', orderstatus VARCHAR(500) PATH '$.orderstatus', confirmedbyuserid VARCHAR(500) PATH '$.confirmedbyuserid', approvedbymarketingheaduserid VARCHAR(500) PATH '$.approvedbymarketingheaduserid', approvedbycommercialuserid VARCHAR(500) PATH '$.approvedbycommercialuserid', approvedbyrandduserid VARCHAR(500) PATH '$.approvedbyrandduserid', approvedbyproductionuserid VARCHAR(500) PATH '$.approvedbyproductionuserid', approvedbyceouserid VARCHAR(500) PATH '$.approvedbyceouserid', amendmentno VARCHAR(500) PATH '$.amendmentno', amendmentdate VARCHAR(500) PATH '$.amendmentdate', cancelledon VARCHAR(500) PATH '$.cancelledon', cancelledbyuserid VARCHAR(500) PATH '$.cancelledbyuserid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', ordertype VARCHAR(500) PATH '$.ordertype', marketexecutive VARCHAR(500) PATH '$.marketexecutive', concessionaltax VARCHAR(500) PATH '$.concessionaltax', advancereceived VARCHAR(500) PATH '$.advancereceived', packinginstructions VARCHAR(500) PATH '$.packinginstructions', installationinfo VARCHAR(500) PATH '$.installationinfo', roundoff VARCHAR(500) PATH '$.roundoff', totalamtinfc VARCHAR(500) PATH '$.totalamtinfc', currency VARCHAR(500) PATH '$.currency', conversionrate VARCHAR(500) PATH '$.conversionrate', billtocountry VARCHAR(500) PATH '$.billtocountry', consigneecountry VARCHAR(500) PATH '$.consigneecountry', country VARCHAR(500) PATH '$.country')) j;
+      INSERT INTO customerorder (oano, oadate, customerid, customername, customeraddr1, customeraddr2, city, state, pin, customergstno, customercontactpersonname,
+         customercontactpersonphone, customercontactpersondesignation, customercontactpersondepartment, billtocustomerid,
+         billtocustomername, billtocustomeraddr1, billtocustomeraddr2, billtocity, billtostate, billtopin, billtocustomergstno,
+         consigneecustomerid, consigneecustomername, consigneecustomeraddr1, consigneecustomeraddr2, consigneecity, consigneestate,
+         consigneepin, consigneecustomergstno, custpono, custPodate, ourquoteno, ourquotedate, basicamt, discamt, netamt, igstamt, cgstamt,
+         sgstamt, orderamt, cessamt, userid, orderstatus, confirmedbyuserid, approvedbymarketingheaduserid, approvedbycommercialuserid,
+         approvedbyrandduserid, approvedbyproductionuserid, approvedbyceouserid, amendmentno, amendmentdate, cancelledon, cancelledbyuserid,
+         remarks, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon, ordertype, marketexecutive, concessionaltax,
+         advancereceived, packinginstructions, installationinfo, roundoff, totalamtinfc, currency, conversionrate, billtocountry,
+         consigneecountry, country)
+      SELECT v_oano, db_general.fn_todate(j.oadate), NULLIF(j.customerid, ''), j.customername, j.customeraddr1, j.customeraddr2, j.city,
+         j.state, j.pin, j.customergstno, j.customercontactpersonname, j.customercontactpersonphone, j.customercontactpersondesignation,
+         j.customercontactpersondepartment, NULLIF(j.billtocustomerid, ''), j.billtocustomername, j.billtocustomeraddr1,
+         j.billtocustomeraddr2, j.billtocity, j.billtostate, j.billtopin, j.billtocustomergstno, NULLIF(j.consigneecustomerid, ''),
+         j.consigneecustomername, j.consigneecustomeraddr1, j.consigneecustomeraddr2, j.consigneecity, j.consigneestate, j.consigneepin,
+         j.consigneecustomergstno, j.custpono, db_general.fn_todate(j.custPodate), j.ourquoteno, db_general.fn_todate(j.ourquotedate),
+         NULLIF(j.basicamt, ''), NULLIF(j.discamt, ''), NULLIF(j.netamt, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''),
+         NULLIF(j.sgstamt, ''), NULLIF(j.orderamt, ''), NULLIF(j.cessamt, ''), userid, 'Open', NULLIF(j.confirmedbyuserid, ''),
+         NULLIF(j.approvedbymarketingheaduserid, ''), NULLIF(j.approvedbycommercialuserid, ''), NULLIF(j.approvedbyrandduserid, ''),
+         NULLIF(j.approvedbyproductionuserid, ''), NULLIF(j.approvedbyceouserid, ''), j.amendmentno, db_general.fn_todate(j.amendmentdate),
+         db_general.fn_todate(j.cancelledon), NULLIF(j.cancelledbyuserid, ''), j.remarks, NULLIF(j.coid, ''), NULLIF(j.boid, ''),
+         NULLIF(j.fyid, ''), userid, NOW(), j.modifiedby, db_general.fn_todate(j.modifiedon), j.ordertype, j.marketexecutive,
+         j.concessionaltax, j.advancereceived, j.packinginstructions, j.installationinfo, NULLIF(j.roundoff, ''),
+         NULLIF(j.totalamtinfc, ''), j.currency, NULLIF(j.conversionrate, ''), j.billtocountry, j.consigneecountry, j.country
+        FROM JSON_TABLE(IFNULL(SOPheader, '[]'), '$[*]' COLUMNS(
+             oaid VARCHAR(500) PATH '$.oaid', oano VARCHAR(500) PATH '$.oano', oadate VARCHAR(500) PATH '$.oadate',
+             customerid VARCHAR(500) PATH '$.customerid', customername VARCHAR(500) PATH '$.customername',
+             customeraddr1 VARCHAR(500) PATH '$.customeraddr1', customeraddr2 VARCHAR(500) PATH '$.customeraddr2',
+             city VARCHAR(500) PATH '$.city', state VARCHAR(500) PATH '$.state', pin VARCHAR(500) PATH '$.pin',
+             customergstno VARCHAR(500) PATH '$.customergstno', customercontactpersonname VARCHAR(500) PATH '$.customercontactpersonname',
+             customercontactpersonphone VARCHAR(500) PATH '$.customercontactpersonphone',
+             customercontactpersondesignation VARCHAR(500) PATH '$.customercontactpersondesignation',
+             customercontactpersondepartment VARCHAR(500) PATH '$.customercontactpersondepartment',
+             billtocustomerid VARCHAR(500) PATH '$.billtocustomerid', billtocustomername VARCHAR(500) PATH '$.billtocustomername',
+             billtocustomeraddr1 VARCHAR(500) PATH '$.billtocustomeraddr1', billtocustomeraddr2 VARCHAR(500) PATH '$.billtocustomeraddr2',
+             billtocity VARCHAR(500) PATH '$.billtocity', billtostate VARCHAR(500) PATH '$.billtostate',
+             billtopin VARCHAR(500) PATH '$.billtopin', billtocustomergstno VARCHAR(500) PATH '$.billtocustomergstno',
+             consigneecustomerid VARCHAR(500) PATH '$.consigneecustomerid', consigneecustomername VARCHAR(500) PATH '$.consigneecustomername',
+             consigneecustomeraddr1 VARCHAR(500) PATH '$.consigneecustomeraddr1',
+             consigneecustomeraddr2 VARCHAR(500) PATH '$.consigneecustomeraddr2', consigneecity VARCHAR(500) PATH '$.consigneecity',
+             consigneestate VARCHAR(500) PATH '$.consigneestate', consigneepin VARCHAR(500) PATH '$.consigneepin',
+             consigneecustomergstno VARCHAR(500) PATH '$.consigneecustomergstno', custpono VARCHAR(500) PATH '$.custpono',
+             custPodate VARCHAR(500) PATH '$.custPodate', ourquoteno VARCHAR(500) PATH '$.ourquoteno',
+             ourquotedate VARCHAR(500) PATH '$.ourquotedate', basicamt VARCHAR(500) PATH '$.basicamt', discamt VARCHAR(500) PATH '$.discamt',
+             netamt VARCHAR(500) PATH '$.netamt', igstamt VARCHAR(500) PATH '$.igstamt', cgstamt VARCHAR(500) PATH '$.cgstamt',
+             sgstamt VARCHAR(500) PATH '$.sgstamt', orderamt VARCHAR(500) PATH '$.orderamt', cessamt VARCHAR(500) PATH '$.cessamt',
+             userid VARCHAR(500) PATH '$.userid', orderstatus VARCHAR(500) PATH '$.orderstatus',
+             confirmedbyuserid VARCHAR(500) PATH '$.confirmedbyuserid',
+             approvedbymarketingheaduserid VARCHAR(500) PATH '$.approvedbymarketingheaduserid',
+             approvedbycommercialuserid VARCHAR(500) PATH '$.approvedbycommercialuserid',
+             approvedbyrandduserid VARCHAR(500) PATH '$.approvedbyrandduserid',
+             approvedbyproductionuserid VARCHAR(500) PATH '$.approvedbyproductionuserid',
+             approvedbyceouserid VARCHAR(500) PATH '$.approvedbyceouserid', amendmentno VARCHAR(500) PATH '$.amendmentno',
+             amendmentdate VARCHAR(500) PATH '$.amendmentdate', cancelledon VARCHAR(500) PATH '$.cancelledon',
+             cancelledbyuserid VARCHAR(500) PATH '$.cancelledbyuserid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid',
+             boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
+             createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon', ordertype VARCHAR(500) PATH '$.ordertype',
+             marketexecutive VARCHAR(500) PATH '$.marketexecutive', concessionaltax VARCHAR(500) PATH '$.concessionaltax',
+             advancereceived VARCHAR(500) PATH '$.advancereceived', packinginstructions VARCHAR(500) PATH '$.packinginstructions',
+             installationinfo VARCHAR(500) PATH '$.installationinfo', roundoff VARCHAR(500) PATH '$.roundoff',
+             totalamtinfc VARCHAR(500) PATH '$.totalamtinfc', currency VARCHAR(500) PATH '$.currency',
+             conversionrate VARCHAR(500) PATH '$.conversionrate', billtocountry VARCHAR(500) PATH '$.billtocountry',
+             consigneecountry VARCHAR(500) PATH '$.consigneecountry', country VARCHAR(500) PATH '$.country')) j;
       SET v_id = LAST_INSERT_ID();
     ELSE
       SELECT IFNULL(v_oano, o.oano) INTO v_oano FROM customerorder o WHERE o.id = v_id;
       INSERT INTO customerorder_rev SELECT o.*, IFNULL(o.amendmentno, 0), NOW() FROM customerorder o WHERE o.id = v_id;
       INSERT INTO customerorderdetail_rev SELECT d.*, IFNULL(o.amendmentno, 0), NOW() FROM customerorderdetail d JOIN customerorder o ON o.id = d.orderid WHERE d.orderid = v_id;
-      UPDATE customerorder t JOIN JSON_TABLE(IFNULL(SOPheader, '[]'), '$[*]' COLUMNS(oaid VARCHAR(500) PATH '$.oaid', oano VARCHAR(500) PATH '$.oano', oadate VARCHAR(500) PATH '$.oadate', customerid VARCHAR(500) PATH '$.customerid', customername VARCHAR(500) PATH '$.customername', customeraddr1 VARCHAR(500) PATH '$.customeraddr1', customeraddr2 VARCHAR(500) PATH '$.customeraddr2', city VARCHAR(500) PATH '$.city', state VARCHAR(500) PATH '$.state', pin VARCHAR(500) PATH '$.pin', customergstno VARCHAR(500) PATH '$.customergstno', customercontactpersonname VARCHAR(500) PATH '$.customercontactpersonname', customercontactpersonphone VARCHAR(500) PATH '$.customercontactpersonphone', customercontactpersondesignation VARCHAR(500) PATH '$.customercontactpersondesignation', customercontactpersondepartment VARCHAR(500) PATH '$.customercontactpersondepartment', billtocustomerid VARCHAR(500) PATH '$.billtocustomerid', billtocustomername VARCHAR(500) PATH '$.billtocustomername', billtocustomeraddr1 VARCHAR(500) PATH '$.billtocustomeraddr1', billtocustomeraddr2 VARCHAR(500) PATH '$.billtocustomeraddr2', billtocity VARCHAR(500) PATH '$.billtocity', billtostate VARCHAR(500) PATH '$.billtostate', billtopin VARCHAR(500) PATH '$.billtopin', billtocustomergstno VARCHAR(500) PATH '$.billtocustomergstno', consigneecustomerid VARCHAR(500) PATH '$.consigneecustomerid', consigneecustomername VARCHAR(500) PATH '$.consigneecustomername', consigneecustomeraddr1 VARCHAR(500) PATH '$.consigneecustomeraddr1', consigneecustomeraddr2 VARCHAR(500) PATH '$.consigneecustomeraddr2', consigneecity VARCHAR(500) PATH '$.consigneecity', consigneestate VARCHAR(500) PATH '$.consigneestate', consigneepin VARCHAR(500) PATH '$.consigneepin', consigneecustomergstno VARCHAR(500) PATH '$.consigneecustomergstno', custpono VARCHAR(500) PATH '$.custpono', custPodate VARCHAR(500) PATH '$.custPodate', ourquoteno VARCHAR(500) PATH '$.ourquoteno', ourquotedate VARCHAR(500) PATH '$.ourquotedate', basicamt VARCHAR(500) PATH '$.basicamt', discamt VARCHAR(500) PATH '$.discamt', netamt VARCHAR(500) PATH '$.netamt', igstamt VARCHAR(500) PATH '$.igstamt', cgstamt VARCHAR(500) PATH '$.cgstamt', sgstamt VARCHAR(500) PATH '$.sgstamt', orderamt VARCHAR(500) PATH '$.orderamt', cessamt VARCHAR(500) PATH '$.cessamt', userid VARCHAR(500) PATH '$.userid', orderstatus VARCHAR(500) PATH '$.orderstatus', confirmedbyuserid VARCHAR(500) PATH '$.confirmedbyuserid', approvedbymarketingheaduserid VARCHAR(500) PATH '$.approvedbymarketingheaduserid', approvedbycommercialuserid VARCHAR(500) PATH '$.approvedbycommercialuserid', approvedbyrandduserid VARCHAR(500) PATH '$.approvedbyrandduserid', approvedbyproductionuserid VARCHAR(500) PATH '$.approvedbyproductionuserid', approvedbyceouserid VARCHAR(500) PATH '$.approvedbyceouserid', amendmentno VARCHAR(500) PATH '$.amendmentno', amendmentdate VARCHAR(500) PATH '$.amendmentdate', cancelledon VARCHAR(500) PATH '$.cancelledon', cancelledbyuserid VARCHAR(500) PATH '$.cancelledbyuserid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', ordertype VARCHAR(500) PATH '$.ordertype', marketexecutive VARCHAR(500) PATH '$.marketexecutive', concessionaltax VARCHAR(500) PATH '$.concessionaltax', advancereceived VARCHAR(500) PATH '$.advancereceived', packinginstructions VARCHAR(500) PATH '$.packinginstructions', installationinfo VARCHAR(500) PATH '$.installationinfo', roundoff VARCHAR(500) PATH '$.roundoff', totalamtinfc VARCHAR(500) PATH '$.totalamtinfc', currency VARCHAR(500) PATH '$.currency', conversionrate VARCHAR(500) PATH '$.conversionrate', billtocountry VARCHAR(500) PATH '$.billtocountry', consigneecountry VARCHAR(500) PATH '$.consigneecountry', country VARCHAR(500) PATH '$.country')) j ON t.id = j.oaid
-       SET t.oano = v_oano, t.oadate = db_general.fn_todate(j.oadate), t.customerid = NULLIF(j.customerid, ''), t.customername = j.customername, t.customeraddr1 = j.customeraddr1, t.customeraddr2 = j.customeraddr2, t.city = j.city, t.state = j.state, t.pin = j.pin, t.customergstno = j.customergstno, t.customercontactpersonname = j.customercontactpersonname, t.customercontactpersonphone = j.customercontactpersonphone, t.customercontactpersondesignation = j.customercontactpersondesignation, t.customercontactpersondepartment = j.customercontactpersondepartment, t.billtocustomerid = NULLIF(j.billtocustomerid, ''), t.billtocustomername = j.billtocustomername, t.billtocustomeraddr1 = j.billtocustomeraddr1, t.billtocustomeraddr2 = j.billtocustomeraddr2, t.billtocity = j.billtocity, t.billtostate = j.billtostate, t.billtopin = j.billtopin, t.billtocustomergstno = j.billtocustomergstno, t.consigneecustomerid = NULLIF(j.consigneecustomerid, ''), t.consigneecustomername = j.consigneecustomername, t.consigneecustomeraddr1 = j.consigneecustomeraddr1, t.consigneecustomeraddr2 = j.consigneecustomeraddr2, t.consigneecity = j.consigneecity, t.consigneestate = j.consigneestate, t.consigneepin = j.consigneepin, t.consigneecustomergstno = j.consigneecustomergstno, t.custpono = j.custpono, t.custPodate = db_general.fn_todate(j.custPodate), t.ourquoteno = j.ourquoteno, t.ourquotedate = db_general.fn_todate(j.ourquotedate), t.basicamt = NULLIF(j.basicamt, ''), t.discamt = NULLIF(j.discamt, ''), t.netamt = NULLIF(j.netamt, ''), t.igstamt = NULLIF(j.igstamt, ''), t.cgstamt = NULLIF(j.cgstamt, ''), t.sgstamt = NULLIF(j.sgstamt, ''), t.orderamt = NULLIF(j.orderamt, ''), t.cessamt = NULLIF(j.cessamt, ''), t.userid = t.userid, t.orderstatus = t.orderstatus, t.confirmedbyuserid = NULLIF(j.confirmedbyuserid, ''), t.approvedbymarketingheaduserid = NULLIF(j.approvedbymarketingheaduserid, ''), t.approvedbycommercialuserid = NULLIF(j.approvedbycommercialuserid, ''), t.approvedbyrandduserid = NULLIF(j.approvedbyrandduserid, ''), t.approvedbyproductionuserid = NULLIF(j.approvedbyproductionuserid, ''), t.approvedbyceouserid = NULLIF(j.approvedbyceouserid, ''), t.amendmentno = IFNULL(t.amendmentno, 0) + 1, t.amendmentdate = CURDATE(), t.cancelledon = db_general.fn_todate(j.cancelledon), t.cancelledbyuserid = NULLIF(j.cancelledbyuserid, ''), t.remarks = j.remarks, t.coid = NULLIF(j.coid, ''), t.boid = NULLIF(j.boid, ''), t.fyid = NULLIF(j.fyid, ''), t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid, t.modifiedon = NOW(), t.ordertype = j.ordertype, t.marketexecutive = j.marketexecutive, t.concessionaltax = j.concessionaltax, t.advancereceived = j.advancereceived, t.packinginstructions = j.packinginstructions, t.installationinfo = j.installationinfo, t.roundoff = NULLIF(j.roundoff, ''), t.totalamtinfc = NULLIF(j.totalamtinfc, ''), t.currency = j.currency, t.conversionrate = NULLIF(j.conversionrate, ''), t.billtocountry = j.billtocountry, t.consigneecountry = j.consigneecountry, t.country = j.country;
+      UPDATE customerorder t JOIN JSON_TABLE(IFNULL(SOPheader, '[]'), '$[*]' COLUMNS(
+             oaid VARCHAR(500) PATH '$.oaid', oano VARCHAR(500) PATH '$.oano', oadate VARCHAR(500) PATH '$.oadate',
+             customerid VARCHAR(500) PATH '$.customerid', customername VARCHAR(500) PATH '$.customername',
+             customeraddr1 VARCHAR(500) PATH '$.customeraddr1', customeraddr2 VARCHAR(500) PATH '$.customeraddr2',
+             city VARCHAR(500) PATH '$.city', state VARCHAR(500) PATH '$.state', pin VARCHAR(500) PATH '$.pin',
+             customergstno VARCHAR(500) PATH '$.customergstno', customercontactpersonname VARCHAR(500) PATH '$.customercontactpersonname',
+             customercontactpersonphone VARCHAR(500) PATH '$.customercontactpersonphone',
+             customercontactpersondesignation VARCHAR(500) PATH '$.customercontactpersondesignation',
+             customercontactpersondepartment VARCHAR(500) PATH '$.customercontactpersondepartment',
+             billtocustomerid VARCHAR(500) PATH '$.billtocustomerid', billtocustomername VARCHAR(500) PATH '$.billtocustomername',
+             billtocustomeraddr1 VARCHAR(500) PATH '$.billtocustomeraddr1', billtocustomeraddr2 VARCHAR(500) PATH '$.billtocustomeraddr2',
+             billtocity VARCHAR(500) PATH '$.billtocity', billtostate VARCHAR(500) PATH '$.billtostate',
+             billtopin VARCHAR(500) PATH '$.billtopin', billtocustomergstno VARCHAR(500) PATH '$.billtocustomergstno',
+             consigneecustomerid VARCHAR(500) PATH '$.consigneecustomerid', consigneecustomername VARCHAR(500) PATH '$.consigneecustomername',
+             consigneecustomeraddr1 VARCHAR(500) PATH '$.consigneecustomeraddr1',
+             consigneecustomeraddr2 VARCHAR(500) PATH '$.consigneecustomeraddr2', consigneecity VARCHAR(500) PATH '$.consigneecity',
+             consigneestate VARCHAR(500) PATH '$.consigneestate', consigneepin VARCHAR(500) PATH '$.consigneepin',
+             consigneecustomergstno VARCHAR(500) PATH '$.consigneecustomergstno', custpono VARCHAR(500) PATH '$.custpono',
+             custPodate VARCHAR(500) PATH '$.custPodate', ourquoteno VARCHAR(500) PATH '$.ourquoteno',
+             ourquotedate VARCHAR(500) PATH '$.ourquotedate', basicamt VARCHAR(500) PATH '$.basicamt', discamt VARCHAR(500) PATH '$.discamt',
+             netamt VARCHAR(500) PATH '$.netamt', igstamt VARCHAR(500) PATH '$.igstamt', cgstamt VARCHAR(500) PATH '$.cgstamt',
+             sgstamt VARCHAR(500) PATH '$.sgstamt', orderamt VARCHAR(500) PATH '$.orderamt', cessamt VARCHAR(500) PATH '$.cessamt',
+             userid VARCHAR(500) PATH '$.userid', orderstatus VARCHAR(500) PATH '$.orderstatus',
+             confirmedbyuserid VARCHAR(500) PATH '$.confirmedbyuserid',
+             approvedbymarketingheaduserid VARCHAR(500) PATH '$.approvedbymarketingheaduserid',
+             approvedbycommercialuserid VARCHAR(500) PATH '$.approvedbycommercialuserid',
+             approvedbyrandduserid VARCHAR(500) PATH '$.approvedbyrandduserid',
+             approvedbyproductionuserid VARCHAR(500) PATH '$.approvedbyproductionuserid',
+             approvedbyceouserid VARCHAR(500) PATH '$.approvedbyceouserid', amendmentno VARCHAR(500) PATH '$.amendmentno',
+             amendmentdate VARCHAR(500) PATH '$.amendmentdate', cancelledon VARCHAR(500) PATH '$.cancelledon',
+             cancelledbyuserid VARCHAR(500) PATH '$.cancelledbyuserid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid',
+             boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
+             createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon', ordertype VARCHAR(500) PATH '$.ordertype',
+             marketexecutive VARCHAR(500) PATH '$.marketexecutive', concessionaltax VARCHAR(500) PATH '$.concessionaltax',
+             advancereceived VARCHAR(500) PATH '$.advancereceived', packinginstructions VARCHAR(500) PATH '$.packinginstructions',
+             installationinfo VARCHAR(500) PATH '$.installationinfo', roundoff VARCHAR(500) PATH '$.roundoff',
+             totalamtinfc VARCHAR(500) PATH '$.totalamtinfc', currency VARCHAR(500) PATH '$.currency',
+             conversionrate VARCHAR(500) PATH '$.conversionrate', billtocountry VARCHAR(500) PATH '$.billtocountry',
+             consigneecountry VARCHAR(500) PATH '$.consigneecountry', country VARCHAR(500) PATH '$.country')) j ON t.id = j.oaid
+       SET t.oano = v_oano, t.oadate = db_general.fn_todate(j.oadate), t.customerid = NULLIF(j.customerid, ''),
+           t.customername = j.customername, t.customeraddr1 = j.customeraddr1, t.customeraddr2 = j.customeraddr2, t.city = j.city,
+           t.state = j.state, t.pin = j.pin, t.customergstno = j.customergstno, t.customercontactpersonname = j.customercontactpersonname,
+           t.customercontactpersonphone = j.customercontactpersonphone,
+           t.customercontactpersondesignation = j.customercontactpersondesignation,
+           t.customercontactpersondepartment = j.customercontactpersondepartment, t.billtocustomerid = NULLIF(j.billtocustomerid, ''),
+           t.billtocustomername = j.billtocustomername, t.billtocustomeraddr1 = j.billtocustomeraddr1,
+           t.billtocustomeraddr2 = j.billtocustomeraddr2, t.billtocity = j.billtocity, t.billtostate = j.billtostate,
+           t.billtopin = j.billtopin, t.billtocustomergstno = j.billtocustomergstno,
+           t.consigneecustomerid = NULLIF(j.consigneecustomerid, ''), t.consigneecustomername = j.consigneecustomername,
+           t.consigneecustomeraddr1 = j.consigneecustomeraddr1, t.consigneecustomeraddr2 = j.consigneecustomeraddr2,
+           t.consigneecity = j.consigneecity, t.consigneestate = j.consigneestate, t.consigneepin = j.consigneepin,
+           t.consigneecustomergstno = j.consigneecustomergstno, t.custpono = j.custpono, t.custPodate = db_general.fn_todate(j.custPodate),
+           t.ourquoteno = j.ourquoteno, t.ourquotedate = db_general.fn_todate(j.ourquotedate), t.basicamt = NULLIF(j.basicamt, ''),
+           t.discamt = NULLIF(j.discamt, ''), t.netamt = NULLIF(j.netamt, ''), t.igstamt = NULLIF(j.igstamt, ''),
+           t.cgstamt = NULLIF(j.cgstamt, ''), t.sgstamt = NULLIF(j.sgstamt, ''), t.orderamt = NULLIF(j.orderamt, ''),
+           t.cessamt = NULLIF(j.cessamt, ''), t.userid = t.userid, t.orderstatus = t.orderstatus,
+           t.confirmedbyuserid = NULLIF(j.confirmedbyuserid, ''),
+           t.approvedbymarketingheaduserid = NULLIF(j.approvedbymarketingheaduserid, ''),
+           t.approvedbycommercialuserid = NULLIF(j.approvedbycommercialuserid, ''),
+           t.approvedbyrandduserid = NULLIF(j.approvedbyrandduserid, ''),
+           t.approvedbyproductionuserid = NULLIF(j.approvedbyproductionuserid, ''), t.approvedbyceouserid = NULLIF(j.approvedbyceouserid, ''),
+           t.amendmentno = IFNULL(t.amendmentno, 0) + 1, t.amendmentdate = CURDATE(), t.cancelledon = db_general.fn_todate(j.cancelledon),
+           t.cancelledbyuserid = NULLIF(j.cancelledbyuserid, ''), t.remarks = j.remarks, t.coid = NULLIF(j.coid, ''),
+           t.boid = NULLIF(j.boid, ''), t.fyid = NULLIF(j.fyid, ''), t.createdby = t.createdby, t.createdon = t.createdon,
+           t.modifiedby = userid, t.modifiedon = NOW(), t.ordertype = j.ordertype, t.marketexecutive = j.marketexecutive,
+           t.concessionaltax = j.concessionaltax, t.advancereceived = j.advancereceived, t.packinginstructions = j.packinginstructions,
+           t.installationinfo = j.installationinfo, t.roundoff = NULLIF(j.roundoff, ''), t.totalamtinfc = NULLIF(j.totalamtinfc, ''),
+           t.currency = j.currency, t.conversionrate = NULLIF(j.conversionrate, ''), t.billtocountry = j.billtocountry,
+           t.consigneecountry = j.consigneecountry, t.country = j.country;
     END IF;
     DELETE x FROM customerorderdetail x WHERE x.orderid = v_id;
     DELETE x FROM customerorderpaymentterm x WHERE x.orderid = v_id;
@@ -293,36 +425,102 @@ BEGIN
     DELETE x FROM customerorderinstallation x WHERE x.orderid = v_id;
     DELETE x FROM customerorderdiscsummary x WHERE x.orderid = v_id;
     DELETE x FROM customerorderlevies x WHERE x.orderid = v_id;
-    INSERT INTO customerorderdetail (orderid, itemid, billingdescription, isfoc, issample, specialcode, packing, uom, gstid, igstrate, sgstrate, cgstrate, cessrate, basicamount, mrp, rate, netrate, orderedquantity, itemdiscpercent, itemdiscamt, netamt, igstamt, cgstamt, sgstamt, cessamt, totalamt, remarks, qtyalreadydispatched, coid, boid, fyid, focqty, technicalspecs, hsncode, totalamtinfc, rateinfc)
-      SELECT v_id, NULLIF(j.itemid, ''), j.billingdescription, j.isfoc, j.issample, j.specialcode, j.packing, j.uom, NULLIF(j.gstid, ''), NULLIF(j.igstrate, ''), NULLIF(j.sgstrate, ''), NULLIF(j.cgstrate, ''), NULLIF(j.cessrate, ''), NULLIF(j.basicamount, ''), NULLIF(j.mrp, ''), NULLIF(j.rate, ''), NULLIF(j.netrate, ''), NULLIF(j.orderedquantity, ''), NULLIF(j.itemdiscpercent, ''), NULLIF(j.itemdiscamt, ''), NULLIF(j.netamt, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.cessamt, ''), NULLIF(j.totalamt, ''), j.remarks, NULLIF(j.qtyalreadydispatched, ''), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''), NULLIF(j.focqty, ''), j.technicalspecs, j.hsncode, NULLIF(j.totalamtinfc, ''), NULLIF(j.rateinfc, '')
-        FROM JSON_TABLE(IFNULL(SOPdetail, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', itemid VARCHAR(500) PATH '$.itemid', billingdescription VARCHAR(500) PATH '$.billingdescription', isfoc VARCHAR(500) PATH '$.isfoc', issample VARCHAR(500) PATH '$.issample', specialcode VARCHAR(500) PATH '$.specialcode', packing VARCHAR(500) PATH '$.packing', uom VARCHAR(500) PATH '$.uom', gstid VARCHAR(500) PATH '$.gstid', igstrate VARCHAR(500) PATH '$.igstrate', sgstrate VARCHAR(500) PATH '$.sgstrate', cgstrate VARCHAR(500) PATH '$.cgstrate', cessrate VARCHAR(500) PATH '$.cessrate', basicamount VARCHAR(500) PATH '$.basicamount', mrp VARCHAR(500) PATH '$.mrp', rate VARCHAR(500) PATH '$.rate', netrate VARCHAR(500) PATH '$.netrate', orderedquantity VARCHAR(500) PATH '$.orderedquantity', itemdiscpercent VARCHAR(500) PATH '$.itemdiscpercent', itemdiscamt VARCHAR(500) PATH '$.itemdiscamt', netamt VARCHAR(500) PATH '$.netamt', igstamt VARCHAR(500) PATH '$.igstamt', cgstamt VARCHAR(500) PATH '$.cgstamt', sgstamt VARCHAR(500) PATH '$.sgstamt', cessamt VARCHAR(500) PATH '$.cessamt', totalamt VARCHAR(500) PATH '$.totalamt', remarks VARCHAR(500) PATH '$.remarks', qtyalreadydispatched VARCHAR(500) PATH '$.qtyalreadydispatched', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', focqty VARCHAR(500) PATH '$.focqty', technicalspecs VARCHAR(500) PATH '$.technicalspecs', hsncode VARCHAR(500) PATH '$.hsncode', totalamtinfc VARCHAR(500) PATH '$.totalamtinfc', rateinfc VARCHAR(500) PATH '$.rateinfc')) j;
+    INSERT INTO customerorderdetail (orderid, itemid, billingdescription, isfoc, issample, specialcode, packing, uom, gstid, igstrate, sgstrate, cgstrate, cessrate,
+    basicamount, mrp, rate, netrate, orderedquantity, itemdiscpercent, itemdiscamt, netamt, igstamt, cgstamt, sgstamt, cessamt,
+    totalamt, remarks, qtyalreadydispatched, coid, boid, fyid, focqty, technicalspecs, hsncode, totalamtinfc, rateinfc)
+      SELECT v_id, NULLIF(j.itemid, ''), j.billingdescription, j.isfoc, j.issample, j.specialcode, j.packing, j.uom, NULLIF(j.gstid, ''),
+           NULLIF(j.igstrate, ''), NULLIF(j.sgstrate, ''), NULLIF(j.cgstrate, ''), NULLIF(j.cessrate, ''), NULLIF(j.basicamount, ''),
+           NULLIF(j.mrp, ''), NULLIF(j.rate, ''), NULLIF(j.netrate, ''), NULLIF(j.orderedquantity, ''), NULLIF(j.itemdiscpercent, ''),
+           NULLIF(j.itemdiscamt, ''), NULLIF(j.netamt, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''),
+           NULLIF(j.cessamt, ''), NULLIF(j.totalamt, ''), j.remarks, NULLIF(j.qtyalreadydispatched, ''), NULLIF(j.coid, ''),
+           NULLIF(j.boid, ''), NULLIF(j.fyid, ''), NULLIF(j.focqty, ''), j.technicalspecs, j.hsncode, NULLIF(j.totalamtinfc, ''),
+           NULLIF(j.rateinfc, '')
+        FROM JSON_TABLE(IFNULL(SOPdetail, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', itemid VARCHAR(500) PATH '$.itemid',
+             billingdescription VARCHAR(500) PATH '$.billingdescription', isfoc VARCHAR(500) PATH '$.isfoc',
+             issample VARCHAR(500) PATH '$.issample', specialcode VARCHAR(500) PATH '$.specialcode', packing VARCHAR(500) PATH '$.packing',
+             uom VARCHAR(500) PATH '$.uom', gstid VARCHAR(500) PATH '$.gstid', igstrate VARCHAR(500) PATH '$.igstrate',
+             sgstrate VARCHAR(500) PATH '$.sgstrate', cgstrate VARCHAR(500) PATH '$.cgstrate', cessrate VARCHAR(500) PATH '$.cessrate',
+             basicamount VARCHAR(500) PATH '$.basicamount', mrp VARCHAR(500) PATH '$.mrp', rate VARCHAR(500) PATH '$.rate',
+             netrate VARCHAR(500) PATH '$.netrate', orderedquantity VARCHAR(500) PATH '$.orderedquantity',
+             itemdiscpercent VARCHAR(500) PATH '$.itemdiscpercent', itemdiscamt VARCHAR(500) PATH '$.itemdiscamt',
+             netamt VARCHAR(500) PATH '$.netamt', igstamt VARCHAR(500) PATH '$.igstamt', cgstamt VARCHAR(500) PATH '$.cgstamt',
+             sgstamt VARCHAR(500) PATH '$.sgstamt', cessamt VARCHAR(500) PATH '$.cessamt', totalamt VARCHAR(500) PATH '$.totalamt',
+             remarks VARCHAR(500) PATH '$.remarks', qtyalreadydispatched VARCHAR(500) PATH '$.qtyalreadydispatched',
+             coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid',
+             focqty VARCHAR(500) PATH '$.focqty', technicalspecs VARCHAR(500) PATH '$.technicalspecs', hsncode VARCHAR(500) PATH '$.hsncode',
+             totalamtinfc VARCHAR(500) PATH '$.totalamtinfc', rateinfc VARCHAR(500) PATH '$.rateinfc')) j;
     INSERT INTO customerorderpaymentterm (orderid, srno, paymenttermid, paymentterm, createdby, createdon, modifiedby, modifiedon, coid, boid, percent, amount)
-      SELECT v_id, j.srno, NULLIF(j.paymenttermid, ''), j.paymentterm, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.percent, ''), NULLIF(j.amount, '')
-        FROM JSON_TABLE(IFNULL(soppaymentterm, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno', paymenttermid VARCHAR(500) PATH '$.paymenttermid', paymentterm VARCHAR(500) PATH '$.paymentterm', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', percent VARCHAR(500) PATH '$.percent', amount VARCHAR(500) PATH '$.amount')) j;
+      SELECT v_id, j.srno, NULLIF(j.paymenttermid, ''), j.paymentterm, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby,
+           db_general.fn_todate(j.modifiedon), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.percent, ''), NULLIF(j.amount, '')
+        FROM JSON_TABLE(IFNULL(soppaymentterm, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno',
+             paymenttermid VARCHAR(500) PATH '$.paymenttermid', paymentterm VARCHAR(500) PATH '$.paymentterm',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid',
+             percent VARCHAR(500) PATH '$.percent', amount VARCHAR(500) PATH '$.amount')) j;
     INSERT INTO customerordertnc (orderid, srno, termsandconditionsid, termsandcondition, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, j.srno, NULLIF(j.termsandconditionsid, ''), j.termsandcondition, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(soptermsandcondition, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno', termsandconditionsid VARCHAR(500) PATH '$.termsandconditionsid', termsandcondition VARCHAR(500) PATH '$.termsandcondition', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+      SELECT v_id, j.srno, NULLIF(j.termsandconditionsid, ''), j.termsandcondition, j.createdby, db_general.fn_todate(j.createdon),
+           j.modifiedby, db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(soptermsandcondition, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno',
+             termsandconditionsid VARCHAR(500) PATH '$.termsandconditionsid', termsandcondition VARCHAR(500) PATH '$.termsandcondition',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
     INSERT INTO customerorderdelivery (orderid, itemid, remarks, deliverydate, qtytobedispatch, dispatchqty, dispatchon, deliverydatebyproduction)
-      SELECT v_id, NULLIF(j.itemid, ''), j.remarks, db_general.fn_todate(j.deliverydate), NULLIF(j.qtytobedispatch, ''), NULLIF(j.dispatchqty, ''), db_general.fn_todate(j.dispatchon), db_general.fn_todate(j.deliverydatebyproduction)
-        FROM JSON_TABLE(IFNULL(sopdeliveryschedule, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', itemid VARCHAR(500) PATH '$.itemid', remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate', qtytobedispatch VARCHAR(500) PATH '$.qtytobedispatch', dispatchqty VARCHAR(500) PATH '$.dispatchqty', dispatchon VARCHAR(500) PATH '$.dispatchon', deliverydatebyproduction VARCHAR(500) PATH '$.deliverydatebyproduction')) j;
+      SELECT v_id, NULLIF(j.itemid, ''), j.remarks, db_general.fn_todate(j.deliverydate), NULLIF(j.qtytobedispatch, ''),
+           NULLIF(j.dispatchqty, ''), db_general.fn_todate(j.dispatchon), db_general.fn_todate(j.deliverydatebyproduction)
+        FROM JSON_TABLE(IFNULL(sopdeliveryschedule, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', itemid VARCHAR(500) PATH '$.itemid',
+             remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate',
+             qtytobedispatch VARCHAR(500) PATH '$.qtytobedispatch', dispatchqty VARCHAR(500) PATH '$.dispatchqty',
+             dispatchon VARCHAR(500) PATH '$.dispatchon', deliverydatebyproduction VARCHAR(500) PATH '$.deliverydatebyproduction')) j;
     INSERT INTO customerorderdocuments (orderid, srno, documentid, documentinfo, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, j.srno, NULLIF(j.documentid, ''), j.documentinfo, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(SOPdocumentsrequired, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno', documentid VARCHAR(500) PATH '$.documentid', documentinfo VARCHAR(500) PATH '$.documentinfo', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+      SELECT v_id, j.srno, NULLIF(j.documentid, ''), j.documentinfo, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby,
+           db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(SOPdocumentsrequired, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno',
+             documentid VARCHAR(500) PATH '$.documentid', documentinfo VARCHAR(500) PATH '$.documentinfo',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
     INSERT INTO customerorderaccessories (orderid, itemid, accessorieid, accessorieqty, accessoriebrand)
       SELECT v_id, NULLIF(j.itemid, ''), NULLIF(j.accessorieid, ''), NULLIF(j.accessorieqty, ''), j.accessoriebrand
-        FROM JSON_TABLE(IFNULL(SOPaccessories, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', itemid VARCHAR(500) PATH '$.itemid', accessorieid VARCHAR(500) PATH '$.accessorieid', accessorieqty VARCHAR(500) PATH '$.accessorieqty', accessoriebrand VARCHAR(500) PATH '$.accessoriebrand')) j;
+        FROM JSON_TABLE(IFNULL(SOPaccessories, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', itemid VARCHAR(500) PATH '$.itemid',
+             accessorieid VARCHAR(500) PATH '$.accessorieid', accessorieqty VARCHAR(500) PATH '$.accessorieqty',
+             accessoriebrand VARCHAR(500) PATH '$.accessoriebrand')) j;
     INSERT INTO customerorderpacking (orderid, srno, packinginstructionid, packinginstruction, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, j.srno, NULLIF(j.packinginstructionid, ''), j.packinginstruction, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(SOPpackinginstructions, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno', packinginstructionid VARCHAR(500) PATH '$.packinginstructionid', packinginstruction VARCHAR(500) PATH '$.packinginstruction', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+      SELECT v_id, j.srno, NULLIF(j.packinginstructionid, ''), j.packinginstruction, j.createdby, db_general.fn_todate(j.createdon),
+           j.modifiedby, db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(SOPpackinginstructions, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno',
+             packinginstructionid VARCHAR(500) PATH '$.packinginstructionid', packinginstruction VARCHAR(500) PATH '$.packinginstruction',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
     INSERT INTO customerorderinstallation (orderid, srno, installationid, installationinfo, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, j.srno, NULLIF(j.installationid, ''), j.installationinfo, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(SOPInstallationInfo, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno', installationid VARCHAR(500) PATH '$.installationid', installationinfo VARCHAR(500) PATH '$.installationinfo', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
+      SELECT v_id, j.srno, NULLIF(j.installationid, ''), j.installationinfo, j.createdby, db_general.fn_todate(j.createdon), j.modifiedby,
+           db_general.fn_todate(j.modifiedon)
+        FROM JSON_TABLE(IFNULL(SOPInstallationInfo, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno',
+             installationid VARCHAR(500) PATH '$.installationid', installationinfo VARCHAR(500) PATH '$.installationinfo',
+             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
+             modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
     INSERT INTO customerorderdiscsummary (orderid, srno, discount, percent, amount)
       SELECT v_id, j.srno, j.discount, NULLIF(j.percent, ''), NULLIF(j.amount, '')
-        FROM JSON_TABLE(IFNULL(SOPdiscSummary, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno', discount VARCHAR(500) PATH '$.discount', percent VARCHAR(500) PATH '$.percent', amount VARCHAR(500) PATH '$.amount')) j;
+        FROM JSON_TABLE(IFNULL(SOPdiscSummary, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', orderid VARCHAR(500) PATH '$.orderid', srno VARCHAR(500) PATH '$.srno',
+             discount VARCHAR(500) PATH '$.discount', percent VARCHAR(500) PATH '$.percent', amount VARCHAR(500) PATH '$.amount')) j;
     INSERT INTO customerorderlevies (orderid, levyid, quantity, rate, uom, uomid, amount, hsncode, gstid, igstamt, cgstamt, sgstamt, igstrate, cgstrate, sgstrate)
-      SELECT v_id, NULLIF(j.levyid, ''), NULLIF(j.quantity, ''), NULLIF(j.rate, ''), j.uom, NULLIF(j.uomid, ''), NULLIF(j.amount, ''), j.hsncode, NULLIF(j.gstid, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.igstrate, ''), NULLIF(j.cgstrate, ''), NULLIF(j.sgstrate, '')
-        FROM JSON_TABLE(IFNULL(leviesarray, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', piid VARCHAR(500) PATH '$.piid', levyid VARCHAR(500) PATH '$.levyid', quantity VARCHAR(500) PATH '$.quantity', rate VARCHAR(500) PATH '$.rate', uom VARCHAR(500) PATH '$.uom', uomid VARCHAR(500) PATH '$.uomid', amount VARCHAR(500) PATH '$.amount', hsncode VARCHAR(500) PATH '$.hsncode', gstid VARCHAR(500) PATH '$.gstid', igstamt VARCHAR(500) PATH '$.igstamt', cgstamt VARCHAR(500) PATH '$.cgstamt', sgstamt VARCHAR(500) PATH '$.sgstamt', igstrate VARCHAR(500) PATH '$.igstrate', cgstrate VARCHAR(500) PATH '$.cgstrate', sgstrate VARCHAR(500) PATH '$.sgstrate')) j;
+      SELECT v_id, NULLIF(j.levyid, ''), NULLIF(j.quantity, ''), NULLIF(j.rate, ''), j.uom, NULLIF(j.uomid, ''), NULLIF(j.amount, ''),
+           j.hsncode, NULLIF(j.gstid, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.igstrate, ''),
+           NULLIF(j.cgstrate, ''), NULLIF(j.sgstrate, '')
+        FROM JSON_TABLE(IFNULL(leviesarray, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', piid VARCHAR(500) PATH '$.piid', levyid VARCHAR(500) PATH '$.levyid',
+             quantity VARCHAR(500) PATH '$.quantity', rate VARCHAR(500) PATH '$.rate', uom VARCHAR(500) PATH '$.uom',
+             uomid VARCHAR(500) PATH '$.uomid', amount VARCHAR(500) PATH '$.amount', hsncode VARCHAR(500) PATH '$.hsncode',
+             gstid VARCHAR(500) PATH '$.gstid', igstamt VARCHAR(500) PATH '$.igstamt', cgstamt VARCHAR(500) PATH '$.cgstamt',
+             sgstamt VARCHAR(500) PATH '$.sgstamt', igstrate VARCHAR(500) PATH '$.igstrate', cgstrate VARCHAR(500) PATH '$.cgstrate',
+             sgstrate VARCHAR(500) PATH '$.sgstrate')) j;
     SELECT v_id AS id, v_oano AS oano, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
 END //
@@ -331,12 +529,26 @@ END //
 -- documents required, accessories, packing instructions, installation info, discount summary, levies, uploaded files.
 CREATE PROCEDURE pr_orderdata(v_id BIGINT)
 BEGIN
-  SELECT o.id AS oaid, o.oano, o.oadate, o.customerid, o.customername, o.customeraddr1, o.customeraddr2, o.city, o.state, o.pin, o.customergstno, o.customercontactpersonname, o.customercontactpersonphone, o.customercontactpersondesignation, o.customercontactpersondepartment, o.billtocustomerid, o.billtocustomername, o.billtocustomeraddr1, o.billtocustomeraddr2, o.billtocity, o.billtostate, o.billtopin, o.billtocustomergstno, o.consigneecustomerid, o.consigneecustomername, o.consigneecustomeraddr1, o.consigneecustomeraddr2, o.consigneecity, o.consigneestate, o.consigneepin, o.consigneecustomergstno, o.custpono, o.custPodate, o.ourquoteno, o.ourquotedate, o.basicamt, o.discamt, o.netamt, o.igstamt, o.cgstamt, o.sgstamt, o.orderamt, o.cessamt, o.userid, o.orderstatus, o.confirmedbyuserid, o.approvedbymarketingheaduserid, o.approvedbycommercialuserid, o.approvedbyrandduserid, o.approvedbyproductionuserid, o.approvedbyceouserid, o.amendmentno, o.amendmentdate, o.cancelledon, o.cancelledbyuserid, o.remarks, o.coid, o.boid, o.fyid, o.createdby, o.createdon, o.modifiedby, o.modifiedon, o.ordertype, o.marketexecutive, o.concessionaltax, o.advancereceived, o.packinginstructions, o.installationinfo, o.roundoff, o.totalamtinfc, o.currency, o.conversionrate, o.billtocountry, o.consigneecountry, o.country, o.issubmitted, o.submittedon, o.prdnconfirmedon, p.name AS partyname
+  SELECT o.id AS oaid, o.oano, o.oadate, o.customerid, o.customername, o.customeraddr1, o.customeraddr2, o.city, o.state, o.pin,
+         o.customergstno, o.customercontactpersonname, o.customercontactpersonphone, o.customercontactpersondesignation,
+         o.customercontactpersondepartment, o.billtocustomerid, o.billtocustomername, o.billtocustomeraddr1, o.billtocustomeraddr2,
+         o.billtocity, o.billtostate, o.billtopin, o.billtocustomergstno, o.consigneecustomerid, o.consigneecustomername,
+         o.consigneecustomeraddr1, o.consigneecustomeraddr2, o.consigneecity, o.consigneestate, o.consigneepin, o.consigneecustomergstno,
+         o.custpono, o.custPodate, o.ourquoteno, o.ourquotedate, o.basicamt, o.discamt, o.netamt, o.igstamt, o.cgstamt, o.sgstamt,
+         o.orderamt, o.cessamt, o.userid, o.orderstatus, o.confirmedbyuserid, o.approvedbymarketingheaduserid, o.approvedbycommercialuserid,
+         o.approvedbyrandduserid, o.approvedbyproductionuserid, o.approvedbyceouserid, o.amendmentno, o.amendmentdate, o.cancelledon,
+         o.cancelledbyuserid, o.remarks, o.coid, o.boid, o.fyid, o.createdby, o.createdon, o.modifiedby, o.modifiedon, o.ordertype,
+         o.marketexecutive, o.concessionaltax, o.advancereceived, o.packinginstructions, o.installationinfo, o.roundoff, o.totalamtinfc,
+         o.currency, o.conversionrate, o.billtocountry, o.consigneecountry, o.country, o.issubmitted, o.submittedon, o.prdnconfirmedon, p.name AS partyname
     FROM customerorder o LEFT JOIN db_masters.party p ON p.id = o.customerid WHERE o.id = v_id;
-  SELECT d.id, d.orderid, d.itemid, d.billingdescription, d.isfoc, d.issample, d.specialcode, d.packing, d.uom, d.gstid, d.igstrate, d.sgstrate, d.cgstrate, d.cessrate, d.basicamount, d.mrp, d.rate, d.netrate, d.orderedquantity, d.itemdiscpercent, d.itemdiscamt, d.netamt, d.igstamt, d.cgstamt, d.sgstamt, d.cessamt, d.totalamt, d.remarks, d.qtyalreadydispatched, d.coid, d.boid, d.fyid, d.focqty, d.technicalspecs, d.hsncode, d.totalamtinfc, d.rateinfc, i.itemcode, i.itemname,
+  SELECT d.id, d.orderid, d.itemid, d.billingdescription, d.isfoc, d.issample, d.specialcode, d.packing, d.uom, d.gstid, d.igstrate,
+         d.sgstrate, d.cgstrate, d.cessrate, d.basicamount, d.mrp, d.rate, d.netrate, d.orderedquantity, d.itemdiscpercent, d.itemdiscamt,
+         d.netamt, d.igstamt, d.cgstamt, d.sgstamt, d.cessamt, d.totalamt, d.remarks, d.qtyalreadydispatched, d.coid, d.boid, d.fyid,
+         d.focqty, d.technicalspecs, d.hsncode, d.totalamtinfc, d.rateinfc, i.itemcode, i.itemname,
          d.orderedquantity - IFNULL(d.qtyalreadydispatched, 0) AS pendingqty
     FROM customerorderdetail d LEFT JOIN db_mm.itemmaster i ON i.id = d.itemid WHERE d.orderid = v_id ORDER BY d.id;
-  SELECT x.id, x.orderid, x.srno, x.paymenttermid, x.paymentterm, x.createdby, x.createdon, x.modifiedby, x.modifiedon, x.coid, x.boid, x.percent, x.amount FROM customerorderpaymentterm x WHERE x.orderid = v_id ORDER BY x.id;
+  SELECT x.id, x.orderid, x.srno, x.paymenttermid, x.paymentterm, x.createdby, x.createdon, x.modifiedby, x.modifiedon, x.coid, x.boid,
+         x.percent, x.amount FROM customerorderpaymentterm x WHERE x.orderid = v_id ORDER BY x.id;
   SELECT x.id, x.orderid, x.srno, x.termsandconditionsid, x.termsandcondition, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM customerordertnc x WHERE x.orderid = v_id ORDER BY x.id;
   SELECT x.id, x.orderid, x.itemid, x.remarks, x.deliverydate, x.qtytobedispatch, x.dispatchqty, x.dispatchon, x.deliverydatebyproduction FROM customerorderdelivery x WHERE x.orderid = v_id ORDER BY x.id;
   SELECT x.id, x.orderid, x.srno, x.documentid, x.documentinfo, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM customerorderdocuments x WHERE x.orderid = v_id ORDER BY x.id;
@@ -344,7 +556,8 @@ BEGIN
   SELECT x.id, x.orderid, x.srno, x.packinginstructionid, x.packinginstruction, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM customerorderpacking x WHERE x.orderid = v_id ORDER BY x.id;
   SELECT x.id, x.orderid, x.srno, x.installationid, x.installationinfo, x.createdby, x.createdon, x.modifiedby, x.modifiedon FROM customerorderinstallation x WHERE x.orderid = v_id ORDER BY x.id;
   SELECT x.id, x.orderid, x.srno, x.discount, x.percent, x.amount FROM customerorderdiscsummary x WHERE x.orderid = v_id ORDER BY x.id;
-  SELECT x.id, x.orderid, x.levyid, x.quantity, x.rate, x.uom, x.uomid, x.amount, x.hsncode, x.gstid, x.igstamt, x.cgstamt, x.sgstamt, x.igstrate, x.cgstrate, x.sgstrate FROM customerorderlevies x WHERE x.orderid = v_id ORDER BY x.id;
+  SELECT x.id, x.orderid, x.levyid, x.quantity, x.rate, x.uom, x.uomid, x.amount, x.hsncode, x.gstid, x.igstamt, x.cgstamt, x.sgstamt,
+         x.igstrate, x.cgstrate, x.sgstrate FROM customerorderlevies x WHERE x.orderid = v_id ORDER BY x.id;
   SELECT f.id, f.orderid, f.orderno, f.filename, f.fileinfo, f.createdby, f.createdon FROM customerorderfiles f WHERE f.orderid = v_id ORDER BY f.id;
 END //
 
@@ -365,9 +578,22 @@ END //
 -- The order as it was before update revisedid (header, lines); without revisedid, the list of its revisions.
 CREATE PROCEDURE pr_printcustomerorder_revised(coid INT, boid INT, oaid INT, userid INT, revisedid INT)
 BEGIN
-  SELECT o.id AS oaid, o.revisedid, o.revisedon, o.oano, o.oadate, o.customerid, o.customername, o.customeraddr1, o.customeraddr2, o.city, o.state, o.pin, o.customergstno, o.customercontactpersonname, o.customercontactpersonphone, o.customercontactpersondesignation, o.customercontactpersondepartment, o.billtocustomerid, o.billtocustomername, o.billtocustomeraddr1, o.billtocustomeraddr2, o.billtocity, o.billtostate, o.billtopin, o.billtocustomergstno, o.consigneecustomerid, o.consigneecustomername, o.consigneecustomeraddr1, o.consigneecustomeraddr2, o.consigneecity, o.consigneestate, o.consigneepin, o.consigneecustomergstno, o.custpono, o.custPodate, o.ourquoteno, o.ourquotedate, o.basicamt, o.discamt, o.netamt, o.igstamt, o.cgstamt, o.sgstamt, o.orderamt, o.cessamt, o.userid, o.orderstatus, o.confirmedbyuserid, o.approvedbymarketingheaduserid, o.approvedbycommercialuserid, o.approvedbyrandduserid, o.approvedbyproductionuserid, o.approvedbyceouserid, o.amendmentno, o.amendmentdate, o.cancelledon, o.cancelledbyuserid, o.remarks, o.coid, o.boid, o.fyid, o.createdby, o.createdon, o.modifiedby, o.modifiedon, o.ordertype, o.marketexecutive, o.concessionaltax, o.advancereceived, o.packinginstructions, o.installationinfo, o.roundoff, o.totalamtinfc, o.currency, o.conversionrate, o.billtocountry, o.consigneecountry, o.country
+  SELECT o.id AS oaid, o.revisedid, o.revisedon, o.oano, o.oadate, o.customerid, o.customername, o.customeraddr1, o.customeraddr2, o.city, o.state, o.pin, o.customergstno,
+         o.customercontactpersonname, o.customercontactpersonphone, o.customercontactpersondesignation, o.customercontactpersondepartment,
+         o.billtocustomerid, o.billtocustomername, o.billtocustomeraddr1, o.billtocustomeraddr2, o.billtocity, o.billtostate, o.billtopin,
+         o.billtocustomergstno, o.consigneecustomerid, o.consigneecustomername, o.consigneecustomeraddr1, o.consigneecustomeraddr2,
+         o.consigneecity, o.consigneestate, o.consigneepin, o.consigneecustomergstno, o.custpono, o.custPodate, o.ourquoteno,
+         o.ourquotedate, o.basicamt, o.discamt, o.netamt, o.igstamt, o.cgstamt, o.sgstamt, o.orderamt, o.cessamt, o.userid, o.orderstatus,
+         o.confirmedbyuserid, o.approvedbymarketingheaduserid, o.approvedbycommercialuserid, o.approvedbyrandduserid,
+         o.approvedbyproductionuserid, o.approvedbyceouserid, o.amendmentno, o.amendmentdate, o.cancelledon, o.cancelledbyuserid, o.remarks,
+         o.coid, o.boid, o.fyid, o.createdby, o.createdon, o.modifiedby, o.modifiedon, o.ordertype, o.marketexecutive, o.concessionaltax,
+         o.advancereceived, o.packinginstructions, o.installationinfo, o.roundoff, o.totalamtinfc, o.currency, o.conversionrate,
+         o.billtocountry, o.consigneecountry, o.country
     FROM customerorder_rev o WHERE o.id = oaid AND (IFNULL(revisedid, -1) = -1 OR o.revisedid = revisedid) ORDER BY o.revisedid;
-  SELECT d.revisedid, d.id, d.orderid, d.itemid, d.billingdescription, d.isfoc, d.issample, d.specialcode, d.packing, d.uom, d.gstid, d.igstrate, d.sgstrate, d.cgstrate, d.cessrate, d.basicamount, d.mrp, d.rate, d.netrate, d.orderedquantity, d.itemdiscpercent, d.itemdiscamt, d.netamt, d.igstamt, d.cgstamt, d.sgstamt, d.cessamt, d.totalamt, d.remarks, d.qtyalreadydispatched, d.coid, d.boid, d.fyid, d.focqty, d.technicalspecs, d.hsncode, d.totalamtinfc, d.rateinfc, i.itemcode, i.itemname
+  SELECT d.revisedid, d.id, d.orderid, d.itemid, d.billingdescription, d.isfoc, d.issample, d.specialcode, d.packing, d.uom, d.gstid, d.igstrate,
+         d.sgstrate, d.cgstrate, d.cessrate, d.basicamount, d.mrp, d.rate, d.netrate, d.orderedquantity, d.itemdiscpercent, d.itemdiscamt,
+         d.netamt, d.igstamt, d.cgstamt, d.sgstamt, d.cessamt, d.totalamt, d.remarks, d.qtyalreadydispatched, d.coid, d.boid, d.fyid,
+         d.focqty, d.technicalspecs, d.hsncode, d.totalamtinfc, d.rateinfc, i.itemcode, i.itemname
     FROM customerorderdetail_rev d LEFT JOIN db_mm.itemmaster i ON i.id = d.itemid
    WHERE d.orderid = oaid AND (IFNULL(revisedid, -1) = -1 OR d.revisedid = revisedid) ORDER BY d.revisedid, d.id;
 END //
@@ -546,9 +772,32 @@ BEGIN
     SELECT 0 AS id, 'Order not found' AS message;
   ELSE
     DELETE r FROM contractreview r WHERE r.oaid = v_oaid;
-    INSERT INTO contractreview (oaid, crdate, dealerexpenses, emddetailrequired, emddetail, emddate, securitydepositrequired, securitydepositdetail, securitydepositdate, ldclause, agreement, inspection, deliveryrequestedbycustomer, datecommittedbyproduction, qcandpackingdate, receivedbycustomerdate, stockorder, technicalquery, installationInfo, exciseexemption, ewaybillrequired, customerpendency, companypendency, contactuser, freight, remarks, reviewone, reviewtwo, reviewthree)
-      SELECT NULLIF(j.oaid, ''), db_general.fn_todate(j.crdate), j.dealerexpenses, LOWER(j.emddetailrequired) IN ('1','true'), j.emddetail, db_general.fn_todate(j.emddate), LOWER(j.securitydepositrequired) IN ('1','true'), j.securitydepositdetail, db_general.fn_todate(j.securitydepositdate), j.ldclause, j.agreement, j.inspection, j.deliveryrequestedbycustomer, j.datecommittedbyproduction, db_general.fn_todate(j.qcandpackingdate), db_general.fn_todate(j.receivedbycustomerdate), j.stockorder, j.technicalquery, j.installationInfo, j.exciseexemption, LOWER(j.ewaybillrequired) IN ('1','true'), j.customerpendency, j.companypendency, j.contactuser, j.freight, j.remarks, j.reviewone, j.reviewtwo, j.reviewthree
-        FROM JSON_TABLE(IFNULL(contractreview_tvp, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', oaid VARCHAR(500) PATH '$.oaid', crdate VARCHAR(500) PATH '$.crdate', dealerexpenses VARCHAR(500) PATH '$.dealerexpenses', emddetailrequired VARCHAR(500) PATH '$.emddetailrequired', emddetail VARCHAR(500) PATH '$.emddetail', emddate VARCHAR(500) PATH '$.emddate', securitydepositrequired VARCHAR(500) PATH '$.securitydepositrequired', securitydepositdetail VARCHAR(500) PATH '$.securitydepositdetail', securitydepositdate VARCHAR(500) PATH '$.securitydepositdate', ldclause VARCHAR(500) PATH '$.ldclause', agreement VARCHAR(500) PATH '$.agreement', inspection VARCHAR(500) PATH '$.inspection', deliveryrequestedbycustomer VARCHAR(500) PATH '$.deliveryrequestedbycustomer', datecommittedbyproduction VARCHAR(500) PATH '$.datecommittedbyproduction', qcandpackingdate VARCHAR(500) PATH '$.qcandpackingdate', receivedbycustomerdate VARCHAR(500) PATH '$.receivedbycustomerdate', stockorder VARCHAR(500) PATH '$.stockorder', technicalquery VARCHAR(500) PATH '$.technicalquery', installationInfo VARCHAR(500) PATH '$.installationInfo', exciseexemption VARCHAR(500) PATH '$.exciseexemption', ewaybillrequired VARCHAR(500) PATH '$.ewaybillrequired', customerpendency VARCHAR(500) PATH '$.customerpendency', companypendency VARCHAR(500) PATH '$.companypendency', contactuser VARCHAR(500) PATH '$.contactuser', freight VARCHAR(500) PATH '$.freight', remarks VARCHAR(500) PATH '$.remarks', reviewone VARCHAR(500) PATH '$.reviewone', reviewtwo VARCHAR(500) PATH '$.reviewtwo', reviewthree VARCHAR(500) PATH '$.reviewthree')) j;
+    INSERT INTO contractreview (oaid, crdate, dealerexpenses, emddetailrequired, emddetail, emddate, securitydepositrequired, securitydepositdetail,
+    securitydepositdate, ldclause, agreement, inspection, deliveryrequestedbycustomer, datecommittedbyproduction, qcandpackingdate,
+    receivedbycustomerdate, stockorder, technicalquery, installationInfo, exciseexemption, ewaybillrequired, customerpendency,
+    companypendency, contactuser, freight, remarks, reviewone, reviewtwo, reviewthree)
+      SELECT NULLIF(j.oaid, ''), db_general.fn_todate(j.crdate), j.dealerexpenses, LOWER(j.emddetailrequired) IN ('1','true'), j.emddetail,
+           db_general.fn_todate(j.emddate), LOWER(j.securitydepositrequired) IN ('1','true'), j.securitydepositdetail,
+           db_general.fn_todate(j.securitydepositdate), j.ldclause, j.agreement, j.inspection, j.deliveryrequestedbycustomer,
+           j.datecommittedbyproduction, db_general.fn_todate(j.qcandpackingdate), db_general.fn_todate(j.receivedbycustomerdate),
+           j.stockorder, j.technicalquery, j.installationInfo, j.exciseexemption, LOWER(j.ewaybillrequired) IN ('1','true'),
+           j.customerpendency, j.companypendency, j.contactuser, j.freight, j.remarks, j.reviewone, j.reviewtwo, j.reviewthree
+        FROM JSON_TABLE(IFNULL(contractreview_tvp, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', oaid VARCHAR(500) PATH '$.oaid', crdate VARCHAR(500) PATH '$.crdate',
+             dealerexpenses VARCHAR(500) PATH '$.dealerexpenses', emddetailrequired VARCHAR(500) PATH '$.emddetailrequired',
+             emddetail VARCHAR(500) PATH '$.emddetail', emddate VARCHAR(500) PATH '$.emddate',
+             securitydepositrequired VARCHAR(500) PATH '$.securitydepositrequired',
+             securitydepositdetail VARCHAR(500) PATH '$.securitydepositdetail', securitydepositdate VARCHAR(500) PATH '$.securitydepositdate',
+             ldclause VARCHAR(500) PATH '$.ldclause', agreement VARCHAR(500) PATH '$.agreement', inspection VARCHAR(500) PATH '$.inspection',
+             deliveryrequestedbycustomer VARCHAR(500) PATH '$.deliveryrequestedbycustomer',
+             datecommittedbyproduction VARCHAR(500) PATH '$.datecommittedbyproduction', qcandpackingdate VARCHAR(500) PATH '$.qcandpackingdate',
+             receivedbycustomerdate VARCHAR(500) PATH '$.receivedbycustomerdate', stockorder VARCHAR(500) PATH '$.stockorder',
+             technicalquery VARCHAR(500) PATH '$.technicalquery', installationInfo VARCHAR(500) PATH '$.installationInfo',
+             exciseexemption VARCHAR(500) PATH '$.exciseexemption', ewaybillrequired VARCHAR(500) PATH '$.ewaybillrequired',
+             customerpendency VARCHAR(500) PATH '$.customerpendency', companypendency VARCHAR(500) PATH '$.companypendency',
+             contactuser VARCHAR(500) PATH '$.contactuser', freight VARCHAR(500) PATH '$.freight', remarks VARCHAR(500) PATH '$.remarks',
+             reviewone VARCHAR(500) PATH '$.reviewone', reviewtwo VARCHAR(500) PATH '$.reviewtwo',
+             reviewthree VARCHAR(500) PATH '$.reviewthree')) j;
     SET v_id = LAST_INSERT_ID();
     UPDATE contractreview r SET r.coid = coid, r.boid = boid, r.createdby = userid WHERE r.id = v_id;
     SELECT v_id AS id, 'Saved successfully' AS message;
@@ -558,7 +807,11 @@ END //
 -- The contract review of an order (empty when none), then the order's header.
 CREATE PROCEDURE pr_getcontractreviewdata(coid INT, boid INT, orderid BIGINT)
 BEGIN
-  SELECT r.id, r.oaid, r.crdate, r.dealerexpenses, r.emddetailrequired, r.emddetail, r.emddate, r.securitydepositrequired, r.securitydepositdetail, r.securitydepositdate, r.ldclause, r.agreement, r.inspection, r.deliveryrequestedbycustomer, r.datecommittedbyproduction, r.qcandpackingdate, r.receivedbycustomerdate, r.stockorder, r.technicalquery, r.installationInfo, r.exciseexemption, r.ewaybillrequired, r.customerpendency, r.companypendency, r.contactuser, r.freight, r.remarks, r.reviewone, r.reviewtwo, r.reviewthree FROM contractreview r WHERE r.oaid = orderid;
+  SELECT r.id, r.oaid, r.crdate, r.dealerexpenses, r.emddetailrequired, r.emddetail, r.emddate, r.securitydepositrequired,
+         r.securitydepositdetail, r.securitydepositdate, r.ldclause, r.agreement, r.inspection, r.deliveryrequestedbycustomer,
+         r.datecommittedbyproduction, r.qcandpackingdate, r.receivedbycustomerdate, r.stockorder, r.technicalquery, r.installationInfo,
+         r.exciseexemption, r.ewaybillrequired, r.customerpendency, r.companypendency, r.contactuser, r.freight, r.remarks, r.reviewone,
+         r.reviewtwo, r.reviewthree FROM contractreview r WHERE r.oaid = orderid;
   SELECT o.id AS oaid, o.oano, o.oadate, o.customerid, o.customername, o.custpono, o.custPodate, o.orderamt, o.orderstatus
     FROM customerorder o WHERE o.id = orderid;
 END //

@@ -24,7 +24,10 @@ CREATE TABLE saleworkorder (
   businesssegmentid BIGINT,
   tobecheckedby VARCHAR(200),
   urgent VARCHAR(200),
-  reliefremarks TEXT, status VARCHAR(20) NOT NULL DEFAULT 'Open', revisedno INT, modifiedby INT, modifiedon DATETIME, submittedby INT, submittedon DATETIME, checkedby INT, checkedon DATETIME, checkedremarks TEXT, approvedby INT, approvedon DATETIME, approvedremarks TEXT);
+  reliefremarks TEXT,
+  status VARCHAR(20) NOT NULL DEFAULT 'Open', revisedno INT, modifiedby INT, modifiedon DATETIME, submittedby INT,
+  submittedon DATETIME, checkedby INT, checkedon DATETIME, checkedremarks TEXT, approvedby INT, approvedon DATETIME,
+  approvedremarks TEXT);
 CREATE TABLE saleworkorderdetail (
   id BIGINT AUTO_INCREMENT PRIMARY KEY, swoid BIGINT NOT NULL,
   itemid BIGINT,
@@ -106,7 +109,9 @@ CREATE TABLE customizedworkorder (
   modifiedby VARCHAR(200),
   modifiedon DATE,
   plantname VARCHAR(200),
-  tobecheckedby VARCHAR(200), status VARCHAR(20) NOT NULL DEFAULT 'Open', revisedno INT, checkedby INT, checkedon DATETIME, checkedbyremarks TEXT, approvedby INT, approvedon DATETIME, approvedbyremarks TEXT, acceptedby INT, acceptedon DATETIME, acceptedbyremarks TEXT);
+  tobecheckedby VARCHAR(200),
+  status VARCHAR(20) NOT NULL DEFAULT 'Open', revisedno INT, checkedby INT, checkedon DATETIME, checkedbyremarks TEXT,
+  approvedby INT, approvedon DATETIME, approvedbyremarks TEXT, acceptedby INT, acceptedon DATETIME, acceptedbyremarks TEXT);
 CREATE TABLE customizedworkorderdetail (
   id BIGINT AUTO_INCREMENT PRIMARY KEY, cwoid BIGINT NOT NULL,
   itemid BIGINT,
@@ -149,7 +154,8 @@ CREATE TABLE sparefeedback (
   remarks TEXT,
   deliverydate DATE,
   nextfeedbackdate DATE,
-  closeddate DATE, coid INT, boid INT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME);
+  closeddate DATE,
+  coid INT, boid INT, createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP, modifiedby INT, modifiedon DATETIME);
 
 DELIMITER //
 
@@ -179,25 +185,78 @@ BEGIN
     SELECT 0 AS id, v_no AS swono, 'Blank number already exists' AS message;
   ELSE
     IF statementtype = 'Insert' THEN
-      INSERT INTO saleworkorder (swono, swodate, oaid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetdate, coid, boid, fyid, createdby, createdon, businesssegmentid, tobecheckedby, urgent, reliefremarks)
-      SELECT v_no, db_general.fn_todate(j.swodate), NULLIF(j.oaid, ''), NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.remarks, NULLIF(j.bomid, ''), j.bomtype, db_general.fn_todate(j.prdntargetdate), v_coid, boid, v_fyid, userid, NOW(), NULLIF(j.businesssegmentid, ''), j.tobecheckedby, j.urgent, j.reliefremarks
-        FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(swoid VARCHAR(500) PATH '$.swoid', swono VARCHAR(500) PATH '$.swono', swodate VARCHAR(500) PATH '$.swodate', oaid VARCHAR(500) PATH '$.oaid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks', bomid VARCHAR(500) PATH '$.bomid', bomtype VARCHAR(500) PATH '$.bomtype', prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby', urgent VARCHAR(500) PATH '$.urgent', reliefremarks VARCHAR(500) PATH '$.reliefremarks')) j;
+      INSERT INTO saleworkorder (swono, swodate, oaid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetdate, coid, boid, fyid, createdby, createdon,
+    businesssegmentid, tobecheckedby, urgent, reliefremarks)
+      SELECT v_no, db_general.fn_todate(j.swodate), NULLIF(j.oaid, ''), NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.remarks,
+           NULLIF(j.bomid, ''), j.bomtype, db_general.fn_todate(j.prdntargetdate), v_coid, boid, v_fyid, userid, NOW(),
+           NULLIF(j.businesssegmentid, ''), j.tobecheckedby, j.urgent, j.reliefremarks
+        FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
+             swoid VARCHAR(500) PATH '$.swoid', swono VARCHAR(500) PATH '$.swono', swodate VARCHAR(500) PATH '$.swodate',
+             oaid VARCHAR(500) PATH '$.oaid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
+             itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks', bomid VARCHAR(500) PATH '$.bomid',
+             bomtype VARCHAR(500) PATH '$.bomtype', prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', coid VARCHAR(500) PATH '$.coid',
+             boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
+             createdon VARCHAR(500) PATH '$.createdon', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
+             tobecheckedby VARCHAR(500) PATH '$.tobecheckedby', urgent VARCHAR(500) PATH '$.urgent',
+             reliefremarks VARCHAR(500) PATH '$.reliefremarks')) j;
       SET v_id = LAST_INSERT_ID();
     ELSE
       INSERT INTO saleworkorder_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM saleworkorder h WHERE h.id = v_id), NOW() FROM saleworkorder x WHERE x.id = v_id;
       INSERT INTO saleworkorderdetail_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM saleworkorder h WHERE h.id = v_id), NOW() FROM saleworkorderdetail x WHERE x.swoid = v_id;
-      UPDATE saleworkorder t JOIN JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(swoid VARCHAR(500) PATH '$.swoid', swono VARCHAR(500) PATH '$.swono', swodate VARCHAR(500) PATH '$.swodate', oaid VARCHAR(500) PATH '$.oaid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks', bomid VARCHAR(500) PATH '$.bomid', bomtype VARCHAR(500) PATH '$.bomtype', prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby', urgent VARCHAR(500) PATH '$.urgent', reliefremarks VARCHAR(500) PATH '$.reliefremarks')) j ON t.id = j.swoid
-       SET t.swono = v_no, t.swodate = db_general.fn_todate(j.swodate), t.oaid = NULLIF(j.oaid, ''), t.itemid = NULLIF(j.itemid, ''), t.itemname = j.itemname, t.itemcode = j.itemcode, t.remarks = j.remarks, t.bomid = NULLIF(j.bomid, ''), t.bomtype = j.bomtype, t.prdntargetdate = db_general.fn_todate(j.prdntargetdate), t.coid = t.coid, t.boid = NULLIF(j.boid, ''), t.fyid = t.fyid, t.createdby = t.createdby, t.createdon = t.createdon, t.businesssegmentid = NULLIF(j.businesssegmentid, ''), t.tobecheckedby = j.tobecheckedby, t.urgent = j.urgent, t.reliefremarks = j.reliefremarks;
+      UPDATE saleworkorder t JOIN JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
+             swoid VARCHAR(500) PATH '$.swoid', swono VARCHAR(500) PATH '$.swono', swodate VARCHAR(500) PATH '$.swodate',
+             oaid VARCHAR(500) PATH '$.oaid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
+             itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks', bomid VARCHAR(500) PATH '$.bomid',
+             bomtype VARCHAR(500) PATH '$.bomtype', prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', coid VARCHAR(500) PATH '$.coid',
+             boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
+             createdon VARCHAR(500) PATH '$.createdon', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
+             tobecheckedby VARCHAR(500) PATH '$.tobecheckedby', urgent VARCHAR(500) PATH '$.urgent',
+             reliefremarks VARCHAR(500) PATH '$.reliefremarks')) j ON t.id = j.swoid
+       SET t.swono = v_no, t.swodate = db_general.fn_todate(j.swodate), t.oaid = NULLIF(j.oaid, ''), t.itemid = NULLIF(j.itemid, ''),
+           t.itemname = j.itemname, t.itemcode = j.itemcode, t.remarks = j.remarks, t.bomid = NULLIF(j.bomid, ''), t.bomtype = j.bomtype,
+           t.prdntargetdate = db_general.fn_todate(j.prdntargetdate), t.coid = t.coid, t.boid = NULLIF(j.boid, ''), t.fyid = t.fyid,
+           t.createdby = t.createdby, t.createdon = t.createdon, t.businesssegmentid = NULLIF(j.businesssegmentid, ''),
+           t.tobecheckedby = j.tobecheckedby, t.urgent = j.urgent, t.reliefremarks = j.reliefremarks;
       UPDATE saleworkorder h SET h.revisedno = IFNULL(h.revisedno, 0) + 1 WHERE h.id = v_id;
     END IF;
     DELETE x FROM saleworkorderdetail x WHERE x.swoid = v_id;
     DELETE x FROM saleworkorderbseg x WHERE x.swoid = v_id;
-    INSERT INTO saleworkorderdetail (swoid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetitemdate, ldid, thicknesid, fittingid, counterangel, innerline, outerline, noofline, drawingno, blankno, qty, uom, orderqty, statusid, dispatchdate, delivereddate, delaydays, cncremarks, assigneddeptid, holesizeid, catgid, reliefid, itemcatg, segmentid, typeid, formulaid, segmentqty, forecastrefdate, forecastremarks, issuspect, suspectremarks)
-      SELECT v_id, NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.remarks, NULLIF(j.bomid, ''), j.bomtype, db_general.fn_todate(j.prdntargetitemdate), NULLIF(j.ldid, ''), NULLIF(j.thicknesid, ''), NULLIF(j.fittingid, ''), j.counterangel, j.innerline, j.outerline, j.noofline, j.drawingno, j.blankno, NULLIF(j.qty, ''), j.uom, NULLIF(j.orderqty, ''), NULLIF(j.statusid, ''), db_general.fn_todate(j.dispatchdate), db_general.fn_todate(j.delivereddate), j.delaydays, j.cncremarks, NULLIF(j.assigneddeptid, ''), NULLIF(j.holesizeid, ''), NULLIF(j.catgid, ''), NULLIF(j.reliefid, ''), j.itemcatg, NULLIF(j.segmentid, ''), NULLIF(j.typeid, ''), NULLIF(j.formulaid, ''), NULLIF(j.segmentqty, ''), db_general.fn_todate(j.forecastrefdate), j.forecastremarks, j.issuspect, j.suspectremarks
-        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks', bomid VARCHAR(500) PATH '$.bomid', bomtype VARCHAR(500) PATH '$.bomtype', prdntargetitemdate VARCHAR(500) PATH '$.prdntargetitemdate', ldid VARCHAR(500) PATH '$.ldid', thicknesid VARCHAR(500) PATH '$.thicknesid', fittingid VARCHAR(500) PATH '$.fittingid', counterangel VARCHAR(500) PATH '$.counterangel', innerline VARCHAR(500) PATH '$.innerline', outerline VARCHAR(500) PATH '$.outerline', noofline VARCHAR(500) PATH '$.noofline', drawingno VARCHAR(500) PATH '$.drawingno', blankno VARCHAR(500) PATH '$.blankno', qty VARCHAR(500) PATH '$.qty', uom VARCHAR(500) PATH '$.uom', orderqty VARCHAR(500) PATH '$.orderqty', statusid VARCHAR(500) PATH '$.statusid', dispatchdate VARCHAR(500) PATH '$.dispatchdate', delivereddate VARCHAR(500) PATH '$.delivereddate', delaydays VARCHAR(500) PATH '$.delaydays', cncremarks VARCHAR(500) PATH '$.cncremarks', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid', holesizeid VARCHAR(500) PATH '$.holesizeid', catgid VARCHAR(500) PATH '$.catgid', reliefid VARCHAR(500) PATH '$.reliefid', itemcatg VARCHAR(500) PATH '$.itemcatg', segmentid VARCHAR(500) PATH '$.segmentid', typeid VARCHAR(500) PATH '$.typeid', formulaid VARCHAR(500) PATH '$.formulaid', segmentqty VARCHAR(500) PATH '$.segmentqty', forecastrefdate VARCHAR(500) PATH '$.forecastrefdate', forecastremarks VARCHAR(500) PATH '$.forecastremarks', issuspect VARCHAR(500) PATH '$.issuspect', suspectremarks VARCHAR(500) PATH '$.suspectremarks')) j;
+    INSERT INTO saleworkorderdetail (swoid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetitemdate, ldid, thicknesid, fittingid, counterangel,
+    innerline, outerline, noofline, drawingno, blankno, qty, uom, orderqty, statusid, dispatchdate, delivereddate, delaydays,
+    cncremarks, assigneddeptid, holesizeid, catgid, reliefid, itemcatg, segmentid, typeid, formulaid, segmentqty, forecastrefdate,
+    forecastremarks, issuspect, suspectremarks)
+      SELECT v_id, NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.remarks, NULLIF(j.bomid, ''), j.bomtype,
+           db_general.fn_todate(j.prdntargetitemdate), NULLIF(j.ldid, ''), NULLIF(j.thicknesid, ''), NULLIF(j.fittingid, ''), j.counterangel,
+           j.innerline, j.outerline, j.noofline, j.drawingno, j.blankno, NULLIF(j.qty, ''), j.uom, NULLIF(j.orderqty, ''),
+           NULLIF(j.statusid, ''), db_general.fn_todate(j.dispatchdate), db_general.fn_todate(j.delivereddate), j.delaydays, j.cncremarks,
+           NULLIF(j.assigneddeptid, ''), NULLIF(j.holesizeid, ''), NULLIF(j.catgid, ''), NULLIF(j.reliefid, ''), j.itemcatg,
+           NULLIF(j.segmentid, ''), NULLIF(j.typeid, ''), NULLIF(j.formulaid, ''), NULLIF(j.segmentqty, ''),
+           db_general.fn_todate(j.forecastrefdate), j.forecastremarks, j.issuspect, j.suspectremarks
+        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', itemid VARCHAR(500) PATH '$.itemid',
+             itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks',
+             bomid VARCHAR(500) PATH '$.bomid', bomtype VARCHAR(500) PATH '$.bomtype',
+             prdntargetitemdate VARCHAR(500) PATH '$.prdntargetitemdate', ldid VARCHAR(500) PATH '$.ldid',
+             thicknesid VARCHAR(500) PATH '$.thicknesid', fittingid VARCHAR(500) PATH '$.fittingid',
+             counterangel VARCHAR(500) PATH '$.counterangel', innerline VARCHAR(500) PATH '$.innerline',
+             outerline VARCHAR(500) PATH '$.outerline', noofline VARCHAR(500) PATH '$.noofline', drawingno VARCHAR(500) PATH '$.drawingno',
+             blankno VARCHAR(500) PATH '$.blankno', qty VARCHAR(500) PATH '$.qty', uom VARCHAR(500) PATH '$.uom',
+             orderqty VARCHAR(500) PATH '$.orderqty', statusid VARCHAR(500) PATH '$.statusid', dispatchdate VARCHAR(500) PATH '$.dispatchdate',
+             delivereddate VARCHAR(500) PATH '$.delivereddate', delaydays VARCHAR(500) PATH '$.delaydays',
+             cncremarks VARCHAR(500) PATH '$.cncremarks', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid',
+             holesizeid VARCHAR(500) PATH '$.holesizeid', catgid VARCHAR(500) PATH '$.catgid', reliefid VARCHAR(500) PATH '$.reliefid',
+             itemcatg VARCHAR(500) PATH '$.itemcatg', segmentid VARCHAR(500) PATH '$.segmentid', typeid VARCHAR(500) PATH '$.typeid',
+             formulaid VARCHAR(500) PATH '$.formulaid', segmentqty VARCHAR(500) PATH '$.segmentqty',
+             forecastrefdate VARCHAR(500) PATH '$.forecastrefdate', forecastremarks VARCHAR(500) PATH '$.forecastremarks',
+             issuspect VARCHAR(500) PATH '$.issuspect', suspectremarks VARCHAR(500) PATH '$.suspectremarks')) j;
     INSERT INTO saleworkorderbseg (swoid, feedtypeid, rmtypeid, itemid, batchkgs, percentage, kgs, min, max, average)
-      SELECT v_id, NULLIF(j.feedtypeid, ''), NULLIF(j.rmtypeid, ''), NULLIF(j.itemid, ''), NULLIF(j.batchkgs, ''), NULLIF(j.percentage, ''), NULLIF(j.kgs, ''), NULLIF(j.min, ''), NULLIF(j.max, ''), NULLIF(j.average, '')
-        FROM JSON_TABLE(IFNULL(detailbseg, '[]'), '$[*]' COLUMNS(feedtypeid VARCHAR(500) PATH '$.feedtypeid', rmtypeid VARCHAR(500) PATH '$.rmtypeid', itemid VARCHAR(500) PATH '$.itemid', batchkgs VARCHAR(500) PATH '$.batchkgs', percentage VARCHAR(500) PATH '$.percentage', kgs VARCHAR(500) PATH '$.kgs', swoid VARCHAR(500) PATH '$.swoid', min VARCHAR(500) PATH '$.min', max VARCHAR(500) PATH '$.max', average VARCHAR(500) PATH '$.average')) j;
+      SELECT v_id, NULLIF(j.feedtypeid, ''), NULLIF(j.rmtypeid, ''), NULLIF(j.itemid, ''), NULLIF(j.batchkgs, ''), NULLIF(j.percentage, ''),
+           NULLIF(j.kgs, ''), NULLIF(j.min, ''), NULLIF(j.max, ''), NULLIF(j.average, '')
+        FROM JSON_TABLE(IFNULL(detailbseg, '[]'), '$[*]' COLUMNS(
+             feedtypeid VARCHAR(500) PATH '$.feedtypeid', rmtypeid VARCHAR(500) PATH '$.rmtypeid', itemid VARCHAR(500) PATH '$.itemid',
+             batchkgs VARCHAR(500) PATH '$.batchkgs', percentage VARCHAR(500) PATH '$.percentage', kgs VARCHAR(500) PATH '$.kgs',
+             swoid VARCHAR(500) PATH '$.swoid', min VARCHAR(500) PATH '$.min', max VARCHAR(500) PATH '$.max',
+             average VARCHAR(500) PATH '$.average')) j;
     SELECT v_id AS id, v_no AS swono, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
 END //
@@ -207,15 +266,46 @@ END //
 CREATE PROCEDURE pr_save_saleswork_orderdetail(coid INT, boid INT, userid INT, detaildata LONGTEXT, paramdata LONGTEXT)
 BEGIN
   DECLARE v_n INT;
-  UPDATE saleworkorderdetail t JOIN JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks', bomid VARCHAR(500) PATH '$.bomid', bomtype VARCHAR(500) PATH '$.bomtype', prdntargetitemdate VARCHAR(500) PATH '$.prdntargetitemdate', ldid VARCHAR(500) PATH '$.ldid', thicknesid VARCHAR(500) PATH '$.thicknesid', fittingid VARCHAR(500) PATH '$.fittingid', counterangel VARCHAR(500) PATH '$.counterangel', innerline VARCHAR(500) PATH '$.innerline', outerline VARCHAR(500) PATH '$.outerline', noofline VARCHAR(500) PATH '$.noofline', drawingno VARCHAR(500) PATH '$.drawingno', blankno VARCHAR(500) PATH '$.blankno', qty VARCHAR(500) PATH '$.qty', uom VARCHAR(500) PATH '$.uom', orderqty VARCHAR(500) PATH '$.orderqty', statusid VARCHAR(500) PATH '$.statusid', dispatchdate VARCHAR(500) PATH '$.dispatchdate', delivereddate VARCHAR(500) PATH '$.delivereddate', delaydays VARCHAR(500) PATH '$.delaydays', cncremarks VARCHAR(500) PATH '$.cncremarks', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid', holesizeid VARCHAR(500) PATH '$.holesizeid', catgid VARCHAR(500) PATH '$.catgid', reliefid VARCHAR(500) PATH '$.reliefid', itemcatg VARCHAR(500) PATH '$.itemcatg', segmentid VARCHAR(500) PATH '$.segmentid', typeid VARCHAR(500) PATH '$.typeid', formulaid VARCHAR(500) PATH '$.formulaid', segmentqty VARCHAR(500) PATH '$.segmentqty', forecastrefdate VARCHAR(500) PATH '$.forecastrefdate', forecastremarks VARCHAR(500) PATH '$.forecastremarks', issuspect VARCHAR(500) PATH '$.issuspect', suspectremarks VARCHAR(500) PATH '$.suspectremarks')) j ON t.id = j.id
-       SET t.itemid = NULLIF(j.itemid, ''), t.itemname = j.itemname, t.itemcode = j.itemcode, t.remarks = j.remarks, t.bomid = NULLIF(j.bomid, ''), t.bomtype = j.bomtype, t.prdntargetitemdate = db_general.fn_todate(j.prdntargetitemdate), t.ldid = NULLIF(j.ldid, ''), t.thicknesid = NULLIF(j.thicknesid, ''), t.fittingid = NULLIF(j.fittingid, ''), t.counterangel = j.counterangel, t.innerline = j.innerline, t.outerline = j.outerline, t.noofline = j.noofline, t.drawingno = j.drawingno, t.blankno = j.blankno, t.qty = NULLIF(j.qty, ''), t.uom = j.uom, t.orderqty = NULLIF(j.orderqty, ''), t.statusid = NULLIF(j.statusid, ''), t.dispatchdate = db_general.fn_todate(j.dispatchdate), t.delivereddate = db_general.fn_todate(j.delivereddate), t.delaydays = j.delaydays, t.cncremarks = j.cncremarks, t.assigneddeptid = NULLIF(j.assigneddeptid, ''), t.holesizeid = NULLIF(j.holesizeid, ''), t.catgid = NULLIF(j.catgid, ''), t.reliefid = NULLIF(j.reliefid, ''), t.itemcatg = j.itemcatg, t.segmentid = NULLIF(j.segmentid, ''), t.typeid = NULLIF(j.typeid, ''), t.formulaid = NULLIF(j.formulaid, ''), t.segmentqty = NULLIF(j.segmentqty, ''), t.forecastrefdate = db_general.fn_todate(j.forecastrefdate), t.forecastremarks = j.forecastremarks, t.issuspect = j.issuspect, t.suspectremarks = j.suspectremarks;
+  UPDATE saleworkorderdetail t JOIN JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', itemid VARCHAR(500) PATH '$.itemid',
+             itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks',
+             bomid VARCHAR(500) PATH '$.bomid', bomtype VARCHAR(500) PATH '$.bomtype',
+             prdntargetitemdate VARCHAR(500) PATH '$.prdntargetitemdate', ldid VARCHAR(500) PATH '$.ldid',
+             thicknesid VARCHAR(500) PATH '$.thicknesid', fittingid VARCHAR(500) PATH '$.fittingid',
+             counterangel VARCHAR(500) PATH '$.counterangel', innerline VARCHAR(500) PATH '$.innerline',
+             outerline VARCHAR(500) PATH '$.outerline', noofline VARCHAR(500) PATH '$.noofline', drawingno VARCHAR(500) PATH '$.drawingno',
+             blankno VARCHAR(500) PATH '$.blankno', qty VARCHAR(500) PATH '$.qty', uom VARCHAR(500) PATH '$.uom',
+             orderqty VARCHAR(500) PATH '$.orderqty', statusid VARCHAR(500) PATH '$.statusid', dispatchdate VARCHAR(500) PATH '$.dispatchdate',
+             delivereddate VARCHAR(500) PATH '$.delivereddate', delaydays VARCHAR(500) PATH '$.delaydays',
+             cncremarks VARCHAR(500) PATH '$.cncremarks', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid',
+             holesizeid VARCHAR(500) PATH '$.holesizeid', catgid VARCHAR(500) PATH '$.catgid', reliefid VARCHAR(500) PATH '$.reliefid',
+             itemcatg VARCHAR(500) PATH '$.itemcatg', segmentid VARCHAR(500) PATH '$.segmentid', typeid VARCHAR(500) PATH '$.typeid',
+             formulaid VARCHAR(500) PATH '$.formulaid', segmentqty VARCHAR(500) PATH '$.segmentqty',
+             forecastrefdate VARCHAR(500) PATH '$.forecastrefdate', forecastremarks VARCHAR(500) PATH '$.forecastremarks',
+             issuspect VARCHAR(500) PATH '$.issuspect', suspectremarks VARCHAR(500) PATH '$.suspectremarks')) j ON t.id = j.id
+       SET t.itemid = NULLIF(j.itemid, ''), t.itemname = j.itemname, t.itemcode = j.itemcode, t.remarks = j.remarks,
+           t.bomid = NULLIF(j.bomid, ''), t.bomtype = j.bomtype, t.prdntargetitemdate = db_general.fn_todate(j.prdntargetitemdate),
+           t.ldid = NULLIF(j.ldid, ''), t.thicknesid = NULLIF(j.thicknesid, ''), t.fittingid = NULLIF(j.fittingid, ''),
+           t.counterangel = j.counterangel, t.innerline = j.innerline, t.outerline = j.outerline, t.noofline = j.noofline,
+           t.drawingno = j.drawingno, t.blankno = j.blankno, t.qty = NULLIF(j.qty, ''), t.uom = j.uom, t.orderqty = NULLIF(j.orderqty, ''),
+           t.statusid = NULLIF(j.statusid, ''), t.dispatchdate = db_general.fn_todate(j.dispatchdate),
+           t.delivereddate = db_general.fn_todate(j.delivereddate), t.delaydays = j.delaydays, t.cncremarks = j.cncremarks,
+           t.assigneddeptid = NULLIF(j.assigneddeptid, ''), t.holesizeid = NULLIF(j.holesizeid, ''), t.catgid = NULLIF(j.catgid, ''),
+           t.reliefid = NULLIF(j.reliefid, ''), t.itemcatg = j.itemcatg, t.segmentid = NULLIF(j.segmentid, ''),
+           t.typeid = NULLIF(j.typeid, ''), t.formulaid = NULLIF(j.formulaid, ''), t.segmentqty = NULLIF(j.segmentqty, ''),
+           t.forecastrefdate = db_general.fn_todate(j.forecastrefdate), t.forecastremarks = j.forecastremarks, t.issuspect = j.issuspect,
+           t.suspectremarks = j.suspectremarks;
   SET v_n = ROW_COUNT();
   DELETE p FROM saleworkorderparam p
    WHERE EXISTS (SELECT 1 FROM JSON_TABLE(IFNULL(paramdata, '[]'), '$[*]' COLUMNS(woid VARCHAR(20) PATH '$.woid', itemid VARCHAR(20) PATH '$.itemid')) j
                   WHERE j.woid = p.woid AND j.itemid = p.itemid);
   INSERT INTO saleworkorderparam (templateid, woid, stageid, itemid, paramid, value1, value2)
-      SELECT NULLIF(j.templateid, ''), NULLIF(j.woid, ''), NULLIF(j.stageid, ''), NULLIF(j.itemid, ''), NULLIF(j.paramid, ''), j.value1, j.value2
-        FROM JSON_TABLE(IFNULL(paramdata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', templateid VARCHAR(500) PATH '$.templateid', woid VARCHAR(500) PATH '$.woid', stageid VARCHAR(500) PATH '$.stageid', itemid VARCHAR(500) PATH '$.itemid', paramid VARCHAR(500) PATH '$.paramid', value1 VARCHAR(500) PATH '$.value1', value2 VARCHAR(500) PATH '$.value2')) j;
+      SELECT NULLIF(j.templateid, ''), NULLIF(j.woid, ''), NULLIF(j.stageid, ''), NULLIF(j.itemid, ''), NULLIF(j.paramid, ''), j.value1,
+           j.value2
+        FROM JSON_TABLE(IFNULL(paramdata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', templateid VARCHAR(500) PATH '$.templateid', woid VARCHAR(500) PATH '$.woid',
+             stageid VARCHAR(500) PATH '$.stageid', itemid VARCHAR(500) PATH '$.itemid', paramid VARCHAR(500) PATH '$.paramid',
+             value1 VARCHAR(500) PATH '$.value1', value2 VARCHAR(500) PATH '$.value2')) j;
   SELECT IFNULL(CAST(JSON_VALUE(detaildata, '$[0].id') AS UNSIGNED), CAST(JSON_VALUE(paramdata, '$[0].woid') AS UNSIGNED)) AS id,
          IF(v_n = 0 AND JSON_LENGTH(IFNULL(paramdata, '[]')) = 0, 'Nothing saved', 'Saved successfully') AS message;
 END //
@@ -223,9 +313,14 @@ END //
 -- One SWO: header (with the order and customer), lines with item and department, formulation rows, PPC-stage parameter values.
 CREATE PROCEDURE pr_getsaleworkorderdata(coid INT, boid INT, swoid INT)
 BEGIN
-  SELECT w.id AS swoid, w.swono, w.swodate, w.oaid, w.itemid, w.itemname, w.itemcode, w.remarks, w.bomid, w.bomtype, w.prdntargetdate, w.coid, w.boid, w.fyid, w.createdby, w.createdon, w.businesssegmentid, w.tobecheckedby, w.urgent, w.reliefremarks, w.status, w.revisedno, w.submittedon, w.checkedon, w.checkedremarks, w.approvedon, w.approvedremarks, o.oano, o.customerid, o.customername
+  SELECT w.id AS swoid, w.swono, w.swodate, w.oaid, w.itemid, w.itemname, w.itemcode, w.remarks, w.bomid, w.bomtype, w.prdntargetdate,
+         w.coid, w.boid, w.fyid, w.createdby, w.createdon, w.businesssegmentid, w.tobecheckedby, w.urgent, w.reliefremarks, w.status,
+         w.revisedno, w.submittedon, w.checkedon, w.checkedremarks, w.approvedon, w.approvedremarks, o.oano, o.customerid, o.customername
     FROM saleworkorder w LEFT JOIN customerorder o ON o.id = w.oaid WHERE w.id = swoid;
-  SELECT d.id, d.swoid, d.itemid, d.itemname, d.itemcode, d.remarks, d.bomid, d.bomtype, d.prdntargetitemdate, d.ldid, d.thicknesid, d.fittingid, d.counterangel, d.innerline, d.outerline, d.noofline, d.drawingno, d.blankno, d.qty, d.uom, d.orderqty, d.statusid, d.dispatchdate, d.delivereddate, d.delaydays, d.cncremarks, d.assigneddeptid, d.holesizeid, d.catgid, d.reliefid, d.itemcatg, d.segmentid, d.typeid, d.formulaid, d.segmentqty, d.forecastrefdate, d.forecastremarks, d.issuspect, d.suspectremarks, dp.name AS department FROM saleworkorderdetail d LEFT JOIN db_masters.department dp ON dp.id = d.assigneddeptid
+  SELECT d.id, d.swoid, d.itemid, d.itemname, d.itemcode, d.remarks, d.bomid, d.bomtype, d.prdntargetitemdate, d.ldid, d.thicknesid,
+         d.fittingid, d.counterangel, d.innerline, d.outerline, d.noofline, d.drawingno, d.blankno, d.qty, d.uom, d.orderqty, d.statusid,
+         d.dispatchdate, d.delivereddate, d.delaydays, d.cncremarks, d.assigneddeptid, d.holesizeid, d.catgid, d.reliefid, d.itemcatg,
+         d.segmentid, d.typeid, d.formulaid, d.segmentqty, d.forecastrefdate, d.forecastremarks, d.issuspect, d.suspectremarks, dp.name AS department FROM saleworkorderdetail d LEFT JOIN db_masters.department dp ON dp.id = d.assigneddeptid
    WHERE d.swoid = swoid ORDER BY d.id;
   SELECT b.id, b.swoid, b.feedtypeid, b.rmtypeid, b.itemid, b.batchkgs, b.percentage, b.kgs, b.min, b.max, b.average FROM saleworkorderbseg b WHERE b.swoid = swoid ORDER BY b.id;
   SELECT p.id, p.templateid, p.woid, p.stageid, p.itemid, p.paramid, p.value1, p.value2 FROM saleworkorderparam p WHERE p.woid = swoid ORDER BY p.id;
@@ -234,9 +329,14 @@ END //
 -- The SWO print (revisedid not used: the current SWO), the same shape as its data with the item master's code and name on the lines.
 CREATE PROCEDURE pr_printsaleworkorder(coid INT, boid INT, swoid INT, revisedid INT)
 BEGIN
-  SELECT w.id AS swoid, w.swono, w.swodate, w.oaid, w.itemid, w.itemname, w.itemcode, w.remarks, w.bomid, w.bomtype, w.prdntargetdate, w.coid, w.boid, w.fyid, w.createdby, w.createdon, w.businesssegmentid, w.tobecheckedby, w.urgent, w.reliefremarks, w.status, w.revisedno, w.submittedon, w.checkedon, w.checkedremarks, w.approvedon, w.approvedremarks, o.oano, o.oadate, o.customername, o.custpono
+  SELECT w.id AS swoid, w.swono, w.swodate, w.oaid, w.itemid, w.itemname, w.itemcode, w.remarks, w.bomid, w.bomtype, w.prdntargetdate,
+         w.coid, w.boid, w.fyid, w.createdby, w.createdon, w.businesssegmentid, w.tobecheckedby, w.urgent, w.reliefremarks, w.status,
+         w.revisedno, w.submittedon, w.checkedon, w.checkedremarks, w.approvedon, w.approvedremarks, o.oano, o.oadate, o.customername, o.custpono
     FROM saleworkorder w LEFT JOIN customerorder o ON o.id = w.oaid WHERE w.id = swoid;
-  SELECT d.id, d.swoid, d.itemid, d.itemname, d.itemcode, d.remarks, d.bomid, d.bomtype, d.prdntargetitemdate, d.ldid, d.thicknesid, d.fittingid, d.counterangel, d.innerline, d.outerline, d.noofline, d.drawingno, d.blankno, d.qty, d.uom, d.orderqty, d.statusid, d.dispatchdate, d.delivereddate, d.delaydays, d.cncremarks, d.assigneddeptid, d.holesizeid, d.catgid, d.reliefid, d.itemcatg, d.segmentid, d.typeid, d.formulaid, d.segmentqty, d.forecastrefdate, d.forecastremarks, d.issuspect, d.suspectremarks, i.itemcode AS masteritemcode, i.itemname AS masteritemname, dp.name AS department
+  SELECT d.id, d.swoid, d.itemid, d.itemname, d.itemcode, d.remarks, d.bomid, d.bomtype, d.prdntargetitemdate, d.ldid, d.thicknesid,
+         d.fittingid, d.counterangel, d.innerline, d.outerline, d.noofline, d.drawingno, d.blankno, d.qty, d.uom, d.orderqty, d.statusid,
+         d.dispatchdate, d.delivereddate, d.delaydays, d.cncremarks, d.assigneddeptid, d.holesizeid, d.catgid, d.reliefid, d.itemcatg,
+         d.segmentid, d.typeid, d.formulaid, d.segmentqty, d.forecastrefdate, d.forecastremarks, d.issuspect, d.suspectremarks, i.itemcode AS masteritemcode, i.itemname AS masteritemname, dp.name AS department
     FROM saleworkorderdetail d LEFT JOIN db_mm.itemmaster i ON i.id = d.itemid LEFT JOIN db_masters.department dp ON dp.id = d.assigneddeptid
    WHERE d.swoid = swoid ORDER BY d.id;
 END //
@@ -244,9 +344,14 @@ END //
 -- The SWO as it was before update revisedid (header, lines); without revisedid, all its revisions.
 CREATE PROCEDURE pr_printsaleworkorder_revised(coid INT, boid INT, swoid INT, revisedid INT)
 BEGIN
-  SELECT w.revisedid, w.revisedon, w.id AS swoid, w.swono, w.swodate, w.oaid, w.itemid, w.itemname, w.itemcode, w.remarks, w.bomid, w.bomtype, w.prdntargetdate, w.coid, w.boid, w.fyid, w.createdby, w.createdon, w.businesssegmentid, w.tobecheckedby, w.urgent, w.reliefremarks, w.status, w.revisedno AS revno, w.submittedon, w.checkedon, w.checkedremarks, w.approvedon, w.approvedremarks
+  SELECT w.revisedid, w.revisedon, w.id AS swoid, w.swono, w.swodate, w.oaid, w.itemid, w.itemname, w.itemcode, w.remarks, w.bomid, w.bomtype, w.prdntargetdate,
+         w.coid, w.boid, w.fyid, w.createdby, w.createdon, w.businesssegmentid, w.tobecheckedby, w.urgent, w.reliefremarks, w.status,
+         w.revisedno AS revno, w.submittedon, w.checkedon, w.checkedremarks, w.approvedon, w.approvedremarks
     FROM saleworkorder_rev w WHERE w.id = swoid AND (IFNULL(revisedid, -1) = -1 OR w.revisedid = revisedid) ORDER BY w.revisedid;
-  SELECT d.revisedid, d.id, d.swoid, d.itemid, d.itemname, d.itemcode, d.remarks, d.bomid, d.bomtype, d.prdntargetitemdate, d.ldid, d.thicknesid, d.fittingid, d.counterangel, d.innerline, d.outerline, d.noofline, d.drawingno, d.blankno, d.qty, d.uom, d.orderqty, d.statusid, d.dispatchdate, d.delivereddate, d.delaydays, d.cncremarks, d.assigneddeptid, d.holesizeid, d.catgid, d.reliefid, d.itemcatg, d.segmentid, d.typeid, d.formulaid, d.segmentqty, d.forecastrefdate, d.forecastremarks, d.issuspect, d.suspectremarks FROM saleworkorderdetail_rev d
+  SELECT d.revisedid, d.id, d.swoid, d.itemid, d.itemname, d.itemcode, d.remarks, d.bomid, d.bomtype, d.prdntargetitemdate, d.ldid, d.thicknesid,
+         d.fittingid, d.counterangel, d.innerline, d.outerline, d.noofline, d.drawingno, d.blankno, d.qty, d.uom, d.orderqty, d.statusid,
+         d.dispatchdate, d.delivereddate, d.delaydays, d.cncremarks, d.assigneddeptid, d.holesizeid, d.catgid, d.reliefid, d.itemcatg,
+         d.segmentid, d.typeid, d.formulaid, d.segmentqty, d.forecastrefdate, d.forecastremarks, d.issuspect, d.suspectremarks FROM saleworkorderdetail_rev d
    WHERE d.swoid = swoid AND (IFNULL(revisedid, -1) = -1 OR d.revisedid = revisedid) ORDER BY d.revisedid, d.id;
 END //
 
@@ -335,26 +440,40 @@ BEGIN
 END //
 
 -- A page of SWOs (urgent, order type, status type 'O' open/'A' approved, a line of department deptid, fyid), then the count.
-CREATE PROCEDURE pr_getsaleworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), urgent VARCHAR(10), fyid INT, ordertype CHAR(1), type CHAR(1), deptid BIGINT, useridfilter BIGINT, filtertype CHAR(1))
+CREATE PROCEDURE pr_getsaleworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), urgent VARCHAR(10), fyid INT, ordertype CHAR(1), type CHAR(1),
+  deptid BIGINT, useridfilter BIGINT, filtertype CHAR(1))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS w.id AS swoid, w.swono, w.swodate, w.oaid, o.oano, o.customername, w.itemid, w.itemname, w.itemcode, w.prdntargetdate, w.urgent, w.status, w.revisedno, w.businesssegmentid
+  SELECT SQL_CALC_FOUND_ROWS w.id AS swoid, w.swono, w.swodate, w.oaid, o.oano, o.customername, w.itemid, w.itemname, w.itemcode, w.prdntargetdate,
+         w.urgent, w.status, w.revisedno, w.businesssegmentid
     FROM saleworkorder w LEFT JOIN customerorder o ON o.id = w.oaid
-   WHERE (IFNULL(coid, 0) = 0 OR w.coid = coid) AND (IFNULL(fyid, 0) = 0 OR w.fyid = fyid) AND (IFNULL(urgent, '') = '' OR w.urgent = urgent) AND (IFNULL(ordertype, '') = '' OR o.ordertype = ordertype) AND (IFNULL(type, '') = '' OR (type = 'A') = (w.status = 'Approved')) AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM saleworkorderdetail d WHERE d.swoid = w.id AND d.assigneddeptid = deptid)) AND (IFNULL(useridfilter, 0) = 0 OR w.createdby = useridfilter) AND (IFNULL(search, '') = '' OR w.swono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%') OR w.itemname LIKE CONCAT('%', search, '%'))
+   WHERE (IFNULL(coid, 0) = 0 OR w.coid = coid) AND (IFNULL(fyid, 0) = 0 OR w.fyid = fyid)
+     AND (IFNULL(urgent, '') = '' OR w.urgent = urgent) AND (IFNULL(ordertype, '') = '' OR o.ordertype = ordertype)
+     AND (IFNULL(type, '') = '' OR (type = 'A') = (w.status = 'Approved'))
+     AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM saleworkorderdetail d WHERE d.swoid = w.id
+     AND d.assigneddeptid = deptid)) AND (IFNULL(useridfilter, 0) = 0 OR w.createdby = useridfilter)
+     AND (IFNULL(search, '') = '' OR w.swono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%') OR w.itemname LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', w.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', w.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- SWOs waiting: passtype 'C' submitted (to check), 'A' checked (to approve), otherwise approved; then the count.
-CREATE PROCEDURE pr_getsaleworkorderconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, menuid INT, requestedid INT, passtype CHAR(1), ordertype CHAR(1), sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200))
+CREATE PROCEDURE pr_getsaleworkorderconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, menuid INT, requestedid INT,
+  passtype CHAR(1), ordertype CHAR(1), sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS w.id AS swoid, w.swono, w.swodate, w.oaid, o.oano, o.customername, w.itemid, w.itemname, w.itemcode, w.prdntargetdate, w.urgent, w.status, w.revisedno, w.businesssegmentid
+  SELECT SQL_CALC_FOUND_ROWS w.id AS swoid, w.swono, w.swodate, w.oaid, o.oano, o.customername, w.itemid, w.itemname, w.itemcode, w.prdntargetdate,
+         w.urgent, w.status, w.revisedno, w.businesssegmentid
     FROM saleworkorder w LEFT JOIN customerorder o ON o.id = w.oaid
-   WHERE w.status = CASE passtype WHEN 'C' THEN 'Submitted' WHEN 'A' THEN 'Checked' ELSE 'Approved' END AND (IFNULL(coid, 0) = 0 OR w.coid = coid) AND (IFNULL(ordertype, '') = '' OR o.ordertype = ordertype) AND (IFNULL(requestedid, 0) = 0 OR w.id = requestedid) AND (IFNULL(search, '') = '' OR w.swono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%') OR w.itemname LIKE CONCAT('%', search, '%'))
+   WHERE w.status = CASE passtype WHEN 'C' THEN 'Submitted' WHEN 'A' THEN 'Checked' ELSE 'Approved' END
+     AND (IFNULL(coid, 0) = 0 OR w.coid = coid) AND (IFNULL(ordertype, '') = '' OR o.ordertype = ordertype)
+     AND (IFNULL(requestedid, 0) = 0 OR w.id = requestedid)
+     AND (IFNULL(search, '') = '' OR w.swono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%') OR w.itemname LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', w.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', w.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
@@ -384,21 +503,57 @@ BEGIN
     SELECT 0 AS id, v_no AS cwono, 'Customer order or work order is required' AS message;
   ELSE
     IF statementtype = 'Insert' THEN
-      INSERT INTO customizedworkorder (cwono, cwodate, swoid, oaid, ordertype, prdntargetdate, businesssegmentid, remarks, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon, plantname, tobecheckedby)
-      SELECT v_no, db_general.fn_todate(j.cwodate), NULLIF(j.swoid, ''), NULLIF(j.oaid, ''), j.ordertype, db_general.fn_todate(j.prdntargetdate), NULLIF(j.businesssegmentid, ''), j.remarks, v_coid, boid, v_fyid, userid, NOW(), j.modifiedby, db_general.fn_todate(j.modifiedon), j.plantname, j.tobecheckedby
-        FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(cwoid VARCHAR(500) PATH '$.cwoid', cwono VARCHAR(500) PATH '$.cwono', cwodate VARCHAR(500) PATH '$.cwodate', swoid VARCHAR(500) PATH '$.swoid', oaid VARCHAR(500) PATH '$.oaid', ordertype VARCHAR(500) PATH '$.ordertype', prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', plantname VARCHAR(500) PATH '$.plantname', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
+      INSERT INTO customizedworkorder (cwono, cwodate, swoid, oaid, ordertype, prdntargetdate, businesssegmentid, remarks, coid, boid, fyid, createdby, createdon,
+    modifiedby, modifiedon, plantname, tobecheckedby)
+      SELECT v_no, db_general.fn_todate(j.cwodate), NULLIF(j.swoid, ''), NULLIF(j.oaid, ''), j.ordertype,
+           db_general.fn_todate(j.prdntargetdate), NULLIF(j.businesssegmentid, ''), j.remarks, v_coid, boid, v_fyid, userid, NOW(),
+           j.modifiedby, db_general.fn_todate(j.modifiedon), j.plantname, j.tobecheckedby
+        FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
+             cwoid VARCHAR(500) PATH '$.cwoid', cwono VARCHAR(500) PATH '$.cwono', cwodate VARCHAR(500) PATH '$.cwodate',
+             swoid VARCHAR(500) PATH '$.swoid', oaid VARCHAR(500) PATH '$.oaid', ordertype VARCHAR(500) PATH '$.ordertype',
+             prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
+             remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid',
+             fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon',
+             modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon',
+             plantname VARCHAR(500) PATH '$.plantname', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
       SET v_id = LAST_INSERT_ID();
     ELSE
       INSERT INTO customizedworkorder_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM customizedworkorder h WHERE h.id = v_id), NOW() FROM customizedworkorder x WHERE x.id = v_id;
       INSERT INTO customizedworkorderdetail_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM customizedworkorder h WHERE h.id = v_id), NOW() FROM customizedworkorderdetail x WHERE x.cwoid = v_id;
-      UPDATE customizedworkorder t JOIN JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(cwoid VARCHAR(500) PATH '$.cwoid', cwono VARCHAR(500) PATH '$.cwono', cwodate VARCHAR(500) PATH '$.cwodate', swoid VARCHAR(500) PATH '$.swoid', oaid VARCHAR(500) PATH '$.oaid', ordertype VARCHAR(500) PATH '$.ordertype', prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon', plantname VARCHAR(500) PATH '$.plantname', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.cwoid
-       SET t.cwono = v_no, t.cwodate = db_general.fn_todate(j.cwodate), t.swoid = NULLIF(j.swoid, ''), t.oaid = NULLIF(j.oaid, ''), t.ordertype = j.ordertype, t.prdntargetdate = db_general.fn_todate(j.prdntargetdate), t.businesssegmentid = NULLIF(j.businesssegmentid, ''), t.remarks = j.remarks, t.coid = t.coid, t.boid = NULLIF(j.boid, ''), t.fyid = t.fyid, t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid, t.modifiedon = NOW(), t.plantname = j.plantname, t.tobecheckedby = j.tobecheckedby;
+      UPDATE customizedworkorder t JOIN JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
+             cwoid VARCHAR(500) PATH '$.cwoid', cwono VARCHAR(500) PATH '$.cwono', cwodate VARCHAR(500) PATH '$.cwodate',
+             swoid VARCHAR(500) PATH '$.swoid', oaid VARCHAR(500) PATH '$.oaid', ordertype VARCHAR(500) PATH '$.ordertype',
+             prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
+             remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid',
+             fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon',
+             modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon',
+             plantname VARCHAR(500) PATH '$.plantname', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.cwoid
+       SET t.cwono = v_no, t.cwodate = db_general.fn_todate(j.cwodate), t.swoid = NULLIF(j.swoid, ''), t.oaid = NULLIF(j.oaid, ''),
+           t.ordertype = j.ordertype, t.prdntargetdate = db_general.fn_todate(j.prdntargetdate),
+           t.businesssegmentid = NULLIF(j.businesssegmentid, ''), t.remarks = j.remarks, t.coid = t.coid, t.boid = NULLIF(j.boid, ''),
+           t.fyid = t.fyid, t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid, t.modifiedon = NOW(),
+           t.plantname = j.plantname, t.tobecheckedby = j.tobecheckedby;
       UPDATE customizedworkorder h SET h.revisedno = IFNULL(h.revisedno, 0) + 1 WHERE h.id = v_id;
     END IF;
     DELETE x FROM customizedworkorderdetail x WHERE x.cwoid = v_id;
-    INSERT INTO customizedworkorderdetail (cwoid, itemid, itemname, itemcode, prdntargetitemdate, qty, uom, orderqty, assigneddeptid, remarks, itemseq, drawingno, revdetail, gearboxdtl, motordtl, extraspare, parameter1, parameter2, plnsqnno, status, gearboxitemid, motoritemid, vehicletypeid, consignmentno)
-      SELECT v_id, NULLIF(j.itemid, ''), j.itemname, j.itemcode, db_general.fn_todate(j.prdntargetitemdate), NULLIF(j.qty, ''), j.uom, NULLIF(j.orderqty, ''), NULLIF(j.assigneddeptid, ''), j.remarks, j.itemseq, j.drawingno, j.revdetail, j.gearboxdtl, j.motordtl, j.extraspare, j.parameter1, j.parameter2, j.plnsqnno, j.status, NULLIF(j.gearboxitemid, ''), NULLIF(j.motoritemid, ''), NULLIF(j.vehicletypeid, ''), j.consignmentno
-        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', cwoid VARCHAR(500) PATH '$.cwoid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', prdntargetitemdate VARCHAR(500) PATH '$.prdntargetitemdate', qty VARCHAR(500) PATH '$.qty', uom VARCHAR(500) PATH '$.uom', orderqty VARCHAR(500) PATH '$.orderqty', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid', remarks VARCHAR(500) PATH '$.remarks', itemseq VARCHAR(500) PATH '$.itemseq', drawingno VARCHAR(500) PATH '$.drawingno', revdetail VARCHAR(500) PATH '$.revdetail', gearboxdtl VARCHAR(500) PATH '$.gearboxdtl', motordtl VARCHAR(500) PATH '$.motordtl', extraspare VARCHAR(500) PATH '$.extraspare', parameter1 VARCHAR(500) PATH '$.parameter1', parameter2 VARCHAR(500) PATH '$.parameter2', plnsqnno VARCHAR(500) PATH '$.plnsqnno', status VARCHAR(500) PATH '$.status', gearboxitemid VARCHAR(500) PATH '$.gearboxitemid', motoritemid VARCHAR(500) PATH '$.motoritemid', vehicletypeid VARCHAR(500) PATH '$.vehicletypeid', consignmentno VARCHAR(500) PATH '$.consignmentno')) j;
+    INSERT INTO customizedworkorderdetail (cwoid, itemid, itemname, itemcode, prdntargetitemdate, qty, uom, orderqty, assigneddeptid, remarks, itemseq, drawingno, revdetail,
+    gearboxdtl, motordtl, extraspare, parameter1, parameter2, plnsqnno, status, gearboxitemid, motoritemid, vehicletypeid,
+    consignmentno)
+      SELECT v_id, NULLIF(j.itemid, ''), j.itemname, j.itemcode, db_general.fn_todate(j.prdntargetitemdate), NULLIF(j.qty, ''), j.uom,
+           NULLIF(j.orderqty, ''), NULLIF(j.assigneddeptid, ''), j.remarks, j.itemseq, j.drawingno, j.revdetail, j.gearboxdtl, j.motordtl,
+           j.extraspare, j.parameter1, j.parameter2, j.plnsqnno, j.status, NULLIF(j.gearboxitemid, ''), NULLIF(j.motoritemid, ''),
+           NULLIF(j.vehicletypeid, ''), j.consignmentno
+        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', cwoid VARCHAR(500) PATH '$.cwoid', itemid VARCHAR(500) PATH '$.itemid',
+             itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode',
+             prdntargetitemdate VARCHAR(500) PATH '$.prdntargetitemdate', qty VARCHAR(500) PATH '$.qty', uom VARCHAR(500) PATH '$.uom',
+             orderqty VARCHAR(500) PATH '$.orderqty', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid',
+             remarks VARCHAR(500) PATH '$.remarks', itemseq VARCHAR(500) PATH '$.itemseq', drawingno VARCHAR(500) PATH '$.drawingno',
+             revdetail VARCHAR(500) PATH '$.revdetail', gearboxdtl VARCHAR(500) PATH '$.gearboxdtl', motordtl VARCHAR(500) PATH '$.motordtl',
+             extraspare VARCHAR(500) PATH '$.extraspare', parameter1 VARCHAR(500) PATH '$.parameter1',
+             parameter2 VARCHAR(500) PATH '$.parameter2', plnsqnno VARCHAR(500) PATH '$.plnsqnno', status VARCHAR(500) PATH '$.status',
+             gearboxitemid VARCHAR(500) PATH '$.gearboxitemid', motoritemid VARCHAR(500) PATH '$.motoritemid',
+             vehicletypeid VARCHAR(500) PATH '$.vehicletypeid', consignmentno VARCHAR(500) PATH '$.consignmentno')) j;
     SELECT v_id AS id, v_no AS cwono, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
 END //
@@ -406,26 +561,38 @@ END //
 -- One CWO: header with order and SWO numbers, then its lines with department.
 CREATE PROCEDURE pr_getcustomizedworkorderdata(coid INT, boid INT, cwoid INT)
 BEGIN
-  SELECT c.id AS cwoid, c.cwono, c.cwodate, c.swoid, c.oaid, c.ordertype, c.prdntargetdate, c.businesssegmentid, c.remarks, c.coid, c.boid, c.fyid, c.createdby, c.createdon, c.modifiedby, c.modifiedon, c.plantname, c.tobecheckedby, c.status, c.revisedno, c.checkedon, c.checkedbyremarks, c.approvedon, c.approvedbyremarks, c.acceptedon, c.acceptedbyremarks, o.oano, o.customername, w.swono FROM customizedworkorder c LEFT JOIN customerorder o ON o.id = c.oaid
+  SELECT c.id AS cwoid, c.cwono, c.cwodate, c.swoid, c.oaid, c.ordertype, c.prdntargetdate, c.businesssegmentid, c.remarks, c.coid, c.boid,
+         c.fyid, c.createdby, c.createdon, c.modifiedby, c.modifiedon, c.plantname, c.tobecheckedby, c.status, c.revisedno, c.checkedon,
+         c.checkedbyremarks, c.approvedon, c.approvedbyremarks, c.acceptedon, c.acceptedbyremarks, o.oano, o.customername, w.swono FROM customizedworkorder c LEFT JOIN customerorder o ON o.id = c.oaid
     LEFT JOIN saleworkorder w ON w.id = c.swoid WHERE c.id = cwoid;
-  SELECT d.id, d.cwoid, d.itemid, d.itemname, d.itemcode, d.prdntargetitemdate, d.qty, d.uom, d.orderqty, d.assigneddeptid, d.remarks, d.itemseq, d.drawingno, d.revdetail, d.gearboxdtl, d.motordtl, d.extraspare, d.parameter1, d.parameter2, d.plnsqnno, d.status, d.gearboxitemid, d.motoritemid, d.vehicletypeid, d.consignmentno, dp.name AS department FROM customizedworkorderdetail d LEFT JOIN db_masters.department dp ON dp.id = d.assigneddeptid
+  SELECT d.id, d.cwoid, d.itemid, d.itemname, d.itemcode, d.prdntargetitemdate, d.qty, d.uom, d.orderqty, d.assigneddeptid, d.remarks,
+         d.itemseq, d.drawingno, d.revdetail, d.gearboxdtl, d.motordtl, d.extraspare, d.parameter1, d.parameter2, d.plnsqnno, d.status,
+         d.gearboxitemid, d.motoritemid, d.vehicletypeid, d.consignmentno, dp.name AS department FROM customizedworkorderdetail d LEFT JOIN db_masters.department dp ON dp.id = d.assigneddeptid
    WHERE d.cwoid = cwoid ORDER BY d.id;
 END //
 
 CREATE PROCEDURE pr_printcustomizedworkdata(coid INT, boid INT, cwoid INT, revisedid INT)
 BEGIN
-  SELECT c.id AS cwoid, c.cwono, c.cwodate, c.swoid, c.oaid, c.ordertype, c.prdntargetdate, c.businesssegmentid, c.remarks, c.coid, c.boid, c.fyid, c.createdby, c.createdon, c.modifiedby, c.modifiedon, c.plantname, c.tobecheckedby, c.status, c.revisedno, c.checkedon, c.checkedbyremarks, c.approvedon, c.approvedbyremarks, c.acceptedon, c.acceptedbyremarks, o.oano, o.oadate, o.customername, o.custpono, w.swono FROM customizedworkorder c LEFT JOIN customerorder o ON o.id = c.oaid
+  SELECT c.id AS cwoid, c.cwono, c.cwodate, c.swoid, c.oaid, c.ordertype, c.prdntargetdate, c.businesssegmentid, c.remarks, c.coid, c.boid,
+         c.fyid, c.createdby, c.createdon, c.modifiedby, c.modifiedon, c.plantname, c.tobecheckedby, c.status, c.revisedno, c.checkedon,
+         c.checkedbyremarks, c.approvedon, c.approvedbyremarks, c.acceptedon, c.acceptedbyremarks, o.oano, o.oadate, o.customername, o.custpono, w.swono FROM customizedworkorder c LEFT JOIN customerorder o ON o.id = c.oaid
     LEFT JOIN saleworkorder w ON w.id = c.swoid WHERE c.id = cwoid;
-  SELECT d.id, d.cwoid, d.itemid, d.itemname, d.itemcode, d.prdntargetitemdate, d.qty, d.uom, d.orderqty, d.assigneddeptid, d.remarks, d.itemseq, d.drawingno, d.revdetail, d.gearboxdtl, d.motordtl, d.extraspare, d.parameter1, d.parameter2, d.plnsqnno, d.status, d.gearboxitemid, d.motoritemid, d.vehicletypeid, d.consignmentno, i.itemcode AS masteritemcode, i.itemname AS masteritemname, dp.name AS department FROM customizedworkorderdetail d
+  SELECT d.id, d.cwoid, d.itemid, d.itemname, d.itemcode, d.prdntargetitemdate, d.qty, d.uom, d.orderqty, d.assigneddeptid, d.remarks,
+         d.itemseq, d.drawingno, d.revdetail, d.gearboxdtl, d.motordtl, d.extraspare, d.parameter1, d.parameter2, d.plnsqnno, d.status,
+         d.gearboxitemid, d.motoritemid, d.vehicletypeid, d.consignmentno, i.itemcode AS masteritemcode, i.itemname AS masteritemname, dp.name AS department FROM customizedworkorderdetail d
     LEFT JOIN db_mm.itemmaster i ON i.id = d.itemid LEFT JOIN db_masters.department dp ON dp.id = d.assigneddeptid WHERE d.cwoid = cwoid ORDER BY d.id;
 END //
 
 -- The CWO as it was before update revisedid (header, lines); without revisedid, all its revisions.
 CREATE PROCEDURE pr_printcustomizedworkdata_revised(coid INT, boid INT, cwoid INT, revisedid INT)
 BEGIN
-  SELECT c.revisedid, c.revisedon, c.id AS cwoid, c.cwono, c.cwodate, c.swoid, c.oaid, c.ordertype, c.prdntargetdate, c.businesssegmentid, c.remarks, c.coid, c.boid, c.fyid, c.createdby, c.createdon, c.modifiedby, c.modifiedon, c.plantname, c.tobecheckedby, c.status, c.revisedno AS revno, c.checkedon, c.checkedbyremarks, c.approvedon, c.approvedbyremarks, c.acceptedon, c.acceptedbyremarks
+  SELECT c.revisedid, c.revisedon, c.id AS cwoid, c.cwono, c.cwodate, c.swoid, c.oaid, c.ordertype, c.prdntargetdate, c.businesssegmentid, c.remarks, c.coid, c.boid,
+         c.fyid, c.createdby, c.createdon, c.modifiedby, c.modifiedon, c.plantname, c.tobecheckedby, c.status, c.revisedno AS revno, c.checkedon,
+         c.checkedbyremarks, c.approvedon, c.approvedbyremarks, c.acceptedon, c.acceptedbyremarks
     FROM customizedworkorder_rev c WHERE c.id = cwoid AND (IFNULL(revisedid, -1) = -1 OR c.revisedid = revisedid) ORDER BY c.revisedid;
-  SELECT d.revisedid, d.id, d.cwoid, d.itemid, d.itemname, d.itemcode, d.prdntargetitemdate, d.qty, d.uom, d.orderqty, d.assigneddeptid, d.remarks, d.itemseq, d.drawingno, d.revdetail, d.gearboxdtl, d.motordtl, d.extraspare, d.parameter1, d.parameter2, d.plnsqnno, d.status, d.gearboxitemid, d.motoritemid, d.vehicletypeid, d.consignmentno FROM customizedworkorderdetail_rev d
+  SELECT d.revisedid, d.id, d.cwoid, d.itemid, d.itemname, d.itemcode, d.prdntargetitemdate, d.qty, d.uom, d.orderqty, d.assigneddeptid, d.remarks,
+         d.itemseq, d.drawingno, d.revdetail, d.gearboxdtl, d.motordtl, d.extraspare, d.parameter1, d.parameter2, d.plnsqnno, d.status,
+         d.gearboxitemid, d.motoritemid, d.vehicletypeid, d.consignmentno FROM customizedworkorderdetail_rev d
    WHERE d.cwoid = cwoid AND (IFNULL(revisedid, -1) = -1 OR d.revisedid = revisedid) ORDER BY d.revisedid, d.id;
 END //
 
@@ -450,26 +617,35 @@ BEGIN
 END //
 
 -- A page of CWOs (order type; filtertype 'O' not yet accepted, 'A' accepted), then the count.
-CREATE PROCEDURE pr_getcustomizedworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), fyid INT, ordertype CHAR(1), filtertype CHAR(1))
+CREATE PROCEDURE pr_getcustomizedworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), fyid INT, ordertype CHAR(1), filtertype CHAR(1))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS c.id AS cwoid, c.cwono, c.cwodate, c.oaid, o.oano, o.customername, c.swoid, w.swono, c.ordertype, c.prdntargetdate, c.plantname, c.status, c.revisedno
+  SELECT SQL_CALC_FOUND_ROWS c.id AS cwoid, c.cwono, c.cwodate, c.oaid, o.oano, o.customername, c.swoid, w.swono, c.ordertype, c.prdntargetdate,
+         c.plantname, c.status, c.revisedno
     FROM customizedworkorder c LEFT JOIN customerorder o ON o.id = c.oaid LEFT JOIN saleworkorder w ON w.id = c.swoid
-   WHERE (IFNULL(coid, 0) = 0 OR c.coid = coid) AND (IFNULL(fyid, 0) = 0 OR c.fyid = fyid) AND (IFNULL(ordertype, '') = '' OR c.ordertype = ordertype) AND (IFNULL(filtertype, '') = '' OR (filtertype = 'A') = (c.status = 'Accepted')) AND (IFNULL(search, '') = '' OR c.cwono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%'))
+   WHERE (IFNULL(coid, 0) = 0 OR c.coid = coid) AND (IFNULL(fyid, 0) = 0 OR c.fyid = fyid)
+     AND (IFNULL(ordertype, '') = '' OR c.ordertype = ordertype)
+     AND (IFNULL(filtertype, '') = '' OR (filtertype = 'A') = (c.status = 'Accepted'))
+     AND (IFNULL(search, '') = '' OR c.cwono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', c.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', c.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
 -- CWOs waiting: passtype 'C' open (to check), 'A' checked (to approve), otherwise approved (to accept); then the count.
-CREATE PROCEDURE pr_getcustomizedworkorderconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, menuid INT, passtype CHAR(1), type CHAR(1), sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200))
+CREATE PROCEDURE pr_getcustomizedworkorderconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, menuid INT, passtype CHAR(1),
+  type CHAR(1), sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS c.id AS cwoid, c.cwono, c.cwodate, c.oaid, o.oano, o.customername, c.swoid, w.swono, c.ordertype, c.prdntargetdate, c.plantname, c.status, c.revisedno
+  SELECT SQL_CALC_FOUND_ROWS c.id AS cwoid, c.cwono, c.cwodate, c.oaid, o.oano, o.customername, c.swoid, w.swono, c.ordertype, c.prdntargetdate,
+         c.plantname, c.status, c.revisedno
     FROM customizedworkorder c LEFT JOIN customerorder o ON o.id = c.oaid LEFT JOIN saleworkorder w ON w.id = c.swoid
-   WHERE c.status = CASE passtype WHEN 'C' THEN 'Open' WHEN 'A' THEN 'Checked' ELSE 'Approved' END AND (IFNULL(coid, 0) = 0 OR c.coid = coid) AND (IFNULL(type, '') = '' OR c.ordertype = type) AND (IFNULL(search, '') = '' OR c.cwono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%'))
+   WHERE c.status = CASE passtype WHEN 'C' THEN 'Open' WHEN 'A' THEN 'Checked' ELSE 'Approved' END
+     AND (IFNULL(coid, 0) = 0 OR c.coid = coid) AND (IFNULL(type, '') = '' OR c.ordertype = type)
+     AND (IFNULL(search, '') = '' OR c.cwono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', c.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', c.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
@@ -483,26 +659,47 @@ BEGIN
                  WHERE NOT EXISTS (SELECT 1 FROM saleworkorder w WHERE w.id = j.swoid)) THEN
     SELECT 0 AS id, 'Work order is required' AS message;
   ELSE
-    UPDATE sparefeedback t JOIN JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', customer VARCHAR(500) PATH '$.customer', blankno VARCHAR(500) PATH '$.blankno', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', productionoutput VARCHAR(500) PATH '$.productionoutput', remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate', nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j ON t.id = j.id
-       SET t.swoid = NULLIF(j.swoid, ''), t.customer = j.customer, t.blankno = j.blankno, t.itemid = NULLIF(j.itemid, ''), t.itemname = j.itemname, t.itemcode = j.itemcode, t.productionoutput = j.productionoutput, t.remarks = j.remarks, t.deliverydate = db_general.fn_todate(j.deliverydate), t.nextfeedbackdate = db_general.fn_todate(j.nextfeedbackdate), t.closeddate = db_general.fn_todate(j.closeddate);
+    UPDATE sparefeedback t JOIN JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', customer VARCHAR(500) PATH '$.customer',
+             blankno VARCHAR(500) PATH '$.blankno', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
+             itemcode VARCHAR(500) PATH '$.itemcode', productionoutput VARCHAR(500) PATH '$.productionoutput',
+             remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate',
+             nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j ON t.id = j.id
+       SET t.swoid = NULLIF(j.swoid, ''), t.customer = j.customer, t.blankno = j.blankno, t.itemid = NULLIF(j.itemid, ''),
+           t.itemname = j.itemname, t.itemcode = j.itemcode, t.productionoutput = j.productionoutput, t.remarks = j.remarks,
+           t.deliverydate = db_general.fn_todate(j.deliverydate), t.nextfeedbackdate = db_general.fn_todate(j.nextfeedbackdate),
+           t.closeddate = db_general.fn_todate(j.closeddate);
     UPDATE sparefeedback f SET f.modifiedby = userid, f.modifiedon = NOW()
      WHERE f.id IN (SELECT CAST(j.id AS UNSIGNED) FROM JSON_TABLE(detaildata, '$[*]' COLUMNS(id VARCHAR(20) PATH '$.id')) j WHERE IFNULL(j.id, '') NOT IN ('', '0'));
     INSERT INTO sparefeedback (swoid, customer, blankno, itemid, itemname, itemcode, productionoutput, remarks, deliverydate, nextfeedbackdate, closeddate, coid, boid, createdby)
-      SELECT NULLIF(j.swoid, ''), j.customer, j.blankno, NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.productionoutput, j.remarks, db_general.fn_todate(j.deliverydate), db_general.fn_todate(j.nextfeedbackdate), db_general.fn_todate(j.closeddate), coid, boid, userid
-        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', customer VARCHAR(500) PATH '$.customer', blankno VARCHAR(500) PATH '$.blankno', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', productionoutput VARCHAR(500) PATH '$.productionoutput', remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate', nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j WHERE IFNULL(j.id, '') IN ('', '0');
+      SELECT NULLIF(j.swoid, ''), j.customer, j.blankno, NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.productionoutput, j.remarks,
+         db_general.fn_todate(j.deliverydate), db_general.fn_todate(j.nextfeedbackdate), db_general.fn_todate(j.closeddate), coid, boid, userid
+        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
+             id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', customer VARCHAR(500) PATH '$.customer',
+             blankno VARCHAR(500) PATH '$.blankno', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
+             itemcode VARCHAR(500) PATH '$.itemcode', productionoutput VARCHAR(500) PATH '$.productionoutput',
+             remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate',
+             nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j WHERE IFNULL(j.id, '') IN ('', '0');
     SET v_id = LAST_INSERT_ID();
     SELECT CAST(IF(v_id = 0, JSON_VALUE(detaildata, '$[0].id'), v_id) AS UNSIGNED) AS id, 'Saved successfully' AS message;
   END IF;
 END //
 
 -- A page of spare feedback (type 'O' open, 'C' closed; dates on deliverydate), then the count.
-CREATE PROCEDURE pr_getsparefeedbacklist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), type CHAR(1), fromdate VARCHAR(30), todate VARCHAR(30))
+CREATE PROCEDURE pr_getsparefeedbacklist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, sort VARCHAR(50),
+  sortorder VARCHAR(10), search VARCHAR(200), type CHAR(1), fromdate VARCHAR(30),
+  todate VARCHAR(30))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS f.id, f.swoid, f.customer, f.blankno, f.itemid, f.itemname, f.itemcode, f.productionoutput, f.remarks, f.deliverydate, f.nextfeedbackdate, f.closeddate, w.swono
+  SELECT SQL_CALC_FOUND_ROWS f.id, f.swoid, f.customer, f.blankno, f.itemid, f.itemname, f.itemcode, f.productionoutput, f.remarks,
+         f.deliverydate,
+         f.nextfeedbackdate, f.closeddate, w.swono
     FROM sparefeedback f LEFT JOIN saleworkorder w ON w.id = f.swoid
-   WHERE (IFNULL(coid, 0) = 0 OR f.coid = coid) AND (IFNULL(type, '') = '' OR (type = 'C') = (f.closeddate IS NOT NULL)) AND (IFNULL(fromdate, '') = '' OR f.deliverydate >= db_general.fn_todate(fromdate)) AND (IFNULL(todate, '') = '' OR f.deliverydate <= db_general.fn_todate(todate)) AND (IFNULL(search, '') = '' OR f.customer LIKE CONCAT('%', search, '%') OR f.blankno LIKE CONCAT('%', search, '%') OR f.itemname LIKE CONCAT('%', search, '%'))
+   WHERE (IFNULL(coid, 0) = 0 OR f.coid = coid) AND (IFNULL(type, '') = '' OR (type = 'C') = (f.closeddate IS NOT NULL))
+     AND (IFNULL(fromdate, '') = '' OR f.deliverydate >= db_general.fn_todate(fromdate))
+     AND (IFNULL(todate, '') = '' OR f.deliverydate <= db_general.fn_todate(todate))
+     AND (IFNULL(search, '') = '' OR f.customer LIKE CONCAT('%', search, '%') OR f.blankno LIKE CONCAT('%', search, '%') OR f.itemname LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', f.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', f.id, NULL) DESC
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;
