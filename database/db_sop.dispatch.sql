@@ -594,7 +594,7 @@ BEGIN
   SELECT v_n AS id, IF(v_n = 0, 'No confirmed dispatch advice given', IF(action = 'Reject', 'Sent back', IF(passtype = 'C', 'Checked', 'Approved'))) AS message;
 END //
 
--- Dispatch accepts confirmed DAs (their quantities go to the orders' qtyalreadydispatched), or with action 'Cancel' cancels them.
+-- Dispatch accepts confirmed DAs (their quantities go to the orders' qtyalreadydispatched), or with action 'Cancel' or 'Reject' cancels them.
 CREATE PROCEDURE pr_acceptdispatchorder(coid INT, boid INT, fyid INT, userid INT, action VARCHAR(20), acceptda LONGTEXT)
 BEGIN
   DECLARE v_n INT;
@@ -604,7 +604,7 @@ BEGIN
              cancelledreason TEXT PATH '$.cancelledreason')) j
       JOIN dispatchadvice d ON d.id = j.daid WHERE d.status = 'Confirmed';
   SELECT COUNT(*) INTO v_n FROM tmp_acc;
-  IF IFNULL(action, '') = 'Cancel' THEN
+  IF IFNULL(action, '') IN ('Cancel', 'Reject') THEN
     UPDATE dispatchadvice d JOIN tmp_acc t ON t.daid = d.id
        SET d.status = 'Cancelled', d.cancelledreason = t.cancelledreason, d.cancelledbyuserid = userid, d.cancelledon = NOW();
   ELSE
@@ -617,7 +617,7 @@ BEGIN
     UPDATE dispatchadvicedetail x JOIN tmp_acc t ON t.daid = x.daid SET x.dispatched_qty = x.qtytodispatch;
   END IF;
   DROP TEMPORARY TABLE tmp_acc;
-  SELECT v_n AS id, IF(v_n = 0, 'No confirmed dispatch advice given', IF(IFNULL(action, '') = 'Cancel', 'Cancelled', 'Accepted')) AS message;
+  SELECT v_n AS id, IF(v_n = 0, 'No confirmed dispatch advice given', IF(IFNULL(action, '') IN ('Cancel', 'Reject'), 'Cancelled', 'Accepted')) AS message;
 END //
 
 -- An accepted DA becomes a proforma (db_sop.salesinvoice with pino and invoicetype 'PI', lines priced from the order) in the financial year given.
