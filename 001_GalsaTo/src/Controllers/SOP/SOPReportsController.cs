@@ -359,7 +359,7 @@ namespace GalsaTo.Controllers.SOP
 
                 }
 
-                id = id.OrderBy(m => m.trndate).ToList();
+                id = id.OrderBy(m => Convert.ToDateTime(m.trndate)).ToList();
 
 
                 ih.Add(new itemheader

@@ -147,7 +147,7 @@ namespace GalsaTo.BusinessLayer.SOP
         Utility.AddParameters("@boid", SqlDbType.Int, boid);
         Utility.AddParameters("@customerid", SqlDbType.Int, customerid);
         Utility.AddParameters("@ordertype", SqlDbType.Int, ordertype);
-        Ds = (DataSet)oData.ReturnObject(Utility.theParams, "[db_sop].[pr_getpendingordersPI]", Utility.ObjectEnum.DataSet);
+        Ds = (DataSet)oData.ReturnObject(Utility.theParams, "[db_sop].[pr_getpendingorders]", Utility.ObjectEnum.DataSet);
         return Ds;
     }
     public System.Data.DataSet getcustomerordersPI(int coid, int boid, int customerid, int ordertype)

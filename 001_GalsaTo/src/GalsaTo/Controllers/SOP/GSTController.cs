@@ -10,13 +10,16 @@ namespace GalsaTo.Controllers.SOP
     [EnableCors("AllowAnyOrigin")]
     public class GSTController : ControllerBase
     {
+        private readonly string portal;
+        public GSTController(Microsoft.Extensions.Configuration.IConfiguration configuration) => portal = configuration["GSTPortal:BaseAddress"];
+
         //TO get Token
         // INPUT: GSTIN, username (on GST site) and OTP
         // OUTPUT: token for given GSTIN and username, as returned by the service
         public gstRetToken GetGSTToken(string userid, string token, string serverip, string fyuser, string boid, string otp, string lGSTIn, string gstUser)
         {
             #region New
-            string gst_auth_url = "https://api.taxprogsp.co.in/taxpayerapi/dec/v1.0/authenticate?action=AUTHTOKEN" +
+            string gst_auth_url = portal + "authenticate?action=AUTHTOKEN" +
                                        "&aspid=YOUR_ASP_ID&password=YOUR_ASP_PASSWORD&gstin=" + lGSTIn +
                                         "&username=" + gstUser + "&OTP=" + otp;
 
@@ -38,7 +41,7 @@ namespace GalsaTo.Controllers.SOP
         // OUTPUT: status code of the OTP request
         public short SendGSTROTP(string lGSTIn, string gstUser)
         {
-            string gst_auth_url = "https://api.taxprogsp.co.in/taxpayerapi/dec/v1.0/authenticate" +
+            string gst_auth_url = portal + "authenticate" +
                                         "?action=OTPREQUEST&aspid=YOUR_ASP_ID&password=YOUR_ASP_PASSWORD&gstin=" + lGSTIn +
                                         "&username=" + gstUser;
 

@@ -13,7 +13,7 @@ namespace GalsaTo.BusinessLayer.SOP
                 Utility.Init_Hashtable();
                 clsObject o = new clsObject();
                 Utility.AddParameters("@apsid", SqlDbType.VarChar, aspid);
-                Utility.AddParameters("@apspassword", SqlDbType.Int, asppassword);
+                Utility.AddParameters("@apspassword", SqlDbType.VarChar, asppassword);
                 Utility.AddParameters("@gstusername", SqlDbType.VarChar, gstusername);
                 Utility.AddParameters("@gstpassword", SqlDbType.VarChar, gstpassword);
                 Utility.AddParameters("@coid", SqlDbType.Int, coid);
