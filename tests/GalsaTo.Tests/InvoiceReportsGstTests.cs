@@ -67,5 +67,23 @@ namespace GalsaTo.Tests
                 Assert.Equal(new[] { "10.0000", "6.0000" }, ledger["detailaccount"].Select(d => (string)d["balanceqty"]));
             }
         }
+    
+        [Fact]
+        public async Task CreditNoteIsNumberedListedAndReadBackAndANoteWithoutPartyIsRefused()
+        {
+            string name = Api.Unique("Cust");
+            Task<JToken> Save(string party) => api.Post("/api/SOP/SOPINVOICE/savedrcrnote", new()
+            {
+                ["entrytype"] = "Insert", ["userid"] = "1", ["coid"] = "1", ["boid"] = "1", ["fyid"] = "1",
+                ["headerarray"] = "[{\"partyid\":\"" + party + "\",\"name\":\"" + name + "\",\"drcr\":\"C\",\"taxableamt\":\"100\",\"igstamt\":\"18\",\"totalamt\":\"118\"}]",
+                ["detailarray"] = "[{\"itemid\":\"1\",\"billedqty\":\"5\",\"noteqty\":\"1\",\"rate\":\"100\",\"taxableamt\":\"100\",\"igst\":\"18\",\"igstamt\":\"18\",\"totalamt\":\"118\"}]",
+            });
+            Assert.Equal(0, (int)(await Save("0"))[0]["id"]);
+            var saved = (await Save("1"))[0];
+            var list = await api.Get($"/api/SOP/SOPINVOICE/getDrCrNotelist?PageNumber=1&PageSize=10&coid=1&boid=1&search={name}&type=C");
+            Assert.Equal((int)saved["id"], (int)Assert.Single(list["Table"])["id"]);
+            var note = await api.Get($"/api/SOP/SOPINVOICE/getdrcrnotedata?coid=1&boid=1&noteid={saved["id"]}");
+            Assert.Equal(118m, (decimal)note["Table1"][0]["totalamt"]);
+        }
     }
 }
