@@ -224,7 +224,7 @@ END //
 CREATE PROCEDURE pr_report_saleforecastreportdata(coid INT, boid INT, fyid INT, userid INT, itemcategoryid INT, fromdate VARCHAR(30), todate VARCHAR(30))
 BEGIN
   SELECT o.customername AS custname, o.city AS custcity, DATE_FORMAT(w.prdntargetitemdate, '%M-%Y') AS monthname, i.itemcategoryid AS itemcat,
-         c.name AS itemcategory, COUNT(*) AS linecount, SUM(w.qty) AS qty, SUM(w.issuspect = '1') AS suspectlines
+         c.name AS itemcategory, COUNT(*) AS linecount, SUM(w.qty) AS qty, SUM(IFNULL(w.issuspect, '') = '1') AS suspectlines
     FROM saleworkorderdetail w JOIN saleworkorder h ON h.id = w.swoid LEFT JOIN customerorder o ON o.id = h.oaid
     LEFT JOIN db_mm.itemmaster i ON i.id = w.itemid LEFT JOIN db_mm.itemcategory c ON c.id = i.itemcategoryid
    WHERE w.prdntargetitemdate IS NOT NULL AND (IFNULL(coid, 0) = 0 OR h.coid = coid) AND (IFNULL(itemcategoryid, 0) = 0 OR i.itemcategoryid = itemcategoryid)

@@ -85,5 +85,101 @@ namespace GalsaTo.Tests
             var note = await api.Get($"/api/SOP/SOPINVOICE/getdrcrnotedata?coid=1&boid=1&noteid={saved["id"]}");
             Assert.Equal(118m, (decimal)note["Table1"][0]["totalamt"]);
         }
+    
+        private const string Inv = "/api/SOP/SOPINVOICE";
+        private static readonly string Customer = new Random().Next(100000, 1000000).ToString();
+
+        // Saves an invoice of one line (10 x 100 + 18% IGST) for the customer; header and line take extra JSON properties.
+        private Task<JToken> SaveInvoice(string customerid, string name, string header = "", string line = "")
+        {
+            var form = new Dictionary<string, string>
+            {
+                ["entrytype"] = "Insert", ["userid"] = "1",
+                ["invoiceheaderArray"] = "[{\"customerid\":\"" + customerid + "\",\"customername\":\"" + name + "\",\"netamt\":\"1000\",\"igstamt\":\"180\",\"invamt\":\"1180\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\"" + header + "}]",
+                ["invoicedetailArray"] = "[{\"itemid\":\"1\",\"rate\":\"100\",\"qtytodispatch\":\"10\",\"igstrate\":\"18\",\"netamt\":\"1000\",\"igstamt\":\"180\",\"totalamt\":\"1180\"" + line + "}]",
+            };
+            foreach (var a in new[] { "itembatcharray", "leviesarray", "lcarray", "expcarriagearray", "paymentterms", "transportarray", "packinglistarray" }) form[a] = "[]";
+            form["paymentterms"] = "[{\"srno\":\"1\",\"paymentterm\":\"30 days\",\"percent\":\"100\",\"amount\":\"1180\"}]";
+            return api.Post(Inv + "/saveinvoice", form);
+        }
+
+        [Fact]
+        public async Task InvoiceIsSavedSubmittedPassedAndCancelledOnceAndAnInvoiceWithoutCustomerIsRefused()
+        {
+            string name = Api.Unique("Cust");
+            Assert.Equal(0, (int)(await SaveInvoice("0", name))[0]["id"]);
+            int id = (int)(await SaveInvoice(Customer, name))[0]["id"];
+            var data = await api.Get($"{Inv}/getinvoicedata?coid=1&boid=1&invid={id}");
+            Assert.Equal(1180m, (decimal)data["Table1"][0]["totalamt"]);
+            Assert.Equal("30 days", (string)data["Table6"][0]["paymentterm"]);
+
+            await api.Get($"{Inv}/submitinvoice?coid=1&boid=1&fyid=1&userid=1&id={id}&issubmit=true");
+            Assert.Equal(id, (int)Assert.Single((await api.Get($"{Inv}/getinvoicelist?PageNumber=1&PageSize=10&coid=1&boid=1&fyid=1&search={name}&searchtype=pending"))["Table"])["id"]);
+            Assert.Equal("true", (string)await api.Post($"{Inv}/saveinvoicepassing?userid=1&coid=1&boid=1&fyid=1", new() { ["invoicepassingdetail"] = "[{\"invid\":\"" + id + "\"}]" }));
+            Assert.Equal("Confirmed", (string)(await api.Get($"{Inv}/getinvoicelist?PageNumber=1&PageSize=10&coid=1&boid=1&fyid=1&search={name}"))["Table"][0]["status"]);
+            Assert.Equal(id, (int)(await api.Get($"{Inv}/cancelinvoice?coid=1&boid=1&invid={id}"))["Table"][0]["id"]);
+            Assert.Equal(0, (int)(await api.Get($"{Inv}/cancelinvoice?coid=1&boid=1&invid={id}"))["Table"][0]["id"]);
+        }
+
+        [Fact]
+        public async Task ConfirmedProformaWaitsForItsInvoiceAndLeavesTheListOnceInvoiced()
+        {
+            string name = Api.Unique("Cust");
+            var pi = (await SaveInvoice(Customer, name, ",\"invoicetype\":\"PI\""))[0];
+            string pending = $"{Inv}/getcustomerordersPI?coid=1&boid=1&customerid={Customer}&ordertype=0";
+            Assert.Empty((await api.Get(pending))["Table"]);
+            Assert.Equal(1, (int)(await api.Get($"{Inv}/confirmProformaInvoice?coid=1&boid=1&userid=1&ids={pi["id"]}"))[0]["id"]);
+            Assert.Equal((string)pi["pino"], (string)Assert.Single((await api.Get(pending))["Table"])["pino"]);
+            await SaveInvoice(Customer, name, ",\"pino\":\"" + pi["pino"] + "\"");
+            Assert.Empty((await api.Get(pending))["Table"]);
+        }
+
+        [Fact]
+        public async Task ExportInvoiceWaitsForItsProofUntilAProofNumberIsGiven()
+        {
+            string name = Api.Unique("Cust");
+            int id = (int)(await SaveInvoice(Customer, name, ",\"invoicetype\":\"Export\",\"currency\":\"USD\""))[0]["id"];
+            string list = $"{Reports}/getexportinvoicelist?PageNumber=1&PageSize=10&coid=1&boid=1&fyid=1&userid=1&search={name}&type=";
+            Assert.Single((await api.Get(list + "P"))["Table"]);
+            Task<JToken> Confirm(string proof) => api.Post($"{Reports}/ConfirmExportBill?coid=1&boid=1&fyid=1&userid=1", new()
+                { ["data"] = "[{\"id\":\"" + id + "\",\"exportproofno\":\"" + proof + "\",\"ishardcopyrecived\":\"1\"}]" });
+            Assert.Equal(0, (int)(await Confirm(""))[0]["id"]);
+            Assert.Equal(1, (int)(await Confirm("SB-" + name))[0]["id"]);
+            Assert.Equal("SB-" + name, (string)Assert.Single((await api.Get(list + "C"))["Table"])["exportproofno"]);
+        }
+
+        [Fact]
+        public async Task InvoiceAgainstAnOrderShowsInTheOrderAndSalesRegistersAndInItsPrint()
+        {
+            string name = Api.Unique("Cust");
+            var party = await api.Post("/api/Masters/customermaster/SaveCustomer", new()
+            {
+                ["Entrytype"] = "Insert", ["Userid"] = "1", ["fyid"] = "1", ["CompanyDataarray"] = "[{\"coid\":\"1\",\"boid\":\"1\",\"name\":\"" + name + "\"}]",
+                ["ContactDataarray"] = "[]", ["BankDataArray"] = "[]", ["LicenseDataArray"] = "[]",
+            });
+            string custid = (string)party[0]["id"];
+            var order = new Dictionary<string, string>
+            {
+                ["entrytype"] = "Insert", ["userid"] = "1",
+                ["SOPheaderArray"] = "[{\"customerid\":\"" + custid + "\",\"customername\":\"" + name + "\",\"oadate\":\"2026-04-02\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\",\"orderamt\":\"2360\"}]",
+                ["sopdetailarray"] = "[{\"itemid\":\"1\",\"orderedquantity\":\"20\",\"rate\":\"100\",\"totalamt\":\"2360\"}]",
+            };
+            foreach (var a in new[] { "soppaymenttermarray", "soptermsandconditionarray", "sopdeliveryschedulearray", "SOPdocumentsrequiredarray", "SOPaccessoriesarray",
+                "SOPpackinginstructions", "SOPinstallationinfo", "SopDiscSummary", "leviesarray" }) order[a] = "[]";
+            string oaid = (string)(await api.Post("/api/SOP/saveSaleOrder", order))[0]["id"];
+            int invid = (int)(await SaveInvoice(custid, name, ",\"oaids\":\"" + oaid + "\"", ",\"oaid\":\"" + oaid + "\""))[0]["id"];
+
+            Assert.Equal(10m, (decimal)Assert.Single((await api.Get($"{Inv}/getcustomerorderitems?coid=1&boid=1&oaid={oaid}"))["Table"])["qtytodispatch"]);
+            var orders = await api.Get($"{Reports}/getcustorderregister?coid=1&boid=1&fyid=1&userid=1&custid={custid}");
+            Assert.Equal(1180m, (decimal)Assert.Single(orders["Table"])["invoicedamt"]);
+            var sales = await api.Get($"{Reports}/getcustsaleregister?coid=1&boid=1&fyid=1&userid=1&custid={custid}");
+            Assert.Equal(1180m, (decimal)Assert.Single(sales["Table"])["invamt"]);
+            var days = await api.Get($"{Reports}/getdaywisesalereport?coid=1&boid=1&fyid=1&custid={custid}");
+            Assert.Equal(invid, (int)Assert.Single(days["Table"])["invid"]);
+            Assert.Equal(1000m, (decimal)Assert.Single(days["Table1"])["netamt"]);
+            var print = await api.Get($"{Reports}/printcustinvorprepare?coid=1&boid=1&id={invid}&userid=1");
+            Assert.Equal(name, (string)print["Table1"][0]["customername"]);
+            Assert.Equal("30 days", (string)print["Table4"][0]["paymentterm"]);
+        }
     }
 }
