@@ -67,12 +67,13 @@ BEGIN
    ORDER BY o.oadate, o.id;
 END //
 
--- Order lines (filters as the order register) with what followed them: work-order, dispatch-advice and invoiced quantities.
+-- Order lines (filters as the order register) with what followed them: work-order, IRD, dispatch-advice and invoiced quantities.
 CREATE PROCEDURE pr_report_customerorder_WO_IRD_DTL(coid INT, boid INT, fyid INT, userid INT, fromdate VARCHAR(30), todate VARCHAR(30),
   businesssegement INT, marketexecutive INT, custid BIGINT)
 BEGIN
   SELECT o.id AS oaid, o.oano, o.oadate, o.customername, o.orderstatus, d.itemid, i.itemcode, i.itemname, d.orderedquantity,
          (SELECT IFNULL(SUM(w.qty), 0) FROM saleworkorderdetail w JOIN saleworkorder h ON h.id = w.swoid WHERE h.oaid = o.id AND w.itemid = d.itemid) AS woqty,
+         (SELECT IFNULL(SUM(r.qty), 0) FROM irddetail r JOIN ird h ON h.id = r.irdid WHERE h.oaid = o.id AND r.itemid = d.itemid) AS irdqty,
          (SELECT IFNULL(SUM(x.qtytodispatch), 0) FROM dispatchadvicedetail x WHERE x.oaid = o.id AND x.itemid = d.itemid) AS daqty,
          IFNULL(d.qtyalreadydispatched, 0) AS dispatchedqty,
          (SELECT IFNULL(SUM(v.qtytodispatch), 0) FROM salesinvoicedetail v JOIN salesinvoice s ON s.id = v.invid

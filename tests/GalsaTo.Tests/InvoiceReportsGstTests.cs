@@ -149,7 +149,7 @@ namespace GalsaTo.Tests
         }
 
         [Fact]
-        public async Task InvoiceAgainstAnOrderShowsInTheOrderAndSalesRegistersAndInItsPrint()
+        public async Task InvoiceAndWorkOrderOfAnOrderShowInTheRegistersGstr1PrintAndForecast()
         {
             string name = Api.Unique("Cust");
             var party = await api.Post("/api/Masters/customermaster/SaveCustomer", new()
@@ -177,9 +177,25 @@ namespace GalsaTo.Tests
             var days = await api.Get($"{Reports}/getdaywisesalereport?coid=1&boid=1&fyid=1&custid={custid}");
             Assert.Equal(invid, (int)Assert.Single(days["Table"])["invid"]);
             Assert.Equal(1000m, (decimal)Assert.Single(days["Table1"])["netamt"]);
+            var gstr1 = await api.Get($"/api/SOP/getgstr1data?coid=1&boid=1&fromdate={DateTime.Today:yyyy-MM-dd}&todate={DateTime.Today:yyyy-MM-dd}");
+            Assert.Contains(gstr1["Table"], r => (int)r["invid"] == invid);
             var print = await api.Get($"{Reports}/printcustinvorprepare?coid=1&boid=1&id={invid}&userid=1");
             Assert.Equal(name, (string)print["Table1"][0]["customername"]);
             Assert.Equal("30 days", (string)print["Table4"][0]["paymentterm"]);
+
+            string blank = Api.Unique("B");
+            await api.Post("/api/SOP/savesalesworkorder?entrytype=Insert&userid=1&coid=1&boid=1", new()
+            {
+                ["headerarray"] = "[{\"swodate\":\"2026-04-03\",\"oaid\":\"" + oaid + "\",\"itemid\":\"1\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\"}]",
+                ["detailarray"] = "[{\"itemid\":\"1\",\"qty\":\"5\",\"blankno\":\"" + blank + "\",\"prdntargetitemdate\":\"2027-01-15\"}]", ["bsegarray"] = "[]",
+            });
+            var wo = Assert.Single((await api.Get($"{Reports}/getsaleworkorderreport?PageNumber=1&PageSize=10&coid=1&boid=1&fyid=1&userid=1&search={blank}"))["Table"]);
+            Assert.Equal(5m, (decimal)Assert.Single((await api.Get($"{Reports}/getcustorderIRDWODA_DTL?coid=1&boid=1&fyid=1&userid=1&custid={custid}"))["Table"])["woqty"]);
+            var moved = await api.Post($"{Reports}/transferforecast?userid=1&type=T", new()
+                { ["trnfrArray"] = "[{\"swodetailid\":\"" + wo["id"] + "\",\"prdntargetitemdate\":\"2027-02-10\",\"issuspect\":\"1\"}]" });
+            Assert.Equal(1, (int)moved[0]["id"]);
+            var cell = await api.Get($"{Reports}/getsaleforecastreportTransfdata?coid=1&boid=1&fyid=1&custname={name}&monthname=February-2027&type=suspect");
+            Assert.Equal(new DateTime(2027, 1, 15), (DateTime)Assert.Single(cell["Table"])["forecastrefdate"]);
         }
     }
 }
