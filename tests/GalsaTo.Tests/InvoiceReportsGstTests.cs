@@ -130,6 +130,7 @@ namespace GalsaTo.Tests
             Assert.Empty((await api.Get(pending))["Table"]);
             Assert.Equal(1, (int)(await api.Get($"{Inv}/confirmProformaInvoice?coid=1&boid=1&userid=1&ids={pi["id"]}"))[0]["id"]);
             Assert.Equal((string)pi["pino"], (string)Assert.Single((await api.Get(pending))["Table"])["pino"]);
+            Assert.Empty((await api.Get(pending.Replace("getcustomerordersPI", "getcustomerorders")))["Table"]);
             await SaveInvoice(Customer, name, ",\"pino\":\"" + pi["pino"] + "\"");
             Assert.Empty((await api.Get(pending))["Table"]);
         }
