@@ -20,22 +20,41 @@ CREATE TABLE marketingterms (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100
 -- quotations (Quotehdr and its arrays); orderstatus Open, Submitted, Approved, Rejected, PI, Ordered
 
 CREATE TABLE quoteheader (
-  id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, quoteno VARCHAR(500), quotedate DATE, enqid INT, marketexecutive INT, custtype VARCHAR(500), customerid INT, customername VARCHAR(500), customeraddr1 VARCHAR(500), customeraddr2 VARCHAR(500), city INT, state INT, pin VARCHAR(500), customergstno VARCHAR(500), customercontactpersonname VARCHAR(500), customercontactpersonphone VARCHAR(500), customercontactpersondesignation VARCHAR(500), customercontactpersondepartment VARCHAR(500), enqNo VARCHAR(500), enqdate DATE, quotstage VARCHAR(500), bsegment VARCHAR(500), ourquoteno VARCHAR(500), ourquotedate DATE, basicamt DECIMAL(18,4), discamt DECIMAL(18,4), netamt DECIMAL(18,4), igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), orderamt DECIMAL(18,4), cessamt DECIMAL(18,4), roundoff DECIMAL(18,4), userid INT, orderstatus VARCHAR(500), remarks VARCHAR(500), coid INT, boid INT, fyid INT, createdby INT, createdon DATE, quoteratetype VARCHAR(500), senderinfo VARCHAR(500), country INT, ordertype VARCHAR(500), conversionrate DECIMAL(18,4), currency VARCHAR(500), iscustomermeetingdone INT, issubmit INT, revisedno INT NOT NULL DEFAULT 0, createdat DATETIME DEFAULT CURRENT_TIMESTAMP);
+  id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, quoteno VARCHAR(500), quotedate DATE, enqid INT, marketexecutive INT, custtype VARCHAR(500),
+  customerid INT, customername VARCHAR(500), customeraddr1 VARCHAR(500), customeraddr2 VARCHAR(500), city INT, state INT, pin VARCHAR(500),
+  customergstno VARCHAR(500), customercontactpersonname VARCHAR(500), customercontactpersonphone VARCHAR(500),
+  customercontactpersondesignation VARCHAR(500), customercontactpersondepartment VARCHAR(500), enqNo VARCHAR(500), enqdate DATE,
+  quotstage VARCHAR(500), bsegment VARCHAR(500), ourquoteno VARCHAR(500), ourquotedate DATE, basicamt DECIMAL(18,4), discamt DECIMAL(18,4),
+  netamt DECIMAL(18,4), igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), orderamt DECIMAL(18,4), cessamt DECIMAL(18,4),
+  roundoff DECIMAL(18,4), userid INT, orderstatus VARCHAR(500), remarks VARCHAR(500), coid INT, boid INT, fyid INT, createdby INT, createdon DATE,
+  quoteratetype VARCHAR(500), senderinfo VARCHAR(500), country INT, ordertype VARCHAR(500), conversionrate DECIMAL(18,4), currency VARCHAR(500),
+  iscustomermeetingdone INT, issubmit INT, revisedno INT NOT NULL DEFAULT 0);
 CREATE TABLE quotedetail (
-  id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, itemid INT, billingdescription VARCHAR(500), isfoc INT, issample INT, specialcode VARCHAR(500), packing VARCHAR(500), uom VARCHAR(500), gstid INT, igstrate DECIMAL(18,4), sgstrate DECIMAL(18,4), cgstrate DECIMAL(18,4), cessrate DECIMAL(18,4), basicamount DECIMAL(18,4), mrp DECIMAL(18,4), rate DECIMAL(18,4), netrate DECIMAL(18,4), orderedquantity DECIMAL(18,4), itemdiscpercent DECIMAL(18,4), itemdiscamt DECIMAL(18,4), netamt DECIMAL(18,4), igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), cessamt DECIMAL(18,4), totalamt DECIMAL(18,4), remarks VARCHAR(500), qtyalreadydispatched DECIMAL(18,4), qtytodispatch DECIMAL(18,4), coid INT, boid INT, fyid INT, focqty DECIMAL(18,4), itemtype INT, hsnid INT, rateinfc DECIMAL(18,4));
+  id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, itemid INT, billingdescription VARCHAR(500), isfoc INT, issample INT, specialcode VARCHAR(500),
+  packing VARCHAR(500), uom VARCHAR(500), gstid INT, igstrate DECIMAL(18,4), sgstrate DECIMAL(18,4), cgstrate DECIMAL(18,4), cessrate DECIMAL(18,4),
+  basicamount DECIMAL(18,4), mrp DECIMAL(18,4), rate DECIMAL(18,4), netrate DECIMAL(18,4), orderedquantity DECIMAL(18,4),
+  itemdiscpercent DECIMAL(18,4), itemdiscamt DECIMAL(18,4), netamt DECIMAL(18,4), igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4),
+  cessamt DECIMAL(18,4), totalamt DECIMAL(18,4), remarks VARCHAR(500), qtyalreadydispatched DECIMAL(18,4), qtytodispatch DECIMAL(18,4), coid INT,
+  boid INT, fyid INT, focqty DECIMAL(18,4), itemtype INT, hsnid INT, rateinfc DECIMAL(18,4));
 CREATE TABLE quotebseg (id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT NOT NULL, segmentid INT, parentid INT, value VARCHAR(200));
 CREATE TABLE quotepaymentterm (
-  id INT AUTO_INCREMENT PRIMARY KEY, Quoteid INT, srno INT, paymenttermid INT, paymentterm VARCHAR(500), createdby INT, createdon DATE, modifiedby INT, modifiedon DATE, coid INT, boid INT, percent DECIMAL(18,4), amount DECIMAL(18,4));
+  id INT AUTO_INCREMENT PRIMARY KEY, Quoteid INT, srno INT, paymenttermid INT, paymentterm VARCHAR(500), createdby INT, createdon DATE,
+  modifiedby INT, modifiedon DATE, coid INT, boid INT, percent DECIMAL(18,4), amount DECIMAL(18,4));
 CREATE TABLE quoteterms (
-  id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, srno INT, termsandconditionsid INT, termsandcondition VARCHAR(500), createdby INT, createdon DATE, modifiedby INT, modifiedon DATE);
+  id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, srno INT, termsandconditionsid INT, termsandcondition VARCHAR(500), createdby INT, createdon DATE,
+  modifiedby INT, modifiedon DATE);
 CREATE TABLE quotedocuments (
-  id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, srno INT, documentid INT, documentinfo VARCHAR(500), createdby INT, createdon DATE, modifiedby INT, modifiedon DATE);
+  id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, srno INT, documentid INT, documentinfo VARCHAR(500), createdby INT, createdon DATE, modifiedby INT,
+  modifiedon DATE);
 CREATE TABLE quoteinstallation (
-  id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, srno INT, installationid INT, installationinfo VARCHAR(500), createdby INT, createdon DATE, modifiedby INT, modifiedon DATE);
+  id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, srno INT, installationid INT, installationinfo VARCHAR(500), createdby INT, createdon DATE,
+  modifiedby INT, modifiedon DATE);
 CREATE TABLE quoteimages (
   id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, srno INT, imageinfo VARCHAR(500), remarks VARCHAR(500), isactive INT);
 CREATE TABLE quotelevies (
-  id INT AUTO_INCREMENT PRIMARY KEY, piid INT, levyid INT, quantity DECIMAL(18,4), rate DECIMAL(18,4), uom VARCHAR(500), uomid INT, amount DECIMAL(18,4), hsncode VARCHAR(500), gstid INT, igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), igstrate DECIMAL(18,4), cgstrate DECIMAL(18,4), sgstrate DECIMAL(18,4), quoteid INT);
+  id INT AUTO_INCREMENT PRIMARY KEY, piid INT, levyid INT, quantity DECIMAL(18,4), rate DECIMAL(18,4), uom VARCHAR(500), uomid INT,
+  amount DECIMAL(18,4), hsncode VARCHAR(500), gstid INT, igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), igstrate DECIMAL(18,4),
+  cgstrate DECIMAL(18,4), sgstrate DECIMAL(18,4), quoteid INT);
 CREATE TABLE quotefollowup (id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, enqid INT, remarks VARCHAR(1000), nextfollowupdate DATE, escalateto INT, cdate VARCHAR(30),
   ctime VARCHAR(30), userid INT, coid INT, boid INT, fyid INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP);
 CREATE TABLE quoteuploads (id INT AUTO_INCREMENT PRIMARY KEY, quoteid INT, quoteno VARCHAR(100), filename VARCHAR(500), fileinfo VARCHAR(1000), userid INT, coid INT,
@@ -47,13 +66,26 @@ CREATE TABLE quotedetail_rev LIKE quotedetail;
 ALTER TABLE quotedetail_rev MODIFY id INT NOT NULL, DROP PRIMARY KEY, ADD COLUMN revisedno INT;
 -- proforma invoices (SOPINVOICEheadermodel and its arrays)
 CREATE TABLE quotepi (
-  id INT AUTO_INCREMENT PRIMARY KEY, piid INT, pino VARCHAR(500), pidate DATE, quoteid INT, marketexecutive INT, custtype VARCHAR(500), customerid INT, customername VARCHAR(500), customeraddr1 VARCHAR(500), customeraddr2 VARCHAR(500), city INT, state INT, pin VARCHAR(500), customergstno VARCHAR(500), country INT, quoteNo VARCHAR(500), quotedate DATE, bsegment VARCHAR(500), basicamt DECIMAL(18,4), discamt DECIMAL(18,4), netamt DECIMAL(18,4), igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), totalamt DECIMAL(18,4), cessamt DECIMAL(18,4), roundoff DECIMAL(18,4), userid INT, cancelledon DATE, cancelledbyuserid INT, remarks VARCHAR(500), coid INT, boid INT, fyid INT, createdby INT, createdon DATE, pitype VARCHAR(500), isconverttoorder INT, ordertype VARCHAR(500), conversionrate DECIMAL(18,4), Currency VARCHAR(500), pendingamt DECIMAL(18,4), advanceamt DECIMAL(18,4), advancereqd VARCHAR(500), revisedno INT NOT NULL DEFAULT 0);
+  id INT AUTO_INCREMENT PRIMARY KEY, piid INT, pino VARCHAR(500), pidate DATE, quoteid INT, marketexecutive INT, custtype VARCHAR(500),
+  customerid INT, customername VARCHAR(500), customeraddr1 VARCHAR(500), customeraddr2 VARCHAR(500), city INT, state INT, pin VARCHAR(500),
+  customergstno VARCHAR(500), country INT, quoteNo VARCHAR(500), quotedate DATE, bsegment VARCHAR(500), basicamt DECIMAL(18,4), discamt DECIMAL(18,4),
+  netamt DECIMAL(18,4), igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), totalamt DECIMAL(18,4), cessamt DECIMAL(18,4),
+  roundoff DECIMAL(18,4), userid INT, cancelledon DATE, cancelledbyuserid INT, remarks VARCHAR(500), coid INT, boid INT, fyid INT, createdby INT,
+  createdon DATE, pitype VARCHAR(500), isconverttoorder INT, ordertype VARCHAR(500), conversionrate DECIMAL(18,4), Currency VARCHAR(500),
+  pendingamt DECIMAL(18,4), advanceamt DECIMAL(18,4), advancereqd VARCHAR(500), revisedno INT NOT NULL DEFAULT 0);
 CREATE TABLE quotepidetail (
-  id INT AUTO_INCREMENT PRIMARY KEY, piid INT, itemid INT, billingdescription VARCHAR(500), uom VARCHAR(500), gstid INT, igstrate DECIMAL(18,4), sgstrate DECIMAL(18,4), cgstrate DECIMAL(18,4), cessrate DECIMAL(18,4), basicamount DECIMAL(18,4), mrp DECIMAL(18,4), rate DECIMAL(18,4), netrate DECIMAL(18,4), orderedquantity DECIMAL(18,4), itemdiscpercent DECIMAL(18,4), itemdiscamt DECIMAL(18,4), netamt DECIMAL(18,4), igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), cessamt DECIMAL(18,4), totalamt DECIMAL(18,4), remarks VARCHAR(500), focqty DECIMAL(18,4), hsnid INT);
+  id INT AUTO_INCREMENT PRIMARY KEY, piid INT, itemid INT, billingdescription VARCHAR(500), uom VARCHAR(500), gstid INT, igstrate DECIMAL(18,4),
+  sgstrate DECIMAL(18,4), cgstrate DECIMAL(18,4), cessrate DECIMAL(18,4), basicamount DECIMAL(18,4), mrp DECIMAL(18,4), rate DECIMAL(18,4),
+  netrate DECIMAL(18,4), orderedquantity DECIMAL(18,4), itemdiscpercent DECIMAL(18,4), itemdiscamt DECIMAL(18,4), netamt DECIMAL(18,4),
+  igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), cessamt DECIMAL(18,4), totalamt DECIMAL(18,4), remarks VARCHAR(500),
+  focqty DECIMAL(18,4), hsnid INT);
 CREATE TABLE quotepilevies (
-  id INT AUTO_INCREMENT PRIMARY KEY, piid INT, levyid INT, quantity DECIMAL(18,4), rate DECIMAL(18,4), uom VARCHAR(500), uomid INT, amount DECIMAL(18,4), hsncode VARCHAR(500), gstid INT, igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), igstrate DECIMAL(18,4), cgstrate DECIMAL(18,4), sgstrate DECIMAL(18,4));
+  id INT AUTO_INCREMENT PRIMARY KEY, piid INT, levyid INT, quantity DECIMAL(18,4), rate DECIMAL(18,4), uom VARCHAR(500), uomid INT,
+  amount DECIMAL(18,4), hsncode VARCHAR(500), gstid INT, igstamt DECIMAL(18,4), cgstamt DECIMAL(18,4), sgstamt DECIMAL(18,4), igstrate DECIMAL(18,4),
+  cgstrate DECIMAL(18,4), sgstrate DECIMAL(18,4));
 CREATE TABLE quotepipaymentterm (
-  id INT AUTO_INCREMENT PRIMARY KEY, piid INT, srno INT, paymenttermid INT, paymentterm VARCHAR(500), createdby INT, createdon DATE, percent DECIMAL(18,4), amount DECIMAL(18,4));
+  id INT AUTO_INCREMENT PRIMARY KEY, piid INT, srno INT, paymenttermid INT, paymentterm VARCHAR(500), createdby INT, createdon DATE,
+  percent DECIMAL(18,4), amount DECIMAL(18,4));
 CREATE TABLE quotepiterms (
   id INT AUTO_INCREMENT PRIMARY KEY, piid INT, srno INT, termsandconditionsid INT, termsandcondition VARCHAR(500), createdby INT, createdon DATE);
 CREATE TABLE quotepi_rev LIKE quotepi;
@@ -62,11 +94,16 @@ CREATE TABLE quotepidetail_rev LIKE quotepidetail;
 ALTER TABLE quotepidetail_rev MODIFY id INT NOT NULL, DROP PRIMARY KEY, ADD COLUMN revisedno INT;
 -- customer rating and sales forecast
 CREATE TABLE customerrating (
-  id INT AUTO_INCREMENT PRIMARY KEY, customerid INT, rating INT, remarks VARCHAR(500), monthlyproduction DECIMAL(18,4), shiptoid INT, eqpttype VARCHAR(500), pyttypeid INT, transportid INT, businesssegmentid INT, procuringfrom VARCHAR(500), deliverytypeid INT, itemsreqid INT, make VARCHAR(500), model VARCHAR(500), coid INT, boid INT, fyid INT, isactive INT, createdby INT, createdon DATE, modifiedby INT, modifiedon DATE, followup INT, nextfollowupon DATE);
+  id INT AUTO_INCREMENT PRIMARY KEY, customerid INT, rating INT, remarks VARCHAR(500), monthlyproduction DECIMAL(18,4), shiptoid INT,
+  eqpttype VARCHAR(500), pyttypeid INT, transportid INT, businesssegmentid INT, procuringfrom VARCHAR(500), deliverytypeid INT, itemsreqid INT,
+  make VARCHAR(500), model VARCHAR(500), coid INT, boid INT, fyid INT, isactive INT, createdby INT, createdon DATE, modifiedby INT, modifiedon DATE,
+  followup INT, nextfollowupon DATE);
 CREATE TABLE saleforecast (
-  id INT AUTO_INCREMENT PRIMARY KEY, mktexec INT, enqtypeid INT, fromdate DATE, todate DATE, coid INT, boid INT, fyid INT, isactive INT, createdby INT, createdon DATE, modifiedby INT, modifiedon DATE);
+  id INT AUTO_INCREMENT PRIMARY KEY, mktexec INT, enqtypeid INT, fromdate DATE, todate DATE, coid INT, boid INT, fyid INT, isactive INT,
+  createdby INT, createdon DATE, modifiedby INT, modifiedon DATE);
 CREATE TABLE saleforecastdetail (
-  id INT AUTO_INCREMENT PRIMARY KEY, saleforcastid INT, customertype VARCHAR(500), customerid INT, itemid INT, qty DECIMAL(18,4), amt DECIMAL(18,4), expecteddate DATE, isactive INT, achievedamt DECIMAL(18,4), remarks VARCHAR(500));
+  id INT AUTO_INCREMENT PRIMARY KEY, saleforcastid INT, customertype VARCHAR(500), customerid INT, itemid INT, qty DECIMAL(18,4), amt DECIMAL(18,4),
+  expecteddate DATE, isactive INT, achievedamt DECIMAL(18,4), remarks VARCHAR(500));
 
 -- no job saves these look-ups: seeded
 INSERT INTO enqstatus (id, name, colorcode, hovercolor) VALUES (1, 'Open', '#36A2EB', '#5AB4F0'), (2, 'Quoted', '#4BC0C0', '#6FD0D0'),
@@ -126,15 +163,65 @@ BEGIN
     ELSE
       SET v_id = NULL;
     END IF;
-    INSERT INTO enqheader (id, enqno, enqdate, enqsourceid, enqType, custtype, marketexecutive, fwdmarketexcecutive, businesssegment, enqstage, buisnesssizeid, custinteractiondoneby, custinteractiondoneon, custinteractionremarks, customerid, customername, customeraddr1, customeraddr2, city, state, pin, contactname, contactphone, contactdesignation, contactdept, contactemail, quoteid, quoteNo, quotedate, userid, enqstatus, enqstatusremarks, IsEnqFwd, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon, lastfollowupdate, nextfollowupdate, IsTender, tender_openingon, tender_publishon, tender_dueon, enqrefremarks, splattn, splremarks, tenderfee, emdamt, BGamt, BGper, iscustomermeetingdone, ishold, holddate, holdremark, rejectionid, rejectionremark, intimationto, dealerid, deptid, country, customerphonenumber)
-      SELECT v_id, v_no, IFNULL(db_general.fn_todate(j.enqdate), CURDATE()), NULLIF(j.enqsourceid, ''), NULLIF(j.enqType, ''), j.custtype, NULLIF(j.marketexecutive, ''), NULLIF(j.fwdmarketexcecutive, ''), NULLIF(j.businesssegment, ''), NULLIF(j.enqstage, ''), NULLIF(j.buisnesssizeid, ''), NULLIF(j.custinteractiondoneby, ''), db_general.fn_todate(j.custinteractiondoneon), j.custinteractionremarks, NULLIF(j.customerid, ''), j.customername, j.customeraddr1, j.customeraddr2, NULLIF(j.city, ''), NULLIF(j.state, ''), j.pin, j.contactname, j.contactphone, j.contactdesignation, j.contactdept, j.contactemail, NULLIF(j.quoteid, ''), j.quoteNo, db_general.fn_todate(j.quotedate), IFNULL(NULLIF(j.userid, ''), userid), IFNULL(NULLIF(j.enqstatus, ''), 1), j.enqstatusremarks, IFNULL(j.IsEnqFwd, '') IN ('1', 'true', 'True'), v_coid, IFNULL(NULLIF(j.boid, ''), boid), IFNULL(NULLIF(j.fyid, ''), fyid), IFNULL(NULLIF(j.createdby, ''), userid), IFNULL(db_general.fn_todate(j.createdon), NOW()), NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon), db_general.fn_todate(j.lastfollowupdate), db_general.fn_todate(j.nextfollowupdate), IFNULL(j.IsTender, '') IN ('1', 'true', 'True'), db_general.fn_todate(j.tender_openingon), db_general.fn_todate(j.tender_publishon), db_general.fn_todate(j.tender_dueon), j.enqrefremarks, j.splattn, j.splremarks, NULLIF(j.tenderfee, ''), NULLIF(j.emdamt, ''), NULLIF(j.BGamt, ''), NULLIF(j.BGper, ''), IFNULL(j.iscustomermeetingdone, '') IN ('1', 'true', 'True'), IFNULL(j.ishold, '') IN ('1', 'true', 'True'), db_general.fn_todate(j.holddate), j.holdremark, NULLIF(j.rejectionid, ''), j.rejectionremark, NULLIF(j.intimationto, ''), NULLIF(j.dealerid, ''), NULLIF(j.deptid, ''), NULLIF(j.country, ''), j.customerphonenumber
+    INSERT INTO enqheader (id, enqno, enqdate, enqsourceid, enqType, custtype, marketexecutive, fwdmarketexcecutive, businesssegment, enqstage, buisnesssizeid,
+      custinteractiondoneby, custinteractiondoneon, custinteractionremarks, customerid, customername, customeraddr1, customeraddr2, city, state, pin,
+      contactname, contactphone, contactdesignation, contactdept, contactemail, quoteid, quoteNo, quotedate, userid, enqstatus, enqstatusremarks,
+      IsEnqFwd, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon, lastfollowupdate, nextfollowupdate, IsTender, tender_openingon,
+      tender_publishon, tender_dueon, enqrefremarks, splattn, splremarks, tenderfee, emdamt, BGamt, BGper, iscustomermeetingdone, ishold, holddate,
+      holdremark, rejectionid, rejectionremark, intimationto, dealerid, deptid, country, customerphonenumber)
+      SELECT v_id, v_no, IFNULL(db_general.fn_todate(j.enqdate), CURDATE()), NULLIF(j.enqsourceid, ''), NULLIF(j.enqType, ''), j.custtype,
+             NULLIF(j.marketexecutive, ''), NULLIF(j.fwdmarketexcecutive, ''), NULLIF(j.businesssegment, ''), NULLIF(j.enqstage, ''),
+             NULLIF(j.buisnesssizeid, ''), NULLIF(j.custinteractiondoneby, ''), db_general.fn_todate(j.custinteractiondoneon),
+             j.custinteractionremarks, NULLIF(j.customerid, ''), j.customername, j.customeraddr1, j.customeraddr2, NULLIF(j.city, ''),
+             NULLIF(j.state, ''), j.pin, j.contactname, j.contactphone, j.contactdesignation, j.contactdept, j.contactemail, NULLIF(j.quoteid, ''),
+             j.quoteNo, db_general.fn_todate(j.quotedate), IFNULL(NULLIF(j.userid, ''), userid), IFNULL(NULLIF(j.enqstatus, ''), 1),
+             j.enqstatusremarks, IFNULL(j.IsEnqFwd, '') IN ('1', 'true', 'True'), v_coid, IFNULL(NULLIF(j.boid, ''), boid),
+             IFNULL(NULLIF(j.fyid, ''), fyid), IFNULL(NULLIF(j.createdby, ''), userid), IFNULL(db_general.fn_todate(j.createdon), NOW()),
+             NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon), db_general.fn_todate(j.lastfollowupdate),
+             db_general.fn_todate(j.nextfollowupdate), IFNULL(j.IsTender, '') IN ('1', 'true', 'True'), db_general.fn_todate(j.tender_openingon),
+             db_general.fn_todate(j.tender_publishon), db_general.fn_todate(j.tender_dueon), j.enqrefremarks, j.splattn, j.splremarks,
+             NULLIF(j.tenderfee, ''), NULLIF(j.emdamt, ''), NULLIF(j.BGamt, ''), NULLIF(j.BGper, ''),
+             IFNULL(j.iscustomermeetingdone, '') IN ('1', 'true', 'True'), IFNULL(j.ishold, '') IN ('1', 'true', 'True'),
+             db_general.fn_todate(j.holddate), j.holdremark, NULLIF(j.rejectionid, ''), j.rejectionremark, NULLIF(j.intimationto, ''),
+             NULLIF(j.dealerid, ''), NULLIF(j.deptid, ''), NULLIF(j.country, ''), j.customerphonenumber
         FROM JSON_TABLE(enqheader, '$[*]' COLUMNS(
-             id VARCHAR(40) PATH '$.id', enqno VARCHAR(1000) PATH '$.enqno', enqdate VARCHAR(40) PATH '$.enqdate', enqsourceid VARCHAR(40) PATH '$.enqsourceid', enqType VARCHAR(40) PATH '$.enqType', custtype VARCHAR(1000) PATH '$.custtype', marketexecutive VARCHAR(40) PATH '$.marketexecutive', fwdmarketexcecutive VARCHAR(40) PATH '$.fwdmarketexcecutive', businesssegment VARCHAR(40) PATH '$.businesssegment', enqstage VARCHAR(40) PATH '$.enqstage', buisnesssizeid VARCHAR(40) PATH '$.buisnesssizeid', custinteractiondoneby VARCHAR(40) PATH '$.custinteractiondoneby', custinteractiondoneon VARCHAR(40) PATH '$.custinteractiondoneon', custinteractionremarks VARCHAR(1000) PATH '$.custinteractionremarks', customerid VARCHAR(40) PATH '$.customerid', customername VARCHAR(1000) PATH '$.customername', customeraddr1 VARCHAR(1000) PATH '$.customeraddr1', customeraddr2 VARCHAR(1000) PATH '$.customeraddr2', city VARCHAR(40) PATH '$.city', state VARCHAR(40) PATH '$.state', pin VARCHAR(1000) PATH '$.pin', contactname VARCHAR(1000) PATH '$.contactname', contactphone VARCHAR(1000) PATH '$.contactphone', contactdesignation VARCHAR(1000) PATH '$.contactdesignation', contactdept VARCHAR(1000) PATH '$.contactdept', contactemail VARCHAR(1000) PATH '$.contactemail', quoteid VARCHAR(40) PATH '$.quoteid', quoteNo VARCHAR(1000) PATH '$.quoteNo', quotedate VARCHAR(40) PATH '$.quotedate', userid VARCHAR(40) PATH '$.userid', enqstatus VARCHAR(40) PATH '$.enqstatus', enqstatusremarks VARCHAR(1000) PATH '$.enqstatusremarks', IsEnqFwd VARCHAR(40) PATH '$.IsEnqFwd', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby', modifiedon VARCHAR(40) PATH '$.modifiedon', lastfollowupdate VARCHAR(40) PATH '$.lastfollowupdate', nextfollowupdate VARCHAR(40) PATH '$.nextfollowupdate', IsTender VARCHAR(40) PATH '$.IsTender', tender_openingon VARCHAR(40) PATH '$.tender_openingon', tender_publishon VARCHAR(40) PATH '$.tender_publishon', tender_dueon VARCHAR(40) PATH '$.tender_dueon', enqrefremarks VARCHAR(1000) PATH '$.enqrefremarks', splattn VARCHAR(1000) PATH '$.splattn', splremarks VARCHAR(1000) PATH '$.splremarks', tenderfee VARCHAR(40) PATH '$.tenderfee', emdamt VARCHAR(40) PATH '$.emdamt', BGamt VARCHAR(40) PATH '$.BGamt', BGper VARCHAR(40) PATH '$.BGper', iscustomermeetingdone VARCHAR(40) PATH '$.iscustomermeetingdone', ishold VARCHAR(40) PATH '$.ishold', holddate VARCHAR(40) PATH '$.holddate', holdremark VARCHAR(1000) PATH '$.holdremark', rejectionid VARCHAR(40) PATH '$.rejectionid', rejectionremark VARCHAR(1000) PATH '$.rejectionremark', intimationto VARCHAR(40) PATH '$.intimationto', dealerid VARCHAR(40) PATH '$.dealerid', deptid VARCHAR(40) PATH '$.deptid', country VARCHAR(40) PATH '$.country', customerphonenumber VARCHAR(1000) PATH '$.customerphonenumber')) j LIMIT 1;
+             id VARCHAR(40) PATH '$.id', enqno VARCHAR(1000) PATH '$.enqno', enqdate VARCHAR(40) PATH '$.enqdate',
+             enqsourceid VARCHAR(40) PATH '$.enqsourceid', enqType VARCHAR(40) PATH '$.enqType', custtype VARCHAR(1000) PATH '$.custtype',
+             marketexecutive VARCHAR(40) PATH '$.marketexecutive', fwdmarketexcecutive VARCHAR(40) PATH '$.fwdmarketexcecutive',
+             businesssegment VARCHAR(40) PATH '$.businesssegment', enqstage VARCHAR(40) PATH '$.enqstage',
+             buisnesssizeid VARCHAR(40) PATH '$.buisnesssizeid', custinteractiondoneby VARCHAR(40) PATH '$.custinteractiondoneby',
+             custinteractiondoneon VARCHAR(40) PATH '$.custinteractiondoneon', custinteractionremarks VARCHAR(1000) PATH '$.custinteractionremarks',
+             customerid VARCHAR(40) PATH '$.customerid', customername VARCHAR(1000) PATH '$.customername',
+             customeraddr1 VARCHAR(1000) PATH '$.customeraddr1', customeraddr2 VARCHAR(1000) PATH '$.customeraddr2', city VARCHAR(40) PATH '$.city',
+             state VARCHAR(40) PATH '$.state', pin VARCHAR(1000) PATH '$.pin', contactname VARCHAR(1000) PATH '$.contactname',
+             contactphone VARCHAR(1000) PATH '$.contactphone', contactdesignation VARCHAR(1000) PATH '$.contactdesignation',
+             contactdept VARCHAR(1000) PATH '$.contactdept', contactemail VARCHAR(1000) PATH '$.contactemail', quoteid VARCHAR(40) PATH '$.quoteid',
+             quoteNo VARCHAR(1000) PATH '$.quoteNo', quotedate VARCHAR(40) PATH '$.quotedate', userid VARCHAR(40) PATH '$.userid',
+             enqstatus VARCHAR(40) PATH '$.enqstatus', enqstatusremarks VARCHAR(1000) PATH '$.enqstatusremarks',
+             IsEnqFwd VARCHAR(40) PATH '$.IsEnqFwd', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid',
+             createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby',
+             modifiedon VARCHAR(40) PATH '$.modifiedon', lastfollowupdate VARCHAR(40) PATH '$.lastfollowupdate',
+             nextfollowupdate VARCHAR(40) PATH '$.nextfollowupdate', IsTender VARCHAR(40) PATH '$.IsTender',
+             tender_openingon VARCHAR(40) PATH '$.tender_openingon', tender_publishon VARCHAR(40) PATH '$.tender_publishon',
+             tender_dueon VARCHAR(40) PATH '$.tender_dueon', enqrefremarks VARCHAR(1000) PATH '$.enqrefremarks',
+             splattn VARCHAR(1000) PATH '$.splattn', splremarks VARCHAR(1000) PATH '$.splremarks', tenderfee VARCHAR(40) PATH '$.tenderfee',
+             emdamt VARCHAR(40) PATH '$.emdamt', BGamt VARCHAR(40) PATH '$.BGamt', BGper VARCHAR(40) PATH '$.BGper',
+             iscustomermeetingdone VARCHAR(40) PATH '$.iscustomermeetingdone', ishold VARCHAR(40) PATH '$.ishold',
+             holddate VARCHAR(40) PATH '$.holddate', holdremark VARCHAR(1000) PATH '$.holdremark', rejectionid VARCHAR(40) PATH '$.rejectionid',
+             rejectionremark VARCHAR(1000) PATH '$.rejectionremark', intimationto VARCHAR(40) PATH '$.intimationto',
+             dealerid VARCHAR(40) PATH '$.dealerid', deptid VARCHAR(40) PATH '$.deptid', country VARCHAR(40) PATH '$.country',
+             customerphonenumber VARCHAR(1000) PATH '$.customerphonenumber')) j LIMIT 1;
     SET v_id = IFNULL(v_id, LAST_INSERT_ID());
     INSERT INTO enqdetail (enqid, itemid, itemtype, qtyreqd, deliveryindays, itemremarks, buisnesssegment, coid, boid, fyid, lastfollowupdate, nextfollowupdate, uom)
-      SELECT v_id, NULLIF(j.itemid, ''), NULLIF(j.itemtype, ''), NULLIF(j.qtyreqd, ''), NULLIF(j.deliveryindays, ''), j.itemremarks, NULLIF(j.buisnesssegment, ''), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''), db_general.fn_todate(j.lastfollowupdate), db_general.fn_todate(j.nextfollowupdate), NULLIF(j.uom, '')
+      SELECT v_id, NULLIF(j.itemid, ''), NULLIF(j.itemtype, ''), NULLIF(j.qtyreqd, ''), NULLIF(j.deliveryindays, ''), j.itemremarks,
+             NULLIF(j.buisnesssegment, ''), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''), db_general.fn_todate(j.lastfollowupdate),
+             db_general.fn_todate(j.nextfollowupdate), NULLIF(j.uom, '')
         FROM JSON_TABLE(IFNULL(enqdetail, '[]'), '$[*]' COLUMNS(
-             itemid VARCHAR(40) PATH '$.itemid', itemtype VARCHAR(40) PATH '$.itemtype', qtyreqd VARCHAR(40) PATH '$.qtyreqd', deliveryindays VARCHAR(40) PATH '$.deliveryindays', itemremarks VARCHAR(1000) PATH '$.itemremarks', buisnesssegment VARCHAR(40) PATH '$.buisnesssegment', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', lastfollowupdate VARCHAR(40) PATH '$.lastfollowupdate', nextfollowupdate VARCHAR(40) PATH '$.nextfollowupdate', uom VARCHAR(1000) PATH '$.uom')) j;
+             itemid VARCHAR(40) PATH '$.itemid', itemtype VARCHAR(40) PATH '$.itemtype', qtyreqd VARCHAR(40) PATH '$.qtyreqd',
+             deliveryindays VARCHAR(40) PATH '$.deliveryindays', itemremarks VARCHAR(1000) PATH '$.itemremarks',
+             buisnesssegment VARCHAR(40) PATH '$.buisnesssegment', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid',
+             fyid VARCHAR(40) PATH '$.fyid', lastfollowupdate VARCHAR(40) PATH '$.lastfollowupdate',
+             nextfollowupdate VARCHAR(40) PATH '$.nextfollowupdate', uom VARCHAR(1000) PATH '$.uom')) j;
     INSERT INTO enqbseg (enqid, segmentid, parentid, value)
       SELECT v_id, NULLIF(j.id, ''), NULLIF(j.parentid, ''), j.value
         FROM JSON_TABLE(IFNULL(enqbseg, '[]'), '$[*]' COLUMNS(id VARCHAR(20) PATH '$.id', parentid VARCHAR(20) PATH '$.parentid', value VARCHAR(200) PATH '$.value')) j;
@@ -452,43 +539,116 @@ BEGIN
     ELSE
       SET v_id = NULL;
     END IF;
-    INSERT INTO quoteheader (id, quoteid, quoteno, quotedate, enqid, marketexecutive, custtype, customerid, customername, customeraddr1, customeraddr2, city, state, pin, customergstno, customercontactpersonname, customercontactpersonphone, customercontactpersondesignation, customercontactpersondepartment, enqNo, enqdate, quotstage, bsegment, ourquoteno, ourquotedate, basicamt, discamt, netamt, igstamt, cgstamt, sgstamt, orderamt, cessamt, roundoff, userid, orderstatus, remarks, coid, boid, fyid, createdby, createdon, quoteratetype, senderinfo, country, ordertype, conversionrate, currency, iscustomermeetingdone, issubmit)
-      SELECT v_id, NULLIF(j.quoteid, ''), v_no, IFNULL(db_general.fn_todate(j.quotedate), CURDATE()), NULLIF(j.enqid, ''), NULLIF(j.marketexecutive, ''), j.custtype, NULLIF(j.customerid, ''), j.customername, j.customeraddr1, j.customeraddr2, NULLIF(j.city, ''), NULLIF(j.state, ''), j.pin, j.customergstno, j.customercontactpersonname, j.customercontactpersonphone, j.customercontactpersondesignation, j.customercontactpersondepartment, j.enqNo, db_general.fn_todate(j.enqdate), j.quotstage, j.bsegment, j.ourquoteno, db_general.fn_todate(j.ourquotedate), NULLIF(j.basicamt, ''), NULLIF(j.discamt, ''), NULLIF(j.netamt, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.orderamt, ''), NULLIF(j.cessamt, ''), NULLIF(j.roundoff, ''), IFNULL(NULLIF(j.userid, ''), userid), IFNULL(NULLIF(j.orderstatus, ''), 'Open'), j.remarks, v_coid, IFNULL(NULLIF(j.boid, ''), boid), IFNULL(NULLIF(j.fyid, ''), fyid), IFNULL(NULLIF(j.createdby, ''), userid), IFNULL(db_general.fn_todate(j.createdon), CURDATE()), j.quoteratetype, j.senderinfo, NULLIF(j.country, ''), j.ordertype, NULLIF(j.conversionrate, ''), j.currency, IFNULL(j.iscustomermeetingdone, '') IN ('1', 'true', 'True'), IFNULL(j.issubmit, '') IN ('1', 'true', 'True')
+    INSERT INTO quoteheader (id, quoteid, quoteno, quotedate, enqid, marketexecutive, custtype, customerid, customername, customeraddr1, customeraddr2, city, state, pin,
+      customergstno, customercontactpersonname, customercontactpersonphone, customercontactpersondesignation, customercontactpersondepartment, enqNo,
+      enqdate, quotstage, bsegment, ourquoteno, ourquotedate, basicamt, discamt, netamt, igstamt, cgstamt, sgstamt, orderamt, cessamt, roundoff,
+      userid, orderstatus, remarks, coid, boid, fyid, createdby, createdon, quoteratetype, senderinfo, country, ordertype, conversionrate, currency,
+      iscustomermeetingdone, issubmit)
+      SELECT v_id, NULLIF(j.quoteid, ''), v_no, IFNULL(db_general.fn_todate(j.quotedate), CURDATE()), NULLIF(j.enqid, ''),
+             NULLIF(j.marketexecutive, ''), j.custtype, NULLIF(j.customerid, ''), j.customername, j.customeraddr1, j.customeraddr2,
+             NULLIF(j.city, ''), NULLIF(j.state, ''), j.pin, j.customergstno, j.customercontactpersonname, j.customercontactpersonphone,
+             j.customercontactpersondesignation, j.customercontactpersondepartment, j.enqNo, db_general.fn_todate(j.enqdate), j.quotstage, j.bsegment,
+             j.ourquoteno, db_general.fn_todate(j.ourquotedate), NULLIF(j.basicamt, ''), NULLIF(j.discamt, ''), NULLIF(j.netamt, ''),
+             NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.orderamt, ''), NULLIF(j.cessamt, ''),
+             NULLIF(j.roundoff, ''), IFNULL(NULLIF(j.userid, ''), userid), IFNULL(NULLIF(j.orderstatus, ''), 'Open'), j.remarks, v_coid,
+             IFNULL(NULLIF(j.boid, ''), boid), IFNULL(NULLIF(j.fyid, ''), fyid), IFNULL(NULLIF(j.createdby, ''), userid),
+             IFNULL(db_general.fn_todate(j.createdon), CURDATE()), j.quoteratetype, j.senderinfo, NULLIF(j.country, ''), j.ordertype,
+             NULLIF(j.conversionrate, ''), j.currency, IFNULL(j.iscustomermeetingdone, '') IN ('1', 'true', 'True'),
+             IFNULL(j.issubmit, '') IN ('1', 'true', 'True')
         FROM JSON_TABLE(Quoteheader, '$[*]' COLUMNS(
-             id VARCHAR(40) PATH '$.id', quoteid VARCHAR(40) PATH '$.quoteid', quoteno VARCHAR(1000) PATH '$.quoteno', quotedate VARCHAR(40) PATH '$.quotedate', enqid VARCHAR(40) PATH '$.enqid', marketexecutive VARCHAR(40) PATH '$.marketexecutive', custtype VARCHAR(1000) PATH '$.custtype', customerid VARCHAR(40) PATH '$.customerid', customername VARCHAR(1000) PATH '$.customername', customeraddr1 VARCHAR(1000) PATH '$.customeraddr1', customeraddr2 VARCHAR(1000) PATH '$.customeraddr2', city VARCHAR(40) PATH '$.city', state VARCHAR(40) PATH '$.state', pin VARCHAR(1000) PATH '$.pin', customergstno VARCHAR(1000) PATH '$.customergstno', customercontactpersonname VARCHAR(1000) PATH '$.customercontactpersonname', customercontactpersonphone VARCHAR(1000) PATH '$.customercontactpersonphone', customercontactpersondesignation VARCHAR(1000) PATH '$.customercontactpersondesignation', customercontactpersondepartment VARCHAR(1000) PATH '$.customercontactpersondepartment', enqNo VARCHAR(1000) PATH '$.enqNo', enqdate VARCHAR(40) PATH '$.enqdate', quotstage VARCHAR(1000) PATH '$.quotstage', bsegment VARCHAR(1000) PATH '$.bsegment', ourquoteno VARCHAR(1000) PATH '$.ourquoteno', ourquotedate VARCHAR(40) PATH '$.ourquotedate', basicamt VARCHAR(40) PATH '$.basicamt', discamt VARCHAR(40) PATH '$.discamt', netamt VARCHAR(40) PATH '$.netamt', igstamt VARCHAR(40) PATH '$.igstamt', cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt', orderamt VARCHAR(40) PATH '$.orderamt', cessamt VARCHAR(40) PATH '$.cessamt', roundoff VARCHAR(40) PATH '$.roundoff', userid VARCHAR(40) PATH '$.userid', orderstatus VARCHAR(1000) PATH '$.orderstatus', remarks VARCHAR(1000) PATH '$.remarks', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', quoteratetype VARCHAR(1000) PATH '$.quoteratetype', senderinfo VARCHAR(1000) PATH '$.senderinfo', country VARCHAR(40) PATH '$.country', ordertype VARCHAR(1000) PATH '$.ordertype', conversionrate VARCHAR(40) PATH '$.conversionrate', currency VARCHAR(1000) PATH '$.currency', iscustomermeetingdone VARCHAR(40) PATH '$.iscustomermeetingdone', issubmit VARCHAR(40) PATH '$.issubmit')) j LIMIT 1;
+             id VARCHAR(40) PATH '$.id', quoteid VARCHAR(40) PATH '$.quoteid', quoteno VARCHAR(1000) PATH '$.quoteno',
+             quotedate VARCHAR(40) PATH '$.quotedate', enqid VARCHAR(40) PATH '$.enqid', marketexecutive VARCHAR(40) PATH '$.marketexecutive',
+             custtype VARCHAR(1000) PATH '$.custtype', customerid VARCHAR(40) PATH '$.customerid', customername VARCHAR(1000) PATH '$.customername',
+             customeraddr1 VARCHAR(1000) PATH '$.customeraddr1', customeraddr2 VARCHAR(1000) PATH '$.customeraddr2', city VARCHAR(40) PATH '$.city',
+             state VARCHAR(40) PATH '$.state', pin VARCHAR(1000) PATH '$.pin', customergstno VARCHAR(1000) PATH '$.customergstno',
+             customercontactpersonname VARCHAR(1000) PATH '$.customercontactpersonname',
+             customercontactpersonphone VARCHAR(1000) PATH '$.customercontactpersonphone',
+             customercontactpersondesignation VARCHAR(1000) PATH '$.customercontactpersondesignation',
+             customercontactpersondepartment VARCHAR(1000) PATH '$.customercontactpersondepartment', enqNo VARCHAR(1000) PATH '$.enqNo',
+             enqdate VARCHAR(40) PATH '$.enqdate', quotstage VARCHAR(1000) PATH '$.quotstage', bsegment VARCHAR(1000) PATH '$.bsegment',
+             ourquoteno VARCHAR(1000) PATH '$.ourquoteno', ourquotedate VARCHAR(40) PATH '$.ourquotedate', basicamt VARCHAR(40) PATH '$.basicamt',
+             discamt VARCHAR(40) PATH '$.discamt', netamt VARCHAR(40) PATH '$.netamt', igstamt VARCHAR(40) PATH '$.igstamt',
+             cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt', orderamt VARCHAR(40) PATH '$.orderamt',
+             cessamt VARCHAR(40) PATH '$.cessamt', roundoff VARCHAR(40) PATH '$.roundoff', userid VARCHAR(40) PATH '$.userid',
+             orderstatus VARCHAR(1000) PATH '$.orderstatus', remarks VARCHAR(1000) PATH '$.remarks', coid VARCHAR(40) PATH '$.coid',
+             boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', createdby VARCHAR(40) PATH '$.createdby',
+             createdon VARCHAR(40) PATH '$.createdon', quoteratetype VARCHAR(1000) PATH '$.quoteratetype',
+             senderinfo VARCHAR(1000) PATH '$.senderinfo', country VARCHAR(40) PATH '$.country', ordertype VARCHAR(1000) PATH '$.ordertype',
+             conversionrate VARCHAR(40) PATH '$.conversionrate', currency VARCHAR(1000) PATH '$.currency',
+             iscustomermeetingdone VARCHAR(40) PATH '$.iscustomermeetingdone', issubmit VARCHAR(40) PATH '$.issubmit')) j LIMIT 1;
     SET v_id = IFNULL(v_id, LAST_INSERT_ID());
     UPDATE quoteheader q SET q.revisedno = v_rev, q.quoteid = v_id WHERE q.id = v_id;
-    INSERT INTO quotedetail (quoteid, itemid, billingdescription, isfoc, issample, specialcode, packing, uom, gstid, igstrate, sgstrate, cgstrate, cessrate, basicamount, mrp, rate, netrate, orderedquantity, itemdiscpercent, itemdiscamt, netamt, igstamt, cgstamt, sgstamt, cessamt, totalamt, remarks, qtyalreadydispatched, qtytodispatch, coid, boid, fyid, focqty, itemtype, hsnid, rateinfc)
-      SELECT v_id, NULLIF(j.itemid, ''), j.billingdescription, IFNULL(j.isfoc, '') IN ('1', 'true', 'True'), IFNULL(j.issample, '') IN ('1', 'true', 'True'), j.specialcode, j.packing, j.uom, NULLIF(j.gstid, ''), NULLIF(j.igstrate, ''), NULLIF(j.sgstrate, ''), NULLIF(j.cgstrate, ''), NULLIF(j.cessrate, ''), NULLIF(j.basicamount, ''), NULLIF(j.mrp, ''), NULLIF(j.rate, ''), NULLIF(j.netrate, ''), NULLIF(j.orderedquantity, ''), NULLIF(j.itemdiscpercent, ''), NULLIF(j.itemdiscamt, ''), NULLIF(j.netamt, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.cessamt, ''), NULLIF(j.totalamt, ''), j.remarks, NULLIF(j.qtyalreadydispatched, ''), NULLIF(j.qtytodispatch, ''), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''), NULLIF(j.focqty, ''), NULLIF(j.itemtype, ''), NULLIF(j.hsnid, ''), NULLIF(j.rateinfc, '')
+    INSERT INTO quotedetail (quoteid, itemid, billingdescription, isfoc, issample, specialcode, packing, uom, gstid, igstrate, sgstrate, cgstrate, cessrate, basicamount,
+      mrp, rate, netrate, orderedquantity, itemdiscpercent, itemdiscamt, netamt, igstamt, cgstamt, sgstamt, cessamt, totalamt, remarks,
+      qtyalreadydispatched, qtytodispatch, coid, boid, fyid, focqty, itemtype, hsnid, rateinfc)
+      SELECT v_id, NULLIF(j.itemid, ''), j.billingdescription, IFNULL(j.isfoc, '') IN ('1', 'true', 'True'),
+             IFNULL(j.issample, '') IN ('1', 'true', 'True'), j.specialcode, j.packing, j.uom, NULLIF(j.gstid, ''), NULLIF(j.igstrate, ''),
+             NULLIF(j.sgstrate, ''), NULLIF(j.cgstrate, ''), NULLIF(j.cessrate, ''), NULLIF(j.basicamount, ''), NULLIF(j.mrp, ''), NULLIF(j.rate, ''),
+             NULLIF(j.netrate, ''), NULLIF(j.orderedquantity, ''), NULLIF(j.itemdiscpercent, ''), NULLIF(j.itemdiscamt, ''), NULLIF(j.netamt, ''),
+             NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.cessamt, ''), NULLIF(j.totalamt, ''), j.remarks,
+             NULLIF(j.qtyalreadydispatched, ''), NULLIF(j.qtytodispatch, ''), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''),
+             NULLIF(j.focqty, ''), NULLIF(j.itemtype, ''), NULLIF(j.hsnid, ''), NULLIF(j.rateinfc, '')
         FROM JSON_TABLE(IFNULL(Quotedetail, '[]'), '$[*]' COLUMNS(
-             itemid VARCHAR(40) PATH '$.itemid', billingdescription VARCHAR(1000) PATH '$.billingdescription', isfoc VARCHAR(40) PATH '$.isfoc', issample VARCHAR(40) PATH '$.issample', specialcode VARCHAR(1000) PATH '$.specialcode', packing VARCHAR(1000) PATH '$.packing', uom VARCHAR(1000) PATH '$.uom', gstid VARCHAR(40) PATH '$.gstid', igstrate VARCHAR(40) PATH '$.igstrate', sgstrate VARCHAR(40) PATH '$.sgstrate', cgstrate VARCHAR(40) PATH '$.cgstrate', cessrate VARCHAR(40) PATH '$.cessrate', basicamount VARCHAR(40) PATH '$.basicamount', mrp VARCHAR(40) PATH '$.mrp', rate VARCHAR(40) PATH '$.rate', netrate VARCHAR(40) PATH '$.netrate', orderedquantity VARCHAR(40) PATH '$.orderedquantity', itemdiscpercent VARCHAR(40) PATH '$.itemdiscpercent', itemdiscamt VARCHAR(40) PATH '$.itemdiscamt', netamt VARCHAR(40) PATH '$.netamt', igstamt VARCHAR(40) PATH '$.igstamt', cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt', cessamt VARCHAR(40) PATH '$.cessamt', totalamt VARCHAR(40) PATH '$.totalamt', remarks VARCHAR(1000) PATH '$.remarks', qtyalreadydispatched VARCHAR(40) PATH '$.qtyalreadydispatched', qtytodispatch VARCHAR(40) PATH '$.qtytodispatch', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', focqty VARCHAR(40) PATH '$.focqty', itemtype VARCHAR(40) PATH '$.itemtype', hsnid VARCHAR(40) PATH '$.hsnid', rateinfc VARCHAR(40) PATH '$.rateinfc')) j;
+             itemid VARCHAR(40) PATH '$.itemid', billingdescription VARCHAR(1000) PATH '$.billingdescription', isfoc VARCHAR(40) PATH '$.isfoc',
+             issample VARCHAR(40) PATH '$.issample', specialcode VARCHAR(1000) PATH '$.specialcode', packing VARCHAR(1000) PATH '$.packing',
+             uom VARCHAR(1000) PATH '$.uom', gstid VARCHAR(40) PATH '$.gstid', igstrate VARCHAR(40) PATH '$.igstrate',
+             sgstrate VARCHAR(40) PATH '$.sgstrate', cgstrate VARCHAR(40) PATH '$.cgstrate', cessrate VARCHAR(40) PATH '$.cessrate',
+             basicamount VARCHAR(40) PATH '$.basicamount', mrp VARCHAR(40) PATH '$.mrp', rate VARCHAR(40) PATH '$.rate',
+             netrate VARCHAR(40) PATH '$.netrate', orderedquantity VARCHAR(40) PATH '$.orderedquantity',
+             itemdiscpercent VARCHAR(40) PATH '$.itemdiscpercent', itemdiscamt VARCHAR(40) PATH '$.itemdiscamt', netamt VARCHAR(40) PATH '$.netamt',
+             igstamt VARCHAR(40) PATH '$.igstamt', cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt',
+             cessamt VARCHAR(40) PATH '$.cessamt', totalamt VARCHAR(40) PATH '$.totalamt', remarks VARCHAR(1000) PATH '$.remarks',
+             qtyalreadydispatched VARCHAR(40) PATH '$.qtyalreadydispatched', qtytodispatch VARCHAR(40) PATH '$.qtytodispatch',
+             coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', focqty VARCHAR(40) PATH '$.focqty',
+             itemtype VARCHAR(40) PATH '$.itemtype', hsnid VARCHAR(40) PATH '$.hsnid', rateinfc VARCHAR(40) PATH '$.rateinfc')) j;
     INSERT INTO quotebseg (quoteid, segmentid, parentid, value)
       SELECT v_id, NULLIF(j.id, ''), NULLIF(j.parentid, ''), j.value
         FROM JSON_TABLE(IFNULL(Quotebseg, '[]'), '$[*]' COLUMNS(id VARCHAR(20) PATH '$.id', parentid VARCHAR(20) PATH '$.parentid', value VARCHAR(200) PATH '$.value')) j;
     INSERT INTO quotepaymentterm (Quoteid, srno, paymenttermid, paymentterm, createdby, createdon, modifiedby, modifiedon, coid, boid, percent, amount)
-      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.paymenttermid, ''), j.paymentterm, NULLIF(j.createdby, ''), db_general.fn_todate(j.createdon), NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.percent, ''), NULLIF(j.amount, '')
+      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.paymenttermid, ''), j.paymentterm, NULLIF(j.createdby, ''), db_general.fn_todate(j.createdon),
+             NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.percent, ''),
+             NULLIF(j.amount, '')
         FROM JSON_TABLE(IFNULL(Quotepaymentterm, '[]'), '$[*]' COLUMNS(
-             srno VARCHAR(40) PATH '$.srno', paymenttermid VARCHAR(40) PATH '$.paymenttermid', paymentterm VARCHAR(1000) PATH '$.paymentterm', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby', modifiedon VARCHAR(40) PATH '$.modifiedon', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', percent VARCHAR(40) PATH '$.percent', amount VARCHAR(40) PATH '$.amount')) j;
+             srno VARCHAR(40) PATH '$.srno', paymenttermid VARCHAR(40) PATH '$.paymenttermid', paymentterm VARCHAR(1000) PATH '$.paymentterm',
+             createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby',
+             modifiedon VARCHAR(40) PATH '$.modifiedon', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid',
+             percent VARCHAR(40) PATH '$.percent', amount VARCHAR(40) PATH '$.amount')) j;
     INSERT INTO quoteterms (quoteid, srno, termsandconditionsid, termsandcondition, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.termsandconditionsid, ''), j.termsandcondition, NULLIF(j.createdby, ''), db_general.fn_todate(j.createdon), NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon)
+      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.termsandconditionsid, ''), j.termsandcondition, NULLIF(j.createdby, ''),
+             db_general.fn_todate(j.createdon), NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon)
         FROM JSON_TABLE(IFNULL(Quotetermsandcondition, '[]'), '$[*]' COLUMNS(
-             srno VARCHAR(40) PATH '$.srno', termsandconditionsid VARCHAR(40) PATH '$.termsandconditionsid', termsandcondition VARCHAR(1000) PATH '$.termsandcondition', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby', modifiedon VARCHAR(40) PATH '$.modifiedon')) j;
+             srno VARCHAR(40) PATH '$.srno', termsandconditionsid VARCHAR(40) PATH '$.termsandconditionsid',
+             termsandcondition VARCHAR(1000) PATH '$.termsandcondition', createdby VARCHAR(40) PATH '$.createdby',
+             createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby', modifiedon VARCHAR(40) PATH '$.modifiedon')) j;
     INSERT INTO quotedocuments (quoteid, srno, documentid, documentinfo, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.documentid, ''), j.documentinfo, NULLIF(j.createdby, ''), db_general.fn_todate(j.createdon), NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon)
+      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.documentid, ''), j.documentinfo, NULLIF(j.createdby, ''), db_general.fn_todate(j.createdon),
+             NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon)
         FROM JSON_TABLE(IFNULL(Quotedocumentsrequired, '[]'), '$[*]' COLUMNS(
-             srno VARCHAR(40) PATH '$.srno', documentid VARCHAR(40) PATH '$.documentid', documentinfo VARCHAR(1000) PATH '$.documentinfo', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby', modifiedon VARCHAR(40) PATH '$.modifiedon')) j;
+             srno VARCHAR(40) PATH '$.srno', documentid VARCHAR(40) PATH '$.documentid', documentinfo VARCHAR(1000) PATH '$.documentinfo',
+             createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby',
+             modifiedon VARCHAR(40) PATH '$.modifiedon')) j;
     INSERT INTO quoteinstallation (quoteid, srno, installationid, installationinfo, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.installationid, ''), j.installationinfo, NULLIF(j.createdby, ''), db_general.fn_todate(j.createdon), NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon)
+      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.installationid, ''), j.installationinfo, NULLIF(j.createdby, ''), db_general.fn_todate(j.createdon),
+             NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon)
         FROM JSON_TABLE(IFNULL(QuoteInstallationInfo, '[]'), '$[*]' COLUMNS(
-             srno VARCHAR(40) PATH '$.srno', installationid VARCHAR(40) PATH '$.installationid', installationinfo VARCHAR(1000) PATH '$.installationinfo', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby', modifiedon VARCHAR(40) PATH '$.modifiedon')) j;
+             srno VARCHAR(40) PATH '$.srno', installationid VARCHAR(40) PATH '$.installationid',
+             installationinfo VARCHAR(1000) PATH '$.installationinfo', createdby VARCHAR(40) PATH '$.createdby',
+             createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby', modifiedon VARCHAR(40) PATH '$.modifiedon')) j;
     INSERT INTO quoteimages (quoteid, srno, imageinfo, remarks, isactive)
       SELECT v_id, NULLIF(j.srno, ''), j.imageinfo, j.remarks, IFNULL(NULLIF(j.isactive, ''), '1') IN ('1', 'true', 'True')
         FROM JSON_TABLE(IFNULL(QuoteImageInfo, '[]'), '$[*]' COLUMNS(
-             srno VARCHAR(40) PATH '$.srno', imageinfo VARCHAR(1000) PATH '$.imageinfo', remarks VARCHAR(1000) PATH '$.remarks', isactive VARCHAR(40) PATH '$.isactive')) j;
+             srno VARCHAR(40) PATH '$.srno', imageinfo VARCHAR(1000) PATH '$.imageinfo', remarks VARCHAR(1000) PATH '$.remarks',
+             isactive VARCHAR(40) PATH '$.isactive')) j;
     INSERT INTO quotelevies (quoteid, piid, levyid, quantity, rate, uom, uomid, amount, hsncode, gstid, igstamt, cgstamt, sgstamt, igstrate, cgstrate, sgstrate)
-      SELECT v_id, NULLIF(j.piid, ''), NULLIF(j.levyid, ''), NULLIF(j.quantity, ''), NULLIF(j.rate, ''), j.uom, NULLIF(j.uomid, ''), NULLIF(j.amount, ''), j.hsncode, NULLIF(j.gstid, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.igstrate, ''), NULLIF(j.cgstrate, ''), NULLIF(j.sgstrate, '')
+      SELECT v_id, NULLIF(j.piid, ''), NULLIF(j.levyid, ''), NULLIF(j.quantity, ''), NULLIF(j.rate, ''), j.uom, NULLIF(j.uomid, ''),
+             NULLIF(j.amount, ''), j.hsncode, NULLIF(j.gstid, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''),
+             NULLIF(j.igstrate, ''), NULLIF(j.cgstrate, ''), NULLIF(j.sgstrate, '')
         FROM JSON_TABLE(IFNULL(Quotelevies, '[]'), '$[*]' COLUMNS(
-             piid VARCHAR(40) PATH '$.piid', levyid VARCHAR(40) PATH '$.levyid', quantity VARCHAR(40) PATH '$.quantity', rate VARCHAR(40) PATH '$.rate', uom VARCHAR(1000) PATH '$.uom', uomid VARCHAR(40) PATH '$.uomid', amount VARCHAR(40) PATH '$.amount', hsncode VARCHAR(1000) PATH '$.hsncode', gstid VARCHAR(40) PATH '$.gstid', igstamt VARCHAR(40) PATH '$.igstamt', cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt', igstrate VARCHAR(40) PATH '$.igstrate', cgstrate VARCHAR(40) PATH '$.cgstrate', sgstrate VARCHAR(40) PATH '$.sgstrate')) j;
+             piid VARCHAR(40) PATH '$.piid', levyid VARCHAR(40) PATH '$.levyid', quantity VARCHAR(40) PATH '$.quantity',
+             rate VARCHAR(40) PATH '$.rate', uom VARCHAR(1000) PATH '$.uom', uomid VARCHAR(40) PATH '$.uomid', amount VARCHAR(40) PATH '$.amount',
+             hsncode VARCHAR(1000) PATH '$.hsncode', gstid VARCHAR(40) PATH '$.gstid', igstamt VARCHAR(40) PATH '$.igstamt',
+             cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt', igstrate VARCHAR(40) PATH '$.igstrate',
+             cgstrate VARCHAR(40) PATH '$.cgstrate', sgstrate VARCHAR(40) PATH '$.sgstrate')) j;
     UPDATE enqheader h JOIN quoteheader q ON q.enqid = h.id SET h.quoteid = v_id, h.quoteNo = v_no, h.quotedate = q.quotedate, h.enqstatus = 2
      WHERE q.id = v_id AND IFNULL(h.enqstatus, 1) IN (1, 2, 5);
     SELECT v_id AS id, v_no AS quoteno, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
@@ -709,28 +869,78 @@ BEGIN
     ELSE
       SET v_id = NULL;
     END IF;
-    INSERT INTO quotepi (id, piid, pino, pidate, quoteid, marketexecutive, custtype, customerid, customername, customeraddr1, customeraddr2, city, state, pin, customergstno, country, quoteNo, quotedate, bsegment, basicamt, discamt, netamt, igstamt, cgstamt, sgstamt, totalamt, cessamt, roundoff, userid, cancelledon, cancelledbyuserid, remarks, coid, boid, fyid, createdby, createdon, pitype, isconverttoorder, ordertype, conversionrate, Currency, pendingamt, advanceamt, advancereqd)
-      SELECT v_id, NULLIF(j.piid, ''), v_no, IFNULL(db_general.fn_todate(j.pidate), CURDATE()), NULLIF(j.quoteid, ''), NULLIF(j.marketexecutive, ''), j.custtype, NULLIF(j.customerid, ''), j.customername, j.customeraddr1, j.customeraddr2, NULLIF(j.city, ''), NULLIF(j.state, ''), j.pin, j.customergstno, NULLIF(j.country, ''), j.quoteNo, db_general.fn_todate(j.quotedate), j.bsegment, NULLIF(j.basicamt, ''), NULLIF(j.discamt, ''), NULLIF(j.netamt, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.totalamt, ''), NULLIF(j.cessamt, ''), NULLIF(j.roundoff, ''), IFNULL(NULLIF(j.userid, ''), userid), db_general.fn_todate(j.cancelledon), NULLIF(j.cancelledbyuserid, ''), j.remarks, NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''), IFNULL(NULLIF(j.createdby, ''), userid), IFNULL(db_general.fn_todate(j.createdon), CURDATE()), j.pitype, IFNULL(j.isconverttoorder, '') IN ('1', 'true', 'True'), j.ordertype, NULLIF(j.conversionrate, ''), j.Currency, NULLIF(j.pendingamt, ''), NULLIF(j.advanceamt, ''), j.advancereqd
+    INSERT INTO quotepi (id, piid, pino, pidate, quoteid, marketexecutive, custtype, customerid, customername, customeraddr1, customeraddr2, city, state, pin,
+      customergstno, country, quoteNo, quotedate, bsegment, basicamt, discamt, netamt, igstamt, cgstamt, sgstamt, totalamt, cessamt, roundoff, userid,
+      cancelledon, cancelledbyuserid, remarks, coid, boid, fyid, createdby, createdon, pitype, isconverttoorder, ordertype, conversionrate, Currency,
+      pendingamt, advanceamt, advancereqd)
+      SELECT v_id, NULLIF(j.piid, ''), v_no, IFNULL(db_general.fn_todate(j.pidate), CURDATE()), NULLIF(j.quoteid, ''), NULLIF(j.marketexecutive, ''),
+             j.custtype, NULLIF(j.customerid, ''), j.customername, j.customeraddr1, j.customeraddr2, NULLIF(j.city, ''), NULLIF(j.state, ''), j.pin,
+             j.customergstno, NULLIF(j.country, ''), j.quoteNo, db_general.fn_todate(j.quotedate), j.bsegment, NULLIF(j.basicamt, ''),
+             NULLIF(j.discamt, ''), NULLIF(j.netamt, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.totalamt, ''),
+             NULLIF(j.cessamt, ''), NULLIF(j.roundoff, ''), IFNULL(NULLIF(j.userid, ''), userid), db_general.fn_todate(j.cancelledon),
+             NULLIF(j.cancelledbyuserid, ''), j.remarks, NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''),
+             IFNULL(NULLIF(j.createdby, ''), userid), IFNULL(db_general.fn_todate(j.createdon), CURDATE()), j.pitype,
+             IFNULL(j.isconverttoorder, '') IN ('1', 'true', 'True'), j.ordertype, NULLIF(j.conversionrate, ''), j.Currency, NULLIF(j.pendingamt, ''),
+             NULLIF(j.advanceamt, ''), j.advancereqd
         FROM JSON_TABLE(quoteprofomaheader, '$[*]' COLUMNS(
-             id VARCHAR(40) PATH '$.id', piid VARCHAR(40) PATH '$.piid', pino VARCHAR(1000) PATH '$.pino', pidate VARCHAR(40) PATH '$.pidate', quoteid VARCHAR(40) PATH '$.quoteid', marketexecutive VARCHAR(40) PATH '$.marketexecutive', custtype VARCHAR(1000) PATH '$.custtype', customerid VARCHAR(40) PATH '$.customerid', customername VARCHAR(1000) PATH '$.customername', customeraddr1 VARCHAR(1000) PATH '$.customeraddr1', customeraddr2 VARCHAR(1000) PATH '$.customeraddr2', city VARCHAR(40) PATH '$.city', state VARCHAR(40) PATH '$.state', pin VARCHAR(1000) PATH '$.pin', customergstno VARCHAR(1000) PATH '$.customergstno', country VARCHAR(40) PATH '$.country', quoteNo VARCHAR(1000) PATH '$.quoteNo', quotedate VARCHAR(40) PATH '$.quotedate', bsegment VARCHAR(1000) PATH '$.bsegment', basicamt VARCHAR(40) PATH '$.basicamt', discamt VARCHAR(40) PATH '$.discamt', netamt VARCHAR(40) PATH '$.netamt', igstamt VARCHAR(40) PATH '$.igstamt', cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt', totalamt VARCHAR(40) PATH '$.totalamt', cessamt VARCHAR(40) PATH '$.cessamt', roundoff VARCHAR(40) PATH '$.roundoff', userid VARCHAR(40) PATH '$.userid', cancelledon VARCHAR(40) PATH '$.cancelledon', cancelledbyuserid VARCHAR(40) PATH '$.cancelledbyuserid', remarks VARCHAR(1000) PATH '$.remarks', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', pitype VARCHAR(1000) PATH '$.pitype', isconverttoorder VARCHAR(40) PATH '$.isconverttoorder', ordertype VARCHAR(1000) PATH '$.ordertype', conversionrate VARCHAR(40) PATH '$.conversionrate', Currency VARCHAR(1000) PATH '$.Currency', pendingamt VARCHAR(40) PATH '$.pendingamt', advanceamt VARCHAR(40) PATH '$.advanceamt', advancereqd VARCHAR(1000) PATH '$.advancereqd')) j LIMIT 1;
+             id VARCHAR(40) PATH '$.id', piid VARCHAR(40) PATH '$.piid', pino VARCHAR(1000) PATH '$.pino', pidate VARCHAR(40) PATH '$.pidate',
+             quoteid VARCHAR(40) PATH '$.quoteid', marketexecutive VARCHAR(40) PATH '$.marketexecutive', custtype VARCHAR(1000) PATH '$.custtype',
+             customerid VARCHAR(40) PATH '$.customerid', customername VARCHAR(1000) PATH '$.customername',
+             customeraddr1 VARCHAR(1000) PATH '$.customeraddr1', customeraddr2 VARCHAR(1000) PATH '$.customeraddr2', city VARCHAR(40) PATH '$.city',
+             state VARCHAR(40) PATH '$.state', pin VARCHAR(1000) PATH '$.pin', customergstno VARCHAR(1000) PATH '$.customergstno',
+             country VARCHAR(40) PATH '$.country', quoteNo VARCHAR(1000) PATH '$.quoteNo', quotedate VARCHAR(40) PATH '$.quotedate',
+             bsegment VARCHAR(1000) PATH '$.bsegment', basicamt VARCHAR(40) PATH '$.basicamt', discamt VARCHAR(40) PATH '$.discamt',
+             netamt VARCHAR(40) PATH '$.netamt', igstamt VARCHAR(40) PATH '$.igstamt', cgstamt VARCHAR(40) PATH '$.cgstamt',
+             sgstamt VARCHAR(40) PATH '$.sgstamt', totalamt VARCHAR(40) PATH '$.totalamt', cessamt VARCHAR(40) PATH '$.cessamt',
+             roundoff VARCHAR(40) PATH '$.roundoff', userid VARCHAR(40) PATH '$.userid', cancelledon VARCHAR(40) PATH '$.cancelledon',
+             cancelledbyuserid VARCHAR(40) PATH '$.cancelledbyuserid', remarks VARCHAR(1000) PATH '$.remarks', coid VARCHAR(40) PATH '$.coid',
+             boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', createdby VARCHAR(40) PATH '$.createdby',
+             createdon VARCHAR(40) PATH '$.createdon', pitype VARCHAR(1000) PATH '$.pitype', isconverttoorder VARCHAR(40) PATH '$.isconverttoorder',
+             ordertype VARCHAR(1000) PATH '$.ordertype', conversionrate VARCHAR(40) PATH '$.conversionrate', Currency VARCHAR(1000) PATH '$.Currency',
+             pendingamt VARCHAR(40) PATH '$.pendingamt', advanceamt VARCHAR(40) PATH '$.advanceamt', advancereqd VARCHAR(1000) PATH '$.advancereqd')) j LIMIT 1;
     SET v_id = IFNULL(v_id, LAST_INSERT_ID());
     UPDATE quotepi p SET p.revisedno = v_rev, p.piid = v_id WHERE p.id = v_id;
-    INSERT INTO quotepidetail (piid, itemid, billingdescription, uom, gstid, igstrate, sgstrate, cgstrate, cessrate, basicamount, mrp, rate, netrate, orderedquantity, itemdiscpercent, itemdiscamt, netamt, igstamt, cgstamt, sgstamt, cessamt, totalamt, remarks, focqty, hsnid)
-      SELECT v_id, NULLIF(j.itemid, ''), j.billingdescription, j.uom, NULLIF(j.gstid, ''), NULLIF(j.igstrate, ''), NULLIF(j.sgstrate, ''), NULLIF(j.cgstrate, ''), NULLIF(j.cessrate, ''), NULLIF(j.basicamount, ''), NULLIF(j.mrp, ''), NULLIF(j.rate, ''), NULLIF(j.netrate, ''), NULLIF(j.orderedquantity, ''), NULLIF(j.itemdiscpercent, ''), NULLIF(j.itemdiscamt, ''), NULLIF(j.netamt, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.cessamt, ''), NULLIF(j.totalamt, ''), j.remarks, NULLIF(j.focqty, ''), NULLIF(j.hsnid, '')
+    INSERT INTO quotepidetail (piid, itemid, billingdescription, uom, gstid, igstrate, sgstrate, cgstrate, cessrate, basicamount, mrp, rate, netrate, orderedquantity,
+      itemdiscpercent, itemdiscamt, netamt, igstamt, cgstamt, sgstamt, cessamt, totalamt, remarks, focqty, hsnid)
+      SELECT v_id, NULLIF(j.itemid, ''), j.billingdescription, j.uom, NULLIF(j.gstid, ''), NULLIF(j.igstrate, ''), NULLIF(j.sgstrate, ''),
+             NULLIF(j.cgstrate, ''), NULLIF(j.cessrate, ''), NULLIF(j.basicamount, ''), NULLIF(j.mrp, ''), NULLIF(j.rate, ''), NULLIF(j.netrate, ''),
+             NULLIF(j.orderedquantity, ''), NULLIF(j.itemdiscpercent, ''), NULLIF(j.itemdiscamt, ''), NULLIF(j.netamt, ''), NULLIF(j.igstamt, ''),
+             NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.cessamt, ''), NULLIF(j.totalamt, ''), j.remarks, NULLIF(j.focqty, ''),
+             NULLIF(j.hsnid, '')
         FROM JSON_TABLE(IFNULL(quoteproformadetail, '[]'), '$[*]' COLUMNS(
-             itemid VARCHAR(40) PATH '$.itemid', billingdescription VARCHAR(1000) PATH '$.billingdescription', uom VARCHAR(1000) PATH '$.uom', gstid VARCHAR(40) PATH '$.gstid', igstrate VARCHAR(40) PATH '$.igstrate', sgstrate VARCHAR(40) PATH '$.sgstrate', cgstrate VARCHAR(40) PATH '$.cgstrate', cessrate VARCHAR(40) PATH '$.cessrate', basicamount VARCHAR(40) PATH '$.basicamount', mrp VARCHAR(40) PATH '$.mrp', rate VARCHAR(40) PATH '$.rate', netrate VARCHAR(40) PATH '$.netrate', orderedquantity VARCHAR(40) PATH '$.orderedquantity', itemdiscpercent VARCHAR(40) PATH '$.itemdiscpercent', itemdiscamt VARCHAR(40) PATH '$.itemdiscamt', netamt VARCHAR(40) PATH '$.netamt', igstamt VARCHAR(40) PATH '$.igstamt', cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt', cessamt VARCHAR(40) PATH '$.cessamt', totalamt VARCHAR(40) PATH '$.totalamt', remarks VARCHAR(1000) PATH '$.remarks', focqty VARCHAR(40) PATH '$.focqty', hsnid VARCHAR(40) PATH '$.hsnid')) j;
+             itemid VARCHAR(40) PATH '$.itemid', billingdescription VARCHAR(1000) PATH '$.billingdescription', uom VARCHAR(1000) PATH '$.uom',
+             gstid VARCHAR(40) PATH '$.gstid', igstrate VARCHAR(40) PATH '$.igstrate', sgstrate VARCHAR(40) PATH '$.sgstrate',
+             cgstrate VARCHAR(40) PATH '$.cgstrate', cessrate VARCHAR(40) PATH '$.cessrate', basicamount VARCHAR(40) PATH '$.basicamount',
+             mrp VARCHAR(40) PATH '$.mrp', rate VARCHAR(40) PATH '$.rate', netrate VARCHAR(40) PATH '$.netrate',
+             orderedquantity VARCHAR(40) PATH '$.orderedquantity', itemdiscpercent VARCHAR(40) PATH '$.itemdiscpercent',
+             itemdiscamt VARCHAR(40) PATH '$.itemdiscamt', netamt VARCHAR(40) PATH '$.netamt', igstamt VARCHAR(40) PATH '$.igstamt',
+             cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt', cessamt VARCHAR(40) PATH '$.cessamt',
+             totalamt VARCHAR(40) PATH '$.totalamt', remarks VARCHAR(1000) PATH '$.remarks', focqty VARCHAR(40) PATH '$.focqty',
+             hsnid VARCHAR(40) PATH '$.hsnid')) j;
     INSERT INTO quotepilevies (piid, levyid, quantity, rate, uom, uomid, amount, hsncode, gstid, igstamt, cgstamt, sgstamt, igstrate, cgstrate, sgstrate)
-      SELECT v_id, NULLIF(j.levyid, ''), NULLIF(j.quantity, ''), NULLIF(j.rate, ''), j.uom, NULLIF(j.uomid, ''), NULLIF(j.amount, ''), j.hsncode, NULLIF(j.gstid, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.igstrate, ''), NULLIF(j.cgstrate, ''), NULLIF(j.sgstrate, '')
+      SELECT v_id, NULLIF(j.levyid, ''), NULLIF(j.quantity, ''), NULLIF(j.rate, ''), j.uom, NULLIF(j.uomid, ''), NULLIF(j.amount, ''), j.hsncode,
+             NULLIF(j.gstid, ''), NULLIF(j.igstamt, ''), NULLIF(j.cgstamt, ''), NULLIF(j.sgstamt, ''), NULLIF(j.igstrate, ''), NULLIF(j.cgstrate, ''),
+             NULLIF(j.sgstrate, '')
         FROM JSON_TABLE(IFNULL(leviesarray, '[]'), '$[*]' COLUMNS(
-             levyid VARCHAR(40) PATH '$.levyid', quantity VARCHAR(40) PATH '$.quantity', rate VARCHAR(40) PATH '$.rate', uom VARCHAR(1000) PATH '$.uom', uomid VARCHAR(40) PATH '$.uomid', amount VARCHAR(40) PATH '$.amount', hsncode VARCHAR(1000) PATH '$.hsncode', gstid VARCHAR(40) PATH '$.gstid', igstamt VARCHAR(40) PATH '$.igstamt', cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt', igstrate VARCHAR(40) PATH '$.igstrate', cgstrate VARCHAR(40) PATH '$.cgstrate', sgstrate VARCHAR(40) PATH '$.sgstrate')) j;
+             levyid VARCHAR(40) PATH '$.levyid', quantity VARCHAR(40) PATH '$.quantity', rate VARCHAR(40) PATH '$.rate',
+             uom VARCHAR(1000) PATH '$.uom', uomid VARCHAR(40) PATH '$.uomid', amount VARCHAR(40) PATH '$.amount',
+             hsncode VARCHAR(1000) PATH '$.hsncode', gstid VARCHAR(40) PATH '$.gstid', igstamt VARCHAR(40) PATH '$.igstamt',
+             cgstamt VARCHAR(40) PATH '$.cgstamt', sgstamt VARCHAR(40) PATH '$.sgstamt', igstrate VARCHAR(40) PATH '$.igstrate',
+             cgstrate VARCHAR(40) PATH '$.cgstrate', sgstrate VARCHAR(40) PATH '$.sgstrate')) j;
     INSERT INTO quotepipaymentterm (piid, srno, paymenttermid, paymentterm, createdby, createdon, percent, amount)
-      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.paymenttermid, ''), j.paymentterm, NULLIF(j.createdby, ''), db_general.fn_todate(j.createdon), NULLIF(j.percent, ''), NULLIF(j.amount, '')
+      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.paymenttermid, ''), j.paymentterm, NULLIF(j.createdby, ''), db_general.fn_todate(j.createdon),
+             NULLIF(j.percent, ''), NULLIF(j.amount, '')
         FROM JSON_TABLE(IFNULL(paymentterms, '[]'), '$[*]' COLUMNS(
-             srno VARCHAR(40) PATH '$.srno', paymenttermid VARCHAR(40) PATH '$.paymenttermid', paymentterm VARCHAR(1000) PATH '$.paymentterm', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', percent VARCHAR(40) PATH '$.percent', amount VARCHAR(40) PATH '$.amount')) j;
+             srno VARCHAR(40) PATH '$.srno', paymenttermid VARCHAR(40) PATH '$.paymenttermid', paymentterm VARCHAR(1000) PATH '$.paymentterm',
+             createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', percent VARCHAR(40) PATH '$.percent',
+             amount VARCHAR(40) PATH '$.amount')) j;
     INSERT INTO quotepiterms (piid, srno, termsandconditionsid, termsandcondition, createdby, createdon)
-      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.termsandconditionsid, ''), j.termsandcondition, NULLIF(j.createdby, ''), db_general.fn_todate(j.createdon)
+      SELECT v_id, NULLIF(j.srno, ''), NULLIF(j.termsandconditionsid, ''), j.termsandcondition, NULLIF(j.createdby, ''),
+             db_general.fn_todate(j.createdon)
         FROM JSON_TABLE(IFNULL(termscondition, '[]'), '$[*]' COLUMNS(
-             srno VARCHAR(40) PATH '$.srno', termsandconditionsid VARCHAR(40) PATH '$.termsandconditionsid', termsandcondition VARCHAR(1000) PATH '$.termsandcondition', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon')) j;
+             srno VARCHAR(40) PATH '$.srno', termsandconditionsid VARCHAR(40) PATH '$.termsandconditionsid',
+             termsandcondition VARCHAR(1000) PATH '$.termsandcondition', createdby VARCHAR(40) PATH '$.createdby',
+             createdon VARCHAR(40) PATH '$.createdon')) j;
     SELECT v_id AS id, v_no AS pino, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
 END //
@@ -1092,10 +1302,24 @@ BEGIN
     IF statementtype = 'Update' THEN
       DELETE r FROM customerrating r WHERE r.id = v_id;
     END IF;
-    INSERT INTO customerrating (id, customerid, rating, remarks, monthlyproduction, shiptoid, eqpttype, pyttypeid, transportid, businesssegmentid, procuringfrom, deliverytypeid, itemsreqid, make, model, coid, boid, fyid, isactive, createdby, createdon, modifiedby, modifiedon, followup, nextfollowupon)
-      SELECT IF(statementtype = 'Update', v_id, NULL), NULLIF(j.customerid, ''), NULLIF(j.rating, ''), j.remarks, NULLIF(j.monthlyproduction, ''), NULLIF(j.shiptoid, ''), j.eqpttype, NULLIF(j.pyttypeid, ''), NULLIF(j.transportid, ''), NULLIF(j.businesssegmentid, ''), j.procuringfrom, NULLIF(j.deliverytypeid, ''), NULLIF(j.itemsreqid, ''), j.make, j.model, NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''), IFNULL(NULLIF(j.isactive, ''), '1') IN ('1', 'true', 'True'), IFNULL(NULLIF(j.createdby, ''), userid), IFNULL(db_general.fn_todate(j.createdon), CURDATE()), NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon), NULLIF(j.followup, ''), db_general.fn_todate(j.nextfollowupon)
+    INSERT INTO customerrating (id, customerid, rating, remarks, monthlyproduction, shiptoid, eqpttype, pyttypeid, transportid, businesssegmentid, procuringfrom,
+      deliverytypeid, itemsreqid, make, model, coid, boid, fyid, isactive, createdby, createdon, modifiedby, modifiedon, followup, nextfollowupon)
+      SELECT IF(statementtype = 'Update', v_id, NULL), NULLIF(j.customerid, ''), NULLIF(j.rating, ''), j.remarks, NULLIF(j.monthlyproduction, ''),
+             NULLIF(j.shiptoid, ''), j.eqpttype, NULLIF(j.pyttypeid, ''), NULLIF(j.transportid, ''), NULLIF(j.businesssegmentid, ''), j.procuringfrom,
+             NULLIF(j.deliverytypeid, ''), NULLIF(j.itemsreqid, ''), j.make, j.model, NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''),
+             IFNULL(NULLIF(j.isactive, ''), '1') IN ('1', 'true', 'True'), IFNULL(NULLIF(j.createdby, ''), userid),
+             IFNULL(db_general.fn_todate(j.createdon), CURDATE()), NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon),
+             NULLIF(j.followup, ''), db_general.fn_todate(j.nextfollowupon)
         FROM JSON_TABLE(customerrating_tvp, '$[*]' COLUMNS(
-             id VARCHAR(40) PATH '$.id', customerid VARCHAR(40) PATH '$.customerid', rating VARCHAR(40) PATH '$.rating', remarks VARCHAR(1000) PATH '$.remarks', monthlyproduction VARCHAR(40) PATH '$.monthlyproduction', shiptoid VARCHAR(40) PATH '$.shiptoid', eqpttype VARCHAR(1000) PATH '$.eqpttype', pyttypeid VARCHAR(40) PATH '$.pyttypeid', transportid VARCHAR(40) PATH '$.transportid', businesssegmentid VARCHAR(40) PATH '$.businesssegmentid', procuringfrom VARCHAR(1000) PATH '$.procuringfrom', deliverytypeid VARCHAR(40) PATH '$.deliverytypeid', itemsreqid VARCHAR(40) PATH '$.itemsreqid', make VARCHAR(1000) PATH '$.make', model VARCHAR(1000) PATH '$.model', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', isactive VARCHAR(40) PATH '$.isactive', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby', modifiedon VARCHAR(40) PATH '$.modifiedon', followup VARCHAR(40) PATH '$.followup', nextfollowupon VARCHAR(40) PATH '$.nextfollowupon')) j LIMIT 1;
+             id VARCHAR(40) PATH '$.id', customerid VARCHAR(40) PATH '$.customerid', rating VARCHAR(40) PATH '$.rating',
+             remarks VARCHAR(1000) PATH '$.remarks', monthlyproduction VARCHAR(40) PATH '$.monthlyproduction', shiptoid VARCHAR(40) PATH '$.shiptoid',
+             eqpttype VARCHAR(1000) PATH '$.eqpttype', pyttypeid VARCHAR(40) PATH '$.pyttypeid', transportid VARCHAR(40) PATH '$.transportid',
+             businesssegmentid VARCHAR(40) PATH '$.businesssegmentid', procuringfrom VARCHAR(1000) PATH '$.procuringfrom',
+             deliverytypeid VARCHAR(40) PATH '$.deliverytypeid', itemsreqid VARCHAR(40) PATH '$.itemsreqid', make VARCHAR(1000) PATH '$.make',
+             model VARCHAR(1000) PATH '$.model', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid',
+             isactive VARCHAR(40) PATH '$.isactive', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon',
+             modifiedby VARCHAR(40) PATH '$.modifiedby', modifiedon VARCHAR(40) PATH '$.modifiedon', followup VARCHAR(40) PATH '$.followup',
+             nextfollowupon VARCHAR(40) PATH '$.nextfollowupon')) j LIMIT 1;
     SET v_id = IF(statementtype = 'Update', v_id, LAST_INSERT_ID());
     SELECT v_id AS id, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
@@ -1158,14 +1382,24 @@ BEGIN
       SET v_id = NULL;
     END IF;
     INSERT INTO saleforecast (id, mktexec, enqtypeid, fromdate, todate, coid, boid, fyid, isactive, createdby, createdon, modifiedby, modifiedon)
-      SELECT v_id, NULLIF(j.mktexec, ''), NULLIF(j.enqtypeid, ''), db_general.fn_todate(j.fromdate), db_general.fn_todate(j.todate), NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''), IFNULL(NULLIF(j.isactive, ''), '1') IN ('1', 'true', 'True'), IFNULL(NULLIF(j.createdby, ''), userid), IFNULL(db_general.fn_todate(j.createdon), CURDATE()), NULLIF(j.modifiedby, ''), db_general.fn_todate(j.modifiedon)
+      SELECT v_id, NULLIF(j.mktexec, ''), NULLIF(j.enqtypeid, ''), db_general.fn_todate(j.fromdate), db_general.fn_todate(j.todate),
+             NULLIF(j.coid, ''), NULLIF(j.boid, ''), NULLIF(j.fyid, ''), IFNULL(NULLIF(j.isactive, ''), '1') IN ('1', 'true', 'True'),
+             IFNULL(NULLIF(j.createdby, ''), userid), IFNULL(db_general.fn_todate(j.createdon), CURDATE()), NULLIF(j.modifiedby, ''),
+             db_general.fn_todate(j.modifiedon)
         FROM JSON_TABLE(hdrrarray_tvp, '$[*]' COLUMNS(
-             id VARCHAR(40) PATH '$.id', mktexec VARCHAR(40) PATH '$.mktexec', enqtypeid VARCHAR(40) PATH '$.enqtypeid', fromdate VARCHAR(40) PATH '$.fromdate', todate VARCHAR(40) PATH '$.todate', coid VARCHAR(40) PATH '$.coid', boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', isactive VARCHAR(40) PATH '$.isactive', createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby', modifiedon VARCHAR(40) PATH '$.modifiedon')) j LIMIT 1;
+             id VARCHAR(40) PATH '$.id', mktexec VARCHAR(40) PATH '$.mktexec', enqtypeid VARCHAR(40) PATH '$.enqtypeid',
+             fromdate VARCHAR(40) PATH '$.fromdate', todate VARCHAR(40) PATH '$.todate', coid VARCHAR(40) PATH '$.coid',
+             boid VARCHAR(40) PATH '$.boid', fyid VARCHAR(40) PATH '$.fyid', isactive VARCHAR(40) PATH '$.isactive',
+             createdby VARCHAR(40) PATH '$.createdby', createdon VARCHAR(40) PATH '$.createdon', modifiedby VARCHAR(40) PATH '$.modifiedby',
+             modifiedon VARCHAR(40) PATH '$.modifiedon')) j LIMIT 1;
     SET v_id = IFNULL(v_id, LAST_INSERT_ID());
     INSERT INTO saleforecastdetail (saleforcastid, customertype, customerid, itemid, qty, amt, expecteddate, isactive, achievedamt, remarks)
-      SELECT v_id, j.customertype, NULLIF(j.customerid, ''), NULLIF(j.itemid, ''), NULLIF(j.qty, ''), NULLIF(j.amt, ''), db_general.fn_todate(j.expecteddate), IFNULL(NULLIF(j.isactive, ''), '1') IN ('1', 'true', 'True'), NULLIF(j.achievedamt, ''), j.remarks
+      SELECT v_id, j.customertype, NULLIF(j.customerid, ''), NULLIF(j.itemid, ''), NULLIF(j.qty, ''), NULLIF(j.amt, ''),
+             db_general.fn_todate(j.expecteddate), IFNULL(NULLIF(j.isactive, ''), '1') IN ('1', 'true', 'True'), NULLIF(j.achievedamt, ''), j.remarks
         FROM JSON_TABLE(IFNULL(dtlrarray_tvp, '[]'), '$[*]' COLUMNS(
-             customertype VARCHAR(1000) PATH '$.customertype', customerid VARCHAR(40) PATH '$.customerid', itemid VARCHAR(40) PATH '$.itemid', qty VARCHAR(40) PATH '$.qty', amt VARCHAR(40) PATH '$.amt', expecteddate VARCHAR(40) PATH '$.expecteddate', isactive VARCHAR(40) PATH '$.isactive', achievedamt VARCHAR(40) PATH '$.achievedamt', remarks VARCHAR(1000) PATH '$.remarks')) j;
+             customertype VARCHAR(1000) PATH '$.customertype', customerid VARCHAR(40) PATH '$.customerid', itemid VARCHAR(40) PATH '$.itemid',
+             qty VARCHAR(40) PATH '$.qty', amt VARCHAR(40) PATH '$.amt', expecteddate VARCHAR(40) PATH '$.expecteddate',
+             isactive VARCHAR(40) PATH '$.isactive', achievedamt VARCHAR(40) PATH '$.achievedamt', remarks VARCHAR(1000) PATH '$.remarks')) j;
     SELECT v_id AS id, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
 END //
