@@ -730,7 +730,7 @@ BEGIN
 END //
 
 -- Lines of confirmed orders still to dispatch (for material planning), of the customer given if any.
-CREATE PROCEDURE pr_getpendingorders(coid INT, boid INT, fyid INT, customerid INT)
+CREATE PROCEDURE pr_getpendingorders(coid INT, boid INT, fyid INT, customerid INT, ordertype INT)
 BEGIN
   SELECT o.id AS oaid, o.oano, o.oadate, o.customerid, o.customername, d.id AS orderdetailid, d.itemid, i.itemcode, i.itemname, d.uom,
          d.orderedquantity, IFNULL(d.qtyalreadydispatched, 0) AS qtyalreadydispatched,
@@ -738,7 +738,7 @@ BEGIN
     FROM customerorder o JOIN customerorderdetail d ON d.orderid = o.id LEFT JOIN db_mm.itemmaster i ON i.id = d.itemid
    WHERE o.orderstatus = 'Confirmed' AND d.orderedquantity > IFNULL(d.qtyalreadydispatched, 0)
      AND (IFNULL(coid, 0) = 0 OR o.coid = coid) AND (IFNULL(fyid, 0) = 0 OR o.fyid = fyid)
-     AND (IFNULL(customerid, 0) = 0 OR o.customerid = customerid)
+     AND (IFNULL(customerid, 0) = 0 OR o.customerid = customerid) AND (IFNULL(ordertype, 0) = 0 OR o.ordertype = ordertype)
    ORDER BY o.id, d.id;
 END //
 

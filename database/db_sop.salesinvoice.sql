@@ -164,19 +164,6 @@ BEGIN
    WHERE FIND_IN_SET(d.orderid, REPLACE(IFNULL(oaid, ''), ' ', '')) ORDER BY d.orderid, d.id;
 END //
 
--- Lines of confirmed orders still to dispatch, of the customer and order type given if any (issue 20's procedure with the invoice screen's ordertype).
-CREATE OR REPLACE PROCEDURE pr_getpendingorders(coid INT, boid INT, fyid INT, customerid INT, ordertype INT)
-BEGIN
-  SELECT o.id AS oaid, o.oano, o.oadate, o.customerid, o.customername, d.id AS orderdetailid, d.itemid, i.itemcode, i.itemname, d.uom,
-         d.orderedquantity, IFNULL(d.qtyalreadydispatched, 0) AS qtyalreadydispatched,
-         d.orderedquantity - IFNULL(d.qtyalreadydispatched, 0) AS pendingqty
-    FROM customerorder o JOIN customerorderdetail d ON d.orderid = o.id LEFT JOIN db_mm.itemmaster i ON i.id = d.itemid
-   WHERE o.orderstatus = 'Confirmed' AND d.orderedquantity > IFNULL(d.qtyalreadydispatched, 0)
-     AND (IFNULL(coid, 0) = 0 OR o.coid = coid) AND (IFNULL(fyid, 0) = 0 OR o.fyid = fyid)
-     AND (IFNULL(customerid, 0) = 0 OR o.customerid = customerid) AND (IFNULL(ordertype, 0) = 0 OR o.ordertype = ordertype)
-   ORDER BY o.id, d.id;
-END //
-
 -- Confirmed proformas of the customer (and of dispatch advices of the order type given) that no invoice has taken yet.
 CREATE PROCEDURE pr_getpendingordersPI(coid INT, boid INT, customerid INT, ordertype INT)
 BEGIN
