@@ -1,6 +1,3 @@
-using Microsoft.Extensions.Configuration;
-using Microsoft.Extensions.DependencyInjection;
-using MySqlConnector;
 using Newtonsoft.Json.Linq;
 using OfficeOpenXml;
 using Xunit;
@@ -173,19 +170,15 @@ namespace GalsaTo.Tests
         [Fact]
         public async Task EnquiryExportWritesEveryEnquiryIntoTheWorkbook()
         {
-            // no enquiry save exists yet (marketing): the enquiries go straight into the enquiry table
+            // three enquiries taken through the marketing enquiry save
             string who = Api.Unique("Cust");
-            using (var conn = new MySqlConnection(api.Services.GetRequiredService<IConfiguration>().GetConnectionString("GalsaTo")))
-            {
-                await conn.OpenAsync();
-                await new MySqlCommand("INSERT INTO db_mktg.enqheader (enqno, enqdate, customername, enqstatus, coid, boid) VALUES " +
-                    $"('{who}-1', '2026-12-01', '{who} A', 1, 1, 1), ('{who}-2', '2026-12-02', '{who} B', 1, 1, 1), ('{who}-3', '2026-12-03', '{who} C', 2, 1, 1)", conn).ExecuteNonQueryAsync();
-            }
-            var response = await api.CreateClient().GetAsync($"{P}JobCard/getenquirylist?PageNumber=1&PageSize=10&coid=1&boid=1&sort=enqno&sortorder=asc&search={who}");
+            foreach (var c in "ABC")
+                Assert.True((int)(await api.Post("/api/Quote/Marketing/Saveenquiry", new() { ["entrytype"] = "Insert", ["bseg"] = "[]", ["enqdetail"] = "[]",
+                    ["enqheader"] = $"[{{\"enqdate\":\"2026-12-10\",\"customername\":\"{who} {c}\",\"marketexecutive\":\"1\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\"}}]" }))[0]["id"] > 0);
+            var response = await api.CreateClient().GetAsync($"{P}JobCard/getenquirylist?PageNumber=1&PageSize=10&coid=1&boid=1&sort=id&sortorder=asc&search={who}");
             using var book = new ExcelPackage(await response.Content.ReadAsStreamAsync());
             var sheet = book.Workbook.Worksheets["Sheet1"];
-            Assert.Equal(new[] { who + "-1", who + "-2", who + "-3" }, Enumerable.Range(1, 3).Select(c => sheet.Cells[1, c].Text));
-            Assert.Equal(who + " C", sheet.Cells[3, 3].Text);
+            Assert.Equal(new[] { who + " A", who + " B", who + " C" }, Enumerable.Range(1, 3).Select(c => sheet.Cells[3, c].Text));
         }
     }
 }
