@@ -43,8 +43,9 @@ namespace GalsaTo.Tests
             form["indentdetailarray"] = "[{\"itemid\":\"" + itemid + "\",\"quantityrequired\":\"40\"}]";
             var saved = await api.Post($"{MM}/Indents/saveindent", form);
             int id = (int)saved[0]["id"];
-            Assert.Equal(next, (int)saved[0]["indentnumber"]);
-            var list = await api.Get($"{MM}/Indents/getindentlist?coid=1&boid=1&userid=1&fyid=1&type=p&search={next}");
+            int number = (int)saved[0]["indentnumber"];
+            Assert.True(number >= next); // other tests' indents may come between
+            var list = await api.Get($"{MM}/Indents/getindentlist?coid=1&boid=1&userid=1&fyid=1&type=p&search={number}");
             Assert.Contains(list["Table"], r => (int)r["indentid"] == id);
 
             await api.Post($"{MM}/Indents/submitindent?indentid={id}");
