@@ -30,8 +30,8 @@ BEGIN
   SELECT s.stage FROM (SELECT 'Appraiser' AS stage UNION ALL SELECT 'Reviewer' UNION ALL SELECT 'MD' UNION ALL SELECT 'Completed') s;
 END //
 
--- Assigns the appraiser and reviewer of each row's employee: a row without id adds a due, one with id changes it.
-CREATE PROCEDURE pr_saveemployeeapraisal(coid INT, boid INT, fyid INT, userid INT, apr_data LONGTEXT)
+-- Reads the due rows of apr_data into tmp_due (the caller drops it).
+CREATE PROCEDURE pr_readappraisaldues(apr_data LONGTEXT)
 BEGIN
   CREATE TEMPORARY TABLE tmp_due AS
     SELECT 
@@ -51,22 +51,34 @@ BEGIN
          confirmedby_md VARCHAR(200) PATH '$.confirmedby_md', confirmby_md_date VARCHAR(200) PATH '$.confirmby_md_date',
          status VARCHAR(200) PATH '$.status', iscancelled VARCHAR(200) PATH '$.iscancelled', cancelledon VARCHAR(200) PATH '$.cancelledon',
          remarks VARCHAR(200) PATH '$.remarks')) j;
+END //
+
+-- Writes the confirmations and status of the rows of tmp_due that name a due into empappraisal.
+CREATE PROCEDURE pr_updateappraisaldues()
+BEGIN
+  UPDATE empappraisal d JOIN tmp_due t ON t.id = d.id SET 
+         d.empid = IFNULL(t.empid, d.empid), d.appraisaldueon = IFNULL(t.appraisaldueon, d.appraisaldueon),
+         d.appraiserid = IFNULL(t.appraiserid, d.appraiserid),
+         d.confirmedbyappraiser = IFNULL(t.confirmedbyappraiser, d.confirmedbyappraiser),
+         d.confirmedbyappraiserdate = IFNULL(t.confirmedbyappraiserdate, d.confirmedbyappraiserdate),
+         d.reviewerid = IFNULL(t.reviewerid, d.reviewerid), d.confirmbyreviewer = IFNULL(t.confirmbyreviewer, d.confirmbyreviewer),
+         d.confirmbyreviewerdate = IFNULL(t.confirmbyreviewerdate, d.confirmbyreviewerdate),
+         d.confirmedby_md = IFNULL(t.confirmedby_md, d.confirmedby_md),
+         d.confirmby_md_date = IFNULL(t.confirmby_md_date, d.confirmby_md_date), d.status = IFNULL(t.status, d.status),
+         d.iscancelled = IFNULL(t.iscancelled, d.iscancelled), d.cancelledon = IFNULL(t.cancelledon, d.cancelledon),
+         d.remarks = IFNULL(t.remarks, d.remarks);
+END //
+
+-- Assigns the appraiser and reviewer of each row's employee: a row without id adds a due, one with id changes it.
+CREATE PROCEDURE pr_saveemployeeapraisal(coid INT, boid INT, fyid INT, userid INT, apr_data LONGTEXT)
+BEGIN
+  CALL pr_readappraisaldues(apr_data);
   IF NOT EXISTS (SELECT 1 FROM tmp_due t) OR EXISTS (SELECT 1 FROM tmp_due t WHERE t.appraiserid IS NULL OR t.reviewerid IS NULL
                    OR NOT EXISTS (SELECT 1 FROM db_masters.employee e WHERE e.id = t.empid)) THEN
     SELECT 0 AS id, 'Each row needs an employee, an appraiser and a reviewer' AS message;
   ELSE
     UPDATE tmp_due t SET t.status = IFNULL(NULLIF(t.status, ''), 'Assigned');
-    UPDATE empappraisal d JOIN tmp_due t ON t.id = d.id SET 
-           d.empid = IFNULL(t.empid, d.empid), d.appraisaldueon = IFNULL(t.appraisaldueon, d.appraisaldueon),
-           d.appraiserid = IFNULL(t.appraiserid, d.appraiserid),
-           d.confirmedbyappraiser = IFNULL(t.confirmedbyappraiser, d.confirmedbyappraiser),
-           d.confirmedbyappraiserdate = IFNULL(t.confirmedbyappraiserdate, d.confirmedbyappraiserdate),
-           d.reviewerid = IFNULL(t.reviewerid, d.reviewerid), d.confirmbyreviewer = IFNULL(t.confirmbyreviewer, d.confirmbyreviewer),
-           d.confirmbyreviewerdate = IFNULL(t.confirmbyreviewerdate, d.confirmbyreviewerdate),
-           d.confirmedby_md = IFNULL(t.confirmedby_md, d.confirmedby_md),
-           d.confirmby_md_date = IFNULL(t.confirmby_md_date, d.confirmby_md_date), d.status = IFNULL(t.status, d.status),
-           d.iscancelled = IFNULL(t.iscancelled, d.iscancelled), d.cancelledon = IFNULL(t.cancelledon, d.cancelledon),
-           d.remarks = IFNULL(t.remarks, d.remarks);
+    CALL pr_updateappraisaldues();
     INSERT INTO empappraisal (
       empid, appraisaldueon, appraiserid, confirmedbyappraiser, confirmedbyappraiserdate, reviewerid, confirmbyreviewer,
       confirmbyreviewerdate, confirmedby_md, confirmby_md_date, status, iscancelled, cancelledon, remarks, coid, boid, fyid, createdby)
@@ -146,24 +158,7 @@ BEGIN
          review_trg_needs VARCHAR(200) PATH '$.review_trg_needs', md_final_remarks VARCHAR(200) PATH '$.md_final_remarks',
          md_final_rating VARCHAR(200) PATH '$.md_final_rating', md_completed_date VARCHAR(200) PATH '$.md_completed_date',
          md_trg_needs VARCHAR(200) PATH '$.md_trg_needs')) j;
-  CREATE TEMPORARY TABLE tmp_due AS
-    SELECT 
-           NULLIF(j.id, '') AS id, NULLIF(j.empid, '') AS empid, db_general.fn_todate(j.appraisaldueon) AS appraisaldueon,
-           NULLIF(j.appraiserid, '') AS appraiserid, IFNULL(j.confirmedbyappraiser, '') IN ('1', 'true') AS confirmedbyappraiser,
-           db_general.fn_todate(j.confirmedbyappraiserdate) AS confirmedbyappraiserdate, NULLIF(j.reviewerid, '') AS reviewerid,
-           IFNULL(j.confirmbyreviewer, '') IN ('1', 'true') AS confirmbyreviewer,
-           db_general.fn_todate(j.confirmbyreviewerdate) AS confirmbyreviewerdate,
-           IFNULL(j.confirmedby_md, '') IN ('1', 'true') AS confirmedby_md, db_general.fn_todate(j.confirmby_md_date) AS confirmby_md_date,
-           j.status, IFNULL(j.iscancelled, '') IN ('1', 'true') AS iscancelled, db_general.fn_todate(j.cancelledon) AS cancelledon,
-           j.remarks
-      FROM JSON_TABLE(IFNULL(apr_data, '[]'), '$[*]' COLUMNS(
-         id VARCHAR(200) PATH '$.id', empid VARCHAR(200) PATH '$.empid', appraisaldueon VARCHAR(200) PATH '$.appraisaldueon',
-         appraiserid VARCHAR(200) PATH '$.appraiserid', confirmedbyappraiser VARCHAR(200) PATH '$.confirmedbyappraiser',
-         confirmedbyappraiserdate VARCHAR(200) PATH '$.confirmedbyappraiserdate', reviewerid VARCHAR(200) PATH '$.reviewerid',
-         confirmbyreviewer VARCHAR(200) PATH '$.confirmbyreviewer', confirmbyreviewerdate VARCHAR(200) PATH '$.confirmbyreviewerdate',
-         confirmedby_md VARCHAR(200) PATH '$.confirmedby_md', confirmby_md_date VARCHAR(200) PATH '$.confirmby_md_date',
-         status VARCHAR(200) PATH '$.status', iscancelled VARCHAR(200) PATH '$.iscancelled', cancelledon VARCHAR(200) PATH '$.cancelledon',
-         remarks VARCHAR(200) PATH '$.remarks')) j;
+  CALL pr_readappraisaldues(apr_data);
   SELECT t.id INTO v_id FROM tmp_apr t LIMIT 1;
   IF (SELECT COUNT(*) FROM tmp_apr t JOIN db_masters.employee e ON e.id = t.empid) <> 1 THEN
     SELECT 0 AS id, 'One appraisal of an employee is required' AS message;
@@ -199,17 +194,7 @@ INSERT INTO appraisal_dtl (
          apr_rating VARCHAR(200) PATH '$.apr_rating', review_ratingid VARCHAR(200) PATH '$.review_ratingid',
          review_rating VARCHAR(200) PATH '$.review_rating', review_marksawarded VARCHAR(200) PATH '$.review_marksawarded',
          review_max_remarks VARCHAR(200) PATH '$.review_max_remarks', review_remarks VARCHAR(200) PATH '$.review_remarks')) j;
-    UPDATE empappraisal d JOIN tmp_due t ON t.id = d.id SET 
-           d.empid = IFNULL(t.empid, d.empid), d.appraisaldueon = IFNULL(t.appraisaldueon, d.appraisaldueon),
-           d.appraiserid = IFNULL(t.appraiserid, d.appraiserid),
-           d.confirmedbyappraiser = IFNULL(t.confirmedbyappraiser, d.confirmedbyappraiser),
-           d.confirmedbyappraiserdate = IFNULL(t.confirmedbyappraiserdate, d.confirmedbyappraiserdate),
-           d.reviewerid = IFNULL(t.reviewerid, d.reviewerid), d.confirmbyreviewer = IFNULL(t.confirmbyreviewer, d.confirmbyreviewer),
-           d.confirmbyreviewerdate = IFNULL(t.confirmbyreviewerdate, d.confirmbyreviewerdate),
-           d.confirmedby_md = IFNULL(t.confirmedby_md, d.confirmedby_md),
-           d.confirmby_md_date = IFNULL(t.confirmby_md_date, d.confirmby_md_date), d.status = IFNULL(t.status, d.status),
-           d.iscancelled = IFNULL(t.iscancelled, d.iscancelled), d.cancelledon = IFNULL(t.cancelledon, d.cancelledon),
-           d.remarks = IFNULL(t.remarks, d.remarks);
+    CALL pr_updateappraisaldues();
     SELECT v_id AS id, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
   DROP TEMPORARY TABLE tmp_apr;
