@@ -166,6 +166,22 @@ BEGIN
   DROP TEMPORARY TABLE tmp_explode;
 END //
 
+-- Reads the component rows of bomdetail into tmp_d (the caller drops it); pr_savebom and db_production.pr_savebom_prodreq read them so.
+CREATE PROCEDURE pr_readbomdetail(bomdetail LONGTEXT)
+BEGIN
+  CREATE TEMPORARY TABLE tmp_d AS
+    SELECT NULLIF(j.pid, '') AS pid, NULLIF(j.cid, '') AS cid, NULLIF(j.unit, '') AS unit, NULLIF(j.quantity, '') AS quantity,
+           NULLIF(j.tolerance, '') AS tolerance, NULLIF(j.brandid, '') AS brandid, NULLIF(j.wastagequantity, '') AS wastagequantity,
+           NULLIF(j.wastagepercent, '') AS wastagepercent, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid,
+           NULLIF(j.componentweight, '') AS componentweight, j.rmtype, NULLIF(j.length, '') AS length, NULLIF(j.width, '') AS width
+      FROM JSON_TABLE(bomdetail, '$[*]' COLUMNS(
+             pid VARCHAR(20) PATH '$.pid', cid VARCHAR(20) PATH '$.cid', unit VARCHAR(20) PATH '$.unit', quantity VARCHAR(30) PATH '$.quantity',
+             tolerance VARCHAR(30) PATH '$.tolerance', brandid VARCHAR(20) PATH '$.brandid', wastagequantity VARCHAR(30) PATH '$.wastagequantity',
+             wastagepercent VARCHAR(30) PATH '$.wastagepercent', coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid',
+             componentweight VARCHAR(30) PATH '$.componentweight', rmtype VARCHAR(50) PATH '$.rmtype', length VARCHAR(30) PATH '$.length',
+             width VARCHAR(30) PATH '$.width')) j;
+END //
+
 -- statementtype Insert adds the BOM (one row of bomheader, of type, 'S' when not given) with its components; Update revises the BOM
 -- that the row's bomid names: its lines are replaced and its version goes up by one. A product has one active BOM of a type, and is not
 -- its own component. Answers id, version and a message (id 0 when nothing was saved).
@@ -186,17 +202,7 @@ BEGIN
              confirmedby VARCHAR(20) PATH '$.confirmedby', confirmedon VARCHAR(30) PATH '$.confirmedon', approvedby VARCHAR(20) PATH '$.approvedby',
              approvedon VARCHAR(30) PATH '$.approvedon', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid',
              drawingno VARCHAR(100) PATH '$.drawingno', batchsize VARCHAR(30) PATH '$.batchsize', bomcategoryid VARCHAR(20) PATH '$.bomcategoryid')) j LIMIT 1;
-  CREATE TEMPORARY TABLE tmp_d AS
-    SELECT NULLIF(j.pid, '') AS pid, NULLIF(j.cid, '') AS cid, NULLIF(j.unit, '') AS unit, NULLIF(j.quantity, '') AS quantity,
-           NULLIF(j.tolerance, '') AS tolerance, NULLIF(j.brandid, '') AS brandid, NULLIF(j.wastagequantity, '') AS wastagequantity,
-           NULLIF(j.wastagepercent, '') AS wastagepercent, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid,
-           NULLIF(j.componentweight, '') AS componentweight, j.rmtype, NULLIF(j.length, '') AS length, NULLIF(j.width, '') AS width
-      FROM JSON_TABLE(bomdetail, '$[*]' COLUMNS(
-             pid VARCHAR(20) PATH '$.pid', cid VARCHAR(20) PATH '$.cid', unit VARCHAR(20) PATH '$.unit', quantity VARCHAR(30) PATH '$.quantity',
-             tolerance VARCHAR(30) PATH '$.tolerance', brandid VARCHAR(20) PATH '$.brandid', wastagequantity VARCHAR(30) PATH '$.wastagequantity',
-             wastagepercent VARCHAR(30) PATH '$.wastagepercent', coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid',
-             componentweight VARCHAR(30) PATH '$.componentweight', rmtype VARCHAR(50) PATH '$.rmtype', length VARCHAR(30) PATH '$.length',
-             width VARCHAR(30) PATH '$.width')) j;
+  CALL pr_readbomdetail(bomdetail);
   SELECT t.bomid, t.productid INTO v_id, v_product FROM tmp_h t;
   IF IFNULL(v_product, 0) = 0 THEN
     SET v_msg = 'Product is required';

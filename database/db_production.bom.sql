@@ -56,23 +56,13 @@ BEGIN
              bomid VARCHAR(20) PATH '$.bomid', productid VARCHAR(20) PATH '$.productid', revisedreason VARCHAR(500) PATH '$.revisedreason',
              remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid', drawingno VARCHAR(100) PATH '$.drawingno',
              batchsize VARCHAR(30) PATH '$.batchsize', bomcategoryid VARCHAR(20) PATH '$.bomcategoryid')) j LIMIT 1;
-  CREATE TEMPORARY TABLE tmp_d AS
-    SELECT NULLIF(j.pid, '') AS pid, NULLIF(j.cid, '') AS cid, NULLIF(j.unit, '') AS unit, NULLIF(j.quantity, '') AS quantity,
-           NULLIF(j.tolerance, '') AS tolerance, NULLIF(j.brandid, '') AS brandid, NULLIF(j.wastagequantity, '') AS wastagequantity,
-           NULLIF(j.wastagepercent, '') AS wastagepercent, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid,
-           NULLIF(j.componentweight, '') AS componentweight, j.rmtype, NULLIF(j.length, '') AS length, NULLIF(j.width, '') AS width
-      FROM JSON_TABLE(bomdetail, '$[*]' COLUMNS(
-             pid VARCHAR(20) PATH '$.pid', cid VARCHAR(20) PATH '$.cid', unit VARCHAR(20) PATH '$.unit', quantity VARCHAR(30) PATH '$.quantity',
-             tolerance VARCHAR(30) PATH '$.tolerance', brandid VARCHAR(20) PATH '$.brandid', wastagequantity VARCHAR(30) PATH '$.wastagequantity',
-             wastagepercent VARCHAR(30) PATH '$.wastagepercent', coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid',
-             componentweight VARCHAR(30) PATH '$.componentweight', rmtype VARCHAR(50) PATH '$.rmtype', length VARCHAR(30) PATH '$.length',
-             width VARCHAR(30) PATH '$.width')) j;
+  CALL db_mm.pr_readbomdetail(bomdetail);
   SELECT t.bomid, t.productid INTO v_id, v_product FROM tmp_h t;
   IF IFNULL(v_product, 0) = 0 THEN
     SET v_msg = 'Product is required';
-  ELSEIF NOT EXISTS (SELECT 1 FROM tmp_d) OR EXISTS (SELECT 1 FROM tmp_d d WHERE d.cid IS NULL OR IFNULL(d.quantity, 0) <= 0) THEN
+  ELSEIF NOT EXISTS (SELECT 1 FROM db_mm.tmp_d) OR EXISTS (SELECT 1 FROM db_mm.tmp_d d WHERE d.cid IS NULL OR IFNULL(d.quantity, 0) <= 0) THEN
     SET v_msg = 'Every component needs a quantity above zero';
-  ELSEIF EXISTS (SELECT 1 FROM tmp_d d WHERE d.cid = v_product) THEN
+  ELSEIF EXISTS (SELECT 1 FROM db_mm.tmp_d d WHERE d.cid = v_product) THEN
     SET v_msg = 'A product cannot be its own component';
   ELSEIF statementtype = 'Update' AND NOT EXISTS (SELECT 1 FROM bomheader b WHERE b.id = v_id) THEN
     SET v_msg = 'BOM not found';
@@ -98,11 +88,11 @@ BEGIN
     INSERT INTO bomdetail (bomid, pid, cid, unit, quantity, tolerance, brandid, wastagequantity, wastagepercent, coid, boid, componentweight, rmtype, length, width)
       SELECT v_id, IFNULL(d.pid, v_product), d.cid, d.unit, d.quantity, d.tolerance, d.brandid, d.wastagequantity, d.wastagepercent, d.coid, d.boid,
              d.componentweight, d.rmtype, d.length, d.width
-        FROM tmp_d d;
+        FROM db_mm.tmp_d d;
     SELECT b.id, b.version, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message FROM bomheader b WHERE b.id = v_id;
   END IF;
   DROP TEMPORARY TABLE tmp_h;
-  DROP TEMPORARY TABLE tmp_d;
+  DROP TEMPORARY TABLE db_mm.tmp_d;
 END //
 
 -- Copies the product BOM bomid of db_mm, lines and all, into a new production-request BOM for the product itemid (the BOM's own
