@@ -61,14 +61,20 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
--- The RGP screen's lists: suppliers and customers, departments, stores, employees, items, and the next RGP number.
-CREATE PROCEDURE pr_commonapirgp(coid INT, boid INT, fyid INT)
+-- The parties, departments, stores and employees that the RGP and NRGP screens pick from.
+CREATE PROCEDURE pr_gatepassparties(coid INT)
 BEGIN
   SELECT p.id, p.name, p.partytype, p.address1, p.gstin FROM db_masters.party p
    WHERE p.isactive = 1 AND (IFNULL(coid, 0) = 0 OR p.coid = coid) ORDER BY p.name;
   SELECT d.id, d.name FROM db_masters.department d WHERE d.isactive = 1 AND (IFNULL(coid, 0) = 0 OR d.coid = coid) ORDER BY d.name;
   SELECT s.id, s.name FROM store s WHERE s.isactive = 1 AND (IFNULL(coid, 0) = 0 OR s.coid = coid) ORDER BY s.name;
   SELECT e.id, e.empno, e.empname FROM db_masters.employee e WHERE IFNULL(coid, 0) = 0 OR e.coid = coid ORDER BY e.empname;
+END //
+
+-- The RGP screen's lists: suppliers and customers, departments, stores, employees, items, and the next RGP number.
+CREATE PROCEDURE pr_commonapirgp(coid INT, boid INT, fyid INT)
+BEGIN
+  CALL pr_gatepassparties(coid);
   SELECT i.id AS itemid, i.itemcode, i.itemname, i.issuingunitid, i.lastpurchaserate FROM itemmaster i WHERE i.isactive = 1 ORDER BY i.itemname;
   SELECT IFNULL(MAX(h.rgpno), 0) + 1 AS rgpno FROM rgpheader h WHERE h.coid <=> coid AND h.boid <=> boid AND h.fyid <=> fyid;
 END //
@@ -261,11 +267,7 @@ END //
 -- The NRGP screen's lists: parties, departments, stores, employees, items (with HSN and GST rate), GST rates, and the next number.
 CREATE PROCEDURE pr_commonapinrgp(coid INT, boid INT, fyid INT)
 BEGIN
-  SELECT p.id, p.name, p.partytype, p.address1, p.gstin FROM db_masters.party p
-   WHERE p.isactive = 1 AND (IFNULL(coid, 0) = 0 OR p.coid = coid) ORDER BY p.name;
-  SELECT d.id, d.name FROM db_masters.department d WHERE d.isactive = 1 AND (IFNULL(coid, 0) = 0 OR d.coid = coid) ORDER BY d.name;
-  SELECT s.id, s.name FROM store s WHERE s.isactive = 1 AND (IFNULL(coid, 0) = 0 OR s.coid = coid) ORDER BY s.name;
-  SELECT e.id, e.empno, e.empname FROM db_masters.employee e WHERE IFNULL(coid, 0) = 0 OR e.coid = coid ORDER BY e.empname;
+  CALL pr_gatepassparties(coid);
   SELECT i.id AS itemid, i.itemcode, i.itemname, i.hsncode, i.gstid, i.issuingunitid, i.lastpurchaserate FROM itemmaster i WHERE i.isactive = 1 ORDER BY i.itemname;
   SELECT g.id AS gstid, g.description, g.igst, g.cgst, g.sgst FROM gstmaster g ORDER BY g.description;
   SELECT IFNULL(MAX(h.nrgpno), 0) + 1 AS nrgpno FROM nrgpheader h WHERE h.coid <=> coid AND h.boid <=> boid AND h.fyid <=> fyid;
