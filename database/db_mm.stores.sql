@@ -567,6 +567,20 @@ BEGIN
    ORDER BY x.reqnid, x.id;
 END //
 
+-- Reads the batch rows of an issuance or a stock transfer (batchwise) into tmp_sb (the caller drops it).
+CREATE PROCEDURE pr_readstockbatches(batchwise LONGTEXT)
+BEGIN
+  CREATE TEMPORARY TABLE tmp_sb AS
+    SELECT NULLIF(j.trntypeid, '') AS trntypeid, NULLIF(j.itemid, '') AS itemid, NULLIF(j.issuedquantity, '') AS issuedquantity,
+           NULLIF(j.brandid, '') AS brandid, j.arnumber, j.batchno, db_general.fn_todate(j.expirydate) AS expirydate, db_general.fn_todate(j.mfgdate) AS mfgdate,
+           NULLIF(j.storeid, '') AS storeid, j.grnno, db_general.fn_todate(j.grndate) AS grndate, j.supplier, NULLIF(j.suplid, '') AS suplid
+      FROM JSON_TABLE(IFNULL(batchwise, '[]'), '$[*]' COLUMNS(
+             trntypeid VARCHAR(20) PATH '$.trntypeid', itemid VARCHAR(20) PATH '$.itemid', issuedquantity VARCHAR(30) PATH '$.issuedquantity',
+             brandid VARCHAR(20) PATH '$.brandid', arnumber VARCHAR(50) PATH '$.arnumber', batchno VARCHAR(50) PATH '$.batchno',
+             expirydate VARCHAR(30) PATH '$.expirydate', mfgdate VARCHAR(30) PATH '$.mfgdate', storeid VARCHAR(20) PATH '$.storeid',
+             grnno VARCHAR(50) PATH '$.grnno', grndate VARCHAR(30) PATH '$.grndate', supplier VARCHAR(200) PATH '$.supplier', suplid VARCHAR(20) PATH '$.suplid')) j;
+END //
+
 -- statementtype Insert issues the lines out of the store (a stockledger row each, qty < 0, trantype ISSUE), keeps the batch-wise rows and adds
 -- the quantities to the requisition's issued quantities (a requisition issued in full is closed). Refused: no store, a quantity not above zero,
 -- more than the requisition still asks, more than the store holds. Answers id, issuanceno and message.
@@ -600,15 +614,7 @@ BEGIN
              issuedquantity VARCHAR(30) PATH '$.issuedquantity', remarks VARCHAR(500) PATH '$.remarks', partno VARCHAR(50) PATH '$.partno',
              batchno VARCHAR(50) PATH '$.batchno', expirydate VARCHAR(30) PATH '$.expirydate', mfgdate VARCHAR(30) PATH '$.mfgdate',
              storeid VARCHAR(20) PATH '$.storeid', assay VARCHAR(50) PATH '$.assay', lod VARCHAR(50) PATH '$.lod')) j;
-  CREATE TEMPORARY TABLE tmp_sb AS
-    SELECT NULLIF(j.trntypeid, '') AS trntypeid, NULLIF(j.itemid, '') AS itemid, NULLIF(j.issuedquantity, '') AS issuedquantity,
-           NULLIF(j.brandid, '') AS brandid, j.arnumber, j.batchno, db_general.fn_todate(j.expirydate) AS expirydate, db_general.fn_todate(j.mfgdate) AS mfgdate,
-           NULLIF(j.storeid, '') AS storeid, j.grnno, db_general.fn_todate(j.grndate) AS grndate, j.supplier, NULLIF(j.suplid, '') AS suplid
-      FROM JSON_TABLE(IFNULL(issuancebatchwise, '[]'), '$[*]' COLUMNS(
-             trntypeid VARCHAR(20) PATH '$.trntypeid', itemid VARCHAR(20) PATH '$.itemid', issuedquantity VARCHAR(30) PATH '$.issuedquantity',
-             brandid VARCHAR(20) PATH '$.brandid', arnumber VARCHAR(50) PATH '$.arnumber', batchno VARCHAR(50) PATH '$.batchno',
-             expirydate VARCHAR(30) PATH '$.expirydate', mfgdate VARCHAR(30) PATH '$.mfgdate', storeid VARCHAR(20) PATH '$.storeid',
-             grnno VARCHAR(50) PATH '$.grnno', grndate VARCHAR(30) PATH '$.grndate', supplier VARCHAR(200) PATH '$.supplier', suplid VARCHAR(20) PATH '$.suplid')) j;
+  CALL pr_readstockbatches(issuancebatchwise);
   UPDATE tmp_sd d JOIN tmp_sh h SET d.storeid = IFNULL(d.storeid, h.storeid);
   SELECT h.reqnid INTO v_reqnid FROM tmp_sh h;
   CREATE TEMPORARY TABLE tmp_ss AS SELECT d.itemid, d.storeid, SUM(d.issuedquantity) AS qty FROM tmp_sd d GROUP BY d.itemid, d.storeid;
@@ -870,15 +876,7 @@ BEGIN
              itemid VARCHAR(20) PATH '$.itemid', quantity VARCHAR(30) PATH '$.quantity', arno VARCHAR(50) PATH '$.arno', batchno VARCHAR(50) PATH '$.batchno',
              batchmfgdate VARCHAR(30) PATH '$.batchmfgdate', batchexpdate VARCHAR(30) PATH '$.batchexpdate', remarks VARCHAR(500) PATH '$.remarks',
              issuingunit VARCHAR(50) PATH '$.issuingunit', oldcode VARCHAR(200) PATH '$.oldcode', writeoffqty VARCHAR(30) PATH '$.writeoffqty')) j;
-  CREATE TEMPORARY TABLE tmp_tb AS
-    SELECT NULLIF(j.trntypeid, '') AS trntypeid, NULLIF(j.itemid, '') AS itemid, NULLIF(j.issuedquantity, '') AS issuedquantity,
-           NULLIF(j.brandid, '') AS brandid, j.arnumber, j.batchno, db_general.fn_todate(j.expirydate) AS expirydate, db_general.fn_todate(j.mfgdate) AS mfgdate,
-           NULLIF(j.storeid, '') AS storeid, j.grnno, db_general.fn_todate(j.grndate) AS grndate, j.supplier, NULLIF(j.suplid, '') AS suplid
-      FROM JSON_TABLE(IFNULL(stkbatchwise, '[]'), '$[*]' COLUMNS(
-             trntypeid VARCHAR(20) PATH '$.trntypeid', itemid VARCHAR(20) PATH '$.itemid', issuedquantity VARCHAR(30) PATH '$.issuedquantity',
-             brandid VARCHAR(20) PATH '$.brandid', arnumber VARCHAR(50) PATH '$.arnumber', batchno VARCHAR(50) PATH '$.batchno',
-             expirydate VARCHAR(30) PATH '$.expirydate', mfgdate VARCHAR(30) PATH '$.mfgdate', storeid VARCHAR(20) PATH '$.storeid',
-             grnno VARCHAR(50) PATH '$.grnno', grndate VARCHAR(30) PATH '$.grndate', supplier VARCHAR(200) PATH '$.supplier', suplid VARCHAR(20) PATH '$.suplid')) j;
+  CALL pr_readstockbatches(stkbatchwise);
   SELECT t.stktransferid INTO v_id FROM tmp_th t;
   CREATE TEMPORARY TABLE tmp_ts AS SELECT d.itemid, SUM(d.quantity) AS qty FROM tmp_td d GROUP BY d.itemid;
   IF NOT EXISTS (SELECT 1 FROM tmp_th) OR NOT EXISTS (SELECT 1 FROM tmp_td) THEN
@@ -923,12 +921,12 @@ BEGIN
                                    storeid, grnno, grndate, supplier, suplid)
       SELECT b.trntypeid, 'STKTFR', v_id, b.itemid, b.issuedquantity, b.brandid, b.arnumber, b.batchno, b.expirydate, b.mfgdate, h.coid, h.boid, userid,
              IFNULL(b.storeid, h.issuingstoreid), b.grnno, b.grndate, b.supplier, b.suplid
-        FROM tmp_tb b JOIN stktransferheader h ON h.id = v_id;
+        FROM tmp_sb b JOIN stktransferheader h ON h.id = v_id;
     SELECT v_id AS id, v_no AS stktransferno, IF(statementtype = 'Insert', 'Saved successfully', 'Updated successfully') AS message;
   END IF;
   DROP TEMPORARY TABLE tmp_th;
   DROP TEMPORARY TABLE tmp_td;
-  DROP TEMPORARY TABLE tmp_tb;
+  DROP TEMPORARY TABLE tmp_sb;
   DROP TEMPORARY TABLE tmp_ts;
 END //
 
