@@ -255,6 +255,36 @@ BEGIN
   ELSEIF EXISTS (SELECT 1 FROM dispatchadvice d WHERE d.dano = v_dano AND d.coid <=> v_coid AND d.fyid <=> v_fyid AND d.id <> IFNULL(v_id, 0)) THEN
     SELECT 0 AS id, v_dano AS dano, 'Dispatch advice number already exists' AS message;
   ELSE
+    CREATE OR REPLACE TEMPORARY TABLE tmp_daheader AS SELECT j.* FROM JSON_TABLE(IFNULL(daheader, '[]'), '$[*]' COLUMNS(
+             id TEXT PATH '$.id', coid TEXT PATH '$.coid', boid TEXT PATH '$.boid', irdid TEXT PATH '$.irdid',
+             oaids TEXT PATH '$.oaids', invprefix TEXT PATH '$.invprefix', invpostfix TEXT PATH '$.invpostfix',
+             billseriesid TEXT PATH '$.billseriesid', dano TEXT PATH '$.dano', dadate TEXT PATH '$.dadate',
+             wono TEXT PATH '$.wono', wodate TEXT PATH '$.wodate', customerid TEXT PATH '$.customerid',
+             customername TEXT PATH '$.customername', customeraddr1 TEXT PATH '$.customeraddr1',
+             customeraddr2 TEXT PATH '$.customeraddr2', city TEXT PATH '$.city', state TEXT PATH '$.state',
+             pin TEXT PATH '$.pin', country TEXT PATH '$.country', phone TEXT PATH '$.phone',
+             customergstno TEXT PATH '$.customergstno', billtocustomerid TEXT PATH '$.billtocustomerid',
+             billtocustomername TEXT PATH '$.billtocustomername', billtocustomeraddr1 TEXT PATH '$.billtocustomeraddr1',
+             billtocustomeraddr2 TEXT PATH '$.billtocustomeraddr2', billtocity TEXT PATH '$.billtocity',
+             billtostate TEXT PATH '$.billtostate', billtopin TEXT PATH '$.billtopin',
+             billtocountry TEXT PATH '$.billtocountry', billtophone TEXT PATH '$.billtophone',
+             billtocustomergstno TEXT PATH '$.billtocustomergstno', consigneeid TEXT PATH '$.consigneeid',
+             consigneecustomername TEXT PATH '$.consigneecustomername',
+             consigneecustomeraddr1 TEXT PATH '$.consigneecustomeraddr1',
+             consigneecustomeraddr2 TEXT PATH '$.consigneecustomeraddr2', consigneecity TEXT PATH '$.consigneecity',
+             consigneestate TEXT PATH '$.consigneestate', consigneepin TEXT PATH '$.consigneepin',
+             consigneecountry TEXT PATH '$.consigneecountry', consigneecustomergstno TEXT PATH '$.consigneecustomergstno',
+             freight TEXT PATH '$.freight', pytdetailid TEXT PATH '$.pytdetailid', pytdetail TEXT PATH '$.pytdetail',
+             specialinstruction TEXT PATH '$.specialinstruction', remarks TEXT PATH '$.remarks',
+             userid TEXT PATH '$.userid', fyid TEXT PATH '$.fyid', confirmed TEXT PATH '$.confirmed',
+             confirmedbyuserid TEXT PATH '$.confirmedbyuserid', confirmedon TEXT PATH '$.confirmedon',
+             revisedbyuserid TEXT PATH '$.revisedbyuserid', revisedon TEXT PATH '$.revisedon',
+             cancelledon TEXT PATH '$.cancelledon', cancelledbyuserid TEXT PATH '$.cancelledbyuserid',
+             createdby TEXT PATH '$.createdby', createdon TEXT PATH '$.createdon', modifiedby TEXT PATH '$.modifiedby',
+             modifiedon TEXT PATH '$.modifiedon', ordertype TEXT PATH '$.ordertype', revisedno TEXT PATH '$.revisedno',
+             deliverytypeid TEXT PATH '$.deliverytypeid', pendingamount TEXT PATH '$.pendingamount',
+             freightamount TEXT PATH '$.freightamount', freighttypeid TEXT PATH '$.freighttypeid',
+             deliveryarea TEXT PATH '$.deliveryarea', tobecheckedby TEXT PATH '$.tobecheckedby')) j;
     IF statementtype = 'Insert' THEN
       INSERT INTO dispatchadvice (coid, boid, irdid, oaids, invprefix, invpostfix, billseriesid, dano, dadate, wono, wodate, customerid, customername, customeraddr1,
          customeraddr2, city, state, pin, country, phone, customergstno, billtocustomerid, billtocustomername, billtocustomeraddr1,
@@ -274,68 +304,10 @@ BEGIN
          db_general.fn_todate(j.revisedon), db_general.fn_todate(j.cancelledon), NULLIF(j.cancelledbyuserid, ''), userid, NOW(),
          j.modifiedby, db_general.fn_todate(j.modifiedon), j.ordertype, j.revisedno, NULLIF(j.deliverytypeid, ''),
          NULLIF(j.pendingamount, ''), NULLIF(j.freightamount, ''), NULLIF(j.freighttypeid, ''), j.deliveryarea, j.tobecheckedby
-        FROM JSON_TABLE(IFNULL(daheader, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', irdid VARCHAR(500) PATH '$.irdid',
-             oaids VARCHAR(500) PATH '$.oaids', invprefix VARCHAR(500) PATH '$.invprefix', invpostfix VARCHAR(500) PATH '$.invpostfix',
-             billseriesid VARCHAR(500) PATH '$.billseriesid', dano VARCHAR(500) PATH '$.dano', dadate VARCHAR(500) PATH '$.dadate',
-             wono VARCHAR(500) PATH '$.wono', wodate VARCHAR(500) PATH '$.wodate', customerid VARCHAR(500) PATH '$.customerid',
-             customername VARCHAR(500) PATH '$.customername', customeraddr1 VARCHAR(500) PATH '$.customeraddr1',
-             customeraddr2 VARCHAR(500) PATH '$.customeraddr2', city VARCHAR(500) PATH '$.city', state VARCHAR(500) PATH '$.state',
-             pin VARCHAR(500) PATH '$.pin', country VARCHAR(500) PATH '$.country', phone VARCHAR(500) PATH '$.phone',
-             customergstno VARCHAR(500) PATH '$.customergstno', billtocustomerid VARCHAR(500) PATH '$.billtocustomerid',
-             billtocustomername VARCHAR(500) PATH '$.billtocustomername', billtocustomeraddr1 VARCHAR(500) PATH '$.billtocustomeraddr1',
-             billtocustomeraddr2 VARCHAR(500) PATH '$.billtocustomeraddr2', billtocity VARCHAR(500) PATH '$.billtocity',
-             billtostate VARCHAR(500) PATH '$.billtostate', billtopin VARCHAR(500) PATH '$.billtopin',
-             billtocountry VARCHAR(500) PATH '$.billtocountry', billtophone VARCHAR(500) PATH '$.billtophone',
-             billtocustomergstno VARCHAR(500) PATH '$.billtocustomergstno', consigneeid VARCHAR(500) PATH '$.consigneeid',
-             consigneecustomername VARCHAR(500) PATH '$.consigneecustomername',
-             consigneecustomeraddr1 VARCHAR(500) PATH '$.consigneecustomeraddr1',
-             consigneecustomeraddr2 VARCHAR(500) PATH '$.consigneecustomeraddr2', consigneecity VARCHAR(500) PATH '$.consigneecity',
-             consigneestate VARCHAR(500) PATH '$.consigneestate', consigneepin VARCHAR(500) PATH '$.consigneepin',
-             consigneecountry VARCHAR(500) PATH '$.consigneecountry', consigneecustomergstno VARCHAR(500) PATH '$.consigneecustomergstno',
-             freight VARCHAR(500) PATH '$.freight', pytdetailid VARCHAR(500) PATH '$.pytdetailid', pytdetail VARCHAR(500) PATH '$.pytdetail',
-             specialinstruction VARCHAR(500) PATH '$.specialinstruction', remarks VARCHAR(500) PATH '$.remarks',
-             userid VARCHAR(500) PATH '$.userid', fyid VARCHAR(500) PATH '$.fyid', confirmed VARCHAR(500) PATH '$.confirmed',
-             confirmedbyuserid VARCHAR(500) PATH '$.confirmedbyuserid', confirmedon VARCHAR(500) PATH '$.confirmedon',
-             revisedbyuserid VARCHAR(500) PATH '$.revisedbyuserid', revisedon VARCHAR(500) PATH '$.revisedon',
-             cancelledon VARCHAR(500) PATH '$.cancelledon', cancelledbyuserid VARCHAR(500) PATH '$.cancelledbyuserid',
-             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
-             modifiedon VARCHAR(500) PATH '$.modifiedon', ordertype VARCHAR(500) PATH '$.ordertype', revisedno VARCHAR(500) PATH '$.revisedno',
-             deliverytypeid VARCHAR(500) PATH '$.deliverytypeid', pendingamount VARCHAR(500) PATH '$.pendingamount',
-             freightamount VARCHAR(500) PATH '$.freightamount', freighttypeid VARCHAR(500) PATH '$.freighttypeid',
-             deliveryarea VARCHAR(500) PATH '$.deliveryarea', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
+        FROM tmp_daheader j;
       SET v_id = LAST_INSERT_ID();
     ELSE
-      UPDATE dispatchadvice t JOIN JSON_TABLE(IFNULL(daheader, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', irdid VARCHAR(500) PATH '$.irdid',
-             oaids VARCHAR(500) PATH '$.oaids', invprefix VARCHAR(500) PATH '$.invprefix', invpostfix VARCHAR(500) PATH '$.invpostfix',
-             billseriesid VARCHAR(500) PATH '$.billseriesid', dano VARCHAR(500) PATH '$.dano', dadate VARCHAR(500) PATH '$.dadate',
-             wono VARCHAR(500) PATH '$.wono', wodate VARCHAR(500) PATH '$.wodate', customerid VARCHAR(500) PATH '$.customerid',
-             customername VARCHAR(500) PATH '$.customername', customeraddr1 VARCHAR(500) PATH '$.customeraddr1',
-             customeraddr2 VARCHAR(500) PATH '$.customeraddr2', city VARCHAR(500) PATH '$.city', state VARCHAR(500) PATH '$.state',
-             pin VARCHAR(500) PATH '$.pin', country VARCHAR(500) PATH '$.country', phone VARCHAR(500) PATH '$.phone',
-             customergstno VARCHAR(500) PATH '$.customergstno', billtocustomerid VARCHAR(500) PATH '$.billtocustomerid',
-             billtocustomername VARCHAR(500) PATH '$.billtocustomername', billtocustomeraddr1 VARCHAR(500) PATH '$.billtocustomeraddr1',
-             billtocustomeraddr2 VARCHAR(500) PATH '$.billtocustomeraddr2', billtocity VARCHAR(500) PATH '$.billtocity',
-             billtostate VARCHAR(500) PATH '$.billtostate', billtopin VARCHAR(500) PATH '$.billtopin',
-             billtocountry VARCHAR(500) PATH '$.billtocountry', billtophone VARCHAR(500) PATH '$.billtophone',
-             billtocustomergstno VARCHAR(500) PATH '$.billtocustomergstno', consigneeid VARCHAR(500) PATH '$.consigneeid',
-             consigneecustomername VARCHAR(500) PATH '$.consigneecustomername',
-             consigneecustomeraddr1 VARCHAR(500) PATH '$.consigneecustomeraddr1',
-             consigneecustomeraddr2 VARCHAR(500) PATH '$.consigneecustomeraddr2', consigneecity VARCHAR(500) PATH '$.consigneecity',
-             consigneestate VARCHAR(500) PATH '$.consigneestate', consigneepin VARCHAR(500) PATH '$.consigneepin',
-             consigneecountry VARCHAR(500) PATH '$.consigneecountry', consigneecustomergstno VARCHAR(500) PATH '$.consigneecustomergstno',
-             freight VARCHAR(500) PATH '$.freight', pytdetailid VARCHAR(500) PATH '$.pytdetailid', pytdetail VARCHAR(500) PATH '$.pytdetail',
-             specialinstruction VARCHAR(500) PATH '$.specialinstruction', remarks VARCHAR(500) PATH '$.remarks',
-             userid VARCHAR(500) PATH '$.userid', fyid VARCHAR(500) PATH '$.fyid', confirmed VARCHAR(500) PATH '$.confirmed',
-             confirmedbyuserid VARCHAR(500) PATH '$.confirmedbyuserid', confirmedon VARCHAR(500) PATH '$.confirmedon',
-             revisedbyuserid VARCHAR(500) PATH '$.revisedbyuserid', revisedon VARCHAR(500) PATH '$.revisedon',
-             cancelledon VARCHAR(500) PATH '$.cancelledon', cancelledbyuserid VARCHAR(500) PATH '$.cancelledbyuserid',
-             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
-             modifiedon VARCHAR(500) PATH '$.modifiedon', ordertype VARCHAR(500) PATH '$.ordertype', revisedno VARCHAR(500) PATH '$.revisedno',
-             deliverytypeid VARCHAR(500) PATH '$.deliverytypeid', pendingamount VARCHAR(500) PATH '$.pendingamount',
-             freightamount VARCHAR(500) PATH '$.freightamount', freighttypeid VARCHAR(500) PATH '$.freighttypeid',
-             deliveryarea VARCHAR(500) PATH '$.deliveryarea', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.id
+      UPDATE dispatchadvice t JOIN tmp_daheader j ON t.id = j.id
        SET t.coid = NULLIF(j.coid, ''), t.boid = NULLIF(j.boid, ''), t.irdid = NULLIF(j.irdid, ''), t.oaids = j.oaids,
            t.invprefix = j.invprefix, t.invpostfix = j.invpostfix, t.billseriesid = NULLIF(j.billseriesid, ''), t.dano = v_dano,
            t.dadate = db_general.fn_todate(j.dadate), t.wono = j.wono, t.wodate = db_general.fn_todate(j.wodate),
@@ -359,6 +331,7 @@ BEGIN
            t.pendingamount = NULLIF(j.pendingamount, ''), t.freightamount = NULLIF(j.freightamount, ''),
            t.freighttypeid = NULLIF(j.freighttypeid, ''), t.deliveryarea = j.deliveryarea, t.tobecheckedby = j.tobecheckedby;
     END IF;
+    DROP TEMPORARY TABLE tmp_daheader;
     DELETE x FROM dispatchadvicedetail x WHERE x.daid = v_id;
     DELETE x FROM dispatchpackinglist x WHERE x.daid = v_id;
     DELETE x FROM dispatchexpcarriage x WHERE x.daid = v_id;

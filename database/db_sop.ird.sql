@@ -61,36 +61,32 @@ BEGIN
   ELSEIF IFNULL(JSON_VALUE(hdrdata, '$[0].oaid'), '') NOT IN ('', '0') AND NOT EXISTS (SELECT 1 FROM customerorder o WHERE o.id = JSON_VALUE(hdrdata, '$[0].oaid') AND o.customerid = JSON_VALUE(hdrdata, '$[0].customerid')) THEN
     SELECT 0 AS id, v_no AS irdno, 'Order is not of this customer' AS message;
   ELSE
-    IF statementtype = 'Insert' THEN
-      INSERT INTO ird (customerid, irdno, irddate, oaid, targetdate, statusid, remarks, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon,
-    tobecheckedby)
-      SELECT NULLIF(j.customerid, ''), v_no, db_general.fn_todate(j.irddate), NULLIF(j.oaid, ''), db_general.fn_todate(j.targetdate),
-           NULLIF(j.statusid, ''), j.remarks, v_coid, NULLIF(j.boid, ''), v_fyid, userid, NOW(), j.modifiedby,
-           db_general.fn_todate(j.modifiedon), j.tobecheckedby
-        FROM JSON_TABLE(IFNULL(hdrdata, '[]'), '$[*]' COLUMNS(
+    CREATE OR REPLACE TEMPORARY TABLE tmp_irdheader AS SELECT j.* FROM JSON_TABLE(IFNULL(hdrdata, '[]'), '$[*]' COLUMNS(
              id VARCHAR(500) PATH '$.id', customerid VARCHAR(500) PATH '$.customerid', irdno VARCHAR(500) PATH '$.irdno',
              irddate VARCHAR(500) PATH '$.irddate', oaid VARCHAR(500) PATH '$.oaid', targetdate VARCHAR(500) PATH '$.targetdate',
              statusid VARCHAR(500) PATH '$.statusid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid',
              boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
              createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
              modifiedon VARCHAR(500) PATH '$.modifiedon', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
+    IF statementtype = 'Insert' THEN
+      INSERT INTO ird (customerid, irdno, irddate, oaid, targetdate, statusid, remarks, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon,
+    tobecheckedby)
+      SELECT NULLIF(j.customerid, ''), v_no, db_general.fn_todate(j.irddate), NULLIF(j.oaid, ''), db_general.fn_todate(j.targetdate),
+           NULLIF(j.statusid, ''), j.remarks, v_coid, NULLIF(j.boid, ''), v_fyid, userid, NOW(), j.modifiedby,
+           db_general.fn_todate(j.modifiedon), j.tobecheckedby
+        FROM tmp_irdheader j;
       SET v_id = LAST_INSERT_ID();
     ELSE
       INSERT INTO ird_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM ird h WHERE h.id = v_id), NOW() FROM ird x WHERE x.id = v_id;
       INSERT INTO irddetail_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM ird h WHERE h.id = v_id), NOW() FROM irddetail x WHERE x.irdid = v_id;
-      UPDATE ird t JOIN JSON_TABLE(IFNULL(hdrdata, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', customerid VARCHAR(500) PATH '$.customerid', irdno VARCHAR(500) PATH '$.irdno',
-             irddate VARCHAR(500) PATH '$.irddate', oaid VARCHAR(500) PATH '$.oaid', targetdate VARCHAR(500) PATH '$.targetdate',
-             statusid VARCHAR(500) PATH '$.statusid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid',
-             boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
-             createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
-             modifiedon VARCHAR(500) PATH '$.modifiedon', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.id
+      UPDATE ird t JOIN tmp_irdheader j ON t.id = j.id
        SET t.customerid = NULLIF(j.customerid, ''), t.irdno = v_no, t.irddate = db_general.fn_todate(j.irddate), t.oaid = NULLIF(j.oaid, ''),
            t.targetdate = db_general.fn_todate(j.targetdate), t.statusid = t.statusid, t.remarks = j.remarks, t.coid = t.coid,
            t.boid = NULLIF(j.boid, ''), t.fyid = t.fyid, t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid,
            t.modifiedon = NOW(), t.tobecheckedby = j.tobecheckedby;
       UPDATE ird h SET h.revisedno = IFNULL(h.revisedno, 0) + 1 WHERE h.id = v_id;
     END IF;
+    DROP TEMPORARY TABLE tmp_irdheader;
     DELETE x FROM irddetail x WHERE x.irdid = v_id;
     INSERT INTO irddetail (irdid, machineid, modelid, itemid, qty, targetdate, assigneddeptid, remarksbysale, remarksbydept, statusid)
       SELECT v_id, NULLIF(j.machineid, ''), NULLIF(j.modelid, ''), NULLIF(j.itemid, ''), NULLIF(j.qty, ''), db_general.fn_todate(j.targetdate),

@@ -184,13 +184,7 @@ BEGIN
   ELSEIF EXISTS (SELECT 1 FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(blankno VARCHAR(200) PATH '$.blankno')) j JOIN saleworkorderdetail d ON d.blankno = j.blankno WHERE IFNULL(j.blankno, '') <> '' AND d.swoid <> IFNULL(v_id, 0)) THEN
     SELECT 0 AS id, v_no AS swono, 'Blank number already exists' AS message;
   ELSE
-    IF statementtype = 'Insert' THEN
-      INSERT INTO saleworkorder (swono, swodate, oaid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetdate, coid, boid, fyid, createdby, createdon,
-    businesssegmentid, tobecheckedby, urgent, reliefremarks)
-      SELECT v_no, db_general.fn_todate(j.swodate), NULLIF(j.oaid, ''), NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.remarks,
-           NULLIF(j.bomid, ''), j.bomtype, db_general.fn_todate(j.prdntargetdate), v_coid, boid, v_fyid, userid, NOW(),
-           NULLIF(j.businesssegmentid, ''), j.tobecheckedby, j.urgent, j.reliefremarks
-        FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
+    CREATE OR REPLACE TEMPORARY TABLE tmp_swoheader AS SELECT j.* FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
              swoid VARCHAR(500) PATH '$.swoid', swono VARCHAR(500) PATH '$.swono', swodate VARCHAR(500) PATH '$.swodate',
              oaid VARCHAR(500) PATH '$.oaid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
              itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks', bomid VARCHAR(500) PATH '$.bomid',
@@ -199,19 +193,18 @@ BEGIN
              createdon VARCHAR(500) PATH '$.createdon', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
              tobecheckedby VARCHAR(500) PATH '$.tobecheckedby', urgent VARCHAR(500) PATH '$.urgent',
              reliefremarks VARCHAR(500) PATH '$.reliefremarks')) j;
+    IF statementtype = 'Insert' THEN
+      INSERT INTO saleworkorder (swono, swodate, oaid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetdate, coid, boid, fyid, createdby, createdon,
+    businesssegmentid, tobecheckedby, urgent, reliefremarks)
+      SELECT v_no, db_general.fn_todate(j.swodate), NULLIF(j.oaid, ''), NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.remarks,
+           NULLIF(j.bomid, ''), j.bomtype, db_general.fn_todate(j.prdntargetdate), v_coid, boid, v_fyid, userid, NOW(),
+           NULLIF(j.businesssegmentid, ''), j.tobecheckedby, j.urgent, j.reliefremarks
+        FROM tmp_swoheader j;
       SET v_id = LAST_INSERT_ID();
     ELSE
       INSERT INTO saleworkorder_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM saleworkorder h WHERE h.id = v_id), NOW() FROM saleworkorder x WHERE x.id = v_id;
       INSERT INTO saleworkorderdetail_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM saleworkorder h WHERE h.id = v_id), NOW() FROM saleworkorderdetail x WHERE x.swoid = v_id;
-      UPDATE saleworkorder t JOIN JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
-             swoid VARCHAR(500) PATH '$.swoid', swono VARCHAR(500) PATH '$.swono', swodate VARCHAR(500) PATH '$.swodate',
-             oaid VARCHAR(500) PATH '$.oaid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
-             itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks', bomid VARCHAR(500) PATH '$.bomid',
-             bomtype VARCHAR(500) PATH '$.bomtype', prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', coid VARCHAR(500) PATH '$.coid',
-             boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
-             createdon VARCHAR(500) PATH '$.createdon', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
-             tobecheckedby VARCHAR(500) PATH '$.tobecheckedby', urgent VARCHAR(500) PATH '$.urgent',
-             reliefremarks VARCHAR(500) PATH '$.reliefremarks')) j ON t.id = j.swoid
+      UPDATE saleworkorder t JOIN tmp_swoheader j ON t.id = j.swoid
        SET t.swono = v_no, t.swodate = db_general.fn_todate(j.swodate), t.oaid = NULLIF(j.oaid, ''), t.itemid = NULLIF(j.itemid, ''),
            t.itemname = j.itemname, t.itemcode = j.itemcode, t.remarks = j.remarks, t.bomid = NULLIF(j.bomid, ''), t.bomtype = j.bomtype,
            t.prdntargetdate = db_general.fn_todate(j.prdntargetdate), t.coid = t.coid, t.boid = NULLIF(j.boid, ''), t.fyid = t.fyid,
@@ -219,6 +212,7 @@ BEGIN
            t.tobecheckedby = j.tobecheckedby, t.urgent = j.urgent, t.reliefremarks = j.reliefremarks;
       UPDATE saleworkorder h SET h.revisedno = IFNULL(h.revisedno, 0) + 1 WHERE h.id = v_id;
     END IF;
+    DROP TEMPORARY TABLE tmp_swoheader;
     DELETE x FROM saleworkorderdetail x WHERE x.swoid = v_id;
     DELETE x FROM saleworkorderbseg x WHERE x.swoid = v_id;
     INSERT INTO saleworkorderdetail (swoid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetitemdate, ldid, thicknesid, fittingid, counterangel,
@@ -502,13 +496,7 @@ BEGIN
   ELSEIF NOT EXISTS (SELECT 1 FROM customerorder o WHERE o.id = JSON_VALUE(headerdata, '$[0].oaid')) AND NOT EXISTS (SELECT 1 FROM saleworkorder w WHERE w.id = JSON_VALUE(headerdata, '$[0].swoid')) THEN
     SELECT 0 AS id, v_no AS cwono, 'Customer order or work order is required' AS message;
   ELSE
-    IF statementtype = 'Insert' THEN
-      INSERT INTO customizedworkorder (cwono, cwodate, swoid, oaid, ordertype, prdntargetdate, businesssegmentid, remarks, coid, boid, fyid, createdby, createdon,
-    modifiedby, modifiedon, plantname, tobecheckedby)
-      SELECT v_no, db_general.fn_todate(j.cwodate), NULLIF(j.swoid, ''), NULLIF(j.oaid, ''), j.ordertype,
-           db_general.fn_todate(j.prdntargetdate), NULLIF(j.businesssegmentid, ''), j.remarks, v_coid, boid, v_fyid, userid, NOW(),
-           j.modifiedby, db_general.fn_todate(j.modifiedon), j.plantname, j.tobecheckedby
-        FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
+    CREATE OR REPLACE TEMPORARY TABLE tmp_cwoheader AS SELECT j.* FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
              cwoid VARCHAR(500) PATH '$.cwoid', cwono VARCHAR(500) PATH '$.cwono', cwodate VARCHAR(500) PATH '$.cwodate',
              swoid VARCHAR(500) PATH '$.swoid', oaid VARCHAR(500) PATH '$.oaid', ordertype VARCHAR(500) PATH '$.ordertype',
              prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
@@ -516,18 +504,18 @@ BEGIN
              fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon',
              modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon',
              plantname VARCHAR(500) PATH '$.plantname', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
+    IF statementtype = 'Insert' THEN
+      INSERT INTO customizedworkorder (cwono, cwodate, swoid, oaid, ordertype, prdntargetdate, businesssegmentid, remarks, coid, boid, fyid, createdby, createdon,
+    modifiedby, modifiedon, plantname, tobecheckedby)
+      SELECT v_no, db_general.fn_todate(j.cwodate), NULLIF(j.swoid, ''), NULLIF(j.oaid, ''), j.ordertype,
+           db_general.fn_todate(j.prdntargetdate), NULLIF(j.businesssegmentid, ''), j.remarks, v_coid, boid, v_fyid, userid, NOW(),
+           j.modifiedby, db_general.fn_todate(j.modifiedon), j.plantname, j.tobecheckedby
+        FROM tmp_cwoheader j;
       SET v_id = LAST_INSERT_ID();
     ELSE
       INSERT INTO customizedworkorder_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM customizedworkorder h WHERE h.id = v_id), NOW() FROM customizedworkorder x WHERE x.id = v_id;
       INSERT INTO customizedworkorderdetail_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM customizedworkorder h WHERE h.id = v_id), NOW() FROM customizedworkorderdetail x WHERE x.cwoid = v_id;
-      UPDATE customizedworkorder t JOIN JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
-             cwoid VARCHAR(500) PATH '$.cwoid', cwono VARCHAR(500) PATH '$.cwono', cwodate VARCHAR(500) PATH '$.cwodate',
-             swoid VARCHAR(500) PATH '$.swoid', oaid VARCHAR(500) PATH '$.oaid', ordertype VARCHAR(500) PATH '$.ordertype',
-             prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
-             remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid',
-             fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon',
-             modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon',
-             plantname VARCHAR(500) PATH '$.plantname', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.cwoid
+      UPDATE customizedworkorder t JOIN tmp_cwoheader j ON t.id = j.cwoid
        SET t.cwono = v_no, t.cwodate = db_general.fn_todate(j.cwodate), t.swoid = NULLIF(j.swoid, ''), t.oaid = NULLIF(j.oaid, ''),
            t.ordertype = j.ordertype, t.prdntargetdate = db_general.fn_todate(j.prdntargetdate),
            t.businesssegmentid = NULLIF(j.businesssegmentid, ''), t.remarks = j.remarks, t.coid = t.coid, t.boid = NULLIF(j.boid, ''),
@@ -535,6 +523,7 @@ BEGIN
            t.plantname = j.plantname, t.tobecheckedby = j.tobecheckedby;
       UPDATE customizedworkorder h SET h.revisedno = IFNULL(h.revisedno, 0) + 1 WHERE h.id = v_id;
     END IF;
+    DROP TEMPORARY TABLE tmp_cwoheader;
     DELETE x FROM customizedworkorderdetail x WHERE x.cwoid = v_id;
     INSERT INTO customizedworkorderdetail (cwoid, itemid, itemname, itemcode, prdntargetitemdate, qty, uom, orderqty, assigneddeptid, remarks, itemseq, drawingno, revdetail,
     gearboxdtl, motordtl, extraspare, parameter1, parameter2, plnsqnno, status, gearboxitemid, motoritemid, vehicletypeid,
