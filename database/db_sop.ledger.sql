@@ -37,13 +37,8 @@ BEGIN
   ELSEIF statementtype = 'Update' AND EXISTS (SELECT 1 FROM JSON_TABLE(ledgerdata, '$[*]' COLUMNS(id VARCHAR(20) PATH '$.id')) j
                 LEFT JOIN custledger l ON l.id = j.id WHERE l.id IS NULL OR l.confirmed = 1) THEN
     SELECT 0 AS id, 'Ledger entry not found or already confirmed' AS message;
-  ELSEIF statementtype = 'Insert' THEN
-    INSERT INTO custledger (coid, boid, fyid, userid, customerid, oaid, accountid, vtype, refid, refno, dated, amount, pytmode, instrument_no, instrument_date,
-         remarks, createdby, createdon, modifiedby, modifiedon)
-      SELECT coid, boid, fyid, userid, NULLIF(j.customerid, ''), NULLIF(j.oaid, ''), NULLIF(j.accountid, ''), j.vtype, NULLIF(j.refid, ''),
-         j.refno, db_general.fn_todate(j.dated), NULLIF(j.amount, ''), j.pytmode, j.instrument_no, db_general.fn_todate(j.instrument_date),
-         j.remarks, userid, NOW(), j.modifiedby, db_general.fn_todate(j.modifiedon)
-        FROM JSON_TABLE(IFNULL(ledgerdata, '[]'), '$[*]' COLUMNS(
+  ELSE
+    CREATE OR REPLACE TEMPORARY TABLE tmp_ledger AS SELECT j.* FROM JSON_TABLE(IFNULL(ledgerdata, '[]'), '$[*]' COLUMNS(
              id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid',
              userid VARCHAR(500) PATH '$.userid', customerid VARCHAR(500) PATH '$.customerid', oaid VARCHAR(500) PATH '$.oaid',
              accountid VARCHAR(500) PATH '$.accountid', vtype VARCHAR(500) PATH '$.vtype', refid VARCHAR(500) PATH '$.refid',
@@ -52,24 +47,25 @@ BEGIN
              instrument_date VARCHAR(500) PATH '$.instrument_date', remarks VARCHAR(500) PATH '$.remarks',
              createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
              modifiedon VARCHAR(500) PATH '$.modifiedon')) j;
-    SET v_id = LAST_INSERT_ID();
-    SELECT v_id AS id, 'Saved successfully' AS message;
-  ELSE
-    UPDATE custledger t JOIN JSON_TABLE(IFNULL(ledgerdata, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid',
-             userid VARCHAR(500) PATH '$.userid', customerid VARCHAR(500) PATH '$.customerid', oaid VARCHAR(500) PATH '$.oaid',
-             accountid VARCHAR(500) PATH '$.accountid', vtype VARCHAR(500) PATH '$.vtype', refid VARCHAR(500) PATH '$.refid',
-             refno VARCHAR(500) PATH '$.refno', dated VARCHAR(500) PATH '$.dated', amount VARCHAR(500) PATH '$.amount',
-             pytmode VARCHAR(500) PATH '$.pytmode', instrument_no VARCHAR(500) PATH '$.instrument_no',
-             instrument_date VARCHAR(500) PATH '$.instrument_date', remarks VARCHAR(500) PATH '$.remarks',
-             createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
-             modifiedon VARCHAR(500) PATH '$.modifiedon')) j ON t.id = j.id
-       SET t.coid = t.coid, t.boid = t.boid, t.fyid = t.fyid, t.userid = t.userid, t.customerid = NULLIF(j.customerid, ''),
-           t.oaid = NULLIF(j.oaid, ''), t.accountid = NULLIF(j.accountid, ''), t.vtype = j.vtype, t.refid = NULLIF(j.refid, ''),
-           t.refno = j.refno, t.dated = db_general.fn_todate(j.dated), t.amount = NULLIF(j.amount, ''), t.pytmode = j.pytmode,
-           t.instrument_no = j.instrument_no, t.instrument_date = db_general.fn_todate(j.instrument_date), t.remarks = j.remarks,
-           t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid, t.modifiedon = NOW();
-    SELECT CAST(JSON_VALUE(ledgerdata, '$[0].id') AS UNSIGNED) AS id, 'Updated successfully' AS message;
+    IF statementtype = 'Insert' THEN
+      INSERT INTO custledger (coid, boid, fyid, userid, customerid, oaid, accountid, vtype, refid, refno, dated, amount, pytmode, instrument_no, instrument_date,
+           remarks, createdby, createdon, modifiedby, modifiedon)
+        SELECT coid, boid, fyid, userid, NULLIF(j.customerid, ''), NULLIF(j.oaid, ''), NULLIF(j.accountid, ''), j.vtype, NULLIF(j.refid, ''),
+           j.refno, db_general.fn_todate(j.dated), NULLIF(j.amount, ''), j.pytmode, j.instrument_no, db_general.fn_todate(j.instrument_date),
+           j.remarks, userid, NOW(), j.modifiedby, db_general.fn_todate(j.modifiedon)
+          FROM tmp_ledger j;
+      SET v_id = LAST_INSERT_ID();
+      SELECT v_id AS id, 'Saved successfully' AS message;
+    ELSE
+      UPDATE custledger t JOIN tmp_ledger j ON t.id = j.id
+         SET t.coid = t.coid, t.boid = t.boid, t.fyid = t.fyid, t.userid = t.userid, t.customerid = NULLIF(j.customerid, ''),
+             t.oaid = NULLIF(j.oaid, ''), t.accountid = NULLIF(j.accountid, ''), t.vtype = j.vtype, t.refid = NULLIF(j.refid, ''),
+             t.refno = j.refno, t.dated = db_general.fn_todate(j.dated), t.amount = NULLIF(j.amount, ''), t.pytmode = j.pytmode,
+             t.instrument_no = j.instrument_no, t.instrument_date = db_general.fn_todate(j.instrument_date), t.remarks = j.remarks,
+             t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid, t.modifiedon = NOW();
+      SELECT CAST(JSON_VALUE(ledgerdata, '$[0].id') AS UNSIGNED) AS id, 'Updated successfully' AS message;
+    END IF;
+    DROP TEMPORARY TABLE tmp_ledger;
   END IF;
 END //
 

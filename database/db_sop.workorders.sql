@@ -159,6 +159,28 @@ CREATE TABLE sparefeedback (
 
 DELIMITER //
 
+-- Reads the SWO lines of detaildata into tmp_swodetail, for the SWO save and the save of its lines (the caller drops it).
+CREATE PROCEDURE pr_readswodetail(detaildata LONGTEXT)
+BEGIN
+  CREATE OR REPLACE TEMPORARY TABLE tmp_swodetail AS SELECT j.* FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
+             id TEXT PATH '$.id', swoid TEXT PATH '$.swoid', itemid TEXT PATH '$.itemid',
+             itemname TEXT PATH '$.itemname', itemcode TEXT PATH '$.itemcode', remarks TEXT PATH '$.remarks',
+             bomid TEXT PATH '$.bomid', bomtype TEXT PATH '$.bomtype',
+             prdntargetitemdate TEXT PATH '$.prdntargetitemdate', ldid TEXT PATH '$.ldid',
+             thicknesid TEXT PATH '$.thicknesid', fittingid TEXT PATH '$.fittingid',
+             counterangel TEXT PATH '$.counterangel', innerline TEXT PATH '$.innerline',
+             outerline TEXT PATH '$.outerline', noofline TEXT PATH '$.noofline', drawingno TEXT PATH '$.drawingno',
+             blankno TEXT PATH '$.blankno', qty TEXT PATH '$.qty', uom TEXT PATH '$.uom',
+             orderqty TEXT PATH '$.orderqty', statusid TEXT PATH '$.statusid', dispatchdate TEXT PATH '$.dispatchdate',
+             delivereddate TEXT PATH '$.delivereddate', delaydays TEXT PATH '$.delaydays',
+             cncremarks TEXT PATH '$.cncremarks', assigneddeptid TEXT PATH '$.assigneddeptid',
+             holesizeid TEXT PATH '$.holesizeid', catgid TEXT PATH '$.catgid', reliefid TEXT PATH '$.reliefid',
+             itemcatg TEXT PATH '$.itemcatg', segmentid TEXT PATH '$.segmentid', typeid TEXT PATH '$.typeid',
+             formulaid TEXT PATH '$.formulaid', segmentqty TEXT PATH '$.segmentqty',
+             forecastrefdate TEXT PATH '$.forecastrefdate', forecastremarks TEXT PATH '$.forecastremarks',
+             issuspect TEXT PATH '$.issuspect', suspectremarks TEXT PATH '$.suspectremarks')) j;
+END //
+
 -- Saves an SWO with its lines and formulation rows (Insert, or Update that keeps a revision); a blank swono takes the next number.
 -- id 0 with a message when the customer order is unknown, the number is taken, or a blank number is on another SWO already.
 CREATE PROCEDURE pr_save_saleswork_order(coid INT, boid INT, userid INT, statementtype VARCHAR(20), headerdata LONGTEXT, detaildata LONGTEXT, detailbseg LONGTEXT)
@@ -215,6 +237,7 @@ BEGIN
     DROP TEMPORARY TABLE tmp_swoheader;
     DELETE x FROM saleworkorderdetail x WHERE x.swoid = v_id;
     DELETE x FROM saleworkorderbseg x WHERE x.swoid = v_id;
+    CALL pr_readswodetail(detaildata);
     INSERT INTO saleworkorderdetail (swoid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetitemdate, ldid, thicknesid, fittingid, counterangel,
     innerline, outerline, noofline, drawingno, blankno, qty, uom, orderqty, statusid, dispatchdate, delivereddate, delaydays,
     cncremarks, assigneddeptid, holesizeid, catgid, reliefid, itemcatg, segmentid, typeid, formulaid, segmentqty, forecastrefdate,
@@ -226,23 +249,8 @@ BEGIN
            NULLIF(j.assigneddeptid, ''), NULLIF(j.holesizeid, ''), NULLIF(j.catgid, ''), NULLIF(j.reliefid, ''), j.itemcatg,
            NULLIF(j.segmentid, ''), NULLIF(j.typeid, ''), NULLIF(j.formulaid, ''), NULLIF(j.segmentqty, ''),
            db_general.fn_todate(j.forecastrefdate), j.forecastremarks, j.issuspect, j.suspectremarks
-        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', itemid VARCHAR(500) PATH '$.itemid',
-             itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks',
-             bomid VARCHAR(500) PATH '$.bomid', bomtype VARCHAR(500) PATH '$.bomtype',
-             prdntargetitemdate VARCHAR(500) PATH '$.prdntargetitemdate', ldid VARCHAR(500) PATH '$.ldid',
-             thicknesid VARCHAR(500) PATH '$.thicknesid', fittingid VARCHAR(500) PATH '$.fittingid',
-             counterangel VARCHAR(500) PATH '$.counterangel', innerline VARCHAR(500) PATH '$.innerline',
-             outerline VARCHAR(500) PATH '$.outerline', noofline VARCHAR(500) PATH '$.noofline', drawingno VARCHAR(500) PATH '$.drawingno',
-             blankno VARCHAR(500) PATH '$.blankno', qty VARCHAR(500) PATH '$.qty', uom VARCHAR(500) PATH '$.uom',
-             orderqty VARCHAR(500) PATH '$.orderqty', statusid VARCHAR(500) PATH '$.statusid', dispatchdate VARCHAR(500) PATH '$.dispatchdate',
-             delivereddate VARCHAR(500) PATH '$.delivereddate', delaydays VARCHAR(500) PATH '$.delaydays',
-             cncremarks VARCHAR(500) PATH '$.cncremarks', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid',
-             holesizeid VARCHAR(500) PATH '$.holesizeid', catgid VARCHAR(500) PATH '$.catgid', reliefid VARCHAR(500) PATH '$.reliefid',
-             itemcatg VARCHAR(500) PATH '$.itemcatg', segmentid VARCHAR(500) PATH '$.segmentid', typeid VARCHAR(500) PATH '$.typeid',
-             formulaid VARCHAR(500) PATH '$.formulaid', segmentqty VARCHAR(500) PATH '$.segmentqty',
-             forecastrefdate VARCHAR(500) PATH '$.forecastrefdate', forecastremarks VARCHAR(500) PATH '$.forecastremarks',
-             issuspect VARCHAR(500) PATH '$.issuspect', suspectremarks VARCHAR(500) PATH '$.suspectremarks')) j;
+        FROM tmp_swodetail j;
+    DROP TEMPORARY TABLE tmp_swodetail;
     INSERT INTO saleworkorderbseg (swoid, feedtypeid, rmtypeid, itemid, batchkgs, percentage, kgs, min, max, average)
       SELECT v_id, NULLIF(j.feedtypeid, ''), NULLIF(j.rmtypeid, ''), NULLIF(j.itemid, ''), NULLIF(j.batchkgs, ''), NULLIF(j.percentage, ''),
            NULLIF(j.kgs, ''), NULLIF(j.min, ''), NULLIF(j.max, ''), NULLIF(j.average, '')
@@ -260,23 +268,8 @@ END //
 CREATE PROCEDURE pr_save_saleswork_orderdetail(coid INT, boid INT, userid INT, detaildata LONGTEXT, paramdata LONGTEXT)
 BEGIN
   DECLARE v_n INT;
-  UPDATE saleworkorderdetail t JOIN JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', itemid VARCHAR(500) PATH '$.itemid',
-             itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks',
-             bomid VARCHAR(500) PATH '$.bomid', bomtype VARCHAR(500) PATH '$.bomtype',
-             prdntargetitemdate VARCHAR(500) PATH '$.prdntargetitemdate', ldid VARCHAR(500) PATH '$.ldid',
-             thicknesid VARCHAR(500) PATH '$.thicknesid', fittingid VARCHAR(500) PATH '$.fittingid',
-             counterangel VARCHAR(500) PATH '$.counterangel', innerline VARCHAR(500) PATH '$.innerline',
-             outerline VARCHAR(500) PATH '$.outerline', noofline VARCHAR(500) PATH '$.noofline', drawingno VARCHAR(500) PATH '$.drawingno',
-             blankno VARCHAR(500) PATH '$.blankno', qty VARCHAR(500) PATH '$.qty', uom VARCHAR(500) PATH '$.uom',
-             orderqty VARCHAR(500) PATH '$.orderqty', statusid VARCHAR(500) PATH '$.statusid', dispatchdate VARCHAR(500) PATH '$.dispatchdate',
-             delivereddate VARCHAR(500) PATH '$.delivereddate', delaydays VARCHAR(500) PATH '$.delaydays',
-             cncremarks VARCHAR(500) PATH '$.cncremarks', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid',
-             holesizeid VARCHAR(500) PATH '$.holesizeid', catgid VARCHAR(500) PATH '$.catgid', reliefid VARCHAR(500) PATH '$.reliefid',
-             itemcatg VARCHAR(500) PATH '$.itemcatg', segmentid VARCHAR(500) PATH '$.segmentid', typeid VARCHAR(500) PATH '$.typeid',
-             formulaid VARCHAR(500) PATH '$.formulaid', segmentqty VARCHAR(500) PATH '$.segmentqty',
-             forecastrefdate VARCHAR(500) PATH '$.forecastrefdate', forecastremarks VARCHAR(500) PATH '$.forecastremarks',
-             issuspect VARCHAR(500) PATH '$.issuspect', suspectremarks VARCHAR(500) PATH '$.suspectremarks')) j ON t.id = j.id
+  CALL pr_readswodetail(detaildata);
+  UPDATE saleworkorderdetail t JOIN tmp_swodetail j ON t.id = j.id
        SET t.itemid = NULLIF(j.itemid, ''), t.itemname = j.itemname, t.itemcode = j.itemcode, t.remarks = j.remarks,
            t.bomid = NULLIF(j.bomid, ''), t.bomtype = j.bomtype, t.prdntargetitemdate = db_general.fn_todate(j.prdntargetitemdate),
            t.ldid = NULLIF(j.ldid, ''), t.thicknesid = NULLIF(j.thicknesid, ''), t.fittingid = NULLIF(j.fittingid, ''),
@@ -290,6 +283,7 @@ BEGIN
            t.forecastrefdate = db_general.fn_todate(j.forecastrefdate), t.forecastremarks = j.forecastremarks, t.issuspect = j.issuspect,
            t.suspectremarks = j.suspectremarks;
   SET v_n = ROW_COUNT();
+  DROP TEMPORARY TABLE tmp_swodetail;
   DELETE p FROM saleworkorderparam p
    WHERE EXISTS (SELECT 1 FROM JSON_TABLE(IFNULL(paramdata, '[]'), '$[*]' COLUMNS(woid VARCHAR(20) PATH '$.woid', itemid VARCHAR(20) PATH '$.itemid')) j
                   WHERE j.woid = p.woid AND j.itemid = p.itemid);
@@ -648,12 +642,13 @@ BEGIN
                  WHERE NOT EXISTS (SELECT 1 FROM saleworkorder w WHERE w.id = j.swoid)) THEN
     SELECT 0 AS id, 'Work order is required' AS message;
   ELSE
-    UPDATE sparefeedback t JOIN JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
+    CREATE OR REPLACE TEMPORARY TABLE tmp_feedback AS SELECT j.* FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
              id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', customer VARCHAR(500) PATH '$.customer',
              blankno VARCHAR(500) PATH '$.blankno', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
              itemcode VARCHAR(500) PATH '$.itemcode', productionoutput VARCHAR(500) PATH '$.productionoutput',
              remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate',
-             nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j ON t.id = j.id
+             nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j;
+    UPDATE sparefeedback t JOIN tmp_feedback j ON t.id = j.id
        SET t.swoid = NULLIF(j.swoid, ''), t.customer = j.customer, t.blankno = j.blankno, t.itemid = NULLIF(j.itemid, ''),
            t.itemname = j.itemname, t.itemcode = j.itemcode, t.productionoutput = j.productionoutput, t.remarks = j.remarks,
            t.deliverydate = db_general.fn_todate(j.deliverydate), t.nextfeedbackdate = db_general.fn_todate(j.nextfeedbackdate),
@@ -663,13 +658,9 @@ BEGIN
     INSERT INTO sparefeedback (swoid, customer, blankno, itemid, itemname, itemcode, productionoutput, remarks, deliverydate, nextfeedbackdate, closeddate, coid, boid, createdby)
       SELECT NULLIF(j.swoid, ''), j.customer, j.blankno, NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.productionoutput, j.remarks,
          db_general.fn_todate(j.deliverydate), db_general.fn_todate(j.nextfeedbackdate), db_general.fn_todate(j.closeddate), coid, boid, userid
-        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', customer VARCHAR(500) PATH '$.customer',
-             blankno VARCHAR(500) PATH '$.blankno', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
-             itemcode VARCHAR(500) PATH '$.itemcode', productionoutput VARCHAR(500) PATH '$.productionoutput',
-             remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate',
-             nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j WHERE IFNULL(j.id, '') IN ('', '0');
+        FROM tmp_feedback j WHERE IFNULL(j.id, '') IN ('', '0');
     SET v_id = LAST_INSERT_ID();
+    DROP TEMPORARY TABLE tmp_feedback;
     SELECT CAST(IF(v_id = 0, JSON_VALUE(detaildata, '$[0].id'), v_id) AS UNSIGNED) AS id, 'Saved successfully' AS message;
   END IF;
 END //
