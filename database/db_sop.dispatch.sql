@@ -631,33 +631,18 @@ BEGIN
   END IF;
 END //
 
--- A page of all DAs (type filters the order type), then the count.
-CREATE PROCEDURE pr_getdispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
-  search VARCHAR(200), userid VARCHAR(20), type VARCHAR(10))
+-- A page of DAs for the lists below (onlystatus, when given, the status; passtype 'C' not checked, 'A' checked and not approved;
+-- noproforma 1 only those without a proforma), then the count.
+CREATE PROCEDURE pr_dispatchpage(PageNumber INT, PageSize INT, coid INT, sortorder VARCHAR(10), search VARCHAR(200), type VARCHAR(10),
+  onlystatus VARCHAR(20), passtype VARCHAR(10), noproforma TINYINT)
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
   SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon,
          d.acceptedon, d.proformaid, d.remarks
     FROM dispatchadvice d
-   WHERE (IFNULL(coid, 0) = 0 OR d.coid = coid) AND (IFNULL(type, '') = '' OR d.ordertype = type)
-     AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
-   ORDER BY IF(sortorder = 'asc', d.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', d.id, NULL) DESC
-   LIMIT v_skip, v_size;
-  SELECT FOUND_ROWS() AS totalcount;
-END //
-
--- DAs waiting: passtype 'C' confirmed and not checked, 'A' checked and not approved, otherwise confirmed and not accepted; then the count.
-CREATE PROCEDURE pr_getpendingaccepteddispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, sort VARCHAR(50),
-  sortorder VARCHAR(10), search VARCHAR(200), type VARCHAR(10), passtype VARCHAR(10))
-BEGIN
-  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
-  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon,
-         d.acceptedon, d.proformaid, d.remarks
-    FROM dispatchadvice d
-   WHERE d.status = 'Confirmed' AND (IFNULL(passtype, '') <> 'C' OR d.checkedon IS NULL)
-     AND (IFNULL(passtype, '') <> 'A' OR (d.checkedon IS NOT NULL AND d.approvedon IS NULL))
+   WHERE (onlystatus IS NULL OR d.status = onlystatus) AND (IFNULL(passtype, '') <> 'C' OR d.checkedon IS NULL)
+     AND (IFNULL(passtype, '') <> 'A' OR (d.checkedon IS NOT NULL AND d.approvedon IS NULL)) AND (noproforma = 0 OR d.proformaid IS NULL)
      AND (IFNULL(coid, 0) = 0 OR d.coid = coid) AND (IFNULL(type, '') = '' OR d.ordertype = type)
      AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
    ORDER BY IF(sortorder = 'asc', d.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', d.id, NULL) DESC
@@ -665,37 +650,32 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
+-- A page of all DAs (type filters the order type), then the count.
+CREATE PROCEDURE pr_getdispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), userid VARCHAR(20), type VARCHAR(10))
+BEGIN
+  CALL pr_dispatchpage(PageNumber, PageSize, coid, sortorder, search, type, NULL, NULL, 0);
+END //
+
+-- DAs waiting: passtype 'C' confirmed and not checked, 'A' checked and not approved, otherwise confirmed and not accepted; then the count.
+CREATE PROCEDURE pr_getpendingaccepteddispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, sort VARCHAR(50),
+  sortorder VARCHAR(10), search VARCHAR(200), type VARCHAR(10), passtype VARCHAR(10))
+BEGIN
+  CALL pr_dispatchpage(PageNumber, PageSize, coid, sortorder, search, type, 'Confirmed', passtype, 0);
+END //
+
 -- Accepted DAs, then the count.
 CREATE PROCEDURE pr_getaccepteddispatchlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
   search VARCHAR(200), type VARCHAR(10))
 BEGIN
-  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
-  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon,
-         d.acceptedon, d.proformaid, d.remarks
-    FROM dispatchadvice d
-   WHERE d.status = 'Accepted' AND (IFNULL(coid, 0) = 0 OR d.coid = coid) AND (IFNULL(type, '') = '' OR d.ordertype = type)
-     AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
-   ORDER BY IF(sortorder = 'asc', d.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', d.id, NULL) DESC
-   LIMIT v_skip, v_size;
-  SELECT FOUND_ROWS() AS totalcount;
+  CALL pr_dispatchpage(PageNumber, PageSize, coid, sortorder, search, type, 'Accepted', NULL, 0);
 END //
 
 -- Accepted DAs not yet turned into a proforma, then the count.
 CREATE PROCEDURE pr_getdispatchadvicelist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
   search VARCHAR(200), type VARCHAR(10))
 BEGIN
-  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
-  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS d.id AS daid, d.dano, d.dadate, d.customerid, d.customername, d.ordertype, d.oaids, d.status, d.checkedon, d.approvedon,
-         d.acceptedon, d.proformaid, d.remarks
-    FROM dispatchadvice d
-   WHERE d.status = 'Accepted' AND d.proformaid IS NULL AND (IFNULL(coid, 0) = 0 OR d.coid = coid)
-     AND (IFNULL(type, '') = '' OR d.ordertype = type)
-     AND (IFNULL(search, '') = '' OR d.dano LIKE CONCAT('%', search, '%') OR d.customername LIKE CONCAT('%', search, '%'))
-   ORDER BY IF(sortorder = 'asc', d.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', d.id, NULL) DESC
-   LIMIT v_skip, v_size;
-  SELECT FOUND_ROWS() AS totalcount;
+  CALL pr_dispatchpage(PageNumber, PageSize, coid, sortorder, search, type, 'Accepted', NULL, 1);
 END //
 
 DELIMITER ;

@@ -209,17 +209,17 @@ BEGIN
   SELECT v_n AS id, IF(v_n = 0, 'No IRD in the state for that step', IF(type = 'R', 'Sent back', IF(passtype = 'C', 'Checked', 'Approved'))) AS message;
 END //
 
--- A page of IRDs (status id, a line of department deptid, type 'O' open/'A' approved, dates on irddate), then the count.
-CREATE PROCEDURE pr_getirdlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, sort VARCHAR(50),
-  sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1), search VARCHAR(200),
-  fromdate VARCHAR(30), todate VARCHAR(30))
+-- A page of IRDs for the two lists below (onlystatus, when given, the status), then the count.
+CREATE PROCEDURE pr_irdpage(PageNumber INT, PageSize INT, coid INT, fyid INT, sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1),
+  search VARCHAR(200), fromdate VARCHAR(30), todate VARCHAR(30), onlystatus VARCHAR(20))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
   SELECT SQL_CALC_FOUND_ROWS r.id AS irdid, r.irdno, r.irddate, r.customerid, p.name AS customername, r.oaid, o.oano, r.targetdate, r.statusid,
          r.status, r.revisedno, r.remarks
     FROM ird r LEFT JOIN db_masters.party p ON p.id = r.customerid LEFT JOIN customerorder o ON o.id = r.oaid
-   WHERE (IFNULL(type, '') = '' OR (type = 'A') = (r.status = 'Approved')) AND (IFNULL(coid, 0) = 0 OR r.coid = coid)
+   WHERE (onlystatus IS NULL OR r.status = onlystatus)
+     AND (IFNULL(type, '') = '' OR (type = 'A') = (r.status = 'Approved')) AND (IFNULL(coid, 0) = 0 OR r.coid = coid)
      AND (IFNULL(fyid, 0) = 0 OR r.fyid = fyid) AND (IFNULL(statusid, 0) = 0 OR r.statusid = statusid)
      AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM irddetail d WHERE d.irdid = r.id AND d.assigneddeptid = deptid))
      AND (IFNULL(fromdate, '') = '' OR r.irddate >= db_general.fn_todate(fromdate))
@@ -230,26 +230,21 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
+-- A page of IRDs (status id, a line of department deptid, type 'O' open/'A' approved, dates on irddate), then the count.
+CREATE PROCEDURE pr_getirdlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, sort VARCHAR(50),
+  sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1), search VARCHAR(200),
+  fromdate VARCHAR(30), todate VARCHAR(30))
+BEGIN
+  CALL pr_irdpage(PageNumber, PageSize, coid, fyid, sortorder, deptid, statusid, type, search, fromdate, todate, NULL);
+END //
+
 -- IRDs waiting: passtype 'C' confirmed (to check), 'A' checked (to approve), otherwise approved; then the count.
 CREATE PROCEDURE pr_getpendingconfirmedirdlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, sort VARCHAR(50),
   sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1), passtype CHAR(1),
   search VARCHAR(200), fromdate VARCHAR(30), todate VARCHAR(30))
 BEGIN
-  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
-  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS r.id AS irdid, r.irdno, r.irddate, r.customerid, p.name AS customername, r.oaid, o.oano, r.targetdate, r.statusid,
-         r.status, r.revisedno, r.remarks
-    FROM ird r LEFT JOIN db_masters.party p ON p.id = r.customerid LEFT JOIN customerorder o ON o.id = r.oaid
-   WHERE r.status = CASE passtype WHEN 'C' THEN 'Confirmed' WHEN 'A' THEN 'Checked' ELSE 'Approved' END
-     AND (IFNULL(coid, 0) = 0 OR r.coid = coid) AND (IFNULL(fyid, 0) = 0 OR r.fyid = fyid)
-     AND (IFNULL(statusid, 0) = 0 OR r.statusid = statusid)
-     AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM irddetail d WHERE d.irdid = r.id AND d.assigneddeptid = deptid))
-     AND (IFNULL(fromdate, '') = '' OR r.irddate >= db_general.fn_todate(fromdate))
-     AND (IFNULL(todate, '') = '' OR r.irddate <= db_general.fn_todate(todate))
-     AND (IFNULL(search, '') = '' OR r.irdno LIKE CONCAT('%', search, '%') OR p.name LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
-   ORDER BY IF(sortorder = 'asc', r.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', r.id, NULL) DESC
-   LIMIT v_skip, v_size;
-  SELECT FOUND_ROWS() AS totalcount;
+  CALL pr_irdpage(PageNumber, PageSize, coid, fyid, sortorder, deptid, statusid, NULL, search, fromdate, todate,
+    CASE passtype WHEN 'C' THEN 'Confirmed' WHEN 'A' THEN 'Checked' ELSE 'Approved' END);
 END //
 
 DELIMITER ;

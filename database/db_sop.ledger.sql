@@ -102,17 +102,17 @@ BEGIN
   SELECT v_n AS id, IF(v_n = 0, 'Nothing to confirm', IF(passtype = 'R', 'Taken back', 'Confirmed successfully')) AS message;
 END //
 
--- A page of ledger rows (type filters vtype; dates on dated), then the count.
-CREATE PROCEDURE pr_getcustledgerlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, custtype CHAR(1),
-  sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), type CHAR(1),
-  fromdate VARCHAR(30), todate VARCHAR(30))
+-- A page of ledger rows for the two lists below (onlyconfirmed, when given, 0 or 1; requestedid, when given, the one row), then the count.
+CREATE PROCEDURE pr_custledgerpage(PageNumber INT, PageSize INT, coid INT, fyid INT, sortorder VARCHAR(10), search VARCHAR(200), type CHAR(1),
+  fromdate VARCHAR(30), todate VARCHAR(30), onlyconfirmed TINYINT, requestedid INT)
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
   SELECT SQL_CALC_FOUND_ROWS l.id, l.dated, l.customerid, p.name AS customername, l.oaid, o.oano, l.vtype, l.refno, l.amount, l.pytmode,
          l.instrument_no, l.instrument_date, l.remarks, l.confirmed, l.confirmedon
     FROM custledger l LEFT JOIN db_masters.party p ON p.id = l.customerid LEFT JOIN customerorder o ON o.id = l.oaid
-   WHERE (IFNULL(coid, 0) = 0 OR l.coid = coid) AND (IFNULL(fyid, 0) = 0 OR l.fyid = fyid)
+   WHERE (onlyconfirmed IS NULL OR l.confirmed = onlyconfirmed) AND (IFNULL(requestedid, 0) = 0 OR l.id = requestedid)
+     AND (IFNULL(coid, 0) = 0 OR l.coid = coid) AND (IFNULL(fyid, 0) = 0 OR l.fyid = fyid)
      AND (IFNULL(type, '') = '' OR l.vtype = type) AND (IFNULL(fromdate, '') = '' OR l.dated >= db_general.fn_todate(fromdate))
      AND (IFNULL(todate, '') = '' OR l.dated <= db_general.fn_todate(todate))
      AND (IFNULL(search, '') = '' OR p.name LIKE CONCAT('%', search, '%') OR l.refno LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
@@ -121,25 +121,21 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
+-- A page of ledger rows (type filters vtype; dates on dated), then the count.
+CREATE PROCEDURE pr_getcustledgerlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, custtype CHAR(1),
+  sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200), type CHAR(1),
+  fromdate VARCHAR(30), todate VARCHAR(30))
+BEGIN
+  CALL pr_custledgerpage(PageNumber, PageSize, coid, fyid, sortorder, search, type, fromdate, todate, NULL, NULL);
+END //
+
 -- Rows waiting for accounts (passtype 'P') or confirmed ones (any other passtype), then the count.
 CREATE PROCEDURE pr_getcustledgerconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, menuid INT,
   custtype CHAR(1), passtype CHAR(1), requestedid INT, sort VARCHAR(50),
   sortorder VARCHAR(10), search VARCHAR(200), type CHAR(1), fromdate VARCHAR(30),
   todate VARCHAR(30))
 BEGIN
-  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
-  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS l.id, l.dated, l.customerid, p.name AS customername, l.oaid, o.oano, l.vtype, l.refno, l.amount, l.pytmode,
-         l.instrument_no, l.instrument_date, l.remarks, l.confirmed, l.confirmedon
-    FROM custledger l LEFT JOIN db_masters.party p ON p.id = l.customerid LEFT JOIN customerorder o ON o.id = l.oaid
-   WHERE l.confirmed = IF(passtype = 'P', 0, 1) AND (IFNULL(requestedid, 0) = 0 OR l.id = requestedid)
-     AND (IFNULL(coid, 0) = 0 OR l.coid = coid) AND (IFNULL(fyid, 0) = 0 OR l.fyid = fyid)
-     AND (IFNULL(type, '') = '' OR l.vtype = type) AND (IFNULL(fromdate, '') = '' OR l.dated >= db_general.fn_todate(fromdate))
-     AND (IFNULL(todate, '') = '' OR l.dated <= db_general.fn_todate(todate))
-     AND (IFNULL(search, '') = '' OR p.name LIKE CONCAT('%', search, '%') OR l.refno LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
-   ORDER BY IF(sortorder = 'asc', l.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', l.id, NULL) DESC
-   LIMIT v_skip, v_size;
-  SELECT FOUND_ROWS() AS totalcount;
+  CALL pr_custledgerpage(PageNumber, PageSize, coid, fyid, sortorder, search, type, fromdate, todate, IF(passtype = 'P', 0, 1), requestedid);
 END //
 
 DELIMITER ;

@@ -427,17 +427,17 @@ BEGIN
     FROM t LEFT JOIN db_masters.businesssegment p ON p.id = t.parentid ORDER BY t.level, t.id;
 END //
 
--- A page of SWOs (urgent, order type, status type 'O' open/'A' approved, a line of department deptid, fyid), then the count.
-CREATE PROCEDURE pr_getsaleworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
-  search VARCHAR(200), urgent VARCHAR(10), fyid INT, ordertype CHAR(1), type CHAR(1),
-  deptid BIGINT, useridfilter BIGINT, filtertype CHAR(1))
+-- A page of SWOs for the two lists below (onlystatus, when given, the status; requestedid, when given, the one SWO), then the count.
+CREATE PROCEDURE pr_saleworkorderpage(PageNumber INT, PageSize INT, coid INT, sortorder VARCHAR(10), search VARCHAR(200), urgent VARCHAR(10),
+  fyid INT, ordertype CHAR(1), type CHAR(1), deptid BIGINT, useridfilter BIGINT, requestedid INT, onlystatus VARCHAR(20))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
   SELECT SQL_CALC_FOUND_ROWS w.id AS swoid, w.swono, w.swodate, w.oaid, o.oano, o.customername, w.itemid, w.itemname, w.itemcode, w.prdntargetdate,
          w.urgent, w.status, w.revisedno, w.businesssegmentid
     FROM saleworkorder w LEFT JOIN customerorder o ON o.id = w.oaid
-   WHERE (IFNULL(coid, 0) = 0 OR w.coid = coid) AND (IFNULL(fyid, 0) = 0 OR w.fyid = fyid)
+   WHERE (onlystatus IS NULL OR w.status = onlystatus) AND (IFNULL(requestedid, 0) = 0 OR w.id = requestedid)
+     AND (IFNULL(coid, 0) = 0 OR w.coid = coid) AND (IFNULL(fyid, 0) = 0 OR w.fyid = fyid)
      AND (IFNULL(urgent, '') = '' OR w.urgent = urgent) AND (IFNULL(ordertype, '') = '' OR o.ordertype = ordertype)
      AND (IFNULL(type, '') = '' OR (type = 'A') = (w.status = 'Approved'))
      AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM saleworkorderdetail d WHERE d.swoid = w.id
@@ -448,23 +448,21 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
+-- A page of SWOs (urgent, order type, status type 'O' open/'A' approved, a line of department deptid, fyid), then the count.
+CREATE PROCEDURE pr_getsaleworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), urgent VARCHAR(10), fyid INT, ordertype CHAR(1), type CHAR(1),
+  deptid BIGINT, useridfilter BIGINT, filtertype CHAR(1))
+BEGIN
+  CALL pr_saleworkorderpage(PageNumber, PageSize, coid, sortorder, search, urgent, fyid, ordertype, type, deptid, useridfilter, NULL, NULL);
+END //
+
 -- SWOs waiting: passtype 'C' submitted (to check), 'A' checked (to approve), otherwise approved; then the count.
 CREATE PROCEDURE pr_getsaleworkorderconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, menuid INT, requestedid INT,
   passtype CHAR(1), ordertype CHAR(1), sort VARCHAR(50), sortorder VARCHAR(10),
   search VARCHAR(200))
 BEGIN
-  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
-  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS w.id AS swoid, w.swono, w.swodate, w.oaid, o.oano, o.customername, w.itemid, w.itemname, w.itemcode, w.prdntargetdate,
-         w.urgent, w.status, w.revisedno, w.businesssegmentid
-    FROM saleworkorder w LEFT JOIN customerorder o ON o.id = w.oaid
-   WHERE w.status = CASE passtype WHEN 'C' THEN 'Submitted' WHEN 'A' THEN 'Checked' ELSE 'Approved' END
-     AND (IFNULL(coid, 0) = 0 OR w.coid = coid) AND (IFNULL(ordertype, '') = '' OR o.ordertype = ordertype)
-     AND (IFNULL(requestedid, 0) = 0 OR w.id = requestedid)
-     AND (IFNULL(search, '') = '' OR w.swono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%') OR w.itemname LIKE CONCAT('%', search, '%'))
-   ORDER BY IF(sortorder = 'asc', w.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', w.id, NULL) DESC
-   LIMIT v_skip, v_size;
-  SELECT FOUND_ROWS() AS totalcount;
+  CALL pr_saleworkorderpage(PageNumber, PageSize, coid, sortorder, search, NULL, NULL, ordertype, NULL, NULL, NULL, requestedid,
+    CASE passtype WHEN 'C' THEN 'Submitted' WHEN 'A' THEN 'Checked' ELSE 'Approved' END);
 END //
 
 -- Saves a CWO with its lines (Insert, or Update of an Open or Checked CWO that keeps a revision); a blank cwono takes the next number.
@@ -599,16 +597,16 @@ BEGIN
   SELECT v_n AS id, IF(v_n = 0, 'No work order in the state for that step', IF(action = 'R', 'Sent back', 'Confirmed successfully')) AS message;
 END //
 
--- A page of CWOs (order type; filtertype 'O' not yet accepted, 'A' accepted), then the count.
-CREATE PROCEDURE pr_getcustomizedworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
-  search VARCHAR(200), fyid INT, ordertype CHAR(1), filtertype CHAR(1))
+-- A page of CWOs for the two lists below (onlystatus, when given, the status), then the count.
+CREATE PROCEDURE pr_customizedworkorderpage(PageNumber INT, PageSize INT, coid INT, sortorder VARCHAR(10), search VARCHAR(200), fyid INT,
+  ordertype CHAR(1), filtertype CHAR(1), onlystatus VARCHAR(20))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
   SELECT SQL_CALC_FOUND_ROWS c.id AS cwoid, c.cwono, c.cwodate, c.oaid, o.oano, o.customername, c.swoid, w.swono, c.ordertype, c.prdntargetdate,
          c.plantname, c.status, c.revisedno
     FROM customizedworkorder c LEFT JOIN customerorder o ON o.id = c.oaid LEFT JOIN saleworkorder w ON w.id = c.swoid
-   WHERE (IFNULL(coid, 0) = 0 OR c.coid = coid) AND (IFNULL(fyid, 0) = 0 OR c.fyid = fyid)
+   WHERE (onlystatus IS NULL OR c.status = onlystatus) AND (IFNULL(coid, 0) = 0 OR c.coid = coid) AND (IFNULL(fyid, 0) = 0 OR c.fyid = fyid)
      AND (IFNULL(ordertype, '') = '' OR c.ordertype = ordertype)
      AND (IFNULL(filtertype, '') = '' OR (filtertype = 'A') = (c.status = 'Accepted'))
      AND (IFNULL(search, '') = '' OR c.cwono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%'))
@@ -617,21 +615,19 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
+-- A page of CWOs (order type; filtertype 'O' not yet accepted, 'A' accepted), then the count.
+CREATE PROCEDURE pr_getcustomizedworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), fyid INT, ordertype CHAR(1), filtertype CHAR(1))
+BEGIN
+  CALL pr_customizedworkorderpage(PageNumber, PageSize, coid, sortorder, search, fyid, ordertype, filtertype, NULL);
+END //
+
 -- CWOs waiting: passtype 'C' open (to check), 'A' checked (to approve), otherwise approved (to accept); then the count.
 CREATE PROCEDURE pr_getcustomizedworkorderconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, menuid INT, passtype CHAR(1),
   type CHAR(1), sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200))
 BEGIN
-  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
-  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS c.id AS cwoid, c.cwono, c.cwodate, c.oaid, o.oano, o.customername, c.swoid, w.swono, c.ordertype, c.prdntargetdate,
-         c.plantname, c.status, c.revisedno
-    FROM customizedworkorder c LEFT JOIN customerorder o ON o.id = c.oaid LEFT JOIN saleworkorder w ON w.id = c.swoid
-   WHERE c.status = CASE passtype WHEN 'C' THEN 'Open' WHEN 'A' THEN 'Checked' ELSE 'Approved' END
-     AND (IFNULL(coid, 0) = 0 OR c.coid = coid) AND (IFNULL(type, '') = '' OR c.ordertype = type)
-     AND (IFNULL(search, '') = '' OR c.cwono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%'))
-   ORDER BY IF(sortorder = 'asc', c.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', c.id, NULL) DESC
-   LIMIT v_skip, v_size;
-  SELECT FOUND_ROWS() AS totalcount;
+  CALL pr_customizedworkorderpage(PageNumber, PageSize, coid, sortorder, search, NULL, type, NULL,
+    CASE passtype WHEN 'C' THEN 'Open' WHEN 'A' THEN 'Checked' ELSE 'Approved' END);
 END //
 
 -- Saves spare-feedback rows: a row with an id updates that row, one without is added. id 0 when a row names no existing SWO.
