@@ -61,36 +61,32 @@ BEGIN
   ELSEIF IFNULL(JSON_VALUE(hdrdata, '$[0].oaid'), '') NOT IN ('', '0') AND NOT EXISTS (SELECT 1 FROM customerorder o WHERE o.id = JSON_VALUE(hdrdata, '$[0].oaid') AND o.customerid = JSON_VALUE(hdrdata, '$[0].customerid')) THEN
     SELECT 0 AS id, v_no AS irdno, 'Order is not of this customer' AS message;
   ELSE
-    IF statementtype = 'Insert' THEN
-      INSERT INTO ird (customerid, irdno, irddate, oaid, targetdate, statusid, remarks, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon,
-    tobecheckedby)
-      SELECT NULLIF(j.customerid, ''), v_no, db_general.fn_todate(j.irddate), NULLIF(j.oaid, ''), db_general.fn_todate(j.targetdate),
-           NULLIF(j.statusid, ''), j.remarks, v_coid, NULLIF(j.boid, ''), v_fyid, userid, NOW(), j.modifiedby,
-           db_general.fn_todate(j.modifiedon), j.tobecheckedby
-        FROM JSON_TABLE(IFNULL(hdrdata, '[]'), '$[*]' COLUMNS(
+    CREATE OR REPLACE TEMPORARY TABLE tmp_irdheader AS SELECT j.* FROM JSON_TABLE(IFNULL(hdrdata, '[]'), '$[*]' COLUMNS(
              id VARCHAR(500) PATH '$.id', customerid VARCHAR(500) PATH '$.customerid', irdno VARCHAR(500) PATH '$.irdno',
              irddate VARCHAR(500) PATH '$.irddate', oaid VARCHAR(500) PATH '$.oaid', targetdate VARCHAR(500) PATH '$.targetdate',
              statusid VARCHAR(500) PATH '$.statusid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid',
              boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
              createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
              modifiedon VARCHAR(500) PATH '$.modifiedon', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
+    IF statementtype = 'Insert' THEN
+      INSERT INTO ird (customerid, irdno, irddate, oaid, targetdate, statusid, remarks, coid, boid, fyid, createdby, createdon, modifiedby, modifiedon,
+    tobecheckedby)
+      SELECT NULLIF(j.customerid, ''), v_no, db_general.fn_todate(j.irddate), NULLIF(j.oaid, ''), db_general.fn_todate(j.targetdate),
+           NULLIF(j.statusid, ''), j.remarks, v_coid, NULLIF(j.boid, ''), v_fyid, userid, NOW(), j.modifiedby,
+           db_general.fn_todate(j.modifiedon), j.tobecheckedby
+        FROM tmp_irdheader j;
       SET v_id = LAST_INSERT_ID();
     ELSE
       INSERT INTO ird_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM ird h WHERE h.id = v_id), NOW() FROM ird x WHERE x.id = v_id;
       INSERT INTO irddetail_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM ird h WHERE h.id = v_id), NOW() FROM irddetail x WHERE x.irdid = v_id;
-      UPDATE ird t JOIN JSON_TABLE(IFNULL(hdrdata, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', customerid VARCHAR(500) PATH '$.customerid', irdno VARCHAR(500) PATH '$.irdno',
-             irddate VARCHAR(500) PATH '$.irddate', oaid VARCHAR(500) PATH '$.oaid', targetdate VARCHAR(500) PATH '$.targetdate',
-             statusid VARCHAR(500) PATH '$.statusid', remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid',
-             boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
-             createdon VARCHAR(500) PATH '$.createdon', modifiedby VARCHAR(500) PATH '$.modifiedby',
-             modifiedon VARCHAR(500) PATH '$.modifiedon', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.id
+      UPDATE ird t JOIN tmp_irdheader j ON t.id = j.id
        SET t.customerid = NULLIF(j.customerid, ''), t.irdno = v_no, t.irddate = db_general.fn_todate(j.irddate), t.oaid = NULLIF(j.oaid, ''),
            t.targetdate = db_general.fn_todate(j.targetdate), t.statusid = t.statusid, t.remarks = j.remarks, t.coid = t.coid,
            t.boid = NULLIF(j.boid, ''), t.fyid = t.fyid, t.createdby = t.createdby, t.createdon = t.createdon, t.modifiedby = userid,
            t.modifiedon = NOW(), t.tobecheckedby = j.tobecheckedby;
       UPDATE ird h SET h.revisedno = IFNULL(h.revisedno, 0) + 1 WHERE h.id = v_id;
     END IF;
+    DROP TEMPORARY TABLE tmp_irdheader;
     DELETE x FROM irddetail x WHERE x.irdid = v_id;
     INSERT INTO irddetail (irdid, machineid, modelid, itemid, qty, targetdate, assigneddeptid, remarksbysale, remarksbydept, statusid)
       SELECT v_id, NULLIF(j.machineid, ''), NULLIF(j.modelid, ''), NULLIF(j.itemid, ''), NULLIF(j.qty, ''), db_general.fn_todate(j.targetdate),
@@ -213,17 +209,17 @@ BEGIN
   SELECT v_n AS id, IF(v_n = 0, 'No IRD in the state for that step', IF(type = 'R', 'Sent back', IF(passtype = 'C', 'Checked', 'Approved'))) AS message;
 END //
 
--- A page of IRDs (status id, a line of department deptid, type 'O' open/'A' approved, dates on irddate), then the count.
-CREATE PROCEDURE pr_getirdlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, sort VARCHAR(50),
-  sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1), search VARCHAR(200),
-  fromdate VARCHAR(30), todate VARCHAR(30))
+-- A page of IRDs for the two lists below (onlystatus, when given, the status), then the count.
+CREATE PROCEDURE pr_irdpage(PageNumber INT, PageSize INT, coid INT, fyid INT, sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1),
+  search VARCHAR(200), fromdate VARCHAR(30), todate VARCHAR(30), onlystatus VARCHAR(20))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
   SELECT SQL_CALC_FOUND_ROWS r.id AS irdid, r.irdno, r.irddate, r.customerid, p.name AS customername, r.oaid, o.oano, r.targetdate, r.statusid,
          r.status, r.revisedno, r.remarks
     FROM ird r LEFT JOIN db_masters.party p ON p.id = r.customerid LEFT JOIN customerorder o ON o.id = r.oaid
-   WHERE (IFNULL(type, '') = '' OR (type = 'A') = (r.status = 'Approved')) AND (IFNULL(coid, 0) = 0 OR r.coid = coid)
+   WHERE (onlystatus IS NULL OR r.status = onlystatus)
+     AND (IFNULL(type, '') = '' OR (type = 'A') = (r.status = 'Approved')) AND (IFNULL(coid, 0) = 0 OR r.coid = coid)
      AND (IFNULL(fyid, 0) = 0 OR r.fyid = fyid) AND (IFNULL(statusid, 0) = 0 OR r.statusid = statusid)
      AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM irddetail d WHERE d.irdid = r.id AND d.assigneddeptid = deptid))
      AND (IFNULL(fromdate, '') = '' OR r.irddate >= db_general.fn_todate(fromdate))
@@ -234,26 +230,21 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
+-- A page of IRDs (status id, a line of department deptid, type 'O' open/'A' approved, dates on irddate), then the count.
+CREATE PROCEDURE pr_getirdlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, sort VARCHAR(50),
+  sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1), search VARCHAR(200),
+  fromdate VARCHAR(30), todate VARCHAR(30))
+BEGIN
+  CALL pr_irdpage(PageNumber, PageSize, coid, fyid, sortorder, deptid, statusid, type, search, fromdate, todate, NULL);
+END //
+
 -- IRDs waiting: passtype 'C' confirmed (to check), 'A' checked (to approve), otherwise approved; then the count.
 CREATE PROCEDURE pr_getpendingconfirmedirdlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, userid INT, sort VARCHAR(50),
   sortorder VARCHAR(10), deptid INT, statusid INT, type CHAR(1), passtype CHAR(1),
   search VARCHAR(200), fromdate VARCHAR(30), todate VARCHAR(30))
 BEGIN
-  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
-  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS r.id AS irdid, r.irdno, r.irddate, r.customerid, p.name AS customername, r.oaid, o.oano, r.targetdate, r.statusid,
-         r.status, r.revisedno, r.remarks
-    FROM ird r LEFT JOIN db_masters.party p ON p.id = r.customerid LEFT JOIN customerorder o ON o.id = r.oaid
-   WHERE r.status = CASE passtype WHEN 'C' THEN 'Confirmed' WHEN 'A' THEN 'Checked' ELSE 'Approved' END
-     AND (IFNULL(coid, 0) = 0 OR r.coid = coid) AND (IFNULL(fyid, 0) = 0 OR r.fyid = fyid)
-     AND (IFNULL(statusid, 0) = 0 OR r.statusid = statusid)
-     AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM irddetail d WHERE d.irdid = r.id AND d.assigneddeptid = deptid))
-     AND (IFNULL(fromdate, '') = '' OR r.irddate >= db_general.fn_todate(fromdate))
-     AND (IFNULL(todate, '') = '' OR r.irddate <= db_general.fn_todate(todate))
-     AND (IFNULL(search, '') = '' OR r.irdno LIKE CONCAT('%', search, '%') OR p.name LIKE CONCAT('%', search, '%') OR o.oano LIKE CONCAT('%', search, '%'))
-   ORDER BY IF(sortorder = 'asc', r.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', r.id, NULL) DESC
-   LIMIT v_skip, v_size;
-  SELECT FOUND_ROWS() AS totalcount;
+  CALL pr_irdpage(PageNumber, PageSize, coid, fyid, sortorder, deptid, statusid, NULL, search, fromdate, todate,
+    CASE passtype WHEN 'C' THEN 'Confirmed' WHEN 'A' THEN 'Checked' ELSE 'Approved' END);
 END //
 
 DELIMITER ;

@@ -159,6 +159,28 @@ CREATE TABLE sparefeedback (
 
 DELIMITER //
 
+-- Reads the SWO lines of detaildata into tmp_swodetail, for the SWO save and the save of its lines (the caller drops it).
+CREATE PROCEDURE pr_readswodetail(detaildata LONGTEXT)
+BEGIN
+  CREATE OR REPLACE TEMPORARY TABLE tmp_swodetail AS SELECT j.* FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
+             id TEXT PATH '$.id', swoid TEXT PATH '$.swoid', itemid TEXT PATH '$.itemid',
+             itemname TEXT PATH '$.itemname', itemcode TEXT PATH '$.itemcode', remarks TEXT PATH '$.remarks',
+             bomid TEXT PATH '$.bomid', bomtype TEXT PATH '$.bomtype',
+             prdntargetitemdate TEXT PATH '$.prdntargetitemdate', ldid TEXT PATH '$.ldid',
+             thicknesid TEXT PATH '$.thicknesid', fittingid TEXT PATH '$.fittingid',
+             counterangel TEXT PATH '$.counterangel', innerline TEXT PATH '$.innerline',
+             outerline TEXT PATH '$.outerline', noofline TEXT PATH '$.noofline', drawingno TEXT PATH '$.drawingno',
+             blankno TEXT PATH '$.blankno', qty TEXT PATH '$.qty', uom TEXT PATH '$.uom',
+             orderqty TEXT PATH '$.orderqty', statusid TEXT PATH '$.statusid', dispatchdate TEXT PATH '$.dispatchdate',
+             delivereddate TEXT PATH '$.delivereddate', delaydays TEXT PATH '$.delaydays',
+             cncremarks TEXT PATH '$.cncremarks', assigneddeptid TEXT PATH '$.assigneddeptid',
+             holesizeid TEXT PATH '$.holesizeid', catgid TEXT PATH '$.catgid', reliefid TEXT PATH '$.reliefid',
+             itemcatg TEXT PATH '$.itemcatg', segmentid TEXT PATH '$.segmentid', typeid TEXT PATH '$.typeid',
+             formulaid TEXT PATH '$.formulaid', segmentqty TEXT PATH '$.segmentqty',
+             forecastrefdate TEXT PATH '$.forecastrefdate', forecastremarks TEXT PATH '$.forecastremarks',
+             issuspect TEXT PATH '$.issuspect', suspectremarks TEXT PATH '$.suspectremarks')) j;
+END //
+
 -- Saves an SWO with its lines and formulation rows (Insert, or Update that keeps a revision); a blank swono takes the next number.
 -- id 0 with a message when the customer order is unknown, the number is taken, or a blank number is on another SWO already.
 CREATE PROCEDURE pr_save_saleswork_order(coid INT, boid INT, userid INT, statementtype VARCHAR(20), headerdata LONGTEXT, detaildata LONGTEXT, detailbseg LONGTEXT)
@@ -184,13 +206,7 @@ BEGIN
   ELSEIF EXISTS (SELECT 1 FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(blankno VARCHAR(200) PATH '$.blankno')) j JOIN saleworkorderdetail d ON d.blankno = j.blankno WHERE IFNULL(j.blankno, '') <> '' AND d.swoid <> IFNULL(v_id, 0)) THEN
     SELECT 0 AS id, v_no AS swono, 'Blank number already exists' AS message;
   ELSE
-    IF statementtype = 'Insert' THEN
-      INSERT INTO saleworkorder (swono, swodate, oaid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetdate, coid, boid, fyid, createdby, createdon,
-    businesssegmentid, tobecheckedby, urgent, reliefremarks)
-      SELECT v_no, db_general.fn_todate(j.swodate), NULLIF(j.oaid, ''), NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.remarks,
-           NULLIF(j.bomid, ''), j.bomtype, db_general.fn_todate(j.prdntargetdate), v_coid, boid, v_fyid, userid, NOW(),
-           NULLIF(j.businesssegmentid, ''), j.tobecheckedby, j.urgent, j.reliefremarks
-        FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
+    CREATE OR REPLACE TEMPORARY TABLE tmp_swoheader AS SELECT j.* FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
              swoid VARCHAR(500) PATH '$.swoid', swono VARCHAR(500) PATH '$.swono', swodate VARCHAR(500) PATH '$.swodate',
              oaid VARCHAR(500) PATH '$.oaid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
              itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks', bomid VARCHAR(500) PATH '$.bomid',
@@ -199,19 +215,18 @@ BEGIN
              createdon VARCHAR(500) PATH '$.createdon', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
              tobecheckedby VARCHAR(500) PATH '$.tobecheckedby', urgent VARCHAR(500) PATH '$.urgent',
              reliefremarks VARCHAR(500) PATH '$.reliefremarks')) j;
+    IF statementtype = 'Insert' THEN
+      INSERT INTO saleworkorder (swono, swodate, oaid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetdate, coid, boid, fyid, createdby, createdon,
+    businesssegmentid, tobecheckedby, urgent, reliefremarks)
+      SELECT v_no, db_general.fn_todate(j.swodate), NULLIF(j.oaid, ''), NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.remarks,
+           NULLIF(j.bomid, ''), j.bomtype, db_general.fn_todate(j.prdntargetdate), v_coid, boid, v_fyid, userid, NOW(),
+           NULLIF(j.businesssegmentid, ''), j.tobecheckedby, j.urgent, j.reliefremarks
+        FROM tmp_swoheader j;
       SET v_id = LAST_INSERT_ID();
     ELSE
       INSERT INTO saleworkorder_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM saleworkorder h WHERE h.id = v_id), NOW() FROM saleworkorder x WHERE x.id = v_id;
       INSERT INTO saleworkorderdetail_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM saleworkorder h WHERE h.id = v_id), NOW() FROM saleworkorderdetail x WHERE x.swoid = v_id;
-      UPDATE saleworkorder t JOIN JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
-             swoid VARCHAR(500) PATH '$.swoid', swono VARCHAR(500) PATH '$.swono', swodate VARCHAR(500) PATH '$.swodate',
-             oaid VARCHAR(500) PATH '$.oaid', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
-             itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks', bomid VARCHAR(500) PATH '$.bomid',
-             bomtype VARCHAR(500) PATH '$.bomtype', prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', coid VARCHAR(500) PATH '$.coid',
-             boid VARCHAR(500) PATH '$.boid', fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby',
-             createdon VARCHAR(500) PATH '$.createdon', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
-             tobecheckedby VARCHAR(500) PATH '$.tobecheckedby', urgent VARCHAR(500) PATH '$.urgent',
-             reliefremarks VARCHAR(500) PATH '$.reliefremarks')) j ON t.id = j.swoid
+      UPDATE saleworkorder t JOIN tmp_swoheader j ON t.id = j.swoid
        SET t.swono = v_no, t.swodate = db_general.fn_todate(j.swodate), t.oaid = NULLIF(j.oaid, ''), t.itemid = NULLIF(j.itemid, ''),
            t.itemname = j.itemname, t.itemcode = j.itemcode, t.remarks = j.remarks, t.bomid = NULLIF(j.bomid, ''), t.bomtype = j.bomtype,
            t.prdntargetdate = db_general.fn_todate(j.prdntargetdate), t.coid = t.coid, t.boid = NULLIF(j.boid, ''), t.fyid = t.fyid,
@@ -219,8 +234,10 @@ BEGIN
            t.tobecheckedby = j.tobecheckedby, t.urgent = j.urgent, t.reliefremarks = j.reliefremarks;
       UPDATE saleworkorder h SET h.revisedno = IFNULL(h.revisedno, 0) + 1 WHERE h.id = v_id;
     END IF;
+    DROP TEMPORARY TABLE tmp_swoheader;
     DELETE x FROM saleworkorderdetail x WHERE x.swoid = v_id;
     DELETE x FROM saleworkorderbseg x WHERE x.swoid = v_id;
+    CALL pr_readswodetail(detaildata);
     INSERT INTO saleworkorderdetail (swoid, itemid, itemname, itemcode, remarks, bomid, bomtype, prdntargetitemdate, ldid, thicknesid, fittingid, counterangel,
     innerline, outerline, noofline, drawingno, blankno, qty, uom, orderqty, statusid, dispatchdate, delivereddate, delaydays,
     cncremarks, assigneddeptid, holesizeid, catgid, reliefid, itemcatg, segmentid, typeid, formulaid, segmentqty, forecastrefdate,
@@ -232,23 +249,8 @@ BEGIN
            NULLIF(j.assigneddeptid, ''), NULLIF(j.holesizeid, ''), NULLIF(j.catgid, ''), NULLIF(j.reliefid, ''), j.itemcatg,
            NULLIF(j.segmentid, ''), NULLIF(j.typeid, ''), NULLIF(j.formulaid, ''), NULLIF(j.segmentqty, ''),
            db_general.fn_todate(j.forecastrefdate), j.forecastremarks, j.issuspect, j.suspectremarks
-        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', itemid VARCHAR(500) PATH '$.itemid',
-             itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks',
-             bomid VARCHAR(500) PATH '$.bomid', bomtype VARCHAR(500) PATH '$.bomtype',
-             prdntargetitemdate VARCHAR(500) PATH '$.prdntargetitemdate', ldid VARCHAR(500) PATH '$.ldid',
-             thicknesid VARCHAR(500) PATH '$.thicknesid', fittingid VARCHAR(500) PATH '$.fittingid',
-             counterangel VARCHAR(500) PATH '$.counterangel', innerline VARCHAR(500) PATH '$.innerline',
-             outerline VARCHAR(500) PATH '$.outerline', noofline VARCHAR(500) PATH '$.noofline', drawingno VARCHAR(500) PATH '$.drawingno',
-             blankno VARCHAR(500) PATH '$.blankno', qty VARCHAR(500) PATH '$.qty', uom VARCHAR(500) PATH '$.uom',
-             orderqty VARCHAR(500) PATH '$.orderqty', statusid VARCHAR(500) PATH '$.statusid', dispatchdate VARCHAR(500) PATH '$.dispatchdate',
-             delivereddate VARCHAR(500) PATH '$.delivereddate', delaydays VARCHAR(500) PATH '$.delaydays',
-             cncremarks VARCHAR(500) PATH '$.cncremarks', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid',
-             holesizeid VARCHAR(500) PATH '$.holesizeid', catgid VARCHAR(500) PATH '$.catgid', reliefid VARCHAR(500) PATH '$.reliefid',
-             itemcatg VARCHAR(500) PATH '$.itemcatg', segmentid VARCHAR(500) PATH '$.segmentid', typeid VARCHAR(500) PATH '$.typeid',
-             formulaid VARCHAR(500) PATH '$.formulaid', segmentqty VARCHAR(500) PATH '$.segmentqty',
-             forecastrefdate VARCHAR(500) PATH '$.forecastrefdate', forecastremarks VARCHAR(500) PATH '$.forecastremarks',
-             issuspect VARCHAR(500) PATH '$.issuspect', suspectremarks VARCHAR(500) PATH '$.suspectremarks')) j;
+        FROM tmp_swodetail j;
+    DROP TEMPORARY TABLE tmp_swodetail;
     INSERT INTO saleworkorderbseg (swoid, feedtypeid, rmtypeid, itemid, batchkgs, percentage, kgs, min, max, average)
       SELECT v_id, NULLIF(j.feedtypeid, ''), NULLIF(j.rmtypeid, ''), NULLIF(j.itemid, ''), NULLIF(j.batchkgs, ''), NULLIF(j.percentage, ''),
            NULLIF(j.kgs, ''), NULLIF(j.min, ''), NULLIF(j.max, ''), NULLIF(j.average, '')
@@ -266,23 +268,8 @@ END //
 CREATE PROCEDURE pr_save_saleswork_orderdetail(coid INT, boid INT, userid INT, detaildata LONGTEXT, paramdata LONGTEXT)
 BEGIN
   DECLARE v_n INT;
-  UPDATE saleworkorderdetail t JOIN JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', itemid VARCHAR(500) PATH '$.itemid',
-             itemname VARCHAR(500) PATH '$.itemname', itemcode VARCHAR(500) PATH '$.itemcode', remarks VARCHAR(500) PATH '$.remarks',
-             bomid VARCHAR(500) PATH '$.bomid', bomtype VARCHAR(500) PATH '$.bomtype',
-             prdntargetitemdate VARCHAR(500) PATH '$.prdntargetitemdate', ldid VARCHAR(500) PATH '$.ldid',
-             thicknesid VARCHAR(500) PATH '$.thicknesid', fittingid VARCHAR(500) PATH '$.fittingid',
-             counterangel VARCHAR(500) PATH '$.counterangel', innerline VARCHAR(500) PATH '$.innerline',
-             outerline VARCHAR(500) PATH '$.outerline', noofline VARCHAR(500) PATH '$.noofline', drawingno VARCHAR(500) PATH '$.drawingno',
-             blankno VARCHAR(500) PATH '$.blankno', qty VARCHAR(500) PATH '$.qty', uom VARCHAR(500) PATH '$.uom',
-             orderqty VARCHAR(500) PATH '$.orderqty', statusid VARCHAR(500) PATH '$.statusid', dispatchdate VARCHAR(500) PATH '$.dispatchdate',
-             delivereddate VARCHAR(500) PATH '$.delivereddate', delaydays VARCHAR(500) PATH '$.delaydays',
-             cncremarks VARCHAR(500) PATH '$.cncremarks', assigneddeptid VARCHAR(500) PATH '$.assigneddeptid',
-             holesizeid VARCHAR(500) PATH '$.holesizeid', catgid VARCHAR(500) PATH '$.catgid', reliefid VARCHAR(500) PATH '$.reliefid',
-             itemcatg VARCHAR(500) PATH '$.itemcatg', segmentid VARCHAR(500) PATH '$.segmentid', typeid VARCHAR(500) PATH '$.typeid',
-             formulaid VARCHAR(500) PATH '$.formulaid', segmentqty VARCHAR(500) PATH '$.segmentqty',
-             forecastrefdate VARCHAR(500) PATH '$.forecastrefdate', forecastremarks VARCHAR(500) PATH '$.forecastremarks',
-             issuspect VARCHAR(500) PATH '$.issuspect', suspectremarks VARCHAR(500) PATH '$.suspectremarks')) j ON t.id = j.id
+  CALL pr_readswodetail(detaildata);
+  UPDATE saleworkorderdetail t JOIN tmp_swodetail j ON t.id = j.id
        SET t.itemid = NULLIF(j.itemid, ''), t.itemname = j.itemname, t.itemcode = j.itemcode, t.remarks = j.remarks,
            t.bomid = NULLIF(j.bomid, ''), t.bomtype = j.bomtype, t.prdntargetitemdate = db_general.fn_todate(j.prdntargetitemdate),
            t.ldid = NULLIF(j.ldid, ''), t.thicknesid = NULLIF(j.thicknesid, ''), t.fittingid = NULLIF(j.fittingid, ''),
@@ -296,6 +283,7 @@ BEGIN
            t.forecastrefdate = db_general.fn_todate(j.forecastrefdate), t.forecastremarks = j.forecastremarks, t.issuspect = j.issuspect,
            t.suspectremarks = j.suspectremarks;
   SET v_n = ROW_COUNT();
+  DROP TEMPORARY TABLE tmp_swodetail;
   DELETE p FROM saleworkorderparam p
    WHERE EXISTS (SELECT 1 FROM JSON_TABLE(IFNULL(paramdata, '[]'), '$[*]' COLUMNS(woid VARCHAR(20) PATH '$.woid', itemid VARCHAR(20) PATH '$.itemid')) j
                   WHERE j.woid = p.woid AND j.itemid = p.itemid);
@@ -439,17 +427,17 @@ BEGIN
     FROM t LEFT JOIN db_masters.businesssegment p ON p.id = t.parentid ORDER BY t.level, t.id;
 END //
 
--- A page of SWOs (urgent, order type, status type 'O' open/'A' approved, a line of department deptid, fyid), then the count.
-CREATE PROCEDURE pr_getsaleworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
-  search VARCHAR(200), urgent VARCHAR(10), fyid INT, ordertype CHAR(1), type CHAR(1),
-  deptid BIGINT, useridfilter BIGINT, filtertype CHAR(1))
+-- A page of SWOs for the two lists below (onlystatus, when given, the status; requestedid, when given, the one SWO), then the count.
+CREATE PROCEDURE pr_saleworkorderpage(PageNumber INT, PageSize INT, coid INT, sortorder VARCHAR(10), search VARCHAR(200), urgent VARCHAR(10),
+  fyid INT, ordertype CHAR(1), type CHAR(1), deptid BIGINT, useridfilter BIGINT, requestedid INT, onlystatus VARCHAR(20))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
   SELECT SQL_CALC_FOUND_ROWS w.id AS swoid, w.swono, w.swodate, w.oaid, o.oano, o.customername, w.itemid, w.itemname, w.itemcode, w.prdntargetdate,
          w.urgent, w.status, w.revisedno, w.businesssegmentid
     FROM saleworkorder w LEFT JOIN customerorder o ON o.id = w.oaid
-   WHERE (IFNULL(coid, 0) = 0 OR w.coid = coid) AND (IFNULL(fyid, 0) = 0 OR w.fyid = fyid)
+   WHERE (onlystatus IS NULL OR w.status = onlystatus) AND (IFNULL(requestedid, 0) = 0 OR w.id = requestedid)
+     AND (IFNULL(coid, 0) = 0 OR w.coid = coid) AND (IFNULL(fyid, 0) = 0 OR w.fyid = fyid)
      AND (IFNULL(urgent, '') = '' OR w.urgent = urgent) AND (IFNULL(ordertype, '') = '' OR o.ordertype = ordertype)
      AND (IFNULL(type, '') = '' OR (type = 'A') = (w.status = 'Approved'))
      AND (IFNULL(deptid, 0) = 0 OR EXISTS (SELECT 1 FROM saleworkorderdetail d WHERE d.swoid = w.id
@@ -460,23 +448,21 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
+-- A page of SWOs (urgent, order type, status type 'O' open/'A' approved, a line of department deptid, fyid), then the count.
+CREATE PROCEDURE pr_getsaleworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), urgent VARCHAR(10), fyid INT, ordertype CHAR(1), type CHAR(1),
+  deptid BIGINT, useridfilter BIGINT, filtertype CHAR(1))
+BEGIN
+  CALL pr_saleworkorderpage(PageNumber, PageSize, coid, sortorder, search, urgent, fyid, ordertype, type, deptid, useridfilter, NULL, NULL);
+END //
+
 -- SWOs waiting: passtype 'C' submitted (to check), 'A' checked (to approve), otherwise approved; then the count.
 CREATE PROCEDURE pr_getsaleworkorderconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, menuid INT, requestedid INT,
   passtype CHAR(1), ordertype CHAR(1), sort VARCHAR(50), sortorder VARCHAR(10),
   search VARCHAR(200))
 BEGIN
-  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
-  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS w.id AS swoid, w.swono, w.swodate, w.oaid, o.oano, o.customername, w.itemid, w.itemname, w.itemcode, w.prdntargetdate,
-         w.urgent, w.status, w.revisedno, w.businesssegmentid
-    FROM saleworkorder w LEFT JOIN customerorder o ON o.id = w.oaid
-   WHERE w.status = CASE passtype WHEN 'C' THEN 'Submitted' WHEN 'A' THEN 'Checked' ELSE 'Approved' END
-     AND (IFNULL(coid, 0) = 0 OR w.coid = coid) AND (IFNULL(ordertype, '') = '' OR o.ordertype = ordertype)
-     AND (IFNULL(requestedid, 0) = 0 OR w.id = requestedid)
-     AND (IFNULL(search, '') = '' OR w.swono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%') OR w.itemname LIKE CONCAT('%', search, '%'))
-   ORDER BY IF(sortorder = 'asc', w.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', w.id, NULL) DESC
-   LIMIT v_skip, v_size;
-  SELECT FOUND_ROWS() AS totalcount;
+  CALL pr_saleworkorderpage(PageNumber, PageSize, coid, sortorder, search, NULL, NULL, ordertype, NULL, NULL, NULL, requestedid,
+    CASE passtype WHEN 'C' THEN 'Submitted' WHEN 'A' THEN 'Checked' ELSE 'Approved' END);
 END //
 
 -- Saves a CWO with its lines (Insert, or Update of an Open or Checked CWO that keeps a revision); a blank cwono takes the next number.
@@ -502,13 +488,7 @@ BEGIN
   ELSEIF NOT EXISTS (SELECT 1 FROM customerorder o WHERE o.id = JSON_VALUE(headerdata, '$[0].oaid')) AND NOT EXISTS (SELECT 1 FROM saleworkorder w WHERE w.id = JSON_VALUE(headerdata, '$[0].swoid')) THEN
     SELECT 0 AS id, v_no AS cwono, 'Customer order or work order is required' AS message;
   ELSE
-    IF statementtype = 'Insert' THEN
-      INSERT INTO customizedworkorder (cwono, cwodate, swoid, oaid, ordertype, prdntargetdate, businesssegmentid, remarks, coid, boid, fyid, createdby, createdon,
-    modifiedby, modifiedon, plantname, tobecheckedby)
-      SELECT v_no, db_general.fn_todate(j.cwodate), NULLIF(j.swoid, ''), NULLIF(j.oaid, ''), j.ordertype,
-           db_general.fn_todate(j.prdntargetdate), NULLIF(j.businesssegmentid, ''), j.remarks, v_coid, boid, v_fyid, userid, NOW(),
-           j.modifiedby, db_general.fn_todate(j.modifiedon), j.plantname, j.tobecheckedby
-        FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
+    CREATE OR REPLACE TEMPORARY TABLE tmp_cwoheader AS SELECT j.* FROM JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
              cwoid VARCHAR(500) PATH '$.cwoid', cwono VARCHAR(500) PATH '$.cwono', cwodate VARCHAR(500) PATH '$.cwodate',
              swoid VARCHAR(500) PATH '$.swoid', oaid VARCHAR(500) PATH '$.oaid', ordertype VARCHAR(500) PATH '$.ordertype',
              prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
@@ -516,18 +496,18 @@ BEGIN
              fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon',
              modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon',
              plantname VARCHAR(500) PATH '$.plantname', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j;
+    IF statementtype = 'Insert' THEN
+      INSERT INTO customizedworkorder (cwono, cwodate, swoid, oaid, ordertype, prdntargetdate, businesssegmentid, remarks, coid, boid, fyid, createdby, createdon,
+    modifiedby, modifiedon, plantname, tobecheckedby)
+      SELECT v_no, db_general.fn_todate(j.cwodate), NULLIF(j.swoid, ''), NULLIF(j.oaid, ''), j.ordertype,
+           db_general.fn_todate(j.prdntargetdate), NULLIF(j.businesssegmentid, ''), j.remarks, v_coid, boid, v_fyid, userid, NOW(),
+           j.modifiedby, db_general.fn_todate(j.modifiedon), j.plantname, j.tobecheckedby
+        FROM tmp_cwoheader j;
       SET v_id = LAST_INSERT_ID();
     ELSE
       INSERT INTO customizedworkorder_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM customizedworkorder h WHERE h.id = v_id), NOW() FROM customizedworkorder x WHERE x.id = v_id;
       INSERT INTO customizedworkorderdetail_rev SELECT x.*, (SELECT IFNULL(h.revisedno, 0) FROM customizedworkorder h WHERE h.id = v_id), NOW() FROM customizedworkorderdetail x WHERE x.cwoid = v_id;
-      UPDATE customizedworkorder t JOIN JSON_TABLE(IFNULL(headerdata, '[]'), '$[*]' COLUMNS(
-             cwoid VARCHAR(500) PATH '$.cwoid', cwono VARCHAR(500) PATH '$.cwono', cwodate VARCHAR(500) PATH '$.cwodate',
-             swoid VARCHAR(500) PATH '$.swoid', oaid VARCHAR(500) PATH '$.oaid', ordertype VARCHAR(500) PATH '$.ordertype',
-             prdntargetdate VARCHAR(500) PATH '$.prdntargetdate', businesssegmentid VARCHAR(500) PATH '$.businesssegmentid',
-             remarks VARCHAR(500) PATH '$.remarks', coid VARCHAR(500) PATH '$.coid', boid VARCHAR(500) PATH '$.boid',
-             fyid VARCHAR(500) PATH '$.fyid', createdby VARCHAR(500) PATH '$.createdby', createdon VARCHAR(500) PATH '$.createdon',
-             modifiedby VARCHAR(500) PATH '$.modifiedby', modifiedon VARCHAR(500) PATH '$.modifiedon',
-             plantname VARCHAR(500) PATH '$.plantname', tobecheckedby VARCHAR(500) PATH '$.tobecheckedby')) j ON t.id = j.cwoid
+      UPDATE customizedworkorder t JOIN tmp_cwoheader j ON t.id = j.cwoid
        SET t.cwono = v_no, t.cwodate = db_general.fn_todate(j.cwodate), t.swoid = NULLIF(j.swoid, ''), t.oaid = NULLIF(j.oaid, ''),
            t.ordertype = j.ordertype, t.prdntargetdate = db_general.fn_todate(j.prdntargetdate),
            t.businesssegmentid = NULLIF(j.businesssegmentid, ''), t.remarks = j.remarks, t.coid = t.coid, t.boid = NULLIF(j.boid, ''),
@@ -535,6 +515,7 @@ BEGIN
            t.plantname = j.plantname, t.tobecheckedby = j.tobecheckedby;
       UPDATE customizedworkorder h SET h.revisedno = IFNULL(h.revisedno, 0) + 1 WHERE h.id = v_id;
     END IF;
+    DROP TEMPORARY TABLE tmp_cwoheader;
     DELETE x FROM customizedworkorderdetail x WHERE x.cwoid = v_id;
     INSERT INTO customizedworkorderdetail (cwoid, itemid, itemname, itemcode, prdntargetitemdate, qty, uom, orderqty, assigneddeptid, remarks, itemseq, drawingno, revdetail,
     gearboxdtl, motordtl, extraspare, parameter1, parameter2, plnsqnno, status, gearboxitemid, motoritemid, vehicletypeid,
@@ -616,16 +597,16 @@ BEGIN
   SELECT v_n AS id, IF(v_n = 0, 'No work order in the state for that step', IF(action = 'R', 'Sent back', 'Confirmed successfully')) AS message;
 END //
 
--- A page of CWOs (order type; filtertype 'O' not yet accepted, 'A' accepted), then the count.
-CREATE PROCEDURE pr_getcustomizedworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
-  search VARCHAR(200), fyid INT, ordertype CHAR(1), filtertype CHAR(1))
+-- A page of CWOs for the two lists below (onlystatus, when given, the status), then the count.
+CREATE PROCEDURE pr_customizedworkorderpage(PageNumber INT, PageSize INT, coid INT, sortorder VARCHAR(10), search VARCHAR(200), fyid INT,
+  ordertype CHAR(1), filtertype CHAR(1), onlystatus VARCHAR(20))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
   SELECT SQL_CALC_FOUND_ROWS c.id AS cwoid, c.cwono, c.cwodate, c.oaid, o.oano, o.customername, c.swoid, w.swono, c.ordertype, c.prdntargetdate,
          c.plantname, c.status, c.revisedno
     FROM customizedworkorder c LEFT JOIN customerorder o ON o.id = c.oaid LEFT JOIN saleworkorder w ON w.id = c.swoid
-   WHERE (IFNULL(coid, 0) = 0 OR c.coid = coid) AND (IFNULL(fyid, 0) = 0 OR c.fyid = fyid)
+   WHERE (onlystatus IS NULL OR c.status = onlystatus) AND (IFNULL(coid, 0) = 0 OR c.coid = coid) AND (IFNULL(fyid, 0) = 0 OR c.fyid = fyid)
      AND (IFNULL(ordertype, '') = '' OR c.ordertype = ordertype)
      AND (IFNULL(filtertype, '') = '' OR (filtertype = 'A') = (c.status = 'Accepted'))
      AND (IFNULL(search, '') = '' OR c.cwono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%'))
@@ -634,21 +615,19 @@ BEGIN
   SELECT FOUND_ROWS() AS totalcount;
 END //
 
+-- A page of CWOs (order type; filtertype 'O' not yet accepted, 'A' accepted), then the count.
+CREATE PROCEDURE pr_getcustomizedworkorderlist(PageNumber INT, PageSize INT, coid INT, boid INT, sort VARCHAR(50), sortorder VARCHAR(10),
+  search VARCHAR(200), fyid INT, ordertype CHAR(1), filtertype CHAR(1))
+BEGIN
+  CALL pr_customizedworkorderpage(PageNumber, PageSize, coid, sortorder, search, fyid, ordertype, filtertype, NULL);
+END //
+
 -- CWOs waiting: passtype 'C' open (to check), 'A' checked (to approve), otherwise approved (to accept); then the count.
 CREATE PROCEDURE pr_getcustomizedworkorderconfirmedpendinglist(PageNumber INT, PageSize INT, coid INT, boid INT, userid INT, menuid INT, passtype CHAR(1),
   type CHAR(1), sort VARCHAR(50), sortorder VARCHAR(10), search VARCHAR(200))
 BEGIN
-  DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
-  DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  SELECT SQL_CALC_FOUND_ROWS c.id AS cwoid, c.cwono, c.cwodate, c.oaid, o.oano, o.customername, c.swoid, w.swono, c.ordertype, c.prdntargetdate,
-         c.plantname, c.status, c.revisedno
-    FROM customizedworkorder c LEFT JOIN customerorder o ON o.id = c.oaid LEFT JOIN saleworkorder w ON w.id = c.swoid
-   WHERE c.status = CASE passtype WHEN 'C' THEN 'Open' WHEN 'A' THEN 'Checked' ELSE 'Approved' END
-     AND (IFNULL(coid, 0) = 0 OR c.coid = coid) AND (IFNULL(type, '') = '' OR c.ordertype = type)
-     AND (IFNULL(search, '') = '' OR c.cwono LIKE CONCAT('%', search, '%') OR o.customername LIKE CONCAT('%', search, '%'))
-   ORDER BY IF(sortorder = 'asc', c.id, NULL), IF(IFNULL(sortorder, '') <> 'asc', c.id, NULL) DESC
-   LIMIT v_skip, v_size;
-  SELECT FOUND_ROWS() AS totalcount;
+  CALL pr_customizedworkorderpage(PageNumber, PageSize, coid, sortorder, search, NULL, type, NULL,
+    CASE passtype WHEN 'C' THEN 'Open' WHEN 'A' THEN 'Checked' ELSE 'Approved' END);
 END //
 
 -- Saves spare-feedback rows: a row with an id updates that row, one without is added. id 0 when a row names no existing SWO.
@@ -659,12 +638,13 @@ BEGIN
                  WHERE NOT EXISTS (SELECT 1 FROM saleworkorder w WHERE w.id = j.swoid)) THEN
     SELECT 0 AS id, 'Work order is required' AS message;
   ELSE
-    UPDATE sparefeedback t JOIN JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
+    CREATE OR REPLACE TEMPORARY TABLE tmp_feedback AS SELECT j.* FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
              id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', customer VARCHAR(500) PATH '$.customer',
              blankno VARCHAR(500) PATH '$.blankno', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
              itemcode VARCHAR(500) PATH '$.itemcode', productionoutput VARCHAR(500) PATH '$.productionoutput',
              remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate',
-             nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j ON t.id = j.id
+             nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j;
+    UPDATE sparefeedback t JOIN tmp_feedback j ON t.id = j.id
        SET t.swoid = NULLIF(j.swoid, ''), t.customer = j.customer, t.blankno = j.blankno, t.itemid = NULLIF(j.itemid, ''),
            t.itemname = j.itemname, t.itemcode = j.itemcode, t.productionoutput = j.productionoutput, t.remarks = j.remarks,
            t.deliverydate = db_general.fn_todate(j.deliverydate), t.nextfeedbackdate = db_general.fn_todate(j.nextfeedbackdate),
@@ -674,13 +654,9 @@ BEGIN
     INSERT INTO sparefeedback (swoid, customer, blankno, itemid, itemname, itemcode, productionoutput, remarks, deliverydate, nextfeedbackdate, closeddate, coid, boid, createdby)
       SELECT NULLIF(j.swoid, ''), j.customer, j.blankno, NULLIF(j.itemid, ''), j.itemname, j.itemcode, j.productionoutput, j.remarks,
          db_general.fn_todate(j.deliverydate), db_general.fn_todate(j.nextfeedbackdate), db_general.fn_todate(j.closeddate), coid, boid, userid
-        FROM JSON_TABLE(IFNULL(detaildata, '[]'), '$[*]' COLUMNS(
-             id VARCHAR(500) PATH '$.id', swoid VARCHAR(500) PATH '$.swoid', customer VARCHAR(500) PATH '$.customer',
-             blankno VARCHAR(500) PATH '$.blankno', itemid VARCHAR(500) PATH '$.itemid', itemname VARCHAR(500) PATH '$.itemname',
-             itemcode VARCHAR(500) PATH '$.itemcode', productionoutput VARCHAR(500) PATH '$.productionoutput',
-             remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate',
-             nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j WHERE IFNULL(j.id, '') IN ('', '0');
+        FROM tmp_feedback j WHERE IFNULL(j.id, '') IN ('', '0');
     SET v_id = LAST_INSERT_ID();
+    DROP TEMPORARY TABLE tmp_feedback;
     SELECT CAST(IF(v_id = 0, JSON_VALUE(detaildata, '$[0].id'), v_id) AS UNSIGNED) AS id, 'Saved successfully' AS message;
   END IF;
 END //
