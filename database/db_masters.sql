@@ -37,8 +37,12 @@ CREATE TABLE employee (
   referral_remarks VARCHAR(200), email VARCHAR(200), father_husbandname VARCHAR(200), mothername VARCHAR(200), probperiod INT, noticeperiod INT,
   confirmedon DATE, statusid INT, appraisalduedate DATE, pan VARCHAR(200), dol DATE, reasonofdol VARCHAR(200),
   emptype INT, activelwf TINYINT(1), verticalid INT, accountid INT, shiftid INT, isactive TINYINT(1) NOT NULL DEFAULT 1);
+-- departments, which users, employees, indents, requisitions and issues name; no job saves them
+CREATE TABLE department (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100) NOT NULL, coid INT, boid INT, isactive TINYINT(1) NOT NULL DEFAULT 1);
 CREATE TABLE suppliercategory (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100) NOT NULL, coid INT, boid INT);
 
+INSERT INTO department (id, name, coid, boid) VALUES (1, 'Administration', 1, 1), (2, 'Human Resources', 1, 1), (3, 'Stores', 1, 1),
+  (4, 'Production', 1, 1), (5, 'Maintenance', 1, 1);
 INSERT INTO suppliercategory (id, name, coid, boid) VALUES (1, 'Raw Material', 1, 1), (2, 'Services', 1, 1);
 
 DELIMITER //

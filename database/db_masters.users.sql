@@ -1,13 +1,10 @@
--- db_masters, the user master: departments and designations, the user list, the user's screen and save (users of db_general),
+-- db_masters, the user master: designations, the user list, the user's screen and save (users of db_general),
 -- the ERP modules.
 
-CREATE TABLE IF NOT EXISTS department (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100) NOT NULL, coid INT, boid INT,
-  isactive TINYINT(1) NOT NULL DEFAULT 1);
-CREATE TABLE IF NOT EXISTS designation (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100) NOT NULL, deptid INT, coid INT, boid INT,
+CREATE TABLE designation (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100) NOT NULL, deptid INT, coid INT, boid INT,
   isactive TINYINT(1) NOT NULL DEFAULT 1);
 
-INSERT IGNORE INTO department (id, name, coid, boid) VALUES (1, 'Administration', 1, 1), (2, 'Human Resources', 1, 1);
-INSERT IGNORE INTO designation (id, name, deptid, coid, boid) VALUES (1, 'Manager', 1, 1, 1), (2, 'Executive', 2, 1, 1);
+INSERT INTO designation (id, name, deptid, coid, boid) VALUES (1, 'Manager', 1, 1, 1), (2, 'Executive', 2, 1, 1);
 
 DELIMITER //
 

@@ -69,7 +69,7 @@ CREATE TABLE destructiondetail (
   igstamount DECIMAL(18,4), cgstamount DECIMAL(18,4), sgstamount DECIMAL(18,4));
 
 -- a transfer needs a second store, and no job of the surface saves stores
-INSERT IGNORE INTO store (id, name, code, coid, boid) VALUES (2, 'Production Store', 'PS', 1, 1);
+INSERT INTO store (id, name, code, coid, boid) VALUES (2, 'Production Store', 'PS', 1, 1);
 
 DELIMITER //
 

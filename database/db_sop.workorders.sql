@@ -197,7 +197,7 @@ BEGIN
   END IF;
   IF statementtype NOT IN ('Insert', 'Update') THEN
     SELECT 0 AS id, NULL AS swono, CONCAT('Unknown statement type ', statementtype) AS message;
-  ELSEIF statementtype = 'Update' AND NOT EXISTS (SELECT 1 FROM saleworkorder h WHERE h.id = v_id AND 1 = 1) THEN
+  ELSEIF statementtype = 'Update' AND NOT EXISTS (SELECT 1 FROM saleworkorder h WHERE h.id = v_id) THEN
     SELECT 0 AS id, v_no AS swono, 'Not found or no longer open' AS message;
   ELSEIF EXISTS (SELECT 1 FROM saleworkorder h WHERE h.swono = v_no AND h.coid <=> v_coid AND h.fyid <=> v_fyid AND h.id <> IFNULL(v_id, 0)) THEN
     SELECT 0 AS id, v_no AS swono, 'Number already exists' AS message;
