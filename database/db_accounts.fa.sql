@@ -309,7 +309,8 @@ BEGIN
      GROUP BY h.id, h.name, h.groupid, h.openingbalance
     HAVING dr <> 0 OR cr <> 0;
   IF IFNULL(trntype, '') <> 'G' THEN
-    UPDATE tmp_tb t SET t.dr = GREATEST(t.dr - t.cr, 0), t.cr = GREATEST(t.cr - t.dr, 0);
+    -- MariaDB assigns left to right: dr holds the net balance while cr is set from it
+    UPDATE tmp_tb t SET t.dr = t.dr - t.cr, t.cr = GREATEST(-t.dr, 0), t.dr = GREATEST(t.dr, 0);
   END IF;
   SELECT r.* FROM (
     SELECT 'G' AS rowtype, g.id, g.name AS title, g.parentid AS groupid, g.name AS accounthead, SUM(t.dr) AS debit, SUM(t.cr) AS credit,

@@ -1071,11 +1071,11 @@ BEGIN
         customercontactpersonname, customercontactpersonphone, customercontactpersondesignation, customercontactpersondepartment, ourquoteno, ourquotedate,
         basicamt, discamt, netamt, igstamt, cgstamt, sgstamt, orderamt, cessamt, userid, orderstatus, amendmentno, remarks, coid, boid, fyid, createdby,
         createdon, ordertype, marketexecutive, roundoff, currency, conversionrate, country)
-      SELECT v_no, CURDATE(), q.customerid, q.customername, q.customeraddr1, q.customeraddr2, q.city, q.state, q.pin, q.customergstno,
+      SELECT v_no, CURDATE(), q.customerid, IFNULL(NULLIF(q.customername, ''), p.name), q.customeraddr1, q.customeraddr2, q.city, q.state, q.pin, q.customergstno,
              q.customercontactpersonname, q.customercontactpersonphone, q.customercontactpersondesignation, q.customercontactpersondepartment, q.quoteno,
              q.quotedate, q.basicamt, q.discamt, q.netamt, q.igstamt, q.cgstamt, q.sgstamt, q.orderamt, q.cessamt, userid, 'Open', '0', q.remarks, q.coid,
              q.boid, q.fyid, userid, CURDATE(), q.ordertype, q.marketexecutive, q.roundoff, q.currency, q.conversionrate, q.country
-        FROM quoteheader q WHERE q.id = quoteid;
+        FROM quoteheader q LEFT JOIN db_masters.party p ON p.id = q.customerid WHERE q.id = quoteid;
     SET v_id = LAST_INSERT_ID();
     INSERT INTO db_sop.customerorderdetail (orderid, itemid, billingdescription, isfoc, issample, specialcode, packing, uom, gstid, igstrate, sgstrate,
         cgstrate, cessrate, basicamount, mrp, rate, netrate, orderedquantity, itemdiscpercent, itemdiscamt, netamt, igstamt, cgstamt, sgstamt, cessamt,
@@ -1105,11 +1105,11 @@ BEGIN
     INSERT INTO db_sop.customerorder (oano, oadate, customerid, customername, customeraddr1, customeraddr2, city, state, pin, customergstno, ourquoteno,
         ourquotedate, basicamt, discamt, netamt, igstamt, cgstamt, sgstamt, orderamt, cessamt, userid, orderstatus, amendmentno, remarks, coid, boid, fyid,
         createdby, createdon, ordertype, marketexecutive, roundoff, currency, conversionrate, country)
-      SELECT v_no, CURDATE(), p.customerid, p.customername, p.customeraddr1, p.customeraddr2, p.city, p.state, p.pin, p.customergstno, p.quoteNo,
+      SELECT v_no, CURDATE(), p.customerid, IFNULL(NULLIF(p.customername, ''), c.name), p.customeraddr1, p.customeraddr2, p.city, p.state, p.pin, p.customergstno, p.quoteNo,
              p.quotedate, p.basicamt, p.discamt, p.netamt, p.igstamt, p.cgstamt, p.sgstamt, p.totalamt, p.cessamt, userid, 'Open', '0',
              CONCAT_WS(' ', CONCAT('PI ', p.pino), p.remarks), p.coid, p.boid, p.fyid, userid, CURDATE(), p.ordertype, p.marketexecutive, p.roundoff,
              p.Currency, p.conversionrate, p.country
-        FROM quotepi p WHERE p.id = piid;
+        FROM quotepi p LEFT JOIN db_masters.party c ON c.id = p.customerid WHERE p.id = piid;
     SET v_id = LAST_INSERT_ID();
     INSERT INTO db_sop.customerorderdetail (orderid, itemid, billingdescription, uom, gstid, igstrate, sgstrate, cgstrate, cessrate, basicamount, mrp, rate,
         netrate, orderedquantity, itemdiscpercent, itemdiscamt, netamt, igstamt, cgstamt, sgstamt, cessamt, totalamt, remarks, qtyalreadydispatched,

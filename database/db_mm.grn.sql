@@ -891,12 +891,12 @@ END //
 CREATE PROCEDURE reports_pendingindentregister(coid INT, boid INT, fyid INT, fromdate DATETIME, todate DATETIME)
 BEGIN
   SELECT h.id AS indentid, h.indentnumber, h.indentdate, dp.name AS department, d.itemid, i.itemname, d.quantityrequired, d.quantityapproved,
-         IFNULL(d.quantitywoff, 0) AS quantitywoff, IFNULL(d.quantityapproved, d.quantityrequired) - IFNULL(d.quantitywoff, 0) AS pendingquantity, d.requiredby
+         IFNULL(d.quantitywoff, 0) AS quantitywoff, IFNULL(d.quantityapproved, d.quantityrequired) AS pendingquantity, d.requiredby
     FROM indentheader h JOIN indentdetail d ON d.indentid = h.id LEFT JOIN itemmaster i ON i.id = d.itemid
     LEFT JOIN db_masters.department dp ON dp.id = h.departmentid
    WHERE h.isactive = 1 AND d.poid IS NULL AND (IFNULL(coid, 0) = 0 OR h.coid = coid)
      AND (fromdate IS NULL OR h.indentdate >= DATE(fromdate)) AND (todate IS NULL OR h.indentdate <= DATE(todate))
-     AND IFNULL(d.quantityapproved, d.quantityrequired) - IFNULL(d.quantitywoff, 0) > 0
+     AND IFNULL(d.quantityapproved, d.quantityrequired) > 0
    ORDER BY h.indentdate, h.id, d.id;
 END //
 

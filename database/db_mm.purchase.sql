@@ -118,7 +118,8 @@ BEGIN
 END //
 
 -- statementtype Insert writes a new PO (numbered after the last); Update keeps the header and items as they were in the
--- revised tables, raises the amendment number and rewrites the PO from the arrays (only while it is not closed).
+-- revised tables, raises the amendment number and rewrites the PO from the arrays (only while it is not closed), each item keeping
+-- what it received.
 -- The indent lines of indentdetail (indentid, itemid) are marked with the PO.
 CREATE PROCEDURE pr_savepo(statementtype VARCHAR(20), userid INT, fyid INT, poheader LONGTEXT, podetail LONGTEXT, popaymentterms LONGTEXT,
   potermsandconditions LONGTEXT, podeliveryschedule LONGTEXT, directpo CHAR(1), pofollowup LONGTEXT, polevies LONGTEXT, indentdetail LONGTEXT)
@@ -192,6 +193,7 @@ BEGIN
       INSERT INTO poheaderrevised SELECT h.*, h.amendmentnumber, userid, NOW() FROM poheader h WHERE h.id = v_id;
       INSERT INTO podetailrevised SELECT d.*, h.amendmentnumber FROM podetail d JOIN poheader h ON h.id = d.orderid WHERE d.orderid = v_id;
       UPDATE poheader h SET h.amendmentnumber = h.amendmentnumber + 1, h.modifiedby = userid, h.modifiedon = NOW(), h.ispassed = 0 WHERE h.id = v_id;
+      CREATE TEMPORARY TABLE tmp_r AS SELECT d.itemid, SUM(d.receivedquantity) AS qty FROM podetail d WHERE d.orderid = v_id GROUP BY d.itemid;
       DELETE d FROM podetail d WHERE d.orderid = v_id;
       DELETE t FROM popaymentterms t WHERE t.orderid = v_id;
       DELETE t FROM potermsandconditions t WHERE t.orderid = v_id;
@@ -220,6 +222,11 @@ BEGIN
       SELECT v_id, d.itemid, d.orderedquantity, d.itemname, d.itemrate, d.itemuom, d.itemdiscount, d.itemtax, d.netrate, d.indentid,
              d.remarks, d.brandid, d.gstid, d.igstamount, d.cgstamount, d.sgstamount, d.selectedbrandid, d.bomversion, d.discpercent
         FROM tmp_d d;
+    IF statementtype = 'Update' THEN
+      UPDATE podetail p JOIN tmp_r r ON r.itemid = p.itemid SET p.receivedquantity = r.qty
+       WHERE p.id = (SELECT MIN(x.id) FROM podetail x WHERE x.orderid = v_id AND x.itemid = r.itemid);
+      DROP TEMPORARY TABLE tmp_r;
+    END IF;
     IF JSON_LENGTH(IFNULL(indentdetail, '[]')) > 0 THEN
       UPDATE indentdetail x JOIN JSON_TABLE(indentdetail, '$[*]' COLUMNS(indentid VARCHAR(20) PATH '$.indentid',
                itemid VARCHAR(20) PATH '$.itemid')) j ON x.indentid = CAST(j.indentid AS SIGNED) AND x.itemid = CAST(j.itemid AS SIGNED)

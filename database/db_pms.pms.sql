@@ -278,7 +278,8 @@ BEGIN
 END //
 
 -- a project plan: the header (a name given once per customer) and, replaced on Update, its milestone remarks, activities, tasks,
--- monitoring rows, follow-ups and reschedules; the latest reschedule date becomes the project's
+-- monitoring rows, follow-ups and reschedules (an updated task keeps its id, which its monitoring rows name); the latest reschedule
+-- date becomes the project's
 CREATE PROCEDURE pr_save_pmsprojectdata(statementtype VARCHAR(20), userid INT, hdr_proj_tvp LONGTEXT, msremarks_proj_tvp LONGTEXT,
                                         dtl_proj_tvp LONGTEXT, task_proj_tvp LONGTEXT, taskdtl_proj_tvp LONGTEXT, followup_proj_tvp LONGTEXT,
                                         reschedule_proj_tvp LONGTEXT)
@@ -327,13 +328,14 @@ BEGIN
                actualstartdate VARCHAR(30) PATH '$.actualstartdate', actualenddate VARCHAR(30) PATH '$.actualenddate',
                commdelay VARCHAR(500) PATH '$.commdelay', responsibilityid VARCHAR(20) PATH '$.responsibilityid',
                origactid VARCHAR(20) PATH '$.origactid', activitydays VARCHAR(20) PATH '$.activitydays')) j;
-    INSERT INTO pmsprojecttask (projid, msid, actid, taskname, plannedstartdate, targetdate, actualstartdate, actualenddate, responsibleid, dutyofid,
+    INSERT INTO pmsprojecttask (id, projid, msid, actid, taskname, plannedstartdate, targetdate, actualstartdate, actualenddate, responsibleid, dutyofid,
                                 taskdelay, reasongrpid, reasonid, toinformid, taskdays, remarks, origtaskid, createdby)
-      SELECT v_id, NULLIF(j.msid, ''), NULLIF(j.actid, ''), j.taskname, db_general.fn_todate(j.plannedstartdate), db_general.fn_todate(j.targetdate),
+      SELECT IF(statementtype = 'Update' AND NOT EXISTS (SELECT 1 FROM pmsprojecttask x WHERE x.id = CAST(NULLIF(j.id, '') AS UNSIGNED)),
+                CAST(NULLIF(j.id, '') AS UNSIGNED), NULL), v_id, NULLIF(j.msid, ''), NULLIF(j.actid, ''), j.taskname, db_general.fn_todate(j.plannedstartdate), db_general.fn_todate(j.targetdate),
              db_general.fn_todate(j.actualstartdate), db_general.fn_todate(j.actualenddate), NULLIF(j.responsibleid, ''), NULLIF(j.dutyofid, ''),
              j.taskdelay, NULLIF(j.reasongrpid, ''), NULLIF(j.reasonid, ''), NULLIF(j.toinformid, ''), NULLIF(j.taskdays, ''), j.remarks,
              NULLIF(j.origtaskid, ''), userid
-        FROM JSON_TABLE(IFNULL(task_proj_tvp, '[]'), '$[*]' COLUMNS(msid VARCHAR(20) PATH '$.msid', actid VARCHAR(20) PATH '$.actid',
+        FROM JSON_TABLE(IFNULL(task_proj_tvp, '[]'), '$[*]' COLUMNS(id VARCHAR(20) PATH '$.id', msid VARCHAR(20) PATH '$.msid', actid VARCHAR(20) PATH '$.actid',
                taskname VARCHAR(200) PATH '$.taskname', plannedstartdate VARCHAR(30) PATH '$.plannedstartdate',
                targetdate VARCHAR(30) PATH '$.targetdate', actualstartdate VARCHAR(30) PATH '$.actualstartdate',
                actualenddate VARCHAR(30) PATH '$.actualenddate', responsibleid VARCHAR(20) PATH '$.responsibleid',

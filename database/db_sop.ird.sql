@@ -157,13 +157,13 @@ BEGIN
    WHERE o.customerid = customerid AND o.orderstatus = 'Confirmed' AND (IFNULL(ordertype, 0) = 0 OR o.ordertype = ordertype) ORDER BY o.id;
 END //
 
--- Lines of the orders listed in oaid (comma-separated; itemid, when given, that item): order, item, quantities by order type (D/E),
+-- Lines of the orders listed in oaid (comma-separated; itemid, when given, that item): order, item, quantities by order type (1 domestic, 2 export),
 -- stock, cost, quantity on IRDs, on SWOs and still to put on one; then the types of those items.
 CREATE PROCEDURE pr_getcustomerorderitemsforird(coid INT, boid INT, oaid VARCHAR(4000), itemid BIGINT)
 BEGIN
   CREATE OR REPLACE TEMPORARY TABLE tmp_irditems AS
     SELECT d.orderid AS oaid, o.oano, CAST(NULL AS SIGNED) AS planid, d.itemid, i.itemcode, i.oldcode, i.itemname, d.uom,
-           IF(IFNULL(o.ordertype, 'D') <> 'E', d.orderedquantity, 0) AS domqty, IF(o.ordertype = 'E', d.orderedquantity, 0) AS expqty,
+           IF(IFNULL(o.ordertype, '1') <> '2', d.orderedquantity, 0) AS domqty, IF(o.ordertype = '2', d.orderedquantity, 0) AS expqty,
            (SELECT IFNULL(SUM(s.qty), 0) FROM db_mm.stockledger s WHERE s.itemid = d.itemid) AS stock,
            IFNULL(i.landedrate, i.openingrate) AS costprice,
            (SELECT IFNULL(SUM(x.qty), 0) FROM irddetail x JOIN ird r ON r.id = x.irdid WHERE r.oaid = d.orderid AND x.itemid = d.itemid) AS onwo,

@@ -644,7 +644,7 @@ BEGIN
              itemcode VARCHAR(500) PATH '$.itemcode', productionoutput VARCHAR(500) PATH '$.productionoutput',
              remarks VARCHAR(500) PATH '$.remarks', deliverydate VARCHAR(500) PATH '$.deliverydate',
              nextfeedbackdate VARCHAR(500) PATH '$.nextfeedbackdate', closeddate VARCHAR(500) PATH '$.closeddate')) j;
-    UPDATE sparefeedback t JOIN tmp_feedback j ON t.id = j.id
+    UPDATE sparefeedback t JOIN tmp_feedback j ON t.id = CAST(NULLIF(j.id, '') AS UNSIGNED)
        SET t.swoid = NULLIF(j.swoid, ''), t.customer = j.customer, t.blankno = j.blankno, t.itemid = NULLIF(j.itemid, ''),
            t.itemname = j.itemname, t.itemcode = j.itemcode, t.productionoutput = j.productionoutput, t.remarks = j.remarks,
            t.deliverydate = db_general.fn_todate(j.deliverydate), t.nextfeedbackdate = db_general.fn_todate(j.nextfeedbackdate),

@@ -48,9 +48,10 @@ namespace GalsaTo.Tests
             var journal = await api.Get(Fa + "FA/getjournalbook?coid=1&boid=1&fyid=1&fromdate=2026-11-20&todate=2026-11-20");
             Assert.Contains(journal.SelectMany(d => d["detail"]), r => (string)r["accounthead"] == name && (decimal)r["dramount"] == 900);
 
+            await Voucher(3, "2026-11-21", (vendor, "D", 300), (hire, "C", 300));
             var trial = await api.Get(Fa + "FA/gettrial?coid=1&boid=1&fyid=1&fromdate=2026-04-01&todate=2027-03-31");
             var line = Assert.Single(trial.Single(g => (string)g["id"] == creditors.ToString())["detail"]);
-            Assert.Equal(900m, (decimal)line["credit"]);
+            Assert.Equal((0m, 600m), ((decimal)line["debit"], (decimal)line["credit"]));
             string pdf = (await api.CreateClient().GetStringAsync(Fa + "FA/Index?coid=1&boid=1&type=N&fyid=1"));
             Assert.True(File.Exists(pdf));
         }

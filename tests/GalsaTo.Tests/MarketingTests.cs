@@ -105,11 +105,24 @@ namespace GalsaTo.Tests
             var orders = await api.Get($"/api/SOP/getcustomerorderlist?PageNumber=1&PageSize=10&coid=1&boid=1&search={name}");
             Assert.Equal(11210m, (decimal)Assert.Single(orders["Table"])["orderamt"]);
 
+            // quotations of a customer of the customer master, by its id only: the orders made from them carry its name
             string other = Api.Unique("Tools");
-            int q2 = (int)(await api.Post(M + "Savequotation", Quote("Insert", "[{\"customername\":\"" + other + "\",\"orderamt\":\"2360\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\"}]",
-                "[{\"itemid\":\"1\",\"rate\":\"200\",\"orderedquantity\":\"10\",\"totalamt\":\"2360\"}]")))[0]["id"];
-            Assert.True((int)(await api.Post($"{M}Convertquotetoorder?statementtype=Insert&quoteid={q2}&userid=1"))["Table"][0]["id"] > 0);
-            Assert.Equal(2360m, (decimal)Assert.Single((await api.Get($"/api/SOP/getcustomerorderlist?PageNumber=1&PageSize=10&coid=1&boid=1&search={other}"))["Table"])["orderamt"]);
+            int cust = (int)(await api.Post("/api/Masters/customermaster/SaveCustomer", Form("entrytype", "Insert", "ContactDataarray", "[]", "BankDataArray", "[]",
+                "LicenseDataArray", "[]", "companyDataarray", "[{\"coid\":\"1\",\"boid\":\"1\",\"name\":\"" + other + "\"}]")))[0]["id"];
+            var oanos = new List<string>();
+            foreach (bool viaPi in new[] { false, true })
+            {
+                int q2 = (int)(await api.Post(M + "Savequotation", Quote("Insert", "[{\"customerid\":\"" + cust + "\",\"orderamt\":\"2360\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\"}]",
+                    "[{\"itemid\":\"1\",\"rate\":\"200\",\"orderedquantity\":\"10\",\"totalamt\":\"2360\"}]")))[0]["id"];
+                var made = viaPi ? await api.Get($"{M}ConvertPItoorder?piid={(await api.Post($"{M}ConverttoProformInvoice?statementtype=Insert&quoteid={q2}&{C}"))["Table"][0]["id"]}&{C}")
+                    : await api.Post($"{M}Convertquotetoorder?statementtype=Insert&quoteid={q2}&userid=1");
+                oanos.Add((string)made["Table"][0]["oano"]);
+                var found = await api.Get($"/api/SOP/getcustomerorderlist?PageNumber=1&PageSize=10&coid=1&boid=1&fyid=1&searchtype=oano&search={oanos[^1]}");
+                Assert.Equal(other, (string)found["Table"].Single(o => (string)o["oano"] == oanos[^1])["customername"]);
+            }
+            var byCustomer = await api.Get($"/api/SOP/getcustomerorderlist?PageNumber=1&PageSize=10&coid=1&boid=1&search={other}");
+            Assert.Equal(oanos, byCustomer["Table"].Select(o => (string)o["oano"]).OrderBy(n => int.Parse(n)).ToList());
+            Assert.All(byCustomer["Table"], o => Assert.Equal(2360m, (decimal)o["orderamt"]));
         }
 
         [Fact]

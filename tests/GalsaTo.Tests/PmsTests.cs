@@ -101,6 +101,17 @@ namespace GalsaTo.Tests
             Assert.Equal(name, (string)Assert.Single((await api.Get($"{Pms}getpmsprojectlist?PageNumber=1&PageSize=10&sort=id&sortorder=asc&coid=1&boid=1&search={name}"))["Table"])["projectname"]);
             var grid = await api.Get($"{Pms}getpmsgridviewlist?PageNumber=1&PageSize=10&sort=id&sortorder=asc&coid=1&boid=1&projid={id}&msid=4&actid=7");
             Assert.Equal(1, (int)grid["Table1"][0]["totalcount"]);
+
+            // saved again (twice) with progress for the task it read back: the task keeps its id and the grid shows the progress
+            int task = (int)Assert.Single(data["Table3"])["id"];
+            var update = Project(party, name, "[{\"id\":\"" + task + "\",\"msid\":\"4\",\"actid\":\"7\",\"taskname\":\"Grouting\",\"taskdays\":\"2\"}]",
+                "[{\"msid\":\"4\",\"actid\":\"7\",\"taskid\":\"" + task + "\",\"donepercent\":\"60\"}]");
+            update["Entrytype"] = "Update";
+            update["hdrarray"] = update["hdrarray"].Replace("[{", "[{\"id\":\"" + id + "\",");
+            Assert.Equal(id, await Id("savepmsprojectdata", update));
+            Assert.Equal(id, await Id("savepmsprojectdata", update));
+            var row = Assert.Single((await api.Get($"{Pms}getpmsgridviewlist?PageNumber=1&PageSize=10&sort=id&sortorder=asc&coid=1&boid=1&projid={id}&msid=4&actid=7"))["Table"]);
+            Assert.Equal((task, 60m), ((int)row["id"], (decimal)row["donepercent"]));
             Assert.Equal(1, (int)(await api.Get($"{Pms}verifyeditproject?coid=1&boid=1&pswd=pmsedit"))["Table"][0]["isvalid"]);
             Assert.Equal(0, (int)(await api.Get($"{Pms}verifyeditproject?coid=1&boid=1&pswd=wrong"))["Table"][0]["isvalid"]);
         }

@@ -56,7 +56,16 @@ namespace GalsaTo.Tests
             int suplid = await Supplier(name);
             Assert.Equal(0, (int)(await SavePo("Insert", 0, 0, "10"))["id"]);
             int id = (int)(await SavePo("Insert", 0, suplid, "10"))["id"];
+            await api.Post($"{P}/savepopassing?userid=1&coid=1&boid=1&orderid={id}");
+            await api.Post("/api/MaterialManagement/grn/savegrn", new()
+            {
+                ["entrytype"] = "Insert", ["userid"] = "1", ["fyid"] = "1", ["grnleviesarray"] = "[]", ["blankCatgArray"] = "[]", ["grnbatchwisearray"] = "[]",
+                ["grnheaderarray"] = $"[{{\"grndate\":\"{DateTime.Today:yyyy-MM-dd}\",\"storeid\":\"1\",\"suplid\":\"{suplid}\",\"poid\":\"{id}\",\"billno\":\"{name}\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\"}}]",
+                ["grndetailarray"] = $"[{{\"itemid\":\"7\",\"quantityreceived\":\"4\",\"itemrate\":\"100\",\"orderid\":\"{id}\"}}]",
+            });
             Assert.Equal(id, (int)(await SavePo("Update", id, suplid, "12"))["id"]);
+            var line = Assert.Single((await api.Get($"/api/MaterialManagement/grn/getsupplierpoitems?coid=1&boid=1&poid={id}"))["Table"]);
+            Assert.Equal((12m, 4m, 8m), ((decimal)line["orderedquantity"], (decimal)line["receivedquantity"], (decimal)line["pendingquantity"]));
 
             var po = await api.Get($"{P}/getpodata?coid=1&boid=1&orderid={id}");
             Assert.Equal(1, (int)po["Table"][0]["amendmentnumber"]);
@@ -106,6 +115,8 @@ namespace GalsaTo.Tests
             int indentid = (int)indent[0]["id"];
             await api.Post($"{I}/submitindent?indentid={indentid}");
             await api.Post($"{I}/saveindentpassing?userid=1&coid=1&boid=1", new() { ["indentdetail"] = $"[{{\"itemid\":\"{itemid}\",\"indentid\":\"{indentid}\",\"brandid\":\"0\",\"qtyapproved\":\"18\",\"woffqty\":\"2\"}}]" });
+            var register = await api.Get($"/api/MaterialManagement/grn/printindentRegister?coid=1&boid=1&fyid=1&fromdate={DateTime.Today:yyyy-MM-dd}&todate={DateTime.Today:yyyy-MM-dd}");
+            Assert.Equal(18m, (decimal)register["Table"].Single(r => (int)r["indentid"] == indentid)["pendingquantity"]);
 
             await api.Post($"{P}/savevendorpriority?userid=1&coid=1&boid=1", new() { ["dtlarray"] = $"[{{\"supplierid\":\"{suplid}\",\"itemid\":\"{itemid}\",\"priority\":\"1\",\"itemrate\":\"950\"}}]" });
             var items = await api.Get($"{P}/getindentitems?coid=1&boid=1&userid=1&fromdate=&todate=&itemid={itemid}");

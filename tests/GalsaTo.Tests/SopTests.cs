@@ -27,7 +27,7 @@ namespace GalsaTo.Tests
             var form = new Dictionary<string, string> { ["entrytype"] = entry, ["userid"] = "1" };
             foreach (var a in new[] { "soppaymenttermarray", "soptermsandconditionarray", "SOPdocumentsrequiredarray", "SOPaccessoriesarray",
                                       "SOPpackinginstructions", "SOPinstallationinfo", "SopDiscSummary", "leviesarray" }) form[a] = "[]";
-            form["SOPheaderArray"] = $"[{{\"oaid\":\"{oaid}\",\"oano\":\"{oano}\",\"oadate\":\"2026-12-01\",\"customerid\":\"{cust}\",\"custpono\":\"PO-1\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\",\"ordertype\":\"D\"}}]";
+            form["SOPheaderArray"] = $"[{{\"oaid\":\"{oaid}\",\"oano\":\"{oano}\",\"oadate\":\"2026-12-01\",\"customerid\":\"{cust}\",\"custpono\":\"PO-1\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\",\"ordertype\":\"1\"}}]";
             form["sopdetailarray"] = $"[{{\"itemid\":\"{item}\",\"orderedquantity\":\"{qty}\",\"rate\":\"100\",\"igstrate\":\"18\"}}]";
             form["sopdeliveryschedulearray"] = $"[{{\"itemid\":\"{item}\",\"deliverydate\":\"2026-12-20\",\"qtytobedispatch\":\"{qty}\"}}]";
             return (await api.Post(Sop + "saveSaleOrder", form))[0];
@@ -55,6 +55,10 @@ namespace GalsaTo.Tests
             Assert.Equal(10m, (decimal)order["Table1"][0]["pendingqty"]);
             Assert.Equal("Order number already exists", (string)(await SaveOrder("Insert", 0, (string)order["Table"][0]["oano"], cust, item))["message"]);
             Assert.Contains((await api.Get($"{Sop}getcustomerorderlist?coid=1&boid=1&fyid=1&userid=1&menuid=1&passtype=C"))["Table"], o => (int)o["oaid"] == oaid);
+            // the invoice screen's look-ups by the order's type (1 domestic) find the customer and the order's pending line
+            Assert.Contains((await api.Get($"{Sop}SOPINVOICE/getordertypecustomers?coid=1&boid=1&ordertype=1"))["Table"], c => (int)c["id"] == cust);
+            Assert.Equal(10m, (decimal)Assert.Single((await api.Get($"{Sop}SOPINVOICE/getcustomerorders?coid=1&boid=1&customerid={cust}&ordertype=1"))["Table"])["pendingqty"]);
+            Assert.Empty((await api.Get($"{Sop}SOPINVOICE/getcustomerorders?coid=1&boid=1&customerid={cust}&ordertype=2"))["Table"]);
 
             var form = new Dictionary<string, string> { ["entrytype"] = "Insert", ["userid"] = "1" };
             foreach (var a in new[] { "packinglistarray", "expcarriagearray", "packinginstruction", "paymentterms", "lcarray", "termsandconditionarray",
@@ -244,6 +248,13 @@ namespace GalsaTo.Tests
             await api.Post(Sop + "savesparefeedbackdata", Feedback(id, swoid, "2026-12-09"));
             Assert.Empty((await api.Get(list + "O"))["Table"]);
             Assert.Single((await api.Get(list + "C"))["Table"]);
+
+            // rows with a blank id and id 0 are both new rows
+            string other = Api.Unique("Mill");
+            var two = await api.Post(Sop + "savesparefeedbackdata", new() { ["coid"] = "1", ["boid"] = "1", ["userid"] = "1",
+                ["detailarray"] = $"[{{\"id\":\"0\",\"swoid\":\"{swoid}\",\"customer\":\"{other}\"}},{{\"id\":\"\",\"swoid\":\"{swoid}\",\"customer\":\"{other}\"}}]" });
+            Assert.True((int)two[0]["id"] > 0);
+            Assert.Equal(2, (await api.Get($"{Sop}getsparefeedbacklist?PageNumber=1&PageSize=10&coid=1&boid=1&userid=1&search={other}&type=O"))["Table"].Count());
         }
 
         [Fact]
@@ -259,6 +270,7 @@ namespace GalsaTo.Tests
             var items = (await api.Get($"{Sop}getcustomerorderitemsforird?coid=1&boid=1&oaid={oaid}")).Single();
             Assert.Equal("4.0000", (string)items["onwo"]);
             Assert.Equal("10.0000", (string)items["pendingforwo"]);
+            Assert.Equal(("10.0000", "0.0000"), ((string)items["domqty"], (string)items["expqty"]));
 
             await api.Post($"{Sop}confirmirddata?coid=1&boid=1&irdid={irdid}&type=C");
             foreach (var pass in new[] { "C", "A" })
