@@ -313,27 +313,27 @@ BEGIN
   END IF;
 END //
 
--- The PF ECR of month/year: each employee under PF on the rolls that month (of gradeid when given), wages from the salary heads saved with
--- the employee: gross, EPF wages, EPS and EDLI wages up to 15000, the employee's share at the employee's PF rate (12 when none), the
--- pension share at 8.33% and the difference; a page of them (name, number or UAN LIKE search), then the total count.
+-- The PF ECR of month/year from the salaries payroll worked out for that month (pysalary, of gradeid when given) of the employees under PF:
+-- gross = the month's earnings, EPF wages = the earned amounts of the PF heads (the pfbase of pr_pytotals), EPS and EDLI wages up to 15000,
+-- the month's PF, the pension share at 8.33% and the difference, NCP days = days of the month less days paid; a page of them
+-- (name, number or UAN LIKE search), then the total count. An employee with no salary of the month is not in it.
 CREATE PROCEDURE pr_pf_ecr(coid INT, boid INT, userid INT, month INT, year INT, gradeid INT, PageNumber INT, PageSize INT, sort VARCHAR(50),
                            sortorder VARCHAR(10), search VARCHAR(200))
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);
-  DECLARE v_from DATE DEFAULT MAKEDATE(year, 1) + INTERVAL (month - 1) MONTH;
-  SELECT SQL_CALC_FOUND_ROWS x.empid, x.empno, x.uan, x.membername, x.gross_wages, x.gross_wages AS epf_wages, LEAST(x.gross_wages, 15000) AS eps_wages,
-         LEAST(x.gross_wages, 15000) AS edli_wages, ROUND(x.gross_wages * x.pfrate / 100) AS epf_contri_remitted,
-         ROUND(LEAST(x.gross_wages, 15000) * 8.33 / 100) AS eps_contri_remitted,
-         ROUND(x.gross_wages * x.pfrate / 100) - ROUND(LEAST(x.gross_wages, 15000) * 8.33 / 100) AS epf_eps_diff_remitted,
-         0 AS ncp_days, 0 AS refund_of_advances
-    FROM (SELECT e.id AS empid, e.empno, e.uan, e.empname AS membername, IFNULL(e.pfrate, 12) AS pfrate, SUM(s.amount) AS gross_wages
-            FROM db_masters.employee e JOIN db_masters.emp_salary s ON s.empid = e.id AND IFNULL(s.isactive, 1) = 1
-           WHERE e.pfflag = 1 AND (IFNULL(coid, 0) = 0 OR e.coid = coid) AND (IFNULL(gradeid, 0) = 0 OR s.gradeid = gradeid)
-             AND (e.doj IS NULL OR e.doj <= LAST_DAY(v_from)) AND (e.dol IS NULL OR e.dol >= v_from)
+  SELECT SQL_CALC_FOUND_ROWS x.empid, x.empno, x.uan, x.membername, x.gross_wages, x.epf_wages, LEAST(x.epf_wages, 15000) AS eps_wages,
+         LEAST(x.epf_wages, 15000) AS edli_wages, x.pf AS epf_contri_remitted, ROUND(LEAST(x.epf_wages, 15000) * 8.33 / 100) AS eps_contri_remitted,
+         x.pf - ROUND(LEAST(x.epf_wages, 15000) * 8.33 / 100) AS epf_eps_diff_remitted, x.ncp_days, 0 AS refund_of_advances
+    FROM (SELECT e.id AS empid, e.empno, e.uan, e.empname AS membername, s.earnings AS gross_wages, IFNULL(s.pf, 0) AS pf,
+                 IFNULL(s.monthday - s.workday, 0) AS ncp_days,
+                 (SELECT IFNULL(SUM(d.calculatedamt), 0) FROM pysalarydtl d JOIN pymsthead h ON h.id = d.headid
+                   WHERE d.pyid = s.id AND d.catgid = 1 AND d.isother = 0 AND h.pf = 1) AS epf_wages
+            FROM pysalary s JOIN db_masters.employee e ON e.id = s.empid
+           WHERE e.pfflag = 1 AND s.salarytype = 'S' AND s.year = year AND s.month = month AND (IFNULL(coid, 0) = 0 OR s.coid = coid)
+             AND (IFNULL(gradeid, 0) = 0 OR s.gradeid = gradeid)
              AND (IFNULL(search, '') = '' OR e.empname LIKE CONCAT('%', search, '%') OR e.empno LIKE CONCAT('%', search, '%')
-                  OR e.uan LIKE CONCAT('%', search, '%'))
-           GROUP BY e.id, e.empno, e.uan, e.empname, e.pfrate) x
+                  OR e.uan LIKE CONCAT('%', search, '%'))) x
    ORDER BY IF(sortorder = 'desc', IF(sort = 'membername', x.membername, x.empno), NULL) DESC, IF(sort = 'membername', x.membername, x.empno)
    LIMIT v_skip, v_size;
   SELECT FOUND_ROWS() AS totalcount;

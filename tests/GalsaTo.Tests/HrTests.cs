@@ -1,3 +1,4 @@
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace GalsaTo.Tests
@@ -163,17 +164,27 @@ namespace GalsaTo.Tests
         }
     
         [Fact]
-        public async Task PfEcrAndHrReportsComputeFromTheEmployeesSalaryHeads()
+        public async Task PfEcrIsThePayrollOfTheMonthAndHrReportsComputeFromTheEmployeesSalaryHeads()
         {
             string empno = Api.Unique("E");
             int id = await SaveEmployee(empno, "[{\"headid\":\"1\",\"gradeid\":\"1\",\"amount\":\"18000\"},{\"headid\":\"2\",\"gradeid\":\"1\",\"amount\":\"6000\"}]");
-            var ecr = Assert.Single((await api.Get($"/api/HR/HR/getpfecr?coid=1&boid=1&userid=1&month=4&year=2026&gradeid=0&search={empno}"))["Table"]);
-            Assert.Equal(24000m, (decimal)ecr["epf_wages"]);
-            Assert.Equal(15000m, (decimal)ecr["eps_wages"]);
-            Assert.Equal(2880m - 1250m, (decimal)ecr["epf_eps_diff_remitted"]);
-            Assert.Empty((await api.Get($"/api/HR/HR/getpfecr?coid=1&boid=1&userid=1&month=3&year=2026&gradeid=0&search={empno}"))["Table"]);
+            Assert.Empty((await api.Get($"/api/HR/HR/getpfecr?coid=1&boid=1&userid=1&month=4&year=2026&gradeid=0&search={empno}"))["Table"]);
             var joined = await api.Get($"/api/HR/HR/Getallreportdata?coid=1&boid=1&fyid=1&userid=1&month=4&year=2026&gradeid=0&reportid=3&empid={id}");
             Assert.Equal(24000m, (decimal)Assert.Single(joined["Table"])["grosspay"]);
+
+            // April worked out for 27 of 30 days (PF head Basic 9000, HRA 5400, PF 1080); May imported with Basic 20000 and PF 1800; June not processed
+            var payroll = new PayrollTests(api);
+            int co = PayrollTests.NewCompany(), emp = await payroll.SaveEmployee(co, await payroll.SetUp(co));
+            await payroll.Calculate(co, emp, 4, 27, 30);
+            await api.Post("/api/HR/Payroll/Saveimportsalarydata", new() { ["Entrytype"] = "Insert", ["userid"] = "1", ["month"] = "5", ["year"] = "2026", ["coid"] = $"{co}",
+                ["boid"] = "1", ["gradeid"] = "0", ["hdrDataarray"] = $"[{{\"EmpId\":\"{emp}\",\"workday\":\"31\",\"monthday\":\"31\",\"Basic\":\"20000\",\"HRA\":\"6000\",\"PF\":\"1800\"}}]" });
+            var cols = new[] { "gross_wages", "epf_wages", "eps_wages", "edli_wages", "epf_contri_remitted", "eps_contri_remitted", "epf_eps_diff_remitted", "ncp_days" };
+            Task<JToken> Ecr(int month) => api.Get($"/api/HR/HR/getpfecr?coid={co}&boid=1&userid=1&month={month}&year=2026&gradeid=0");
+            var april = Assert.Single((await Ecr(4))["Table"]);
+            Assert.Equal(new[] { 14400m, 9000m, 9000m, 9000m, 1080m, 750m, 330m, 3m }, cols.Select(c => (decimal)april[c]));
+            var may = Assert.Single((await Ecr(5))["Table"]);
+            Assert.Equal(new[] { 26000m, 20000m, 15000m, 15000m, 1800m, 1250m, 550m, 0m }, cols.Select(c => (decimal)may[c]));
+            Assert.Empty((await Ecr(6))["Table"]);
         }
     
         private async Task<(int trg, int emp1, int emp2, string refno)> TrainingOfARequest()

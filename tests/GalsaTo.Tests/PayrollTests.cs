@@ -10,7 +10,7 @@ namespace GalsaTo.Tests
         private readonly Api api;
         public PayrollTests(Api api) => this.api = api;
 
-        private static int NewCompany() => Random.Shared.Next(100000, 999999999);
+        internal static int NewCompany() => Random.Shared.Next(100000, 999999999);
 
         private async Task<int> Save(string action, Dictionary<string, string> form) => (int)(await api.Post(B + action, form))[0]["id"];
 
@@ -19,7 +19,7 @@ namespace GalsaTo.Tests
 
         // Heads Basic (50% of gross, PF, ESI, bonus), HRA (30%, ESI) by work days and a fixed LOAN deduction in one grade;
         // PF 12% up to 15000, ESI 0.75% up to a gross of 21000, LWF 12, professional tax 200 (300 in March) from 10000 in state 27.
-        private async Task<int> SetUp(int co)
+        internal async Task<int> SetUp(int co)
         {
             int basic = await SaveHead(co, "Basic", 1, "\"pf\":\"1\",\"esi\":\"1\",\"workdays\":\"1\",\"bonus\":\"1\",\"arrear\":\"1\",\"payslip\":\"1\"");
             int hra = await SaveHead(co, "HRA", 1, "\"esi\":\"1\",\"workdays\":\"1\",\"arrear\":\"1\",\"payslip\":\"1\"");
@@ -33,7 +33,7 @@ namespace GalsaTo.Tests
         }
 
         // An employee through issue 10's employee save, with gross 20000 in the grade and LOAN 150.
-        private async Task<int> SaveEmployee(int co, int grade, string extra = "")
+        internal async Task<int> SaveEmployee(int co, int grade, string extra = "")
         {
             string no = Api.Unique("P");
             var saved = await api.Post("/api/HR/Employee/SaveEmployee", new()
@@ -50,7 +50,7 @@ namespace GalsaTo.Tests
         private async Task<int> HeadId(int co, string head) =>
             (int)(await api.Get($"{B}getPydetails?PageNumber=1&PageSize=10&coid={co}&boid=1&catgid=0&search={head}"))["Table"][0]["id"];
 
-        private Task<JToken> Calculate(int co, int emp, int month, int workday, int days) =>
+        internal Task<JToken> Calculate(int co, int emp, int month, int workday, int days) =>
             api.Get($"{B}calculatesalarypy?coid={co}&boid=1&year=2026&month={month}&gradeid=0&workday={workday}&empid={emp}&monthdays={days}");
 
         [Fact]
