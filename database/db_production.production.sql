@@ -171,24 +171,41 @@ BEGIN
    WHERE t.itemid IN (SELECT d.itemid FROM wodetail d WHERE d.woid = woid);
 END //
 
--- Items that can go on a work order (stock orders: oaid 0): stock, what open work orders hold and what is pending; their types; the
--- feed formulation (none kept here).
+-- Items that can go on a work order: without oaid (stock orders: oaid 0) every item; with oaid (one id or a comma list) the lines of those
+-- customer orders (export when the order's type is 2 or E), what is pending to dispatch, on SWOs and still to put on a work order (ordered less
+-- what work orders of that order line hold); each with stock, what open work orders hold and its batches (wip). Then their types; then the
+-- formulation rows of the orders' SWOs (a row without an item belongs to its SWO's item).
 CREATE PROCEDURE pr_getcustomerorderitemsforWO(coid INT, boid INT, oaid VARCHAR(50), itemid BIGINT, woid INT)
 BEGIN
-  SELECT 0 AS oaid, '' AS oano, 0 AS planid, i.id AS itemid, i.itemcode, i.oldcode, i.itemname, u.name AS uom, 0 AS domqty, 0 AS expqty,
+  DECLARE v_oa VARCHAR(50) DEFAULT REPLACE(IFNULL(oaid, ''), ' ', '');
+  CREATE OR REPLACE TEMPORARY TABLE tmp_woitems AS
+    SELECT o.id AS oaid, o.oano, d.itemid, IF(o.ordertype IN ('2', 'E'), 0, d.orderedquantity) AS domqty,
+           IF(o.ordertype IN ('2', 'E'), d.orderedquantity, 0) AS expqty, d.orderedquantity - IFNULL(d.qtyalreadydispatched, 0) AS finalqty
+      FROM db_sop.customerorderdetail d JOIN db_sop.customerorder o ON o.id = d.orderid
+     WHERE FIND_IN_SET(d.orderid, v_oa) > 0 AND (IFNULL(itemid, 0) = 0 OR d.itemid = itemid)
+    UNION ALL
+    SELECT 0, '', i.id, 0, 0, 0 FROM db_mm.itemmaster i
+     WHERE v_oa IN ('', '0') AND i.isactive = 1 AND (IFNULL(coid, 0) = 0 OR i.coid = coid) AND (IFNULL(itemid, 0) = 0 OR i.id = itemid);
+  SELECT t.oaid, t.oano, 0 AS planid, i.id AS itemid, i.itemcode, i.oldcode, i.itemname, u.name AS uom, t.domqty, t.expqty,
          IFNULL((SELECT SUM(s.qty) FROM db_mm.stockledger s WHERE s.itemid = i.id), 0) AS stock, IFNULL(i.lastpurchaserate, 0) AS costprice,
          IFNULL((SELECT SUM(d.quantity) FROM wodetail d JOIN woheader w ON w.id = d.woid WHERE d.itemid = i.id AND w.status <> 'Closed'), 0) AS onwo,
-         IFNULL((SELECT SUM(b.quantity) FROM batch b WHERE b.itemid = i.id), 0) AS wip, 0 AS finalqty,
-         IFNULL((SELECT MIN(t.typeid) FROM db_mm.item_type t WHERE t.itemid = i.id), 0) AS itemtypeid, 0 AS pendingqty, i.coid, i.boid,
-         0 AS onsalewo, 0 AS pendingforwo
-    FROM db_mm.itemmaster i LEFT JOIN db_masters.uom u ON u.id = i.issuingunitid
-   WHERE i.isactive = 1 AND (IFNULL(coid, 0) = 0 OR i.coid = coid) AND (IFNULL(itemid, 0) = 0 OR i.id = itemid)
-   ORDER BY i.itemname;
+         IFNULL((SELECT SUM(b.quantity) FROM batch b WHERE b.itemid = i.id), 0) AS wip, t.finalqty,
+         IFNULL((SELECT MIN(y.typeid) FROM db_mm.item_type y WHERE y.itemid = i.id), 0) AS itemtypeid, t.finalqty AS pendingqty, i.coid, i.boid,
+         IFNULL((SELECT SUM(sd.qty) FROM db_sop.saleworkorder sw JOIN db_sop.saleworkorderdetail sd ON sd.swoid = sw.id
+                  WHERE sw.oaid = t.oaid AND sd.itemid = t.itemid), 0) AS onsalewo,
+         GREATEST(t.domqty + t.expqty - IFNULL((SELECT SUM(d.quantity) FROM wodetail d WHERE d.oaid = t.oaid AND d.itemid = t.itemid), 0), 0) AS pendingforwo
+    FROM tmp_woitems t JOIN db_mm.itemmaster i ON i.id = t.itemid LEFT JOIN db_masters.uom u ON u.id = i.issuingunitid
+   ORDER BY t.oaid, i.itemname;
   SELECT t.itemid, t.typeid, y.name AS typename
     FROM db_mm.item_type t LEFT JOIN db_masters.itemtypes y ON y.id = t.typeid
-   WHERE IFNULL(itemid, 0) = 0 OR t.itemid = itemid;
-  SELECT NULL AS feedtypeid, NULL AS rmtypeid, NULL AS itemid, NULL AS batchkgs, NULL AS percentage, NULL AS kgs, NULL AS swoid, NULL AS min,
-         NULL AS max, NULL AS average, NULL AS feedtype, NULL AS rmtype FROM DUAL WHERE 1 = 0;
+   WHERE IF(v_oa IN ('', '0'), IFNULL(itemid, 0) = 0 OR t.itemid = itemid, t.itemid IN (SELECT x.itemid FROM tmp_woitems x));
+  SELECT b.feedtypeid, b.rmtypeid, IFNULL(b.itemid, w.itemid) AS itemid, b.batchkgs, b.percentage, b.kgs, b.swoid, b.min, b.max, b.average,
+         s.name AS feedtype, y.name AS rmtype
+    FROM db_sop.saleworkorderbseg b JOIN db_sop.saleworkorder w ON w.id = b.swoid LEFT JOIN db_masters.businesssegment s ON s.id = b.feedtypeid
+         LEFT JOIN db_masters.itemtypes y ON y.id = b.rmtypeid
+   WHERE FIND_IN_SET(w.oaid, v_oa) > 0 AND (IFNULL(itemid, 0) = 0 OR IFNULL(b.itemid, w.itemid) = itemid)
+   ORDER BY b.swoid, b.id;
+  DROP TEMPORARY TABLE tmp_woitems;
 END //
 
 -- Gives a work-order line a batch (batchid 0: a new batch numbered after the work order) or changes the batch's supervisor and quantity.

@@ -167,7 +167,7 @@ BEGIN
            (SELECT IFNULL(SUM(s.qty), 0) FROM db_mm.stockledger s WHERE s.itemid = d.itemid) AS stock,
            IFNULL(i.landedrate, i.openingrate) AS costprice,
            (SELECT IFNULL(SUM(x.qty), 0) FROM irddetail x JOIN ird r ON r.id = x.irdid WHERE r.oaid = d.orderid AND x.itemid = d.itemid) AS onwo,
-           CAST(0 AS DECIMAL(18,4)) AS wip,
+           (SELECT IFNULL(SUM(b.quantity), 0) FROM db_production.batch b WHERE b.itemid = d.itemid) AS wip,
            d.orderedquantity - IFNULL(d.qtyalreadydispatched, 0) AS finalqty,
            (SELECT MIN(t.typeid) FROM db_mm.item_type t WHERE t.itemid = d.itemid) AS itemtypeid,
            d.orderedquantity - IFNULL(d.qtyalreadydispatched, 0) AS pendingqty,

@@ -22,12 +22,25 @@ namespace GalsaTo.Tests
             ["machinemasterarray"] = "[{\"MachineName\":\"" + name + "\",\"coid\":\"1\",\"boid\":\"1\"}]",
         }))[0]["id"];
 
-        private async Task<JToken> SaveWo(int itemid, string qty) => (await api.Post(P + "WorkOrder/savewo", new()
+        private async Task<JToken> SaveWo(int itemid, string qty, int oaid = 0) => (await api.Post(P + "WorkOrder/savewo", new()
         {
             ["entrytype"] = "Insert", ["userid"] = "1",
             ["woheaderarray"] = "[{\"wodate\":\"2026-12-10\",\"wocategoryid\":1,\"coid\":1,\"boid\":1,\"fyid\":1}]",
-            ["wodetailarray"] = "[{\"itemid\":" + itemid + ",\"quantity\":\"" + qty + "\",\"deliverypromised\":\"31/12/2026\",\"itemtypeid\":3}]",
+            ["wodetailarray"] = "[{\"itemid\":" + itemid + ",\"oaid\":" + oaid + ",\"quantity\":\"" + qty + "\",\"deliverypromised\":\"31/12/2026\",\"itemtypeid\":3}]",
         }))[0];
+
+        // a new customer's order of 150 of the item (ordertype 1 domestic, 2 export); answers the save's row (id, oano)
+        private async Task<JToken> Order(int item, string type)
+        {
+            var form = new Dictionary<string, string> { ["entrytype"] = "Insert", ["userid"] = "1", ["fyid"] = "1", ["ContactDataarray"] = "[]",
+                ["BankDataArray"] = "[]", ["LicenseDataArray"] = "[]", ["CompanyDataarray"] = "[{\"coid\":\"1\",\"boid\":\"1\",\"name\":\"" + Api.Unique("Cust") + "\"}]" };
+            int cust = (int)(await api.Post("/api/Masters/customermaster/SaveCustomer", form))[0]["id"];
+            form = new() { ["entrytype"] = "Insert", ["userid"] = "1", ["sopdetailarray"] = $"[{{\"itemid\":\"{item}\",\"orderedquantity\":\"150\",\"rate\":\"10\"}}]",
+                ["SOPheaderArray"] = $"[{{\"oadate\":\"2026-12-01\",\"customerid\":\"{cust}\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\",\"ordertype\":\"{type}\"}}]" };
+            foreach (var a in new[] { "soppaymenttermarray", "soptermsandconditionarray", "sopdeliveryschedulearray", "SOPdocumentsrequiredarray",
+                                      "SOPaccessoriesarray", "SOPpackinginstructions", "SOPinstallationinfo", "SopDiscSummary", "leviesarray" }) form[a] = "[]";
+            return (await api.Post("/api/SOP/saveSaleOrder", form))[0];
+        }
 
         // a work order of 100 of a new item with a batch of 60; answers the item, its name and the batch
         private async Task<(int item, string name, int wo, int batch)> Batch()
@@ -54,6 +67,19 @@ namespace GalsaTo.Tests
             Assert.Contains((await api.Get($"{P}WorkOrder/getwolist?coid=1&boid=1&search={data["Table"][0]["wono"]}"))["Table"], w => (int)w["woid"] == wo);
             Assert.Equal(100m, (decimal)(await api.Get($"{P}WorkOrder/getbatchwiseBOM?coid=1&boid=1&fyid=1&woid={wo}"))["Table"][0]["quantity"]);
             Assert.Equal(60m, (decimal)(await api.Get($"{P}WorkOrder/getcustomerorderitems?coid=1&boid=1&itemid={item}"))["Table"][0]["wip"]);
+
+            // from customer orders: an export order with a work order of 40 and an SWO of 5 with a formulation row, and a domestic one
+            JToken export = await Order(item, "2"), home = await Order(item, "1");
+            await SaveWo(item, "40", (int)export["id"]);
+            await api.Post("/api/SOP/savesalesworkorder", new() { ["entrytype"] = "Insert", ["userid"] = "1", ["coid"] = "1", ["boid"] = "1",
+                ["headerarray"] = $"[{{\"oaid\":\"{export["id"]}\",\"itemid\":\"{item}\",\"fyid\":\"1\"}}]", ["detailarray"] = $"[{{\"itemid\":\"{item}\",\"qty\":\"5\"}}]",
+                ["bsegarray"] = "[{\"feedtypeid\":\"2\",\"percentage\":\"40\"}]" });
+            var items = await api.Get($"{P}WorkOrder/getcustomerorderitems?coid=1&boid=1&itemid={item}&oaid={export["id"]},{home["id"]}");
+            Assert.Equal(new[] { $"{export["id"]} {export["oano"]} 0 150 150 5 110 60", $"{home["id"]} {home["oano"]} 150 0 150 0 150 60" },
+                items["Table"].Select(r => $"{r["oaid"]} {r["oano"]} {r["domqty"]:0} {r["expqty"]:0} {r["pendingqty"]:0} {r["onsalewo"]:0} {r["pendingforwo"]:0} {r["wip"]:0}"));
+            Assert.Equal(item, (int)Assert.Single(items["Table2"])["itemid"]);
+            var plan = Assert.Single(await api.Get($"{P}ProductionPlan/getcustomerorderitems?coid=1&boid=1&oaid={export["id"]}"));
+            Assert.Equal(("110.0000", "40.0000"), ((string)plan["pendingforwo"], (string)Assert.Single(plan["segmentArray"])["percentage"]));
 
             int mc = await Machine(Api.Unique("Lathe"));
             var stages = new Dictionary<string, string> { ["entrytype"] = "Insert", ["userid"] = "1",

@@ -256,8 +256,13 @@ namespace GalsaTo.Tests
                 ["detailarray"] = $"[{{\"itemid\":\"{item}\",\"qty\":\"{qty}\",\"assigneddeptid\":\"1\"}}]" };
             Assert.Equal("Order is not of this customer", (string)(await api.Post(Sop + "saveirddata", Ird(other, "1")))[0]["message"]);
             int irdid = (int)(await api.Post(Sop + "saveirddata", Ird(cust, "4")))[0]["id"];
+            int wo = (int)(await api.Post("/api/Production/WorkOrder/savewo", new() { ["entrytype"] = "Insert", ["userid"] = "1",
+                ["woheaderarray"] = "[{\"coid\":1,\"boid\":1,\"fyid\":1}]", ["wodetailarray"] = $"[{{\"itemid\":{item},\"oaid\":{oaid},\"quantity\":\"6\"}}]" }))[0]["id"];
+            int dtl = (int)(await api.Get($"/api/Production/WorkOrder/getwodata?coid=1&boid=1&woid={wo}"))["Table1"][0]["id"];
+            await api.Get($"/api/Production/WorkOrder/allocatebatch?userid=1&wodtlid={dtl}&supervisorid=0&batchid=0&qty=6");
             var items = (await api.Get($"{Sop}getcustomerorderitemsforird?coid=1&boid=1&oaid={oaid}")).Single();
             Assert.Equal("4.0000", (string)items["onwo"]);
+            Assert.Equal("6.0000", (string)items["wip"]);
             Assert.Equal("10.0000", (string)items["pendingforwo"]);
 
             await api.Post($"{Sop}confirmirddata?coid=1&boid=1&irdid={irdid}&type=C");
