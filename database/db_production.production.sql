@@ -212,14 +212,34 @@ BEGIN
   END IF;
 END //
 
--- What the work order's (or the batch's) items need, one level: item, level, quantity.
+-- The bill of materials of what the batch (batchid 0: every line of the work order) makes: each product (its line's bomid, else its
+-- own BOM) exploded through the BOMs down to level levels (1: the first; all when 0) and multiplied by the batch's (or line's) quantity;
+-- one row a component and level.
 CREATE PROCEDURE batchwisegrossrequirement(coid INT, boid INT, fyid INT, woid INT, level INT, batchid INT, userid INT)
 BEGIN
-  SELECT x.itemid, i.itemcode, i.itemname, u.name AS uom, IFNULL(level, 1) AS level, SUM(x.quantity) AS quantity
-    FROM (SELECT d.itemid, d.quantity FROM wodetail d WHERE IFNULL(batchid, 0) = 0 AND d.woid = woid
-          UNION ALL SELECT b.itemid, b.quantity FROM batch b WHERE b.id = batchid) x
-         LEFT JOIN db_mm.itemmaster i ON i.id = x.itemid LEFT JOIN db_masters.uom u ON u.id = i.issuingunitid
-   GROUP BY x.itemid, i.itemcode, i.itemname, u.name;
+  DECLARE v_done INT DEFAULT 0;
+  DECLARE v_item, v_bom INT;
+  DECLARE v_qty DECIMAL(18,4);
+  DECLARE c_made CURSOR FOR
+    SELECT d.itemid, NULLIF(d.bomid, 0), d.quantity FROM wodetail d WHERE IFNULL(batchid, 0) = 0 AND d.woid = woid
+    UNION ALL SELECT b.itemid, NULLIF(d.bomid, 0), b.quantity FROM batch b LEFT JOIN wodetail d ON d.id = b.wodtlid WHERE b.id = batchid;
+  DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_done = 1;
+  CREATE TEMPORARY TABLE tmp_gr (id INT AUTO_INCREMENT PRIMARY KEY, level INT, itemid INT, qty DECIMAL(24,6));
+  OPEN c_made;
+  read_loop: LOOP
+    FETCH c_made INTO v_item, v_bom, v_qty;
+    IF v_done = 1 THEN LEAVE read_loop; END IF;
+    CALL db_mm.pr_explode_into_tmp(v_item, v_bom);
+    INSERT INTO tmp_gr (level, itemid, qty)
+      SELECT x.level, x.itemid, x.qty * v_qty FROM db_mm.tmp_explode x
+       WHERE x.level > 0 AND (IFNULL(level, 0) <= 0 OR x.level <= level) ORDER BY x.id;
+    DROP TEMPORARY TABLE db_mm.tmp_explode;
+  END LOOP;
+  CLOSE c_made;
+  SELECT g.itemid, i.itemcode, i.itemname, u.name AS uom, g.level, SUM(g.qty) AS quantity
+    FROM tmp_gr g LEFT JOIN db_mm.itemmaster i ON i.id = g.itemid LEFT JOIN db_masters.uom u ON u.id = i.issuingunitid
+   GROUP BY g.level, g.itemid, i.itemcode, i.itemname, u.name ORDER BY g.level, MIN(g.id);
+  DROP TEMPORARY TABLE tmp_gr;
 END //
 
 -- ---------------------------------------------------------------- machine production stages
@@ -303,27 +323,43 @@ BEGIN
    WHERE r.batchid = batchid ORDER BY r.id;
 END //
 
--- What the batch still to be released needs against the stock (one level, the batch's item): item, type, level, quantity, stock, netReqd.
+-- What p_qty of the item p_itemid needs against the stock: the components of its BOM (p_bomid, else its own), each with its item type,
+-- level 1, the quantity, the stock of all stores and netReqd (quantity less stock, not below 0); an item with no BOM needs itself
+-- (of type p_itemtypeid).
+CREATE PROCEDURE pr_bomnetrequirement(p_itemid INT, p_bomid INT, p_qty DECIMAL(18,4), p_itemtypeid INT)
+BEGIN
+  CALL db_mm.pr_explode_into_tmp(p_itemid, p_bomid);
+  DELETE x FROM db_mm.tmp_explode x WHERE x.level > 1 OR x.itemid IS NULL;
+  IF (SELECT COUNT(*) FROM db_mm.tmp_explode x) > 1 THEN DELETE x FROM db_mm.tmp_explode x WHERE x.level = 0; END IF;
+  SELECT x.itemid, i.itemcode, i.itemname, u.name AS uom, x.itemtypeid, 1 AS level, x.quantity, x.stock, GREATEST(x.quantity - x.stock, 0) AS netReqd
+    FROM (SELECT e.itemid, MIN(e.id) AS id, CAST(SUM(e.qty) * p_qty AS DECIMAL(24,6)) AS quantity,
+                 IF(MIN(e.level) = 0, IFNULL(p_itemtypeid, 0), IFNULL((SELECT MIN(t.typeid) FROM db_mm.item_type t WHERE t.itemid = e.itemid), 0)) AS itemtypeid,
+                 IFNULL((SELECT SUM(s.qty) FROM db_mm.stockledger s WHERE s.itemid = e.itemid), 0) AS stock
+            FROM db_mm.tmp_explode e GROUP BY e.itemid) x
+         LEFT JOIN db_mm.itemmaster i ON i.id = x.itemid LEFT JOIN db_masters.uom u ON u.id = i.issuingunitid
+   ORDER BY x.id;
+  DROP TEMPORARY TABLE db_mm.tmp_explode;
+END //
+
+-- What the batch still to be released needs against the stock (pr_bomnetrequirement of the batch's item and its line's BOM).
 CREATE PROCEDURE batchwisenetrequirement(coid INT, boid INT, fyid INT, batchid BIGINT)
 BEGIN
-  SELECT x.itemid, i.itemcode, i.itemname, u.name AS uom, x.itemtypeid, 1 AS level, x.quantity, x.stock,
-         GREATEST(x.quantity - x.stock, 0) AS netReqd
-    FROM (SELECT b.itemid, IFNULL(d.itemtypeid, 0) AS itemtypeid,
-                 b.quantity - IFNULL((SELECT SUM(r.qtytobereleased) FROM batchrelease r WHERE r.batchid = b.id), 0) AS quantity,
-                 IFNULL((SELECT SUM(s.qty) FROM db_mm.stockledger s WHERE s.itemid = b.itemid), 0) AS stock
-            FROM batch b LEFT JOIN wodetail d ON d.id = b.wodtlid WHERE b.id = batchid) x
-         LEFT JOIN db_mm.itemmaster i ON i.id = x.itemid LEFT JOIN db_masters.uom u ON u.id = i.issuingunitid;
+  DECLARE v_item, v_bom, v_type INT;
+  DECLARE v_qty DECIMAL(18,4);
+  SELECT b.itemid, NULLIF(d.bomid, 0), IFNULL(d.itemtypeid, 0),
+         b.quantity - IFNULL((SELECT SUM(r.qtytobereleased) FROM batchrelease r WHERE r.batchid = b.id), 0) INTO v_item, v_bom, v_type, v_qty
+    FROM batch b LEFT JOIN wodetail d ON d.id = b.wodtlid WHERE b.id = batchid;
+  CALL pr_bomnetrequirement(v_item, v_bom, v_qty, v_type);
 END //
 
 -- The same for a job card: what its quantity needs against the stock.
 CREATE PROCEDURE jobwisenetrequirement(coid INT, boid INT, fyid INT, jobid BIGINT)
 BEGIN
-  SELECT x.itemid, i.itemcode, i.itemname, u.name AS uom, x.itemtypeid, 1 AS level, x.quantity, x.stock,
-         GREATEST(x.quantity - x.stock, 0) AS netReqd
-    FROM (SELECT j.itemid, IFNULL(d.itemtypeid, 0) AS itemtypeid, j.quantity,
-                 IFNULL((SELECT SUM(s.qty) FROM db_mm.stockledger s WHERE s.itemid = j.itemid), 0) AS stock
-            FROM jobcard j LEFT JOIN batch b ON b.id = j.batchid LEFT JOIN wodetail d ON d.id = b.wodtlid WHERE j.id = jobid) x
-         LEFT JOIN db_mm.itemmaster i ON i.id = x.itemid LEFT JOIN db_masters.uom u ON u.id = i.issuingunitid;
+  DECLARE v_item, v_bom, v_type INT;
+  DECLARE v_qty DECIMAL(18,4);
+  SELECT j.itemid, NULLIF(d.bomid, 0), IFNULL(d.itemtypeid, 0), j.quantity INTO v_item, v_bom, v_type, v_qty
+    FROM jobcard j LEFT JOIN batch b ON b.id = j.batchid LEFT JOIN wodetail d ON d.id = b.wodtlid WHERE j.id = jobid;
+  CALL pr_bomnetrequirement(v_item, v_bom, v_qty, v_type);
 END //
 
 -- A stores requisition (db_mm, store 1, production department 4) for the items given with a quantity, named after the batch or job

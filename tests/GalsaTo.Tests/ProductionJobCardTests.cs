@@ -10,9 +10,10 @@ namespace GalsaTo.Tests
         private readonly Api api;
         public ProductionJobCardTests(Api api) => this.api = api;
 
-        private async Task<int> Item(string name) => (int)(await api.Post("/api/Masters/ItemMAster/Saveitemmaster", new()
+        private async Task<int> Item(string name, string stock = "0") => (int)(await api.Post("/api/Masters/ItemMAster/Saveitemmaster", new()
         {
-            ["Entrytype"] = "Insert", ["UserId"] = "1", ["itemDataarray"] = "[{\"itemname\":\"" + name + "\",\"issuingunitid\":\"1\",\"coid\":\"1\",\"boid\":\"1\"}]",
+            ["Entrytype"] = "Insert", ["UserId"] = "1",
+            ["itemDataarray"] = "[{\"itemname\":\"" + name + "\",\"issuingunitid\":\"1\",\"openingstock\":\"" + stock + "\",\"coid\":\"1\",\"boid\":\"1\"}]",
             ["supplieritemDataarray"] = "[]", ["itembrandDataArray"] = "[]", ["itemtypearray"] = "[{\"typeid\":\"3\"}]", ["itemdimenstionarray"] = "[]",
         }))[0]["id"];
 
@@ -40,6 +41,17 @@ namespace GalsaTo.Tests
             return (item, name, wo, batch);
         }
 
+        // BOMs of two levels: the product takes a hub and 0.5 of bar, a hub 3 of bar (in stock: 10 hubs, no bar); answers (hub, bar)
+        private async Task<(int hub, int bar)> TwoLevelBom(int product)
+        {
+            int hub = await Item(Api.Unique("Hub"), "10"), bar = await Item(Api.Unique("Bar"));
+            async Task Bom(int p, string lines) => Assert.True((int)(await api.Post("/api/MaterialManagement/bom/savebom", new() { ["entrytype"] = "Insert",
+                ["userid"] = "1", ["type"] = "S", ["bomheaderarray"] = "[{\"productid\":\"" + p + "\",\"coid\":\"1\",\"boid\":\"1\"}]", ["bomdetailarray"] = lines }))[0]["id"] > 0);
+            await Bom(hub, "[{\"cid\":\"" + bar + "\",\"quantity\":\"3\"}]");
+            await Bom(product, "[{\"cid\":\"" + hub + "\",\"quantity\":\"1\"},{\"cid\":\"" + bar + "\",\"quantity\":\"0.5\"}]");
+            return (hub, bar);
+        }
+
         [Fact]
         public async Task WorkOrderLineGetsABatchAndMachinesGetTheirStages()
         {
@@ -52,7 +64,11 @@ namespace GalsaTo.Tests
             Assert.Equal("Finished Good", (string)line["itemtype"][0]["typename"]);
             Assert.Equal(0, (int)(await api.Get($"{P}WorkOrder/allocatebatch?userid=1&wodtlid={line["id"]}&supervisorid=0&batchid=0&qty=101"))[0]["id"]);
             Assert.Contains((await api.Get($"{P}WorkOrder/getwolist?coid=1&boid=1&search={data["Table"][0]["wono"]}"))["Table"], w => (int)w["woid"] == wo);
-            Assert.Equal(100m, (decimal)(await api.Get($"{P}WorkOrder/getbatchwiseBOM?coid=1&boid=1&fyid=1&woid={wo}"))["Table"][0]["quantity"]);
+            var (hub, bar) = await TwoLevelBom(item);
+            async Task<IEnumerable<(int, int, decimal)>> Bom(string q) => (await api.Get($"{P}WorkOrder/getbatchwiseBOM?coid=1&boid=1&fyid=1&woid={wo}{q}"))["Table"]
+                .Select(r => ((int)r["itemid"], (int)r["level"], (decimal)r["quantity"]));
+            Assert.Equal(new[] { (hub, 1, 100m), (bar, 1, 50m) }, await Bom(""));
+            Assert.Equal(new[] { (hub, 1, 60m), (bar, 1, 30m), (bar, 2, 180m) }, await Bom($"&level=2&batchid={batch}"));
             Assert.Equal(60m, (decimal)(await api.Get($"{P}WorkOrder/getcustomerorderitems?coid=1&boid=1&itemid={item}"))["Table"][0]["wip"]);
 
             int mc = await Machine(Api.Unique("Lathe"));
@@ -83,6 +99,12 @@ namespace GalsaTo.Tests
             Assert.Equal((string)job["jobno"], (string)card["jobno"]);
             Assert.Equal(25m, (decimal)(await api.Get($"{P}JobCard/getjobdata?userid=1&jobid={job["id"]}"))["Table"][0]["quantity"]);
             Assert.Equal(25m, (decimal)(await api.Get($"{P}JobCard/getJobNetRequirement?coid=1&boid=1&fyid=1&jobid={job["id"]}"))["Table"][0]["netReqd"]);
+            // with a BOM, the components for the 35 still to release (batch) or the job's 25, each against its stock
+            var (hub, bar) = await TwoLevelBom(item);
+            async Task<IEnumerable<(int, decimal, decimal, decimal)>> Net(string url) => (await api.Get(P + url))["Table"]
+                .Select(r => ((int)r["itemid"], (decimal)r["quantity"], (decimal)r["stock"], (decimal)r["netReqd"]));
+            Assert.Equal(new[] { (hub, 35m, 10m, 25m), (bar, 17.5m, 0m, 17.5m) }, await Net($"Batch/getBatchNetRequirement?coid=1&boid=1&fyid=1&batchid={batch}"));
+            Assert.Equal(new[] { (hub, 25m, 10m, 15m), (bar, 12.5m, 0m, 12.5m) }, await Net($"JobCard/getJobNetRequirement?coid=1&boid=1&fyid=1&jobid={job["id"]}"));
         }
 
         [Fact]
