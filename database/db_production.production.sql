@@ -172,15 +172,15 @@ BEGIN
 END //
 
 -- Items that can go on a work order: without oaid (stock orders: oaid 0) every item; with oaid (one id or a comma list) the lines of those
--- customer orders (export when the order's type is 2 or E), what is pending to dispatch, on SWOs and still to put on a work order (ordered less
+-- customer orders (export when the order's type is 2), what is pending to dispatch, on SWOs and still to put on a work order (ordered less
 -- what work orders of that order line hold); each with stock, what open work orders hold and its batches (wip). Then their types; then the
 -- formulation rows of the orders' SWOs (a row without an item belongs to its SWO's item).
 CREATE PROCEDURE pr_getcustomerorderitemsforWO(coid INT, boid INT, oaid VARCHAR(50), itemid BIGINT, woid INT)
 BEGIN
   DECLARE v_oa VARCHAR(50) DEFAULT REPLACE(IFNULL(oaid, ''), ' ', '');
   CREATE OR REPLACE TEMPORARY TABLE tmp_woitems AS
-    SELECT o.id AS oaid, o.oano, d.itemid, IF(o.ordertype IN ('2', 'E'), 0, d.orderedquantity) AS domqty,
-           IF(o.ordertype IN ('2', 'E'), d.orderedquantity, 0) AS expqty, d.orderedquantity - IFNULL(d.qtyalreadydispatched, 0) AS finalqty
+    SELECT o.id AS oaid, o.oano, d.itemid, IF(o.ordertype = '2', 0, d.orderedquantity) AS domqty,
+           IF(o.ordertype = '2', d.orderedquantity, 0) AS expqty, d.orderedquantity - IFNULL(d.qtyalreadydispatched, 0) AS finalqty
       FROM db_sop.customerorderdetail d JOIN db_sop.customerorder o ON o.id = d.orderid
      WHERE FIND_IN_SET(d.orderid, v_oa) > 0 AND (IFNULL(itemid, 0) = 0 OR d.itemid = itemid)
     UNION ALL
