@@ -21,13 +21,13 @@ namespace GalsaTo.Tests
             ["supplieritemDataarray"] = "[]", ["itembrandDataArray"] = "[]", ["itemtypearray"] = "[]", ["itemdimenstionarray"] = "[]",
         }))[0]["id"];
 
-        // an order of 10 of the item at 100 + 18% IGST with its delivery schedule; answers the save's row
-        private async Task<JToken> SaveOrder(string entry, int oaid, string oano, int cust, int item, string qty = "10")
+        // an order of 10 of the item at 100 + 18% IGST with its delivery schedule (order type 1 domestic, 2 export); answers the save's row
+        private async Task<JToken> SaveOrder(string entry, int oaid, string oano, int cust, int item, string qty = "10", string type = "1")
         {
             var form = new Dictionary<string, string> { ["entrytype"] = entry, ["userid"] = "1" };
             foreach (var a in new[] { "soppaymenttermarray", "soptermsandconditionarray", "SOPdocumentsrequiredarray", "SOPaccessoriesarray",
                                       "SOPpackinginstructions", "SOPinstallationinfo", "SopDiscSummary", "leviesarray" }) form[a] = "[]";
-            form["SOPheaderArray"] = $"[{{\"oaid\":\"{oaid}\",\"oano\":\"{oano}\",\"oadate\":\"2026-12-01\",\"customerid\":\"{cust}\",\"custpono\":\"PO-1\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\",\"ordertype\":\"1\"}}]";
+            form["SOPheaderArray"] = $"[{{\"oaid\":\"{oaid}\",\"oano\":\"{oano}\",\"oadate\":\"2026-12-01\",\"customerid\":\"{cust}\",\"custpono\":\"PO-1\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\",\"ordertype\":\"{type}\"}}]";
             form["sopdetailarray"] = $"[{{\"itemid\":\"{item}\",\"orderedquantity\":\"{qty}\",\"rate\":\"100\",\"igstrate\":\"18\"}}]";
             form["sopdeliveryschedulearray"] = $"[{{\"itemid\":\"{item}\",\"deliverydate\":\"2026-12-20\",\"qtytobedispatch\":\"{qty}\"}}]";
             return (await api.Post(Sop + "saveSaleOrder", form))[0];
@@ -276,6 +276,9 @@ namespace GalsaTo.Tests
             Assert.Equal("6.0000", (string)items["wip"]);
             Assert.Equal("10.0000", (string)items["pendingforwo"]);
             Assert.Equal(("10.0000", "0.0000"), ((string)items["domqty"], (string)items["expqty"]));
+            int export = (int)(await SaveOrder("Insert", 0, "", cust, item, "7", "2"))["id"];
+            var exported = (await api.Get($"{Sop}getcustomerorderitemsforird?coid=1&boid=1&oaid={export}")).Single();
+            Assert.Equal(("0.0000", "7.0000"), ((string)exported["domqty"], (string)exported["expqty"]));
 
             await api.Post($"{Sop}confirmirddata?coid=1&boid=1&irdid={irdid}&type=C");
             foreach (var pass in new[] { "C", "A" })
