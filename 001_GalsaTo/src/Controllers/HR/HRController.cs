@@ -147,6 +147,9 @@ namespace GalsaTo.Controllers.HR
 
 
                     pathToSave = Path.Combine(targetURL + strFold);
+                    string rootPath = Path.GetFullPath(targetURL + "QuamelinImages/");
+                    if (!Path.GetFullPath(pathToSave).StartsWith(rootPath))
+                        return Json("Upload Failed: invalid path");
 
 
                     if (!Directory.Exists(pathToSave))
@@ -158,6 +161,7 @@ namespace GalsaTo.Controllers.HR
                                         .Parse(file.ContentDisposition)
                                         .FileName
                                         .Trim('"');
+                        filename = Path.GetFileName(filename);
                         var fullPath = Path.Combine(pathToSave, filename);
 
                         using (var stream = new FileStream(fullPath, FileMode.Create))
