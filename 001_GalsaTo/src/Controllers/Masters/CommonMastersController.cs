@@ -579,9 +579,10 @@ namespace GalsaTo.Controllers.Masters
             }
             catch (Exception ex)
             {
-
+                throw;
             }
-            string filePath = @"C:\EMR_Documents\psh";
+            string filePath = Path.Combine(@"C:\EMR_Documents", "psh_" + Guid.NewGuid().ToString("N") + ".pdf");
+            Directory.CreateDirectory(Path.GetDirectoryName(filePath));
 
             byte[] bytes = msOutput.ToArray();
             System.IO.File.WriteAllBytes(filePath, bytes);
