@@ -303,13 +303,18 @@ namespace GalsaTo.Controllers.Masters
                     var uploads = "QuamelinImages/" + module + "/" + form + "/" + Itemid + "/";
                     var path1 = AppDomain.CurrentDomain.BaseDirectory;
                     uploadfolderStore = Path.Combine(path1.Substring(0, path1.IndexOf("galsato/")) + uploads);
+                    var imagesRoot = Path.GetFullPath(path1.Substring(0, path1.IndexOf("galsato/")) + "QuamelinImages/");
+                    if (!Path.GetFullPath(uploadfolderStore).StartsWith(imagesRoot, StringComparison.Ordinal))
+                    {
+                        throw new InvalidOperationException("Invalid upload path.");
+                    }
                     if (!Directory.Exists(uploadfolderStore))
                     {
                         Directory.CreateDirectory(uploadfolderStore);
                     }
                     if (file.Length > 0)
                     {
-                        string fileName = ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"');
+                        string fileName = Path.GetFileName(ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"'));
                         string fileheirarchy = Path.Combine(uploadfolderStore, fileName);
                         using (var fileStream = new FileStream(fileheirarchy, FileMode.Create))
                         {
