@@ -22,10 +22,10 @@ namespace GalsaTo.Controllers.Production
     [Produces("application/json")]
     public class JobCardController : ControllerBase
     {
-        private static Workbook mWorkBook;
-        private static Sheets mWorkSheets;
-        private static Worksheet mWSheet1;
-        private static Microsoft.Office.Interop.Excel.Application oXL;
+        private Workbook mWorkBook;
+        private Sheets mWorkSheets;
+        private Worksheet mWSheet1;
+        private Microsoft.Office.Interop.Excel.Application oXL;
 
         
         [HttpGet]
@@ -191,6 +191,9 @@ namespace GalsaTo.Controllers.Production
             string path = @"D:\CNCtesting.xlsx";
 
             oXL = new Microsoft.Office.Interop.Excel.ApplicationClass();
+            string new_path;
+            try
+            {
             mWorkBook = oXL.Workbooks.Open(path, 0, false, 5, System.Reflection.Missing.Value, System.Reflection.Missing.Value, false, System.Reflection.Missing.Value, System.Reflection.Missing.Value, true, false, System.Reflection.Missing.Value, false, System.Type.Missing, System.Type.Missing);
             mWorkSheets = mWorkBook.Worksheets;
 
@@ -210,7 +213,7 @@ namespace GalsaTo.Controllers.Production
                 mWSheet1.Cells[5, i] = ds.Tables[0].Rows[r]["enqstatus"].ToString();
             }
 
-            string new_path = @"D:\New\CNCtesting.xls";
+            new_path = @"D:\New\CNCtesting.xls";
 
             mWorkBook.SaveAs(new_path, Microsoft.Office.Interop.Excel.XlFileFormat.xlExcel8, Type.Missing,
                Type.Missing, Type.Missing, Type.Missing,
@@ -221,8 +224,17 @@ namespace GalsaTo.Controllers.Production
 
             mWSheet1 = null;
             mWorkBook = null;
+            }
+            finally
+            {
+                if (mWorkBook != null)
+                {
+                    mWorkBook.Close(false, Missing.Value, Missing.Value);
+                    mWorkBook = null;
+                }
 
             oXL.Quit();
+            }
 
             var currentDirectory = System.IO.Path.GetDirectoryName(new_path);
             var newPath = System.IO.Path.Combine(currentDirectory);
