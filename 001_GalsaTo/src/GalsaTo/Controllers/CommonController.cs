@@ -39,7 +39,7 @@ namespace GalsaTo.Controllers
 
                 string currentDirectory = Path.Combine(path+ filepath);
                 string newPath = Path.Combine(currentDirectory);
-                newPath = Path.Combine(newPath, fileName);
+                newPath = EnsureUnderRoot(path + "QuamelinImages/", Path.Combine(newPath, fileName));
                 var result = new FileStream(newPath, FileMode.Open, FileAccess.Read);
 
                 return result;
@@ -69,7 +69,7 @@ namespace GalsaTo.Controllers
 
                 string currentDirectory = Path.Combine(path + filepath);
                 string newPath = Path.Combine(currentDirectory);
-                newPath = Path.Combine(newPath, fileName ?? "");
+                newPath = EnsureUnderRoot(path + "QuamelinImages/", Path.Combine(newPath, fileName ?? ""));
                 byte[] fileBytes = System.IO.File.ReadAllBytes(newPath);
                
                 return File( fileBytes, "application/pdf",fileName);
@@ -109,7 +109,7 @@ namespace GalsaTo.Controllers
                     {
                         fullPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                     }                   
-                        filepath = Path.Combine(fullPath + filepath1);
+                        filepath = EnsureUnderRoot(fullPath + "QuamelinImages/", Path.Combine(fullPath + filepath1));
                         if (!System.IO.Directory.Exists(filepath))
                         {
                             System.IO.Directory.CreateDirectory(filepath);
@@ -126,7 +126,7 @@ namespace GalsaTo.Controllers
                             fileName1 = null;
                         }
                             var fileName = ContentDispositionHeaderValue.Parse(file.ContentDisposition).Name.Trim('"');
-                            var fullFilePath = Path.Combine(filepath, fileName);
+                            var fullFilePath = EnsureUnderRoot(filepath, Path.Combine(filepath, fileName));
                             using (var stream = new FileStream(fullFilePath, FileMode.Create))
                             {
                                 file.CopyTo(stream);
@@ -170,7 +170,7 @@ namespace GalsaTo.Controllers
                     {
                         fullPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                     }
-                    filepath = Path.Combine(fullPath + filepath1);
+                    filepath = EnsureUnderRoot(fullPath + "QuamelinImages/", Path.Combine(fullPath + filepath1));
                     if (!System.IO.Directory.Exists(filepath))
                     {
                         System.IO.Directory.CreateDirectory(filepath);
@@ -178,7 +178,7 @@ namespace GalsaTo.Controllers
                     if (file.Length > 0)
                     {
                         var fileName = ContentDispositionHeaderValue.Parse(file.ContentDisposition).Name.Trim('"');
-                        var fullFilePath = Path.Combine(filepath, fileName);
+                        var fullFilePath = EnsureUnderRoot(filepath, Path.Combine(filepath, fileName));
                         using (var stream = new FileStream(fullFilePath, FileMode.Create))
                         {
                             file.CopyTo(stream);
@@ -188,10 +188,21 @@ namespace GalsaTo.Controllers
                 }
                 return Json("Upload Success." + filepath);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return Json("Upload Success." + filepath);
+                return Json("Upload Failed: " + ex.Message);
             }
+        }
+
+        private static string EnsureUnderRoot(string root, string target)
+        {
+            string fullRoot = Path.GetFullPath(root);
+            string fullTarget = Path.GetFullPath(target);
+            if (!fullTarget.StartsWith(fullRoot, StringComparison.Ordinal))
+            {
+                throw new UnauthorizedAccessException("Invalid file path.");
+            }
+            return target;
         }
 
        
