@@ -22,7 +22,7 @@ namespace GalsaTo.Controllers.FA
         public string name { get; set; }
         public string parentgroupid { get; set; }
         public List<trialdetail> detail { get; set; }
-        public iTextSharp.text.Table sumdrcrtrial { get; set; }
+        public sumdrcrtrial sumdrcrtrial { get; set; }
     }
 
     public class sumdrcrtrial
