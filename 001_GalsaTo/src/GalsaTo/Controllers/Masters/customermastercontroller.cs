@@ -210,6 +210,7 @@ namespace GalsaTo.Controllers.Masters
 
         #endregion
 
+        [HttpPost]
         public ActionResult customerCategoryList(int PageNumber, int PageSize, string sort, int coid, int boid)
         {
             CustomerMaster Master = new CustomerMaster();
