@@ -1,3 +1,4 @@
+using System;
 using System.Net.Http;
 using Microsoft.AspNetCore.Cors;
 using Microsoft.AspNetCore.Mvc;
@@ -20,8 +21,8 @@ namespace GalsaTo.Controllers.SOP
         {
             #region New
             string gst_auth_url = portal + "authenticate?action=AUTHTOKEN" +
-                                       "&aspid=YOUR_ASP_ID&password=YOUR_ASP_PASSWORD&gstin=" + lGSTIn +
-                                        "&username=" + gstUser + "&OTP=" + otp;
+                                       "&aspid=YOUR_ASP_ID&password=YOUR_ASP_PASSWORD&gstin=" + Uri.EscapeDataString(lGSTIn ?? "") +
+                                        "&username=" + Uri.EscapeDataString(gstUser ?? "") + "&OTP=" + Uri.EscapeDataString(otp ?? "");
 
             gstRetToken gstRetToken = new gstRetToken();
 
@@ -42,8 +43,8 @@ namespace GalsaTo.Controllers.SOP
         public short SendGSTROTP(string lGSTIn, string gstUser)
         {
             string gst_auth_url = portal + "authenticate" +
-                                        "?action=OTPREQUEST&aspid=YOUR_ASP_ID&password=YOUR_ASP_PASSWORD&gstin=" + lGSTIn +
-                                        "&username=" + gstUser;
+                                        "?action=OTPREQUEST&aspid=YOUR_ASP_ID&password=YOUR_ASP_PASSWORD&gstin=" + Uri.EscapeDataString(lGSTIn ?? "") +
+                                        "&username=" + Uri.EscapeDataString(gstUser ?? "");
 
             gstRetToken gstRetToken = new gstRetToken();
 
@@ -58,11 +59,7 @@ namespace GalsaTo.Controllers.SOP
         public ActionResult sendOTPtoUser(string gstin, string GSTLogin)
         {
             short retStat;
-            do
-            {
-                retStat = SendGSTROTP(gstin, GSTLogin);
-            }
-            while (retStat == 0);
+            retStat = SendGSTROTP(gstin, GSTLogin);
 
             string val, webtoken;
 
