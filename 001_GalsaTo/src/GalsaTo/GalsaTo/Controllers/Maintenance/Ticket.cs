@@ -385,6 +385,11 @@ namespace GalsaTo.Controllers.Maintenance
 
                     MtImagePath = System.IO.Path.Combine(MyDocument + folderName);
 
+                    if (!System.IO.Path.GetFullPath(MtImagePath).StartsWith(System.IO.Path.GetFullPath(MyDocument + "QuamelinImages/"), System.StringComparison.Ordinal))
+                    {
+                        return Json("Upload Failed: invalid folder.");
+                    }
+
                     if (!System.IO.Directory.Exists(MtImagePath))
                     {
                         System.IO.Directory.CreateDirectory(MtImagePath);
@@ -393,7 +398,7 @@ namespace GalsaTo.Controllers.Maintenance
                     if (file.Length > 0)
                     {
 
-                        var Filename = System.Net.Http.Headers.ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"');
+                        var Filename = System.IO.Path.GetFileName(System.Net.Http.Headers.ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"'));
 
                         var fullPath = System.IO.Path.Combine(MtImagePath, Filename);
 
