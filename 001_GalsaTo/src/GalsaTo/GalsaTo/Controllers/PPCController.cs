@@ -315,6 +315,12 @@ namespace GalsaTo.Controllers.Production
                         filePath = Path.Combine(pathToSave + folderName);
                     }
 
+                    string rootPath = Path.GetFullPath(filePath.Substring(0, filePath.Length - folderName.Length) + "QuamelinImages/");
+                    if (!Path.GetFullPath(filePath).StartsWith(rootPath, StringComparison.Ordinal))
+                    {
+                        throw new InvalidOperationException("Invalid upload path.");
+                    }
+
 
                     if (!Directory.Exists(filePath))
                     {
@@ -323,7 +329,7 @@ namespace GalsaTo.Controllers.Production
 
                     if (file.Length > 0)
                     {
-                        var fileName = ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"');
+                        var fileName = Path.GetFileName(ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"').ToString());
                         var fullPath = Path.Combine(filePath, fileName);
 
                         using (var stream = new FileStream(fullPath, FileMode.Create))
