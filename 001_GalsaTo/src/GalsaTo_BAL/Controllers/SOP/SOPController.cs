@@ -62,6 +62,9 @@ namespace GalsaTo.Controllers.SOP
                         prjPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                     }
                     path = Path.Combine(prjPath+prjStoragePath);
+                    string rootPath = Path.GetFullPath(prjPath + "QuamelinImages/");
+                    if (!Path.GetFullPath(path).StartsWith(rootPath, StringComparison.Ordinal))
+                        throw new UnauthorizedAccessException("Invalid upload path.");
 
                     // Check if the directory does not exist
                     if (!Directory.Exists(path))
@@ -72,8 +75,10 @@ namespace GalsaTo.Controllers.SOP
 
                     if (file.Length > 0)
                     {
-                        var fileName = ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"');
+                        var fileName = Path.GetFileName(ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"'));
                         var fullPath = Path.Combine(path, fileName);
+                        if (!Path.GetFullPath(fullPath).StartsWith(rootPath, StringComparison.Ordinal))
+                            throw new UnauthorizedAccessException("Invalid upload path.");
 
                         using (var stream = new FileStream(fullPath, FileMode.Create))
                         {
