@@ -118,7 +118,7 @@ namespace GalsaTo.Controllers.HR
                         serverpath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                     }
 
-                    currentDirectory = Path.Combine(serverpath + folderName);
+                    currentDirectory = EnsureUnderRoot(serverpath + "QuamelinImages/", Path.Combine(serverpath + folderName));
 
                     if (!System.IO.Directory.Exists(currentDirectory))
                     {
@@ -129,7 +129,7 @@ namespace GalsaTo.Controllers.HR
                     {
                         string fileName = ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"');
 
-                        path = Path.Combine(currentDirectory, fileName);
+                        path = EnsureUnderRoot(serverpath + "QuamelinImages/", Path.Combine(currentDirectory, fileName));
                         using (var fileStream = new FileStream(path, FileMode.Create))
                         {  
                             file.CopyTo(fileStream);
@@ -171,7 +171,7 @@ namespace GalsaTo.Controllers.HR
                         serverpath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                     }
 
-                    currentDirectory = Path.Combine(serverpath + folderName);
+                    currentDirectory = EnsureUnderRoot(serverpath + "QuamelinImages/", Path.Combine(serverpath + folderName));
 
                     if (!System.IO.Directory.Exists(currentDirectory))
                     {
@@ -182,7 +182,7 @@ namespace GalsaTo.Controllers.HR
                     {
                         string fileName = ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"');
 
-                        path = Path.Combine(currentDirectory, fileName);
+                        path = EnsureUnderRoot(serverpath + "QuamelinImages/", Path.Combine(currentDirectory, fileName));
                         using (var fileStream = new FileStream(path, FileMode.Create))
                         {
                             file.CopyTo(fileStream);
@@ -218,7 +218,7 @@ namespace GalsaTo.Controllers.HR
             string currentDirectory = Path.Combine(path + filepath);
             string newPath  = Path.Combine(currentDirectory);
 
-            newPath = Path.Combine(newPath, fileName);
+            newPath = EnsureUnderRoot(path + "QuamelinImages/", Path.Combine(newPath, fileName));
             return new FileStream(newPath, FileMode.Open, FileAccess.Read);
         }
 
@@ -233,6 +233,16 @@ namespace GalsaTo.Controllers.HR
             string resultresp = string.Empty;
             resultresp = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(resultresp, "application/json");
+        }
+
+        private static string EnsureUnderRoot(string root, string candidate)
+        {
+            string fullRoot = Path.GetFullPath(root);
+            if (!Path.GetFullPath(candidate).StartsWith(fullRoot, StringComparison.Ordinal))
+            {
+                throw new UnauthorizedAccessException("Path is outside the allowed folder.");
+            }
+            return candidate;
         }
     }
 }
