@@ -128,7 +128,7 @@ namespace GalsaTo.Controllers.FA
                         DataRow[] rsHead = ds.Tables[3].Select(filter);
                         foreach (DataRow detailrowHead in rsHead)
                         {
-                            rows = rows + "<tr><td>" + detailrowHead["accounthead"].ToString() + "</td> <td style ='text-align : right;'> " + detailrowHead["voucheramount"].ToString() + " " + detailrowHead["drcr"].ToString() + "</td> </tr>";
+                            rows = rows + "<tr><td>" + System.Net.WebUtility.HtmlEncode(detailrowHead["accounthead"].ToString()) + "</td> <td style ='text-align : right;'> " + System.Net.WebUtility.HtmlEncode(detailrowHead["voucheramount"].ToString()) + " " + System.Net.WebUtility.HtmlEncode(detailrowHead["drcr"].ToString()) + "</td> </tr>";
 
                         }
                         if (rows.Length > 0) {
@@ -141,7 +141,7 @@ namespace GalsaTo.Controllers.FA
                         DataRow[] rsHead = ds.Tables[3].Select(filter);
                         foreach (DataRow detailrowHead in rsHead)
                         {
-                            rows = rows + "<tr><td>" + detailrowHead["accounthead"].ToString() + "</td> <td style ='text-align : right;'> " + detailrowHead["voucheramount"].ToString() + " " + detailrowHead["drcr"].ToString() + "</td> </tr>";
+                            rows = rows + "<tr><td>" + System.Net.WebUtility.HtmlEncode(detailrowHead["accounthead"].ToString()) + "</td> <td style ='text-align : right;'> " + System.Net.WebUtility.HtmlEncode(detailrowHead["voucheramount"].ToString()) + " " + System.Net.WebUtility.HtmlEncode(detailrowHead["drcr"].ToString()) + "</td> </tr>";
 
                         }
                         if (rows.Length > 0)
@@ -215,7 +215,7 @@ namespace GalsaTo.Controllers.FA
                 
                 DataRow[] foundRows;
                 // Use the Select method to find all rows matching the filter.
-                foundRows = ds.Tables[1].Select("vdate = #" + drow.ItemArray[0].ToString() + "#");
+                foundRows = ds.Tables[1].Select("vdate = #" + Convert.ToDateTime(drow.ItemArray[0]).ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "#");
                 lstDetail = new List<cashbookdetail>();
                 foreach (DataRow detailrow in foundRows)
                 {
@@ -333,7 +333,7 @@ namespace GalsaTo.Controllers.FA
 
                 DataRow[] foundRows;
                 // Use the Select method to find all rows matching the filter.
-                foundRows = ds.Tables[1].Select("vdate = #" + drow.ItemArray[0].ToString() + "#");
+                foundRows = ds.Tables[1].Select("vdate = #" + Convert.ToDateTime(drow.ItemArray[0]).ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "#");
                 lstDetail = new List<cashbookdetail>();
                 foreach (DataRow detailrow in foundRows)
                 {
@@ -386,7 +386,7 @@ namespace GalsaTo.Controllers.FA
 
                 DataRow[] foundRows;
                 // Use the Select method to find all rows matching the filter.
-                foundRows = ds.Tables[1].Select("vdate = #" + drow.ItemArray[0].ToString() + "#");
+                foundRows = ds.Tables[1].Select("vdate = #" + Convert.ToDateTime(drow.ItemArray[0]).ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "#");
                 lstDetail = new List<cashbookdetail>();
                 foreach (DataRow detailrow in foundRows)
                 {
@@ -440,7 +440,7 @@ namespace GalsaTo.Controllers.FA
                 
                 DataRow[] foundRows;
                 // Use the Select method to find all rows matching the filter.
-                foundRows = ds.Tables[0].Select("name = '" + drow.ItemArray[4].ToString() + "'");
+                foundRows = ds.Tables[0].Select("name = '" + drow.ItemArray[4].ToString().Replace("'", "''") + "'");
                 lstDetail = new List<trialdetail>();
                 foreach (DataRow detailrow in foundRows)
                 {
@@ -570,7 +570,7 @@ namespace GalsaTo.Controllers.FA
             {
                 if(dtrow.ItemArray[0].ToString() != "")
                 {
-                    incomeList.Add(Convert.ToInt32(dtrow.ItemArray[0].ToString()));
+                    incomeList.Add(Convert.ToInt32(Convert.ToDecimal(dtrow.ItemArray[0].ToString())));
                 }
                 
             }
