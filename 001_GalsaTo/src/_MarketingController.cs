@@ -40,6 +40,10 @@ namespace GalsaTo.Controllers.Quote
             }
             x = Path.Combine(path + filepath);
             var path1 = Path.Combine(x, fileName);
+            if (!IsUnderFolder(path + "QuamelinImages/", path1))
+            {
+                return BadRequest();
+            }
             byte[] bytes = System.IO.File.ReadAllBytes(path1);
             return File(bytes, "application/pdf", fileName);
 
@@ -61,6 +65,10 @@ namespace GalsaTo.Controllers.Quote
             var currentDirectory = Path.Combine(path + filepath);
             var newPath = Path.Combine(currentDirectory);
             newPath = Path.Combine(newPath,fileName);
+            if (!IsUnderFolder(path + "QuamelinImages/", newPath))
+            {
+                throw new UnauthorizedAccessException("Invalid file path.");
+            }
             return new FileStream(newPath, FileMode.Open, FileAccess.Read);
         }
 
@@ -102,15 +110,19 @@ namespace GalsaTo.Controllers.Quote
                         path = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory); // Local system path
                     }
                     filePath = Path.Combine(path + filepath);
+                    if (!IsUnderFolder(path + "QuamelinImages/", filePath))
+                    {
+                        throw new UnauthorizedAccessException("Invalid upload path.");
+                    }
                     if (!Directory.Exists(filePath))
                     {
                         System.IO.Directory.CreateDirectory(filePath);
                     }
                     if (file.Length > 0)
                     {
-                        var fileName = ContentDispositionHeaderValue.Parse((String)file.ContentDisposition)
+                        var fileName = Path.GetFileName(ContentDispositionHeaderValue.Parse((String)file.ContentDisposition)
                             .FileName
-                            .Trim('"');
+                            .Trim('"'));
 
                         var filepat = Path.Combine(filePath, fileName);
                         using (var fileStream = new FileStream(filepat, FileMode.Create))
@@ -783,6 +795,14 @@ namespace GalsaTo.Controllers.Quote
 
             json = JsonConvert.SerializeObject(nodes);
             return Content(json, "application/json");
+        }
+
+        private static bool IsUnderFolder(string root, string candidate)
+        {
+            string fullRoot = Path.GetFullPath(root).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string fullCandidate = Path.GetFullPath(candidate);
+            return fullCandidate.StartsWith(fullRoot, StringComparison.Ordinal)
+                || (fullCandidate + Path.DirectorySeparatorChar).Equals(fullRoot, StringComparison.Ordinal);
         }
 
         private List<bsegmentmodel> AddNodes(DataRow[] theSelectedRows, DataTable theDt)
