@@ -156,7 +156,7 @@ namespace GalsaTo.BusinessLayer.MaterialManagement
             Utility.AddParameters("@productid", SqlDbType.Int, productid);
             Utility.AddParameters("@bomversion", SqlDbType.Int, bomversion);
             Utility.AddParameters("@lotsize", SqlDbType.Int, lotsize);
-            Utility.AddParameters("@type", SqlDbType.Char, (int)type);
+            Utility.AddParameters("@type", SqlDbType.Char, type);
             return (DataSet)ob.ReturnObject(Utility.theParams, "[db_mm].[pr_getitemsforbombasereqn]", Utility.ObjectEnum.DataSet);
         }
         #region insert/update
