@@ -35,6 +35,9 @@ namespace GalsaTo.BusinessLayer.MaterialManagement
         {
             Utility.Init_Hashtable();
             clsObject theSPData = new clsObject();
+            Utility.AddParameters("@coid", SqlDbType.Int, coid);
+            Utility.AddParameters("@boid", SqlDbType.Int, boid);
+            Utility.AddParameters("@fyid", SqlDbType.Int, fyid);
             return (DataTable)theSPData.ReturnObject(Utility.theParams, "[db_mm].[pr_getlastgrnno]", Utility.ObjectEnum.DataTable);
         }
 
