@@ -66,6 +66,10 @@ namespace GalsaTo.BusinessLayer.MaterialManagement
 
             clsObject theClass = new clsObject();
 
+            Utility.AddParameters("@coid", SqlDbType.Int, coid);
+            Utility.AddParameters("@boid", SqlDbType.Int, boid);
+            Utility.AddParameters("@fyid", SqlDbType.Int, fyid);
+
             return (DataTable)theClass.ReturnObject(Utility.theParams, "[db_mm].[pr_getlastpono]", Utility.ObjectEnum.DataTable);
         }
 
