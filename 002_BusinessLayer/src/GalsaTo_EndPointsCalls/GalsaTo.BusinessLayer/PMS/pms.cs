@@ -657,11 +657,11 @@ namespace GalsaTo.BusinessLayer.PMS
             Utility.AddParameters("@coid", SqlDbType.Int, coid);
             Utility.AddParameters("@boid", SqlDbType.Int, boid);
             Utility.AddParameters("@projtype", SqlDbType.Char, projtype);
-            if (teamid != null)
+            if (teamid != null && teamid != "")
             {
                 Utility.AddParameters("@teamid", SqlDbType.Int, teamid);
             }
-            if (projid != null)
+            if (projid != null && projid != "")
             {
                 Utility.AddParameters("@projid", SqlDbType.Int, projid);
             }
@@ -705,27 +705,27 @@ namespace GalsaTo.BusinessLayer.PMS
             Utility.AddParameters("@coid", SqlDbType.Int, coid);
             Utility.AddParameters("@boid", SqlDbType.Int, boid);
             Utility.AddParameters("@userid", SqlDbType.Int, userid); 
-            if (teamid != null)
+            if (teamid != null && teamid != "")
             {
                 Utility.AddParameters("@teamid", SqlDbType.Int, teamid);
             }
-            if (monthid != null)
+            if (monthid != null && monthid != "")
             {
                 Utility.AddParameters("@monthid", SqlDbType.Int, monthid);
             }
-            if (year != null)
+            if (year != null && year != "")
             {
                 Utility.AddParameters("@year", SqlDbType.Int, year);
             }
-            if (statusid != null)
+            if (statusid != null && statusid != "")
             {
                 Utility.AddParameters("@statusid", SqlDbType.Int, statusid);
             }
-            if (fromDate != null)
+            if (fromDate != null && fromDate != "")
             {
                 Utility.AddParameters("@fromDate", SqlDbType.Date, fromDate);
             }
-            if (toDate != null)
+            if (toDate != null && toDate != "")
             {
                 Utility.AddParameters("@toDate", SqlDbType.Date, toDate);
             }
