@@ -103,9 +103,10 @@ BEGIN
   SELECT u.id, u.name, u.username FROM db_general.users u WHERE u.isactive = 1 AND (IFNULL(coid, 0) = 0 OR u.coid = coid) ORDER BY u.name;
 END //
 
--- A page of the indentors (name LIKE search) with how many indents each raised in the year, then the total count.
+-- A page of the indentors (name LIKE search) with how many indents each raised in the year, then the total count. userid is the
+-- user who asks (the PO reports send it); it does not narrow the list.
 CREATE PROCEDURE pr_getindentorlist(PageNumber INT, PageSize INT, coid INT, boid INT, fyid INT, accesstoken VARCHAR(500), sort VARCHAR(50),
-                                    sortorder VARCHAR(10), search VARCHAR(200))
+                                    sortorder VARCHAR(10), search VARCHAR(200), userid INT)
 BEGIN
   DECLARE v_size INT DEFAULT IF(IFNULL(PageSize, 0) > 0, PageSize, 2147483647);
   DECLARE v_skip INT DEFAULT (GREATEST(IFNULL(PageNumber, 1), 1) - 1) * IF(IFNULL(PageSize, 0) > 0, PageSize, 0);

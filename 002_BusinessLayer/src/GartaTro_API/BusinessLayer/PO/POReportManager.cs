@@ -570,7 +570,7 @@ namespace GalsaTo.BusinessLayer.PO
             Utility.AddParameters("@coid", SqlDbType.Int, coid);
             Utility.AddParameters("@boid", SqlDbType.Int, boid);
             Utility.AddParameters("@fyid", SqlDbType.Int, fyid); 
-            Utility.AddParameters("@fyid", SqlDbType.Int, fyid);            
+            Utility.AddParameters("@userid", SqlDbType.Int, userid);            
 
             return (DataSet)dbo.ReturnObject(Utility.theParams, "[db_mm].[pr_getindentorlist]", Utility.ObjectEnum.DataSet);
         }
