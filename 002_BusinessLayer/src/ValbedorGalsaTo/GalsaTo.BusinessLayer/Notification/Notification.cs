@@ -41,7 +41,7 @@ namespace GalsaTo.BusinessLayer.Notification
             {
                 Utility.Init_Hashtable();
                 clsObject theSPData = new clsObject();
-                return (DataSet)theSPData.ReturnObject(Utility.theParams, "[db_general].[pr_getnotifications1]", Utility.ObjectEnum.DataSet);
+                return Getnotificationlist1(coid, boid, userid, moduleid, PageNumber, PageSize, sort, sortorder, flag, search, fromuserid, fromdate, todate);
             }
             catch (Exception ex)
             {
