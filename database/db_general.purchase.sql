@@ -11,9 +11,10 @@ BEGIN
             FROM db_mm.poheader h LEFT JOIN db_mm.podetail d ON d.orderid = h.id WHERE h.id = p_orderid GROUP BY h.id);
 END //
 
-CREATE PROCEDURE pr_companybranches()
+CREATE PROCEDURE pr_companybranches(coid INT)
 BEGIN
-  SELECT b.id AS boid, b.name AS branchname, b.coid, c.name AS companyname FROM branch b JOIN company c ON c.id = b.coid ORDER BY b.coid, b.id;
+  SELECT b.id AS boid, b.name AS branchname, b.coid, c.name AS companyname FROM branch b JOIN company c ON c.id = b.coid
+   WHERE IFNULL(coid, 0) = 0 OR b.coid = coid ORDER BY b.coid, b.id;
 END //
 
 CREATE PROCEDURE pr_poststus()

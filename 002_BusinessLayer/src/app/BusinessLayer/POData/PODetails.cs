@@ -14,6 +14,7 @@ namespace GalsaTo.BusinessLayer.POData
         {
             Utility.Init_Hashtable();
             clsObject theObj = new clsObject();
+            Utility.AddParameters("@coid", SqlDbType.Int, coid);
             return (DataSet)theObj.ReturnObject(Utility.theParams, "[db_general].[pr_companybranches]", Utility.ObjectEnum.DataSet);
         }
         public DataSet getPoStatusList()
