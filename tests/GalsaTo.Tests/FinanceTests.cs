@@ -33,7 +33,7 @@ namespace GalsaTo.Tests
         [Fact]
         public async Task JournalVoucherShowsInStatementJournalAndTrialBalanceAndUnevenOneIsRefused()
         {
-            string name = Api.Unique("Hire");
+            string name = Api.Unique("Hire's");
             int expenses = await Group(Api.Unique("Expenses")), creditors = await Group(Api.Unique("Creditors"));
             int hire = await Head(name, expenses), vendor = await Head(name + "v", creditors);
             Assert.Equal(0, (int)(await Voucher(3, "2026-11-20", (hire, "D", 900), (vendor, "C", 800)))["id"]);

@@ -25,6 +25,9 @@ namespace GalsaTo.Tests
             string gstin = Api.Unique("27AAACG"), user = Api.Unique("u");
             Assert.Equal("1", (string)await api.Get($"/api/SOP/GST/sendOTPtoUser?gstin={gstin}&GSTLogin={user}"));
             string otp = File.ReadAllText(Path.Combine(portal, "otp", $"{gstin}_{user}.txt"));
+            var refused = api.Get($"/api/SOP/GST/sendOTPtoUser?gstin={gstin}&GSTLogin=");
+            Assert.Same(refused, await Task.WhenAny(refused, Task.Delay(30000)));
+            Assert.Equal("0", (string)await refused);
 
             var wrong = await api.Get($"/api/SOP/GST/GetGSTToken?otp=x{otp}&lGSTIn={gstin}&gstUser={user}");
             Assert.Equal("0", (string)wrong["status_cd"]);

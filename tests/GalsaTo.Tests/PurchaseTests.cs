@@ -42,6 +42,7 @@ namespace GalsaTo.Tests
             int next = (int)(await api.Get($"{P}/getlastpono?coid=1&boid=1&fyid=1"))[0]["newpono"];
             string term = Api.Unique("Term");
             Assert.True((int)(await SavePo("Insert", 0, suplid, "10", term))["ordernumber"] >= next);
+            Assert.Equal(1, (int)(await api.Get($"{P}/getlastpono?coid=1&boid=1&fyid=9"))[0]["newpono"]);
 
             Assert.Equal(term, (string)Assert.Single((await api.Get($"{P}/getpaymentterms?coid=1&boid=1&suplid={suplid}"))["Table"])["paymentterm"]);
             Assert.Contains((await api.Get($"{P}/commonapipurchaseorder?coid=1&boid=1&fyid=1"))["Table"], s => (string)s["suplname"] == name);
