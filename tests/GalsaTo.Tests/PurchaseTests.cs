@@ -20,15 +20,24 @@ namespace GalsaTo.Tests
             return (int)(await api.Post("/api/Masters/SupplierMaster/SaveSupplier", form))[0]["id"];
         }
 
+        // the PO item is the class's own, so that no stock test running beside it meets its receipts
+        private static int item;
+        private async Task<int> Item() => item > 0 ? item : item = (int)(await api.Post("/api/Masters/ItemMAster/Saveitemmaster", new()
+        {
+            ["Entrytype"] = "Insert", ["UserId"] = "1", ["supplieritemDataarray"] = "[]", ["itembrandDataArray"] = "[]", ["itemtypearray"] = "[]",
+            ["itemdimenstionarray"] = "[]", ["itemDataarray"] = "[{\"itemname\":\"" + Api.Unique("Gasket") + "\",\"coid\":\"1\",\"boid\":\"1\"}]",
+        }))[0]["id"];
+
         private async Task<JToken> SavePo(string entrytype, int orderid, int suplid, string qty, string term = "")
         {
+            int itemid = await Item();
             var form = new Dictionary<string, string>
             {
                 ["entrytype"] = entrytype, ["userid"] = "1", ["fyid"] = "1", ["directpo"] = "Y",
                 ["poheaderarray"] = $"[{{\"orderid\":\"{orderid}\",\"orderdate\":\"{DateTime.Today:yyyy-MM-dd}\",\"suplid\":\"{suplid}\",\"coid\":\"1\",\"boid\":\"1\",\"poamount\":\"1180\"}}]",
-                ["podetailarray"] = $"[{{\"itemid\":\"7\",\"itemname\":\"Gasket\",\"orderedquantity\":\"{qty}\",\"itemrate\":\"100\",\"igstamount\":\"180\"}}]",
+                ["podetailarray"] = $"[{{\"itemid\":\"{itemid}\",\"itemname\":\"Gasket\",\"orderedquantity\":\"{qty}\",\"itemrate\":\"100\",\"igstamount\":\"180\"}}]",
                 ["paymenttermarray"] = $"[{{\"paymenttermid\":\"1\",\"paymentterm\":\"{term}\"}}]", ["termsandconditionarray"] = "[]",
-                ["deliveryschedulearray"] = "[{\"itemid\":\"7\",\"deliverydate\":\"20/12/2026\",\"requiredqty\":\"10\"}]",
+                ["deliveryschedulearray"] = $"[{{\"itemid\":\"{itemid}\",\"deliverydate\":\"20/12/2026\",\"requiredqty\":\"10\"}}]",
                 ["pofollowuparray"] = "[]", ["poleviesarray"] = "[]", ["indentdetailarray"] = "[]",
             };
             return (await api.Post($"{P}/savepurchaseorder", form))[0];
@@ -62,7 +71,7 @@ namespace GalsaTo.Tests
             {
                 ["entrytype"] = "Insert", ["userid"] = "1", ["fyid"] = "1", ["grnleviesarray"] = "[]", ["blankCatgArray"] = "[]", ["grnbatchwisearray"] = "[]",
                 ["grnheaderarray"] = $"[{{\"grndate\":\"{DateTime.Today:yyyy-MM-dd}\",\"storeid\":\"1\",\"suplid\":\"{suplid}\",\"poid\":\"{id}\",\"billno\":\"{name}\",\"coid\":\"1\",\"boid\":\"1\",\"fyid\":\"1\"}}]",
-                ["grndetailarray"] = $"[{{\"itemid\":\"7\",\"quantityreceived\":\"4\",\"itemrate\":\"100\",\"orderid\":\"{id}\"}}]",
+                ["grndetailarray"] = $"[{{\"itemid\":\"{await Item()}\",\"quantityreceived\":\"4\",\"itemrate\":\"100\",\"orderid\":\"{id}\"}}]",
             });
             Assert.Equal(id, (int)(await SavePo("Update", id, suplid, "12"))["id"]);
             var line = Assert.Single((await api.Get($"/api/MaterialManagement/grn/getsupplierpoitems?coid=1&boid=1&poid={id}"))["Table"]);
