@@ -1,4 +1,4 @@
--- db_accounts, finance and accounts (issue 23): vouchers (the books, statements and trial balance read them), supplier payment
+-- db_accounts, finance and accounts: vouchers (the books, statements and trial balance read them), supplier payment
 -- requirements and their cheques, year-opening balances, the purchase-service look-ups and the FA reports.
 
 CREATE TABLE voucher (

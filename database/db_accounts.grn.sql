@@ -1,4 +1,4 @@
--- db_accounts, purchase vouchers of GRNs (issue 14): written when a GRN's bill is passed (db_mm.pr_savegrn BillPassing),
+-- db_accounts, purchase vouchers of GRNs: written when a GRN's bill is passed (db_mm.pr_savegrn BillPassing),
 -- amended and confirmed by the accounts department.
 
 CREATE TABLE purchasevoucher (

@@ -1,4 +1,4 @@
--- db_accounts, common masters (issue 8): voucher types and the account heads that the voucher screens pick from.
+-- db_accounts, common masters: voucher types and the account heads that the voucher screens pick from.
 
 -- no job saves voucher types: seeded below
 CREATE TABLE vouchertype (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100) NOT NULL, code VARCHAR(10));

@@ -1,4 +1,4 @@
--- Purchase service vouchers (issue 10; saved from api/HR/HR/savepurchaseservice and api/FA/FA/savepurchaseservice, listed by the FA module):
+-- Purchase service vouchers (saved from api/HR/HR/savepurchaseservice and api/FA/FA/savepurchaseservice, listed by the FA module):
 -- the header (a supplier's bill for services, with its GST and TDS) and its rows by account head.
 CREATE TABLE purchaseservice (
   id INT AUTO_INCREMENT PRIMARY KEY, coid INT, boid INT, fyid INT, spvno VARCHAR(200), spvdate DATE, partyid INT, partybillno VARCHAR(200),

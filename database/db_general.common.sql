@@ -1,4 +1,4 @@
--- db_general, common masters (issue 8): the generic single/double-column and multi-level masters, statuses,
+-- db_general, common masters: the generic single/double-column and multi-level masters, statuses,
 -- the management planner, the report runner and the territory master.
 
 -- The generic masters: type names the table in db_masters; mastertype S single-column (name), D double-column (name, col2),

@@ -1,4 +1,4 @@
--- db_general, passing rights and to-do (issue 23; business classes GalsaTo.BusinessLayer.FA.PassingRights and Todo, no controller):
+-- db_general, passing rights and to-do (business classes GalsaTo.BusinessLayer.FA.PassingRights and Todo, no controller):
 -- who passes the documents of a menu (functionalities) at which level (seqno), the passes made, and users' to-do tasks with their history.
 
 CREATE TABLE passingrights (

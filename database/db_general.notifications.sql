@@ -1,4 +1,4 @@
--- Notifications (issue 10): the notifications a user receives and the notification templates of each document
+-- Notifications: the notifications a user receives and the notification templates of each document
 -- (documentid: a functionality of the menu).
 CREATE TABLE notifications (id BIGINT AUTO_INCREMENT PRIMARY KEY, coid INT, boid INT, moduleid INT, documentid INT, refid BIGINT, fromuserid INT,
   touserid INT, subject VARCHAR(300), message TEXT, isread TINYINT(1) NOT NULL DEFAULT 0, readon DATETIME, createdon DATETIME DEFAULT CURRENT_TIMESTAMP);

@@ -1,4 +1,4 @@
--- Appraisal (issue 10): appraisal dues (the employee, when, the appraiser and reviewer users and their confirmations), the appraisals
+-- Appraisal: appraisal dues (the employee, when, the appraiser and reviewer users and their confirmations), the appraisals
 -- with their KRA rows. The next due date is the employee's appraisalduedate.
 CREATE TABLE appraisal (
   id INT AUTO_INCREMENT PRIMARY KEY, apr_kra_catgid INT, empid INT, current_designation VARCHAR(200), current_dept VARCHAR(200),

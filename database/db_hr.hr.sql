@@ -1,4 +1,4 @@
--- HR (issue 10): employee documents, recruitment (resumes), employee advances, HR reports.
+-- HR: employee documents, recruitment (resumes), employee advances, HR reports.
 CREATE TABLE emp_uploadinfo (id INT AUTO_INCREMENT PRIMARY KEY, empid BIGINT, filename VARCHAR(300), imageinfo VARCHAR(1000), coid INT, boid INT, fyid INT,
   createdby INT, createdon DATETIME DEFAULT CURRENT_TIMESTAMP);
 CREATE TABLE resume (

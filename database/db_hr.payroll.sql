@@ -1,6 +1,6 @@
 -- db_hr payroll: pay heads, grades, grade-wise heads, company settings, professional tax slabs,
 -- monthly salaries with their head lines, GHR rows and arrears; their procedures.
--- Head category (catgid): 1 allowance (earning), 2 deduction. The employees' pay heads, grade and gross are issue 10's
+-- Head category (catgid): 1 allowance (earning), 2 deduction. The employees' pay heads, grade and gross are the employee master's
 -- db_masters.emp_salary (an isactive NULL counts as active).
 
 CREATE TABLE pymsthead (

@@ -1,4 +1,4 @@
--- Training (issue 10): the training calendar with its allocated employees, the training requests with the employees they recommend,
+-- Training: the training calendar with its allocated employees, the training requests with the employees they recommend,
 -- feedback and attendance.
 CREATE TABLE training (
   id INT AUTO_INCREMENT PRIMARY KEY, courserefno VARCHAR(200), courseid INT, coursedescription VARCHAR(200), coursedatefrom DATE,

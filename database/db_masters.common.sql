@@ -1,4 +1,4 @@
--- db_masters, common masters (issue 8): the geography and reference look-ups, the generic master tables that
+-- db_masters, common masters: the geography and reference look-ups, the generic master tables that
 -- db_general's single/double-column procedures fill (their columns in db_general.columnproperties), make, model and status.
 
 -- no job saves states, banks, currencies, business segments or advance and purchase-voucher categories: seeded below

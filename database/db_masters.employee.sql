@@ -1,4 +1,4 @@
--- Employee master (issue 10): the detail tables of an employee (db_masters.employee is in db_masters.sql) and the procedures of
+-- Employee master: the detail tables of an employee (db_masters.employee is in db_masters.sql) and the procedures of
 -- api/HR/Employee. Payroll reads emp_salary (the employee's heads, grade and gross pay).
 CREATE TABLE emp_healthcard (
   id INT AUTO_INCREMENT PRIMARY KEY, empid INT, bloodgroup VARCHAR(200), rhfactor VARCHAR(200), heightcm DECIMAL(18,2),

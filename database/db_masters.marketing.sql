@@ -1,4 +1,4 @@
--- db_masters, marketing (issue 22): the business segments as the enquiry and quotation screens read them (a tree by
+-- db_masters, marketing: the business segments as the enquiry and quotation screens read them (a tree by
 -- parentid and level; the segments of db_masters.businesssegment are all on level 1), each marked selected when the
 -- enquiry or quotation has it.
 

@@ -1,4 +1,4 @@
--- db_mktg, common masters (issue 8): the status list of the status master (db_masters.status).
+-- db_mktg, common masters: the status list of the status master (db_masters.status).
 
 DELIMITER //
 

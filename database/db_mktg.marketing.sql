@@ -1,9 +1,9 @@
--- db_mktg, marketing (issue 22): enquiries and their follow-ups and actions, quotations with their arrays, follow-ups, uploads
+-- db_mktg, marketing: enquiries and their follow-ups and actions, quotations with their arrays, follow-ups, uploads
 -- and revisions, proforma invoices (PI), the conversions enquiry -> quote -> PI -> customer order (db_sop.customerorder),
 -- enquiry-type rights, customer rating, sales forecast, marketing terms and the marketing reports.
 -- Customers and prospects are db_masters.party rows of partytype 'C' and 'P'; items db_mm.itemmaster.
 
--- the enquiry tables (enqheader, enqdetail) and the enquiry list are in database/db_mktg.enquiry.sql (issue 17)
+-- the enquiry tables (enqheader, enqdetail) and the enquiry list are in database/db_mktg.enquiry.sql
 -- the dealers, departments and users an enquiry is forwarded or intimated to (lists of ids)
 ALTER TABLE enqheader ADD COLUMN IF NOT EXISTS dealerids VARCHAR(500), ADD COLUMN IF NOT EXISTS deptids VARCHAR(500),
   ADD COLUMN IF NOT EXISTS intimationids VARCHAR(500);

@@ -1,4 +1,4 @@
--- db_mktg, sales (issue 20): the day-wise activity register of the sales jobs.
+-- db_mktg, sales: the day-wise activity register of the sales jobs.
 
 DELIMITER //
 

@@ -1,4 +1,4 @@
--- db_mm, marketing dashboard (issue 22): the sales charts computed from the enquiries, quotations, PIs (db_mktg) and
+-- db_mm, marketing dashboard: the sales charts computed from the enquiries, quotations, PIs (db_mktg) and
 -- customer orders (db_sop.customerorder). Columns by position: label, count, colour, hover colour; the bar chart's four
 -- tables have one row a month (January..December of the current year), column 0 the count.
 

@@ -1,4 +1,4 @@
--- db_mm, GRN: goods received against purchase orders, their incoming QC, confirmation, bill passing and reports (issue 14).
+-- db_mm, GRN: goods received against purchase orders, their incoming QC, confirmation, bill passing and reports.
 -- A GRN's receipt is a stockledger row (trantype 'GRN', qty > 0) for each of its batches; rejection at confirmation takes it out again.
 
 CREATE TABLE grncategory (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100) NOT NULL, coid INT, boid INT);

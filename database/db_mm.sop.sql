@@ -1,4 +1,4 @@
--- db_mm, for sales (issue 20): GSTR-2 and GST utilization over the GRNs (db_mm.grn, grndetail, grnlevies) and their purchase
+-- db_mm, for sales: GSTR-2 and GST utilization over the GRNs (db_mm.grn, grndetail, grnlevies) and their purchase
 -- vouchers (db_accounts.purchasevoucher) of the purchase issue, and the sub-assemblies of a BOM over the BOMs (db_mm.bomheader/bomdetail,
 -- pr_explode_into_tmp) of the BOM issue.
 

@@ -972,7 +972,7 @@ DELIMITER ;
 
 DELIMITER //
 
--- ---------- the customer's orders (sales issue's db_sop.customerorder) and an order's work orders
+-- ---------- the customer's orders (the sales module's db_sop.customerorder) and an order's work orders
 CREATE PROCEDURE pr_getcustOAlistforpms(coid INT, boid INT, fyid INT, customerid BIGINT)
 BEGIN
   SELECT o.id, o.oano, o.oadate, o.customerid, o.customername, o.orderstatus FROM db_sop.customerorder o
@@ -983,7 +983,7 @@ DELIMITER ;
 
 DELIMITER //
 
--- the sales work orders (sales issue's db_sop.saleworkorder) of a customer order
+-- the sales work orders (the sales module's db_sop.saleworkorder) of a customer order
 CREATE PROCEDURE pr_getcustwolistforpms(coid INT, boid INT, fyid INT, oaid BIGINT)
 BEGIN
   SELECT w.id, w.swono, w.swodate, w.oaid, w.itemid, w.itemname, w.status FROM db_sop.saleworkorder w

@@ -1,4 +1,4 @@
--- db_ppc, for sales work orders (issue 20): the PPC-stage trees of the SWO screen over the stage tables of the PPC issue
+-- db_ppc, for sales work orders: the PPC-stage trees of the SWO screen over the stage tables of the PPC module
 -- (ppc_stages_status, ppc_stages, ppc_stageparam, ppc_paramradio), with the values saved on SWO lines (db_sop.saleworkorderparam).
 
 DELIMITER //

@@ -1,4 +1,4 @@
--- db_qc: the QC module (issue 14): QC set-up (tests with their parameters and the items they apply to) and inspection reports on
+-- db_qc: the QC module: QC set-up (tests with their parameters and the items they apply to) and inspection reports on
 -- the intimations to QC, which are the received GRN batches (db_mm.grnbatchwise; the intimation number is the batch id).
 
 CREATE TABLE qctype (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(100) NOT NULL);

@@ -1,4 +1,4 @@
--- db_sop, dispatch advices (issue 20): a dispatch advice (DA) of the lines of confirmed customer orders, its arrays,
+-- db_sop, dispatch advices: a dispatch advice (DA) of the lines of confirmed customer orders, its arrays,
 -- confirmation by sales, check and approval, acceptance by dispatch (which adds the quantities to the orders' qtyalreadydispatched)
 -- and conversion of an accepted DA into a proforma (db_sop.salesinvoice).
 -- status: Open, Confirmed, Accepted, Cancelled.

@@ -1,4 +1,4 @@
--- db_sop, debit and credit notes of the invoice screen (issue 21): a note to a customer (db_masters.party), optionally against an invoice.
+-- db_sop, debit and credit notes of the invoice screen: a note to a customer (db_masters.party), optionally against an invoice.
 
 CREATE TABLE drcrnote (id INT AUTO_INCREMENT PRIMARY KEY, noteno INT, notedate DATE, partyid INT, name VARCHAR(500), address VARCHAR(500),
   city VARCHAR(200), state VARCHAR(200), country VARCHAR(200), gstin VARCHAR(50), drcr CHAR(1), invid BIGINT, reasonid INT, taxableamt DECIMAL(18,4),

@@ -1,4 +1,4 @@
--- db_sop, GSTR-1 (issue 20): the outward supplies of the period from the sales invoices (db_sop.salesinvoice rows with an invno,
+-- db_sop, GSTR-1: the outward supplies of the period from the sales invoices (db_sop.salesinvoice rows with an invno,
 -- not cancelled, by invdate); a proforma (pino only) is not an invoice.
 
 DELIMITER //

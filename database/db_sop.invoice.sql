@@ -1,4 +1,4 @@
--- db_sop, sales invoices (issue 20 creates them for its GSTR-1 register and the proforma that a dispatch advice turns into;
+-- db_sop, sales invoices (the sales module creates them for its GSTR-1 register and the proforma that a dispatch advice turns into;
 -- the invoice issue (21) uses and extends them). Shaped after the saveinvoice TVP models SOPINVOICEheadermodel and
 -- SOPINVOICEdetailmodel; a proforma is a row with pino/pidate and no invno; invoicetype 'PI' for a proforma made from a dispatch advice.
 CREATE TABLE salesinvoice (

@@ -1,4 +1,4 @@
--- db_sop, IRD documents (issue 20): a customer's order is broken into machine/model/item lines with a target date and the
+-- db_sop, IRD documents: a customer's order is broken into machine/model/item lines with a target date and the
 -- department assigned; status Open, Confirmed, Checked, Approved. Each update keeps a revision.
 CREATE TABLE ird (
   id BIGINT AUTO_INCREMENT PRIMARY KEY,

@@ -1,4 +1,4 @@
--- db_sop, customer ledger (issue 20): advances and receipts of customers against their orders (custledger), confirmed by accounts.
+-- db_sop, customer ledger: advances and receipts of customers against their orders (custledger), confirmed by accounts.
 CREATE TABLE custledger (
   id BIGINT AUTO_INCREMENT PRIMARY KEY,
   coid BIGINT,

@@ -1,4 +1,4 @@
--- db_sop, marketing (issue 22): the next proforma-invoice number of the marketing PI screen (db_mktg.quotepi).
+-- db_sop, marketing: the next proforma-invoice number of the marketing PI screen (db_mktg.quotepi).
 
 DELIMITER //
 

@@ -1,4 +1,4 @@
--- db_sop, customer orders (issue 20): orders with their lines and the other arrays of the order screen, revisions,
+-- db_sop, customer orders: orders with their lines and the other arrays of the order screen, revisions,
 -- uploads, contract review, the look-ups of the order screen, and the GST registers (GSTR-1 over the sales invoices).
 -- Customers are db_masters.party rows of partytype 'C'; items db_mm.itemmaster.
 

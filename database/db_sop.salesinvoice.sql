@@ -1,4 +1,4 @@
--- db_sop, sales invoices (issue 21) over the salesinvoice/salesinvoicedetail tables of issue 20 (db_sop.invoice.sql): the save with its
+-- db_sop, sales invoices over the salesinvoice/salesinvoicedetail tables of db_sop.invoice.sql: the save with its
 -- arrays, data, list, submit, passing (confirmation), cancel, the proformas' confirmation, the invoice screen's look-ups, and the
 -- export-invoice proof. A proforma is a row of invoicetype 'PI' with a pino; an invoice has an invno (an invoice made from a proforma keeps its pino).
 

@@ -1,5 +1,5 @@
--- db_sop, the SOP reports (issue 21): print data of orders and invoices, the order and sales registers, the work-order reports and the
--- sales forecast, computed from the orders, work orders and dispatch advices of issue 20 and the invoices of db_sop.salesinvoice.sql.
+-- db_sop, the SOP reports: print data of orders and invoices, the order and sales registers, the work-order reports and the
+-- sales forecast, computed from the orders, work orders and dispatch advices of the sales module and the invoices of db_sop.salesinvoice.sql.
 -- A sale is an invoice (invno given) that is not cancelled; dates come as text (yyyy-MM-dd or dd/MM/yyyy).
 
 DELIMITER //

@@ -1,4 +1,4 @@
--- db_sop, sales work orders (SWO), customized work orders (CWO) and spare feedback (issue 20).
+-- db_sop, sales work orders (SWO), customized work orders (CWO) and spare feedback.
 -- An SWO makes an item of a customer order (oaid, itemid) with its lines (blank numbers, drawings, departments), its business-segment
 -- formulation rows and per-line PPC-stage parameter values; status Open, Submitted, Checked, Approved. A CWO is a customised project
 -- order (from an SWO or an order); status Open, Checked, Approved, Accepted. Business segments (db_masters) get a parent for the SWO tree.

@@ -1,4 +1,4 @@
--- dbo, common masters (issue 8): new single-column master tables and new menu rows, made at run time.
+-- dbo, common masters: new single-column master tables and new menu rows, made at run time.
 
 DELIMITER //
 

@@ -32,7 +32,7 @@ namespace GalsaTo.Tests
             return grade;
         }
 
-        // An employee through issue 10's employee save, with gross 20000 in the grade and LOAN 150.
+        // An employee through the employee master's save, with gross 20000 in the grade and LOAN 150.
         internal async Task<int> SaveEmployee(int co, int grade, string extra = "")
         {
             string no = Api.Unique("P");
