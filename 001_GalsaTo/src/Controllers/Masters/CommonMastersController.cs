@@ -586,7 +586,7 @@ namespace GalsaTo.Controllers.Masters
 
             byte[] bytes = msOutput.ToArray();
             System.IO.File.WriteAllBytes(filePath, bytes);
-            var mimeType = (string)"application/pdf";
+            var mimeType = "application/pdf";
             return new FileContentResult(bytes, mimeType) { FileDownloadName = "excelfromByte1.pdf" };
 
         }

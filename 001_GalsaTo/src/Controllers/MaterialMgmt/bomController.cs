@@ -18,106 +18,106 @@ namespace GalsaTo.Controllers.MaterialMgmt
         public ActionResult getitemlist(int coid, int boid, int PageNumber, int PageSize, string sort, string sortorder)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.getitemlist(coid,boid ,PageNumber, PageSize, sort, sortorder);
+            DataSet ds = m.getitemlist(coid,boid ,PageNumber, PageSize, sort, sortorder);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
 
         public ActionResult getbomlist(int PageNumber, int PageSize, string sort, string sortorder, int coid, int boid, string type, string search)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.getbomlist(PageNumber, PageSize, sort, sortorder, coid, boid, type, search);
+            DataSet ds = m.getbomlist(PageNumber, PageSize, sort, sortorder, coid, boid, type, search);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
 
         public ActionResult getbomdata(int coid, int boid, int bomid, string type)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.getbomdata(coid, boid, bomid, type);
+            DataSet ds = m.getbomdata(coid, boid, bomid, type);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
 
         public ActionResult usageofiteminbom(int coid, int boid, int itemid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.usageofiteminbom(coid, boid, itemid);
+            DataSet ds = m.usageofiteminbom(coid, boid, itemid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
 
         public ActionResult commonapibom(int coid, int boid, int fyid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.commonapibom(coid, boid, fyid);
+            DataSet ds = m.commonapibom(coid, boid, fyid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
 
         public ActionResult getstandardbomdata(int coid, int boid, string checkbomtype)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.getstandardbomdata(coid, boid, checkbomtype);
+            DataSet ds = m.getstandardbomdata(coid, boid, checkbomtype);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult getstandardbomlist(int coid, int boid, string checkbomtype, string search = "")
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.getstandardbomlist(coid, boid, checkbomtype, search);
+            DataSet ds = m.getstandardbomlist(coid, boid, checkbomtype, search);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult checkforduplicatebom(int itemid, int coid, int boid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.checkforduplicatebom(itemid, coid, boid);
+            DataSet ds = m.checkforduplicatebom(itemid, coid, boid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult copybomdata(int coid, int boid, long bomid, string type, int userid, int productid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.copybomdata(coid,boid,bomid, type, userid, productid);
+            DataSet ds = m.copybomdata(coid,boid,bomid, type, userid, productid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult copycustbomdata(int coid, int boid, long bomid, string type, int userid, int productid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.copycustbomdata(coid, boid, bomid, type, userid, productid);
+            DataSet ds = m.copycustbomdata(coid, boid, bomid, type, userid, productid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
 
         public ActionResult explodeBOM(int coid, int boid, int itemid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.explodebom(coid, boid, itemid);
+            DataSet ds = m.explodebom(coid, boid, itemid);
             List<BOMItem> sampleData = new List<BOMItem>();
 
             string expression = "level = 0";
-            DataRow[] foundRows = x.Tables[0].Select(expression);
+            DataRow[] foundRows = ds.Tables[0].Select(expression);
             foreach (DataRow row in foundRows)
             {
                 string expression1 = "parentid= " + row.ItemArray[4];
-                DataRow[] foundRows1 = x.Tables[0].Select(expression1);
+                DataRow[] foundRows1 = ds.Tables[0].Select(expression1);
 
                 List<BOMItem> sampleLogic = new List<BOMItem>();
                 if (foundRows1.Length > 0)
                 {
-                    sampleLogic = AddNodes(foundRows1, x.Tables[0]);
+                    sampleLogic = AddNodes(foundRows1, ds.Tables[0]);
                 }
                 sampleData.Add(new BOMItem() { id = row.ItemArray[4].ToString(), value = row.ItemArray[5].ToString(), code=row.ItemArray[6].ToString(), parentGroupId= row.ItemArray[1].ToString(), children = sampleLogic });
             }
@@ -175,25 +175,25 @@ namespace GalsaTo.Controllers.MaterialMgmt
         public ActionResult explodeBOMforexcel(int coid, int boid, int bomid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.explodebombomidwidse(coid, boid, bomid);
+            DataSet ds = m.explodebombomidwidse(coid, boid, bomid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult getbomlist_prod(int PageNumber, int PageSize, string sort, string sortorder, int coid, int boid, string type, string search)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.getbomlist_prod(PageNumber, PageSize, sort, sortorder, coid, boid, type, search);
+            DataSet ds = m.getbomlist_prod(PageNumber, PageSize, sort, sortorder, coid, boid, type, search);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult getbomdata_prod(int coid, int boid, int bomid, string type)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.getbomdata_prod(coid, boid, bomid, type);
+            DataSet ds = m.getbomdata_prod(coid, boid, bomid, type);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
 
@@ -215,9 +215,9 @@ namespace GalsaTo.Controllers.MaterialMgmt
         public ActionResult copybomdata_prod(int coid, int boid, long bomid, string type, int userid, int productid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.bom m = new BusinessLayer.MaterialManagement.bom();
-            DataSet x = m.copybomdata_prod(coid, boid, bomid, type, userid, productid);
+            DataSet ds = m.copybomdata_prod(coid, boid, bomid, type, userid, productid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
     }

@@ -16,33 +16,33 @@ namespace GalsaTo.Controllers.MaterialMgmt
         public ActionResult getdestructiondata(int coid, int boid, int destructionid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.destruction m = new BusinessLayer.MaterialManagement.destruction();
-            DataSet x = m.getdestructiondata(coid, boid, destructionid);
+            DataSet ds = m.getdestructiondata(coid, boid, destructionid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult printdestruction(int coid, int boid, int destructionid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.destruction m = new BusinessLayer.MaterialManagement.destruction();
-            DataSet x = m.printdestruction(coid, boid, destructionid);
+            DataSet ds = m.printdestruction(coid, boid, destructionid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult getlastdestructionno(int coid, int boid,int fyid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.destruction m = new BusinessLayer.MaterialManagement.destruction();
-            DataSet x = m.getlastdestructionno(coid, boid, fyid);
+            DataSet ds = m.getlastdestructionno(coid, boid, fyid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult getdestructionlist(int PageNumber, int PageSize, string sort, string sortorder, int coid, int boid,string search)
         {
             GalsaTo.BusinessLayer.MaterialManagement.destruction m = new BusinessLayer.MaterialManagement.destruction();
-            DataSet x = m.getdestructionlist(PageNumber, PageSize, sort, sortorder, coid, boid,search);
+            DataSet ds = m.getdestructionlist(PageNumber, PageSize, sort, sortorder, coid, boid,search);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
 

@@ -15,17 +15,17 @@ namespace GalsaTo.Controllers.MaterialMgmt
         public ActionResult getdepartment(int coid, int boid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.dpr m = new BusinessLayer.MaterialManagement.dpr();
-            DataSet x = m.getdepartment(coid, boid);
+            DataSet ds = m.getdepartment(coid, boid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult commonapidpr(int coid, int boid, int fyid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.dpr m = new BusinessLayer.MaterialManagement.dpr();
-            DataSet x = m.commonapidpr(coid, boid, fyid);
+            DataSet ds = m.commonapidpr(coid, boid, fyid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
 
@@ -33,42 +33,42 @@ namespace GalsaTo.Controllers.MaterialMgmt
         public ActionResult getitemlistfromdpr(long PageNumber, long PageSize, string sort, string sortorder, int coid, int boid, int fyid, string search = "", string searchtype = "", int categoryid = 0, int itemid = 0)
         {
             GalsaTo.BusinessLayer.MaterialManagement.dpr m = new BusinessLayer.MaterialManagement.dpr();
-            DataSet x = m.getitemlistfromdpr(PageNumber, PageSize, sort, sortorder, coid, boid, fyid, search, searchtype, categoryid, itemid);
+            DataSet ds = m.getitemlistfromdpr(PageNumber, PageSize, sort, sortorder, coid, boid, fyid, search, searchtype, categoryid, itemid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult getmaxdprno(int coid, int boid, int fyid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.dpr m = new BusinessLayer.MaterialManagement.dpr();
-            DataTable x = m.getmaxdprno(coid, boid, fyid);
+            DataTable dt = m.getmaxdprno(coid, boid, fyid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(dt);
             return Content(JSONresult, "application/json");
         }
         public ActionResult getdprlist(int PageNumber, int PageSize, string sort, string sortorder, int coid, int boid, string search,int isconfirmed,int fromstore=0,int tostore = 0)
         {
             GalsaTo.BusinessLayer.MaterialManagement.dpr m = new BusinessLayer.MaterialManagement.dpr();
-            DataSet x = m.getdprlist(PageNumber, PageSize, sort, sortorder, coid, boid, search, isconfirmed, fromstore, tostore);
+            DataSet ds = m.getdprlist(PageNumber, PageSize, sort, sortorder, coid, boid, search, isconfirmed, fromstore, tostore);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         public ActionResult getdprdata(int coid, int boid, int dprid)
         {
             GalsaTo.BusinessLayer.MaterialManagement.dpr m = new BusinessLayer.MaterialManagement.dpr();
-            DataSet x = m.getdprdata(coid, boid, dprid);
+            DataSet ds = m.getdprdata(coid, boid, dprid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         
         public ActionResult getdprreportdata(int coid, int boid, int fyid, string fromdate, string todate, string itemid = null,int categoryid=0,int fromstoreid=0,int tostoreid=0)
         {
             GalsaTo.BusinessLayer.MaterialManagement.dpr m = new BusinessLayer.MaterialManagement.dpr();
-            DataSet x = m.getdprreportdata(coid, boid, fyid, fromdate, todate, itemid, categoryid, fromstoreid, tostoreid);
+            DataSet ds = m.getdprreportdata(coid, boid, fyid, fromdate, todate, itemid, categoryid, fromstoreid, tostoreid);
             string JSONresult = string.Empty;
-            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(x);
+            JSONresult = Newtonsoft.Json.JsonConvert.SerializeObject(ds);
             return Content(JSONresult, "application/json");
         }
         [HttpPost, DisableRequestSizeLimit]

@@ -28,7 +28,7 @@ namespace GalsaTo.Controllers.Quote
         public IActionResult Getfiles(string url, string fileName, string osservertype, string module, string form, string RefNo)
         {
             string path = "";
-            string x = "";
+            string folder = "";
             string filepath = "QuamelinImages/" + module + "/" + form + "/" + RefNo + "/";
             if (osservertype == "Linux")
             {
@@ -38,8 +38,8 @@ namespace GalsaTo.Controllers.Quote
             {
                 path = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory); // Local system path
             }
-            x = Path.Combine(path + filepath);
-            var path1 = Path.Combine(x, fileName);
+            folder = Path.Combine(path + filepath);
+            var path1 = Path.Combine(folder, fileName);
             if (!IsUnderFolder(path + "QuamelinImages/", path1))
             {
                 return BadRequest();
@@ -120,7 +120,7 @@ namespace GalsaTo.Controllers.Quote
                     }
                     if (file.Length > 0)
                     {
-                        var fileName = Path.GetFileName(ContentDispositionHeaderValue.Parse((String)file.ContentDisposition)
+                        var fileName = Path.GetFileName(ContentDispositionHeaderValue.Parse(file.ContentDisposition)
                             .FileName
                             .Trim('"'));
 
@@ -808,28 +808,28 @@ namespace GalsaTo.Controllers.Quote
         private List<bsegmentmodel> AddNodes(DataRow[] theSelectedRows, DataTable theDt)
         {
             List<bsegmentmodel> nodes = new List<bsegmentmodel>();
-            List<bsegmentmodel> x = new List<bsegmentmodel>();
-            List<bsegmentmodel> y = new List<bsegmentmodel>();
+            List<bsegmentmodel> children = new List<bsegmentmodel>();
+            List<bsegmentmodel> grandchildren = new List<bsegmentmodel>();
             foreach (var subItem in theSelectedRows)
             {
                 string filterString = "parentid = " + subItem.ItemArray[0];
                 DataRow[] theSelectedRows1 = theDt.Select(filterString);
-                x = new List<bsegmentmodel>();
+                children = new List<bsegmentmodel>();
                 if (theSelectedRows1.Length > 0)
                 {
                     foreach (var subItem1 in theSelectedRows1)
                     {
                         filterString = "parentid = " + subItem1.ItemArray[0];
                         DataRow[] theSelectedRows2 = theDt.Select(filterString);
-                        y = new List<bsegmentmodel>();
+                        grandchildren = new List<bsegmentmodel>();
                         if (theSelectedRows2.Length > 0)
                         {
-                            y = AddNodes(theSelectedRows2, theDt);
+                            grandchildren = AddNodes(theSelectedRows2, theDt);
                         }
-                        x.Add(new bsegmentmodel { id = int.Parse(subItem1.ItemArray[0].ToString()), value = subItem1.ItemArray[4].ToString(), name = subItem1.ItemArray[1].ToString(), parentid = int.Parse(subItem1.ItemArray[2].ToString()), parentname = subItem1.ItemArray[5].ToString(), selected = bool.Parse(subItem1.ItemArray[6].ToString()), child = y });
+                        children.Add(new bsegmentmodel { id = int.Parse(subItem1.ItemArray[0].ToString()), value = subItem1.ItemArray[4].ToString(), name = subItem1.ItemArray[1].ToString(), parentid = int.Parse(subItem1.ItemArray[2].ToString()), parentname = subItem1.ItemArray[5].ToString(), selected = bool.Parse(subItem1.ItemArray[6].ToString()), child = grandchildren });
                     }
                 }
-                nodes.Add(new bsegmentmodel { id = int.Parse(subItem.ItemArray[0].ToString()), value = subItem.ItemArray[4].ToString(), name = subItem.ItemArray[1].ToString(), parentid = int.Parse(subItem.ItemArray[2].ToString()), parentname = subItem.ItemArray[5].ToString(), selected = bool.Parse(subItem.ItemArray[6].ToString()), child = x });
+                nodes.Add(new bsegmentmodel { id = int.Parse(subItem.ItemArray[0].ToString()), value = subItem.ItemArray[4].ToString(), name = subItem.ItemArray[1].ToString(), parentid = int.Parse(subItem.ItemArray[2].ToString()), parentname = subItem.ItemArray[5].ToString(), selected = bool.Parse(subItem.ItemArray[6].ToString()), child = children });
 
             }
             return nodes;
