@@ -39,5 +39,14 @@ namespace GalsaTo
 
             return dataTable;
         }
+
+        // Whether path, once resolved, is the folder root or lies below it (the uploads and downloads keep their files under QuamelinImages/).
+        public static bool IsInsideFolder(string root, string path)
+        {
+            string fullRoot = Path.GetFullPath(root).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string fullPath = Path.GetFullPath(path);
+            return fullPath.StartsWith(fullRoot, StringComparison.Ordinal)
+                || (fullPath + Path.DirectorySeparatorChar).Equals(fullRoot, StringComparison.Ordinal);
+        }
     }
 }

@@ -196,9 +196,7 @@ namespace GalsaTo.Controllers
 
         private static string EnsureUnderRoot(string root, string target)
         {
-            string fullRoot = Path.GetFullPath(root);
-            string fullTarget = Path.GetFullPath(target);
-            if (!fullTarget.StartsWith(fullRoot, StringComparison.Ordinal))
+            if (!CommonFunctions.IsInsideFolder(root, target))
             {
                 throw new UnauthorizedAccessException("Invalid file path.");
             }

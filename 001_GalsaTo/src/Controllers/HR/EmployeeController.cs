@@ -237,8 +237,7 @@ namespace GalsaTo.Controllers.HR
 
         private static string EnsureUnderRoot(string root, string candidate)
         {
-            string fullRoot = Path.GetFullPath(root);
-            if (!Path.GetFullPath(candidate).StartsWith(fullRoot, StringComparison.Ordinal))
+            if (!CommonFunctions.IsInsideFolder(root, candidate))
             {
                 throw new UnauthorizedAccessException("Path is outside the allowed folder.");
             }

@@ -147,8 +147,7 @@ namespace GalsaTo.Controllers.HR
 
 
                     pathToSave = Path.Combine(targetURL + strFold);
-                    string rootPath = Path.GetFullPath(targetURL + "QuamelinImages/");
-                    if (!Path.GetFullPath(pathToSave).StartsWith(rootPath))
+                    if (!CommonFunctions.IsInsideFolder(targetURL + "QuamelinImages/", pathToSave))
                         return Json("Upload Failed: invalid path");
 
 

@@ -385,7 +385,7 @@ namespace GalsaTo.Controllers.Maintenance
 
                     MtImagePath = System.IO.Path.Combine(MyDocument + folderName);
 
-                    if (!System.IO.Path.GetFullPath(MtImagePath).StartsWith(System.IO.Path.GetFullPath(MyDocument + "QuamelinImages/"), System.StringComparison.Ordinal))
+                    if (!CommonFunctions.IsInsideFolder(MyDocument + "QuamelinImages/", MtImagePath))
                     {
                         return Json("Upload Failed: invalid folder.");
                     }

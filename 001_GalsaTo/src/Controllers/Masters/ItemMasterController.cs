@@ -303,8 +303,7 @@ namespace GalsaTo.Controllers.Masters
                     var uploads = "QuamelinImages/" + module + "/" + form + "/" + Itemid + "/";
                     var path1 = AppDomain.CurrentDomain.BaseDirectory;
                     uploadfolderStore = Path.Combine(path1.Substring(0, path1.IndexOf("galsato/")) + uploads);
-                    var imagesRoot = Path.GetFullPath(path1.Substring(0, path1.IndexOf("galsato/")) + "QuamelinImages/");
-                    if (!Path.GetFullPath(uploadfolderStore).StartsWith(imagesRoot, StringComparison.Ordinal))
+                    if (!CommonFunctions.IsInsideFolder(path1.Substring(0, path1.IndexOf("galsato/")) + "QuamelinImages/", uploadfolderStore))
                     {
                         throw new InvalidOperationException("Invalid upload path.");
                     }

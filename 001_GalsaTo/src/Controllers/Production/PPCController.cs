@@ -315,8 +315,7 @@ namespace GalsaTo.Controllers.Production
                         filePath = Path.Combine(pathToSave + folderName);
                     }
 
-                    string rootPath = Path.GetFullPath(filePath.Substring(0, filePath.Length - folderName.Length) + "QuamelinImages/");
-                    if (!Path.GetFullPath(filePath).StartsWith(rootPath, StringComparison.Ordinal))
+                    if (!CommonFunctions.IsInsideFolder(filePath.Substring(0, filePath.Length - folderName.Length) + "QuamelinImages/", filePath))
                     {
                         throw new InvalidOperationException("Invalid upload path.");
                     }

@@ -40,7 +40,7 @@ namespace GalsaTo.Controllers.Quote
             }
             folder = Path.Combine(path + filepath);
             var path1 = Path.Combine(folder, fileName);
-            if (!IsUnderFolder(path + "QuamelinImages/", path1))
+            if (!CommonFunctions.IsInsideFolder(path + "QuamelinImages/", path1))
             {
                 return BadRequest();
             }
@@ -65,7 +65,7 @@ namespace GalsaTo.Controllers.Quote
             var currentDirectory = Path.Combine(path + filepath);
             var newPath = Path.Combine(currentDirectory);
             newPath = Path.Combine(newPath,fileName);
-            if (!IsUnderFolder(path + "QuamelinImages/", newPath))
+            if (!CommonFunctions.IsInsideFolder(path + "QuamelinImages/", newPath))
             {
                 throw new UnauthorizedAccessException("Invalid file path.");
             }
@@ -110,7 +110,7 @@ namespace GalsaTo.Controllers.Quote
                         path = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory); // Local system path
                     }
                     filePath = Path.Combine(path + filepath);
-                    if (!IsUnderFolder(path + "QuamelinImages/", filePath))
+                    if (!CommonFunctions.IsInsideFolder(path + "QuamelinImages/", filePath))
                     {
                         throw new UnauthorizedAccessException("Invalid upload path.");
                     }
@@ -795,14 +795,6 @@ namespace GalsaTo.Controllers.Quote
 
             json = JsonConvert.SerializeObject(nodes);
             return Content(json, "application/json");
-        }
-
-        private static bool IsUnderFolder(string root, string candidate)
-        {
-            string fullRoot = Path.GetFullPath(root).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            string fullCandidate = Path.GetFullPath(candidate);
-            return fullCandidate.StartsWith(fullRoot, StringComparison.Ordinal)
-                || (fullCandidate + Path.DirectorySeparatorChar).Equals(fullRoot, StringComparison.Ordinal);
         }
 
         private List<bsegmentmodel> AddNodes(DataRow[] theSelectedRows, DataTable theDt)

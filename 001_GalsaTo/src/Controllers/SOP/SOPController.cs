@@ -62,8 +62,7 @@ namespace GalsaTo.Controllers.SOP
                         prjPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                     }
                     path = Path.Combine(prjPath+prjStoragePath);
-                    string rootPath = Path.GetFullPath(prjPath + "QuamelinImages/");
-                    if (!Path.GetFullPath(path).StartsWith(rootPath, StringComparison.Ordinal))
+                    if (!CommonFunctions.IsInsideFolder(prjPath + "QuamelinImages/", path))
                         throw new UnauthorizedAccessException("Invalid upload path.");
 
                     // Check if the directory does not exist
@@ -77,7 +76,7 @@ namespace GalsaTo.Controllers.SOP
                     {
                         var fileName = Path.GetFileName(ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"'));
                         var fullPath = Path.Combine(path, fileName);
-                        if (!Path.GetFullPath(fullPath).StartsWith(rootPath, StringComparison.Ordinal))
+                        if (!CommonFunctions.IsInsideFolder(prjPath + "QuamelinImages/", fullPath))
                             throw new UnauthorizedAccessException("Invalid upload path.");
 
                         using (var stream = new FileStream(fullPath, FileMode.Create))
