@@ -8,6 +8,9 @@ CREATE TABLE emp_healthcard (
 CREATE TABLE emp_splstatus (
   id INT AUTO_INCREMENT PRIMARY KEY, empid INT, splstatusid INT, isactive TINYINT(1), createdby INT, createdon DATETIME, modifiedby INT,
   modifiedon DATETIME, deactivatedby INT, deactivatedon DATETIME);
+CREATE TABLE emp_divyang (
+  id INT AUTO_INCREMENT PRIMARY KEY, empid INT, name VARCHAR(200), isactive TINYINT(1), createdby INT, createdon DATETIME, modifiedby INT,
+  modifiedon DATETIME, deactivatedby INT, deactivatedon DATETIME);
 CREATE TABLE emp_education (
   id INT AUTO_INCREMENT PRIMARY KEY, empid INT, qualificationid INT, institute VARCHAR(200), passingyear INT, grades VARCHAR(200),
   remarks VARCHAR(200));
@@ -36,7 +39,7 @@ DELIMITER //
 
 -- statementtype Insert adds the employee (the one row of employee) with its detail rows; Update changes the employee that the row's id
 -- names and replaces its detail rows. An empty name, or an employee number that another employee of the company has, answers id 0.
-CREATE PROCEDURE pr_saveemployee(statementtype VARCHAR(20), employee LONGTEXT, employeehealth LONGTEXT, emp_splstatus LONGTEXT, emp_eduction LONGTEXT, emp_experience LONGTEXT, emp_relation LONGTEXT, emp_referals LONGTEXT, emp_assets LONGTEXT, emp_salary LONGTEXT, emp_training LONGTEXT,
+CREATE PROCEDURE pr_saveemployee(statementtype VARCHAR(20), employee LONGTEXT, employeehealth LONGTEXT, divyang LONGTEXT, emp_splstatus LONGTEXT, emp_eduction LONGTEXT, emp_experience LONGTEXT, emp_relation LONGTEXT, emp_referals LONGTEXT, emp_assets LONGTEXT, emp_salary LONGTEXT, emp_training LONGTEXT,
                                  coid INT, boid INT, fyid INT, userid INT, flag TINYINT(1))
 BEGIN
   DECLARE v_id INT;
@@ -147,6 +150,10 @@ BEGIN
              lastcheckup VARCHAR(200) PATH '$.lastcheckup', nextcheckup VARCHAR(200) PATH '$.nextcheckup',
              allergies VARCHAR(200) PATH '$.allergies', healthinscoid VARCHAR(200) PATH '$.healthinscoid',
              healthinsvalidupto VARCHAR(200) PATH '$.healthinsvalidupto', isactive VARCHAR(200) PATH '$.isactive')) j;
+    DELETE d FROM emp_divyang d WHERE d.empid = v_id;
+    INSERT INTO emp_divyang (name, isactive, createdby, createdon, empid)
+      SELECT j.name, IFNULL(j.isactive, '1') IN ('1', 'true'), userid, NOW(), v_id
+        FROM JSON_TABLE(IFNULL(divyang, '[]'), '$[*]' COLUMNS(name VARCHAR(200) PATH '$.name', isactive VARCHAR(200) PATH '$.isactive')) j;
     DELETE d FROM emp_splstatus d WHERE d.empid = v_id;
     INSERT INTO emp_splstatus (
           splstatusid, isactive, empid)
@@ -261,6 +268,7 @@ BEGIN
   SELECT 
          d.id, d.empid, d.organisation, d.current_org, d.in_the_year, d.trainingperiod, d.topic, d.status FROM emp_training d WHERE d.empid = empid ORDER BY d.id;
   SELECT u.id, u.empid, u.filename, u.imageinfo, u.createdby, u.createdon FROM db_hr.emp_uploadinfo u WHERE u.empid = empid ORDER BY u.id;
+  SELECT d.id, d.empid, d.name, d.isactive, d.createdby, d.createdon FROM emp_divyang d WHERE d.empid = empid ORDER BY d.id;
 END //
 
 -- A page of the employees (number, name, mobile or e-mail LIKE search), then the total count.

@@ -83,7 +83,7 @@ BEGIN
   SELECT e.id, e.empname AS name FROM db_masters.employee e WHERE e.isactive = 1 AND (IFNULL(coid, 0) = 0 OR e.coid = coid) ORDER BY e.empname;
 END //
 
--- Saves one test record (Insert or Update); the sample number is required and taken once.
+-- Saves one test record (Insert or Update); the sample number is required and taken once. A new record is credited to the row's createdby, the user who saves it.
 CREATE PROCEDURE Save_materialcomposition(statementtype VARCHAR(20), materialcomposition_tvp LONGTEXT, userid INT)
 BEGIN
   DECLARE v_id INT;
@@ -92,7 +92,8 @@ BEGIN
            db_general.fn_todate(j.sampledate) AS sampledate, j.jobtype, j.customername, j.make, j.samplemake, db_general.fn_todate(j.receiptdate) AS receiptdate,
            j.sentby, j.testingtype, j.spectrolab, j.hardnesstest, NULLIF(j.carbon, '') AS carbon, NULLIF(j.silicon, '') AS silicon,
            NULLIF(j.manganese, '') AS manganese, NULLIF(j.sulphur, '') AS sulphur, NULLIF(j.phosphorus, '') AS phosphorus, NULLIF(j.chromium, '') AS chromium,
-           NULLIF(j.mo, '') AS mo, NULLIF(j.nickel, '') AS nickel, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid, j.suplreportgrade
+           NULLIF(j.mo, '') AS mo, NULLIF(j.nickel, '') AS nickel, NULLIF(j.coid, '') AS coid, NULLIF(j.boid, '') AS boid, j.suplreportgrade,
+           NULLIF(j.createdby, '') AS createdby
       FROM JSON_TABLE(materialcomposition_tvp, '$[*]' COLUMNS(id VARCHAR(20) PATH '$.id', materialgradeid VARCHAR(20) PATH '$.materialgradeid',
              sampleno VARCHAR(100) PATH '$.sampleno', sampledate VARCHAR(30) PATH '$.sampledate', jobtype VARCHAR(100) PATH '$.jobtype',
              customername VARCHAR(200) PATH '$.customername', make VARCHAR(100) PATH '$.make', samplemake VARCHAR(100) PATH '$.samplemake',
@@ -100,7 +101,7 @@ BEGIN
              spectrolab VARCHAR(100) PATH '$.spectrolab', hardnesstest VARCHAR(100) PATH '$.hardnesstest', carbon VARCHAR(30) PATH '$.carbon',
              silicon VARCHAR(30) PATH '$.silicon', manganese VARCHAR(30) PATH '$.manganese', sulphur VARCHAR(30) PATH '$.sulphur',
              phosphorus VARCHAR(30) PATH '$.phosphorus', chromium VARCHAR(30) PATH '$.chromium', mo VARCHAR(30) PATH '$.mo', nickel VARCHAR(30) PATH '$.nickel',
-             coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid', suplreportgrade VARCHAR(100) PATH '$.suplreportgrade')) j LIMIT 1;
+             coid VARCHAR(20) PATH '$.coid', boid VARCHAR(20) PATH '$.boid', suplreportgrade VARCHAR(100) PATH '$.suplreportgrade', createdby VARCHAR(20) PATH '$.createdby')) j LIMIT 1;
   SELECT IFNULL(t.id, 0) INTO v_id FROM tmp_m t;
   IF NOT EXISTS (SELECT 1 FROM tmp_m t WHERE t.sampleno IS NOT NULL) THEN
     SELECT 0 AS id, 'The sample number is required' AS message;
@@ -110,7 +111,7 @@ BEGIN
     SELECT 0 AS id, CONCAT('Nothing to ', statementtype) AS message;
   ELSE
     IF statementtype = 'Insert' THEN
-      INSERT INTO materialcomposition (sampleno, createdby) SELECT t.sampleno, userid FROM tmp_m t;
+      INSERT INTO materialcomposition (sampleno, createdby) SELECT t.sampleno, IFNULL(t.createdby, userid) FROM tmp_m t;
       SET v_id = LAST_INSERT_ID();
     ELSE
       UPDATE materialcomposition m SET m.modifiedby = userid, m.modifiedon = NOW() WHERE m.id = v_id;

@@ -14,7 +14,7 @@ namespace GalsaTo.Tests
             {
                 ["statementtype"] = "Insert", ["coid"] = "1", ["boid"] = "1", ["fyid"] = "1", ["userid"] = "1", ["flag"] = "0",
                 ["employee"] = "[{\"empno\":\"" + empno + "\",\"empname\":\"Emp " + empno + "\",\"coid\":\"1\",\"boid\":\"1\",\"doj\":\"01/04/2026\",\"pfflag\":\"true\",\"pfno\":\"PF" + empno + "\",\"uan\":\"U" + empno + "\"}]",
-                ["employeehealth"] = "[{\"bloodgroup\":\"O+\"}]", ["divyang"] = "[]", ["emp_splstatus"] = "[]",
+                ["employeehealth"] = "[{\"bloodgroup\":\"O+\"}]", ["divyang"] = "[{\"name\":\"Low vision\"}]", ["emp_splstatus"] = "[]",
                 ["empeducation"] = "[{\"qualificationid\":\"2\",\"institute\":\"PU\",\"passingyear\":\"2011\"}]", ["empexperience"] = "[]",
                 ["empdependants"] = "[]", ["empreferals"] = "[]", ["empassets"] = "[]", ["salaryarray"] = salary, ["emptraining"] = "[]",
             });
@@ -33,6 +33,7 @@ namespace GalsaTo.Tests
             Assert.Equal(empno, (string)data["Table"][0]["empno"]);
             Assert.Equal("O+", (string)data["Table1"][0]["bloodgroup"]);
             Assert.Equal("PU", (string)data["Table3"][0]["institute"]);
+            Assert.Equal("Low vision", (string)data["Table11"][0]["name"]);
             Assert.Equal(2, data["Table8"].Count());
             var list = await api.Get($"/api/HR/Employee/Getemployeelist?PageNumber=1&PageSize=10&coid=1&boid=1&search={empno}");
             Assert.Equal(id, (int)Assert.Single(list["Table"])["id"]);

@@ -48,8 +48,11 @@ namespace GalsaTo.Tests
             var bytes = Guid.NewGuid().ToByteArray().Concat(new byte[] { 0, 255, 13, 10 }).ToArray();
             Assert.StartsWith("\"Upload Success.", await Upload($"{Pms}savepmsattachmentFile?module=PMS&form=Project&projid={project}&osservertype=Linux&remarks=GA&tablename=pmsproject",
                 "drawing", "ga.bin", bytes, new() { ["imagesArray"] = "[{\"msid\":\"4\"}]" }));
-            var file = Assert.Single((await api.Get($"{Pms}getpmsprojectdata?coid=1&boid=1&projid={project}"))["Table7"]);
-            Assert.Equal("drawing", (string)file["filename"]);
+            Assert.StartsWith("\"Upload Success.", await Upload($"{Pms}savepmstaskattachmentFile?module=PMS&form=Task&projid={project}&osservertype=Linux&remarks=Site&tablename=pmsprojecttask",
+                "photo", "site.bin", bytes, new() { ["imagesArray"] = "[{\"msid\":\"4\",\"actid\":\"7\"}]" }));
+            var files = (await api.Get($"{Pms}getpmsprojectdata?coid=1&boid=1&projid={project}"))["Table7"];
+            Assert.Equal("drawing", (string)files[0]["filename"]);
+            Assert.Equal("7", (string)files[1]["taskid"]);
             Assert.Equal(bytes, await api.CreateClient().GetByteArrayAsync(
                 $"{Pms}DownloadFile?fileName=drawing&osservertype=Linux&module=PMS&form=Project&projid={project}&msid=4&actid=ga.bin"));
         }
@@ -213,17 +216,18 @@ namespace GalsaTo.Tests
             string smtp = Path.Combine(Root(), "stubs", "smtp");
             Process.Start(Path.Combine(smtp, "start.sh")).WaitForExit();
             string s1 = Api.Unique("PMS "), s2 = Api.Unique("Outbox "), s3 = Api.Unique("Gmail ");
-            Assert.Equal("Email Sent Successfully", await (await api.CreateClient().PostAsync(Pms + "SendPMSEmail", new FormUrlEncodedContent(new Dictionary<string, string> {
-                ["mailto"] = "a@c.test", ["subject"] = s1, ["Message"] = "<p>Ready</p>" }))).Content.ReadAsStringAsync());
             string dir = Path.Combine(Directory.GetCurrentDirectory(), "UploadedFiles", "Attachments");
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, s2 + ".txt"), "minutes");
+            Assert.Equal("Email Sent Successfully", await (await api.CreateClient().PostAsync(Pms + "SendPMSEmail", new FormUrlEncodedContent(new Dictionary<string, string> {
+                ["mailto"] = "a@c.test", ["subject"] = s1, ["Message"] = "<p>Ready</p>", ["Attachment"] = s2 + ".txt" }))).Content.ReadAsStringAsync());
             Assert.Equal("Done", (string)await api.Post(Pms + "SendOutBoxEmail", new() { ["SmtpHost"] = "127.0.0.1", ["SmtpPort"] = "2525", ["From"] = "pm@g.test",
                 ["Password"] = "x", ["Email"] = "b@c.test", ["cc"] = "d@c.test", ["replyto"] = "pm@g.test", ["replytoname"] = "PM", ["subject"] = s2, ["filename"] = s2 + ".txt" }));
             Assert.Equal("Sample User", (string)await api.Get($"{Pms}SendGmail?toEmail=c@c.test&subject={s3}&body=Hi"));
 
             var mails = Directory.GetFiles(Path.Combine(smtp, "mail")).Select(f => MimeKit.MimeMessage.Load(f)).ToList();
             Assert.Equal("<p>Ready</p>", mails.Single(m => m.Subject == s1).HtmlBody.Trim());
+            Assert.Equal("minutes", new StreamReader(((MimeKit.MimePart)mails.Single(m => m.Subject == s1).Attachments.Single()).Content.Open()).ReadToEnd());
             Assert.Equal("minutes", new StreamReader(((MimeKit.MimePart)mails.Single(m => m.Subject == s2).Attachments.Single()).Content.Open()).ReadToEnd());
             Assert.Equal("c@c.test", mails.Single(m => m.Subject == s3).To.Mailboxes.Single().Address);
         }

@@ -180,11 +180,13 @@ namespace GalsaTo.Tests
             Assert.Equal(24, (int)(await api.Get($"{C}getcncprogramdata?coid=1&boid=1&fyid=1&id={cnc}"))["Table"][0]["noofholes"]);
 
             Dictionary<string, string> Sample(string s) => new() { ["Entrytype"] = "Insert",
-                ["materialcompositionarray"] = "[{\"sampleno\":\"" + s + "\",\"carbon\":\"0.42\",\"coid\":\"1\",\"boid\":\"1\"}]" };
+                ["materialcompositionarray"] = "[{\"sampleno\":\"" + s + "\",\"carbon\":\"0.42\",\"coid\":\"1\",\"boid\":\"1\",\"createdby\":\"2\"}]" };
             int sample = (int)(await api.Post(C + "savematerialcomposition", Sample(no)))[0]["id"];
             Assert.Equal(0, (int)(await api.Post(C + "savematerialcomposition", Sample("")))[0]["id"]);
             Assert.Contains((await api.Get($"{C}getmaterialcompositionlist?coid=1&boid=1&id=0&PageSize=0"))["Table"], m => (int)m["id"] == sample);
-            Assert.Equal(0.42m, (decimal)(await api.Get($"{C}getmaterialcompositiondata?coid=1&boid=1&id={sample}"))["Table"][0]["carbon"]);
+            var composition = (await api.Get($"{C}getmaterialcompositiondata?coid=1&boid=1&id={sample}"))["Table"][0];
+            Assert.Equal(0.42m, (decimal)composition["carbon"]);
+            Assert.Equal(2, (int)composition["createdby"]);
 
             string name = Api.Unique("Plate");
             int item = await Item(name);
@@ -226,7 +228,7 @@ namespace GalsaTo.Tests
             var response = await api.CreateClient().GetAsync($"{P}JobCard/getenquirylist?PageNumber=1&PageSize=10&coid=1&boid=1&sort=id&sortorder=asc&search={who}");
             using var book = new ExcelPackage(await response.Content.ReadAsStreamAsync());
             var sheet = book.Workbook.Worksheets["Sheet1"];
-            Assert.Equal(new[] { who + " A", who + " B", who + " C" }, Enumerable.Range(1, 3).Select(c => sheet.Cells[3, c].Text));
+            Assert.Equal(new[] { who + " A", who + " B", who + " C" }, Enumerable.Range(1, 3).Select(r => sheet.Cells[r, 3].Text));
         }
     }
 }

@@ -52,6 +52,7 @@ namespace GalsaTo.BusinessLayer.HR
                 Utility.AddParameters("@statementtype", SqlDbType.VarChar, statementtype);
                 Utility.AddParameters("@employee", SqlDbType.Structured, employee);
                 Utility.AddParameters("@employeehealth", SqlDbType.Structured, employeehealth);
+                Utility.AddParameters("@divyang", SqlDbType.Structured, divyang);
                 Utility.AddParameters("@emp_splstatus", SqlDbType.Structured, emp_splstatus);
                 Utility.AddParameters("@emp_eduction", SqlDbType.Structured, emp_eduction);
                 Utility.AddParameters("@emp_experience", SqlDbType.Structured, emp_experience);

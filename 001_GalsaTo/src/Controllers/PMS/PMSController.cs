@@ -111,6 +111,7 @@ namespace GalsaTo.Controllers.PMS
                 {
                     var file = Request.Form.Files[i];
                     msid = imagesPath[i].msid;
+                    actid = imagesPath[i].actid;
                     filename = ContentDispositionHeaderValue.Parse(file.ContentDisposition).FileName.Trim('"');
                     string dirFile = "QuamelinImages/" + module + "/" + form + "/" + projid + "/" + msid + "/" + filename + "//" + actid + "//" + taskstatus + "/";
                     if (!CommonFunctions.IsInsideFolder("QuamelinImages/", dirFile) || !CommonFunctions.IsInsideFolder("QuamelinImages/", Path.Combine(dirFile, ContentDispositionHeaderValue.Parse(file.ContentDisposition).Name.Trim('"'))))
@@ -1202,6 +1203,10 @@ namespace GalsaTo.Controllers.PMS
 
                 mm.IsBodyHtml = true;
                 mm.Body = Message;
+                if (!string.IsNullOrEmpty(Attachment))
+                {
+                    mm.Attachments.Add(new Attachment(Path.Combine("UploadedFiles/Attachments", Path.GetFileName(Attachment))));
+                }
 
                 using (SmtpClient smtp = new SmtpClient(SmtpHost))
                 {

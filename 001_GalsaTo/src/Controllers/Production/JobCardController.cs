@@ -206,11 +206,11 @@ namespace GalsaTo.Controllers.Production
             for (i = 1; i <= rowCount; i++)
             {
                 r = r + 1;
-                mWSheet1.Cells[1, i] = ds.Tables[0].Rows[r]["enqno"].ToString();
-                mWSheet1.Cells[2, i] = ds.Tables[0].Rows[r]["enqdate"].ToString();
-                mWSheet1.Cells[3, i] = ds.Tables[0].Rows[r]["Custname"].ToString();
-                mWSheet1.Cells[4, i] = ds.Tables[0].Rows[r]["firstproduct"].ToString();
-                mWSheet1.Cells[5, i] = ds.Tables[0].Rows[r]["enqstatus"].ToString();
+                mWSheet1.Cells[i, 1] = ds.Tables[0].Rows[r]["enqno"].ToString();
+                mWSheet1.Cells[i, 2] = ds.Tables[0].Rows[r]["enqdate"].ToString();
+                mWSheet1.Cells[i, 3] = ds.Tables[0].Rows[r]["Custname"].ToString();
+                mWSheet1.Cells[i, 4] = ds.Tables[0].Rows[r]["firstproduct"].ToString();
+                mWSheet1.Cells[i, 5] = ds.Tables[0].Rows[r]["enqstatus"].ToString();
             }
 
             new_path = @"D:\New\CNCtesting.xls";
